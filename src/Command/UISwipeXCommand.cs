@@ -1,0 +1,18 @@
+namespace TELRATO.Command
+{
+    /// <summary>
+    /// Overrides Execute, so the press and release edges of the base class are bypassed.
+    /// </summary>
+    public class UISwipeXCommand : UICommand
+    {
+        public UISwipeXCommand(TELRATO.Input.ECommand value)
+        {
+            _keyValue = (int)value;
+        }
+
+        public override void Execute(float intensity)
+        {
+            UIManager.instance.OnSwipeX(intensity);
+        }
+    }
+}

@@ -1,0 +1,142 @@
+using UnityEngine;
+using TELRATO.UI;
+using TELRATO.Command;
+
+namespace TELRATO.Contents.UI
+{
+    public class MessageBoxUI : Base<Panel_MessageBoxOK>
+    {
+        public System.Action _onOK = null;
+        public System.Action<bool> _onYesNo = null;
+
+        /// <summary>
+        /// Layer visibility saved on Show and put back on Hide.
+        /// </summary>
+        private bool _visibleDefault = false;
+		private bool _visiblePopup = false;
+		private bool _visibleTop = false;
+
+        public MessageBoxUI()
+        {
+            panelName = "ui_Panel_MessageBoxOK";
+            panelVRName = "ui_Panel_MessageBoxOK_CURVED";
+			bov = "System";
+        }
+
+		public override void Show()
+        {
+            base.Show();
+
+            // Visibility is read before it is switched off, so Hide can restore each layer to how
+            // it was.
+            _visibleDefault = UIManager.instance.GetVisibleLayer(_canvasType, "Default");
+			_visiblePopup = UIManager.instance.GetVisibleLayer(_canvasType, "Popup");
+			_visibleTop = UIManager.instance.GetVisibleLayer(_canvasType, "Top");
+            UIManager.instance.SetVisibleLayer(false, _canvasType, "Default");
+			UIManager.instance.SetVisibleLayer(false, _canvasType, "Popup");
+			UIManager.instance.SetVisibleLayer(false, _canvasType, "Top");
+            _panel.GoLastSibling();
+        }
+
+        public override void Hide()
+        {
+            base.Hide();
+
+            UIManager.instance.SetVisibleLayer(_visibleDefault, _canvasType, "Default");
+			UIManager.instance.SetVisibleLayer(_visiblePopup, _canvasType, "Popup");
+			UIManager.instance.SetVisibleLayer(_visibleTop, _canvasType, "Top");
+        }
+
+        public override void OnLast()
+        {
+			base.OnLast();
+            // Sent whenever this box becomes the top panel.
+            TSingleton<CommandManager>.instance.UIInput(true, true, false);
+        }
+
+        /// <summary>
+        /// Raises whichever callback the current box type set; a Yes/No box counts OK as yes.
+        /// Clicks are locked afterward.
+        /// </summary>
+        public bool OnOK()
+        {
+            if (_panel._onOk != null)
+            {
+                _panel._onOk();
+            }
+
+            if (_panel._onYesNo != null)
+            {
+                _panel._onYesNo(true);
+            }
+
+	        UICommand.lockClick();
+
+			return false;
+        }
+
+        /// <summary>
+        /// Back counts as "no" on a Yes/No box; on an OK box it does nothing.
+        /// </summary>
+        public override bool OnBack()
+        {
+            if (_panel._onYesNo != null)
+            {
+                _panel._onYesNo(false);
+            }
+            return false;
+        }
+
+        public void MessageBoxOK(string title, string msg, System.Action action = null, Sprite sprite = null)
+        {
+            Show();
+
+            _panel._onOk = OnOk;
+            _panel._onYesNo = null;
+            _panel.MessageBoxOKType(sprite);
+            _panel.SetOffset(sprite);
+            _onOK = action;
+            _panel.GoLastSibling();
+            // Title is not passed to the panel.
+            _panel.Message(msg);
+        }
+
+        public void MessageBoxYesNo(string title, string msg, System.Action<bool> action = null, Sprite sprite = null)
+        {
+            Show();
+
+            _panel._onOk = null;
+            _panel._onYesNo = OnYesNo;
+            _panel.MessageBoxYesNoType(sprite);
+            _panel.SetOffset(sprite);
+            _onYesNo = action;
+            _panel.GoLastSibling();
+            _panel.Message(msg);
+            
+        }
+
+        void OnOk()
+        {
+            // The action is cleared after the call so it runs at most once even if OK is sent
+            // again.
+            if(_onOK != null)
+            {
+                _onOK();
+                _onOK = null;
+            }
+            Hide();
+        }
+
+        void OnYesNo(bool result)
+        {
+            if (_onYesNo != null)
+            {
+                // Cleared after the call so the same answer is not sent twice.
+                _onYesNo(result);
+                _onYesNo = null;
+            }
+
+			Hide();
+        }
+    }
+}

@@ -1,0 +1,29 @@
+using Pathfinding;
+using NodeCanvas.Framework;
+using ParadoxNotion.Design;
+
+namespace TELRATO
+{
+    [Category("★ TELRATO AI Conditions")]
+    public class IsStartAttackAction : ConditionTask<AIAgent>
+    {
+        /// <summary>
+        /// Needs canStartAction, a non-null performAction and the eAttack type, all three together.
+        /// </summary>
+        protected override bool OnCheck()
+        {
+            if (agent.canStartAction)
+            {
+                if (agent.performAction != null)
+                {
+                    if (agent.performAction.actionType == AI.PerformAction.EActionType.eAttack)
+                    {
+                        return true;
+                    }
+                }
+            }
+
+            return false;
+        }
+    }
+}

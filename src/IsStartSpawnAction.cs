@@ -1,0 +1,27 @@
+using Pathfinding;
+using NodeCanvas.Framework;
+using ParadoxNotion.Design;
+
+namespace TELRATO
+{
+    [Category("★ TELRATO AI Conditions")]
+    public class IsStartSpawnAction : ConditionTask<AIAgent>
+    {
+        /// <summary>
+        /// Needs canStartAction and the eSpawn type. performAction is read here without a null
+        /// test.
+        /// </summary>
+        protected override bool OnCheck()
+        {
+            if (agent.canStartAction)
+            {
+                if (agent.performAction.actionType == AI.PerformAction.EActionType.eSpawn)
+                {
+                    return true;
+                }
+            }
+
+            return false;
+        }
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+public class LoadingUIComponent : MonoBehaviour {
+	private void OnPreRender()
+	{
+	}
+}

@@ -1,0 +1,17 @@
+using TELRATO.UI;
+using TBufferType = NSLobbyPacket.NSLobbyPacket;
+using Common.BufferTableDefine;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace TELRATO 
+{
+	/// <summary>
+	/// Holds references to the radar view and its image, which are set in the editor.
+	/// </summary>
+	public class Panel_Radar : TELRATO.UI.Panel   
+	{
+		public RadarUI radar;
+		public Image RadarImage;
+	}
+}

@@ -1,0 +1,107 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using LitJson;
+using System.Linq;
+
+namespace TELRATO
+{
+	[Serializable]
+	public class RadarElem : ItemInfo
+	{
+		public int MyUnitIndex;
+		public long MyUnitSN;
+	}
+
+	public class SaveRadar : SaveDataBase
+	{
+		public override void Parse(JsonData jsonData)
+		{
+			Restore = Convert.ToBoolean(jsonData["Restore"].ToString());
+			JsonData data = jsonData["Data"];
+
+			for(int i=0; i<data.Count; i++)
+			{
+				JsonData forwardData = data[i];
+				RadarElem element = JsonUtility.FromJson<RadarElem>(forwardData.ToJson());
+				Singleton<InventoryManager>.instance.AddItem<RadarElem>(EItemType.Radar, element);
+			}
+		}
+
+		public void ParseToServer(JsonData jsonData)
+		{
+			// Server data replaces all radars in the inventory.
+			Singleton<InventoryManager>.instance.ClearOfItemType(EItemType.Radar);
+
+			for (int i = 0; i < jsonData.Count; i++)
+			{
+				RadarElem element = new RadarElem();
+
+				int itemIndex = (int)jsonData[i]["index"];
+
+				int unitIndex = 0;
+				bool found = false;
+
+				// Finds the first unit whose table lists this radar index; unitIndex stays 0 when
+				// none does.
+				foreach (var unit in Singleton<TableManager>.instance.playerUnitTable.AllPlayerUnitTable)
+				{
+					foreach (var item in unit.Value.RadarIndexs)
+					{
+						if (item == itemIndex)
+						{
+							unitIndex = unit.Value.PlayerUnitIndex;
+							found = true;
+							break;
+						}
+					}
+					if (found)
+					{
+						break;
+					}
+				}
+
+				element.MyUnitIndex = unitIndex;
+				string unitID = jsonData[i]["unitId"].ToString();
+				// Throws if unitId is not numeric.
+				element.MyUnitSN = long.Parse(unitID);
+				
+				element.ItemType = EItemType.Radar;
+				element.ItemValue = 1;
+				string ItemSN = jsonData[i]["_id"].ToString();
+
+				element.ItemSN = long.Parse(ItemSN);
+				element.ItemIndex = itemIndex;
+
+				Singleton<InventoryManager>.instance.AddItem<RadarElem>(EItemType.Radar, element);
+			}
+		}
+
+		public override void DataToJsonRestore(JsonWriter writer)
+		{
+			writer.WriteObjectStart();
+			writer.WritePropertyName("Restore");		JsonMapper.ToJson(Restore, writer);
+			writer.WritePropertyName("Data");
+			DataToJson(writer);
+			writer.WriteObjectEnd();
+		}
+		public override void DataToJson(JsonWriter writer)
+		{
+			List<ItemContext> list = Singleton<InventoryManager>.instance.ItemList.Where(x => x.ItemInfo.ItemType == EItemType.Radar).ToList();
+			List<RadarElem> tempList = new List<RadarElem>();
+
+			for (int i = 0; i < list.Count; i++)
+			{
+				// Items that are not RadarElem become null entries.
+				tempList.Add(list[i].ItemInfo as RadarElem);
+			}
+
+			JsonMapper.ToJson(tempList, writer, false);
+		}
+		
+		public RadarElem GetEquipRadar(long iUnitSN)
+		{
+			return null;
+		}
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace TELRATO
+{
+/// <summary>
+/// Empty component with no fields or methods.
+/// </summary>
+public class SimulationCamera : MonoBehaviour 
+{
+}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace TELRATO
+{
+	/// <summary>
+	/// Component with no state or behaviour.
+	/// </summary>
+	public class SaveSupport : MonoBehaviour
+	{
+	}
+}

@@ -1,0 +1,14 @@
+using System;
+using UnityEngine;
+namespace TELRATO
+{
+    /// <summary>
+    /// Serializable so Unity can store these timing entries in serialized data.
+    /// </summary>
+    [Serializable]
+    public class TutorialTimeControl
+    {
+        public ETutorialState state { get; set; }
+        public float Duration { get; set; }
+    }
+}

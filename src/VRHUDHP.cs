@@ -1,0 +1,31 @@
+using UnityEngine;
+using UnityEngine.UI;
+using DG.Tweening;
+using TELRATO;
+
+#if UNITY_5_3_OR_NEWER
+using UnityEngine.SceneManagement;
+#else
+using Prime31;
+#endif
+
+namespace TELRATO
+{
+    public class VRHUDHP : MonoBehaviour
+    {
+        public Text _textNumber;
+
+        private void Update()
+        {
+            if (null != GameManager.Player)
+            {
+                string strHp = GameManager.Player.hp.ToString();
+                _textNumber.text = strHp;
+            }
+            else
+            {
+                _textNumber.text = "0";
+            }
+        }
+    }
+}
