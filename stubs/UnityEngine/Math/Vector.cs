@@ -1,0 +1,19 @@
+// Stand-in for Unity's engine (UnityEngine): vector maths, for real.
+namespace UnityEngine
+{
+    public struct Vector2 { public float x, y; public Vector2(float x, float y) { this.x = x; this.y = y; } }
+    public struct Vector3 { public float x, y, z; public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; } public Vector3(float x, float y) { this.x = x; this.y = y; z = 0f; } }
+    public struct Vector4 { public float x, y, z, w; public Vector4(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; } }
+    public struct Quaternion { public float x, y, z, w; public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; } }
+    public struct Color { public float r, g, b, a; public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; } public Color(float r, float g, float b) : this(r, g, b, 1f) { } }
+    public struct Color32 { public byte r, g, b, a; public Color32(byte r, byte g, byte b, byte a) { this.r = r; this.g = g; this.b = b; this.a = a; } }
+    public struct Rect { }
+    public struct Bounds { }
+    public struct Ray { }
+    public struct RaycastHit { }
+    public struct LayerMask { public int value; }
+    public struct Matrix4x4 { }
+    public static class Mathf { }
+    public class AnimationCurve { }
+    public sealed class Random { }
+}
