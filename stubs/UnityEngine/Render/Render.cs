@@ -2,7 +2,6 @@
 namespace UnityEngine
 {
     public class Camera : Behaviour { }
-    public class Canvas : Behaviour { }
     public class Renderer : Component { }
     public class MeshRenderer : Renderer { }
     public class SkinnedMeshRenderer : Renderer { }

@@ -1,4 +1,9 @@
 // Stand-in for Unity's engine (UnityEngine.UI, .EventSystems, .Events): UI components that keep their values; events invoke their listeners.
+namespace UnityEngine
+{
+    public class Canvas : Behaviour { }
+}
+
 namespace UnityEngine.EventSystems
 {
     public class UIBehaviour : MonoBehaviour { }
