@@ -377,7 +377,7 @@ namespace UnityEngine
             return Mul(Mul(qy, qx), qz);
         }
 
-        static float Wrap(float a) { a %= 360f; if (a < 0f) a += 360f; return a >= 360f ? 0f : a; }
+        static float Wrap(float a) { a %= 360f; if (a < 0f) a += 360f; if (a >= 360f || Math.Abs(a) < 1e-4f || Math.Abs(a - 360f) < 1e-4f) a = 0f; return a; }
 
         public static Vector3 ToEuler(Quaternion q)
         {
@@ -398,7 +398,7 @@ namespace UnityEngine
                 y = (float)Math.Atan2(-m20, m00);
                 z = 0f;
             }
-            return new Vector3(Wrap(x * Rad2Deg), Wrap(y * Rad2Deg), Wrap(z * Rad2Deg));
+            return new Vector3(Wrap(x * Rad2Deg) + 0f, Wrap(y * Rad2Deg) + 0f, Wrap(z * Rad2Deg) + 0f);
         }
 
         public static Quaternion LookRotation(Vector3 forward, Vector3 up)
