@@ -1,4 +1,5 @@
 using TELRATO.AI;
+namespace TELRATO.FSM;
 
 /// <summary>
 /// Sets PvPAttackType by weighted random choice between Cuban eight and patrol attacks, using the

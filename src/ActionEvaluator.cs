@@ -1,4 +1,5 @@
 using UnityEngine;
+namespace TELRATO.FSM;
 
 public class ActionEvaluator : ActionTask<AIAgent>
 {

@@ -1,6 +1,7 @@
 using System;
 using TELRATO.AI;
 using UnityEngine;
+namespace TELRATO.FSM;
 
 /// <summary>
 /// Waits a random prewarm time, then moves to a point to the side and front while rolling the mesh

@@ -1,5 +1,6 @@
 using TELRATO.AI;
 using UnityEngine;
+namespace TELRATO.FSM;
 
 /// <summary>
 /// Fires only when the weapon faces the enemy within AngleOfAttack and at least one parabolic arc

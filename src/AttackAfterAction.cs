@@ -1,5 +1,6 @@
 using TELRATO.AI;
 using UnityEngine;
+namespace TELRATO.FSM;
 
 /// <summary>
 /// Starts firing, then patrols attackMovePathList while the agent reloads. The task ends when

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using TELRATO.AI;
+namespace TELRATO.FSM;
 
 public class AttackSelector : ActionTask<AIAgent>
     {

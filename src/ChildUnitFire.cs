@@ -1,6 +1,7 @@
 using System.Linq;
 using TELRATO.AI;
 using UnityEngine;
+namespace TELRATO.FSM;
 
 /// <summary>
 /// Starts every child unit firing its first attack, while the parent stops or moves along
