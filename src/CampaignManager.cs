@@ -358,7 +358,7 @@ namespace TELRATO
           difficulty);
 
         // 보상 리스트 구하기
-        List<Util.UserFileFormat.AwardResultInfo> awardResultInfoList =
+        List<AwardResultInfo> awardResultInfoList =
           Singleton<RewardManager>.instance.GetAwardList(awardData.AwardIndex, 3);
 
         Singleton<ItemManager>.instance.CreateMoney(EItemType.Dollar, resultMoney);

@@ -32,7 +32,7 @@ namespace TELRATO
         public SubMenuUI _subMenuUI = new SubMenuUI();
         public TooltipUI _tooltipUI = new TooltipUI();
         public GunshipSelectUI _gunshipSelectUI = new GunshipSelectUI();
-        public OptionUI _optionUI = new OptionUI();
+        public Contents.UI.OptionUI _optionUI = new Contents.UI.OptionUI();
         public OptionLanguageUI _optionLanguageUI = new OptionLanguageUI();
         public OptionControlUI _optionControlUI = new OptionControlUI();
         public OptionCreditUI _optionCreditUI = new OptionCreditUI();
@@ -77,12 +77,12 @@ namespace TELRATO
         public InGameTime _inGameTime = new InGameTime();
         public VrHudUI _vrHudUI = new VrHudUI();
         public tmpRadarUI _radarUI = new tmpRadarUI();
-        public DialogUI _dialogUI = new DialogUI();
-        public AutoTargetUI _autoTargetUI = new AutoTargetUI();
-        public MissionUI _missionUI = new MissionUI();
+        public Contents.UI.DialogUI _dialogUI = new Contents.UI.DialogUI();
+        public Contents.UI.AutoTargetUI _autoTargetUI = new Contents.UI.AutoTargetUI();
+        public Contents.UI.MissionUI _missionUI = new Contents.UI.MissionUI();
         public InGameTutorialUI _tutorialUI = new InGameTutorialUI();
         public ShutterUI _shutterUI = new ShutterUI();
-        public MissionAssistUI _missionAssistUI = new MissionAssistUI();
+        public Contents.UI.MissionAssistUI _missionAssistUI = new Contents.UI.MissionAssistUI();
         public DialogPopupUI _dialogPopupUI = new DialogPopupUI();
         /// <summary>  : 디버그 메뉴 UI.</summary>
         public DebugMenuUI _debugMenu = new DebugMenuUI();

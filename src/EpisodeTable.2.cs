@@ -1,4 +1,3 @@
-using TELRATO.Util.UserFileFormat;
 using LitJson;
 using System.Collections.Generic;
 using System.Linq;

@@ -42,7 +42,7 @@ namespace TELRATO
 
             // Serializes the whole list as this property's value in one call, without StartArray
             // or EndArray.
-            JsonMapper.ToJson(arrayList, writer, false);
+            JsonMapper.ToJson(arrayList, writer);
         }
         public void StartArray(string arrayName)
         {

@@ -53,7 +53,7 @@ namespace TELRATO
 				tempList.Add(tempItemElem);
 			}
 
-			JsonMapper.ToJson(tempList, writer, false);
+			JsonMapper.ToJson(tempList, writer);
 		}
 
 	}

@@ -95,7 +95,7 @@ namespace TELRATO
 				tempList.Add(list[i].ItemInfo as EngineElem);
 			}
 
-			JsonMapper.ToJson(tempList, writer, false);
+			JsonMapper.ToJson(tempList, writer);
 		}
 		
 		public EngineElem GetEquipEngine(int iUnitIndex)

@@ -61,7 +61,7 @@ namespace TELRATO
 				tempList.Add(list[i].ItemInfo as ModuleItemElem);
 			}
 
-			JsonMapper.ToJson(tempList, writer, false);
+			JsonMapper.ToJson(tempList, writer);
 			
 		}
 	}

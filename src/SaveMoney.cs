@@ -43,7 +43,7 @@ namespace TELRATO
 				tempList.Add(list[i].ItemInfo as MoneyElem);
 			}
 
-			JsonMapper.ToJson(tempList, writer, false);
+			JsonMapper.ToJson(tempList, writer);
 		}
 	}
 }

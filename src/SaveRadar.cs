@@ -96,7 +96,7 @@ namespace TELRATO
 				tempList.Add(list[i].ItemInfo as RadarElem);
 			}
 
-			JsonMapper.ToJson(tempList, writer, false);
+			JsonMapper.ToJson(tempList, writer);
 		}
 		
 		public RadarElem GetEquipRadar(long iUnitSN)

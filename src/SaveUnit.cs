@@ -149,7 +149,7 @@ namespace TELRATO
 				tempList.Add(info);
 			}
 
-			JsonMapper.ToJson(tempList, writer, false);
+			JsonMapper.ToJson(tempList, writer);
 		}
 
 		public UnitElem Find(int unitIndex)

@@ -110,7 +110,7 @@ namespace TELRATO
 				tempList.Add(list[i].ItemInfo as WeaponElem);
 			}
 
-			JsonMapper.ToJson(tempList, writer, false);
+			JsonMapper.ToJson(tempList, writer);
 		}
 	}
 }
