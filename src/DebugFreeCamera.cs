@@ -23,42 +23,42 @@ public class DebugFreeCamera : MonoBehaviour
 	// Update is called once per frame
 	void Update ()
 	{
-		float mouseX = Input.GetAxis( "Mouse X" ) * sensitivityX;
-		float mouseY = Input.GetAxis( "Mouse Y" ) * sensitivityY;
+		float mouseX = UnityEngine.Input.GetAxis( "Mouse X" ) * sensitivityX;
+		float mouseY = UnityEngine.Input.GetAxis( "Mouse Y" ) * sensitivityY;
 		
-		if ( Input.GetKey ( KeyCode.RightBracket ) )
+		if ( UnityEngine.Input.GetKey ( KeyCode.RightBracket ) )
 		{
 			// Holding a bracket changes the speed by 2 each frame, so the change depends on frame
 			// rate, and nothing stops it going negative.
 			moveDelta += 2.0f;
 		}
-		else if ( Input.GetKey( KeyCode.LeftBracket ) )
+		else if ( UnityEngine.Input.GetKey( KeyCode.LeftBracket ) )
 		{
 			moveDelta -= 2.0f;
 		}
 		
 		// Mouse look only while the right button is held; pitch is inverted so moving the mouse up
 		// tilts the camera up.
-		if(Input.GetMouseButton(1)) {
+		if(UnityEngine.Input.GetMouseButton(1)) {
 
 			ChangeHeading( mouseX );
 			ChangePitch( -mouseY );
 		}
 
 
-		if ( Input.GetKey( KeyCode.W ) )
+		if ( UnityEngine.Input.GetKey( KeyCode.W ) )
 		{
 			MoveForwards( moveDelta * Time.deltaTime );			
-		} else if(Input.GetKey(KeyCode.S))
+		} else if(UnityEngine.Input.GetKey(KeyCode.S))
 		{
 			MoveForwards( -moveDelta * Time.deltaTime );
 		}
 		
-		if(Input.GetKey(KeyCode.A))
+		if(UnityEngine.Input.GetKey(KeyCode.A))
 		{
 			Strafe( -moveDelta * Time.deltaTime );
 
-		} else if(Input.GetKey(KeyCode.D))
+		} else if(UnityEngine.Input.GetKey(KeyCode.D))
 		{
 			Strafe( moveDelta * Time.deltaTime );
 		}

@@ -202,7 +202,7 @@ namespace TELRATO
         /// </summary>
         private void Update()
         {
-            if (Input.anyKeyDown)
+            if (UnityEngine.Input.anyKeyDown)
             {
                 OnClickCompleteLoad();
             }

@@ -69,7 +69,7 @@ namespace TELRATO
         /// </summary>
         void Update()
         {
-            if (Input.GetKeyDown(KeyCode.L))
+            if (UnityEngine.Input.GetKeyDown(KeyCode.L))
             {
                 PrintLog();
             }

@@ -173,7 +173,7 @@ namespace TELRATO
         {
             if (_gunshipObj != null)
             {
-                Touch[] myTouches = Input.touches;
+                Touch[] myTouches = UnityEngine.Input.touches;
                 // Touch input wins over the mouse; only the first touch is read.
                 if (myTouches.Length > 0)
                 {
@@ -189,21 +189,21 @@ namespace TELRATO
                         _startMouseX = (float)myTouches[0].position.x;
                     }
                 }
-                else if (Input.GetMouseButton(0))
+                else if (UnityEngine.Input.GetMouseButton(0))
                 {
                     // On the first pressed frame only the anchor is stored, so no jump comes from
                     // a stale start position.
                     if (_mouseTouch == true)
                     {
 
-                        _moveOffset = Input.mousePosition.x - _startMouseX;
+                        _moveOffset = UnityEngine.Input.mousePosition.x - _startMouseX;
 
-                        _startMouseX = Input.mousePosition.x;
+                        _startMouseX = UnityEngine.Input.mousePosition.x;
                     }
                     else
                     {
 
-                        _startMouseX = Input.mousePosition.x;
+                        _startMouseX = UnityEngine.Input.mousePosition.x;
                         _mouseTouch = true;
                     }
 
@@ -527,7 +527,7 @@ namespace TELRATO
         bool IsPointerOverUIObject()
         {
             PointerEventData eventDataCurrentPosition = new PointerEventData(EventSystem.current);
-            eventDataCurrentPosition.position = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
+            eventDataCurrentPosition.position = new Vector2(UnityEngine.Input.mousePosition.x, UnityEngine.Input.mousePosition.y);
             List<RaycastResult> results = new List<RaycastResult>();
             EventSystem.current.RaycastAll(eventDataCurrentPosition, results);
 

@@ -99,7 +99,7 @@ namespace TELRATO
 
 			m_CameraTargetRot.x = 0f;
 
-			float lean = Input.acceleration.z;
+			float lean = UnityEngine.Input.acceleration.z;
 			if ( GameManager.instance.InversionOfControl )
 				lean *= -1f;
 		}

@@ -13,13 +13,13 @@ namespace TELRATO
         {
             // A touch takes priority over the mouse, so on touch devices the first finger
             // positions the tooltip.
-            if (Input.touchCount > 0)
+            if (UnityEngine.Input.touchCount > 0)
             {
-                return Input.touches[0].position;
+                return UnityEngine.Input.touches[0].position;
             }
             else
             {
-                return Input.mousePosition;
+                return UnityEngine.Input.mousePosition;
             }
         }
 

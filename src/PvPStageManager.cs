@@ -302,7 +302,7 @@ namespace TELRATO
         void Update()
         {
             // Tab switches units in every state, including before the start and after the end.
-            if (Input.GetKeyDown(KeyCode.Tab))
+            if (UnityEngine.Input.GetKeyDown(KeyCode.Tab))
             {
                 NextUnit();
             }

@@ -389,7 +389,7 @@ namespace TELRATO
 
             // While the button is held, this fires every frame, so the handler can run several
             // times in quick succession.
-            if (Input.GetMouseButton(0) && NextMovePageHandler != null)
+            if (UnityEngine.Input.GetMouseButton(0) && NextMovePageHandler != null)
             {
                 NextMovePageHandler();
             }

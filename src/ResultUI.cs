@@ -53,7 +53,7 @@ namespace TELRATO
             {
                 case EResultStep.result1:
                     {
-                        if (Input.GetMouseButton(0))
+                        if (UnityEngine.Input.GetMouseButton(0))
                         {
                             SetNextStep();
                         }

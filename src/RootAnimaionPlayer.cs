@@ -29,7 +29,7 @@ namespace TELRATO
 
         void Update()
         {
-            if (Input.GetKeyDown(KeyCode.Z))
+            if (UnityEngine.Input.GetKeyDown(KeyCode.Z))
             {
                 PlayRootAnim("Airplane_dodgeLeft[360~392]");
             }

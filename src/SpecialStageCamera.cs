@@ -159,7 +159,7 @@ namespace TELRATO
 
             m_CameraTargetRot.x = 0.0f;
 
-            float acc_z = Input.acceleration.z;
+            float acc_z = UnityEngine.Input.acceleration.z;
             if (GameManager.instance.InversionOfControl)
                 acc_z = -acc_z;
         }

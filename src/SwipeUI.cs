@@ -63,7 +63,7 @@ namespace TELRATO
                 }
             }
             _bSwipeStart = true;
-            _vTouchStart = Input.mousePosition;
+            _vTouchStart = UnityEngine.Input.mousePosition;
             _fElapsedTime = 0.0f;
         }
 
@@ -96,7 +96,7 @@ namespace TELRATO
 
             float distance = 0f;
             float ret = 0f;
-            Vector2 vTouchPos = Input.mousePosition;
+            Vector2 vTouchPos = UnityEngine.Input.mousePosition;
             switch (SwipeType)
             {
                 case ESwipeType.Vertical:

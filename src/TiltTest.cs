@@ -22,7 +22,7 @@ namespace TELRATO
 		// Update is called once per frame
 		void Update()
 		{
-			Vector3 accel = Input.acceleration - vZero;
+			Vector3 accel = UnityEngine.Input.acceleration - vZero;
 
 			string text = "acceX : " + accel.x;
 

@@ -239,7 +239,7 @@ namespace TELRATO
         {
             // Space skips to the next enum value and runs its Init; the skipped step's Update
             // never runs, so its ending actions, such as zeroing vertical speed, are also skipped.
-            if (Input.GetKeyUp( KeyCode.Space))
+            if (UnityEngine.Input.GetKeyUp( KeyCode.Space))
             {
                 _eTutorialState = _eTutorialState + 1;
                 SetState(_eTutorialState);
@@ -346,7 +346,7 @@ namespace TELRATO
         /// </summary>
         void UpdateTakeoff()
         {
-            if (Input.GetMouseButton(0))
+            if (UnityEngine.Input.GetMouseButton(0))
             {
                 // Spin-up takes about 5 seconds from standstill: 0.2 of the maximum is added per
                 // second.

@@ -687,7 +687,7 @@ namespace TELRATO
 			}
 
             //ai변경
-            if (Input.GetKeyDown(KeyCode.Keypad7))
+            if (UnityEngine.Input.GetKeyDown(KeyCode.Keypad7))
             {
                 SwitchingControlType();
             }

@@ -127,7 +127,7 @@ namespace TELRATO
 
 		private void UpdateWaitInput()
 		{
-			if (Input.anyKeyDown)
+			if (UnityEngine.Input.anyKeyDown)
 			{
 				// Restores episode, stage and difficulty to the restart values before the mission
 				// is cleared.

@@ -38,7 +38,7 @@ namespace TELRATO
 
         private void Update()
         {
-            if (Input.GetKeyDown(KeyCode.I))
+            if (UnityEngine.Input.GetKeyDown(KeyCode.I))
             {
             }
             

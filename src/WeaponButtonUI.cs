@@ -239,7 +239,7 @@ namespace TELRATO
 				{	
 					// GetMouseButtonDown is true only on the press frame, so single shot fires
 					// once per click.
-					if (Input.GetMouseButtonDown (iIndex))
+					if (UnityEngine.Input.GetMouseButtonDown (iIndex))
 					{
 						this._abButton [iIndex] = true;
 						if (this._listWeapon.Count > iIndex && this._listWeapon [iIndex] != null)
@@ -256,7 +256,7 @@ namespace TELRATO
 				else if (this._listWeapon [iIndex].weaponbasedata._eFireInputType ==EFireInputType.RapidFire)
 				{
 					// GetMouseButton stays true while held, so rapid fire shoots every frame.
-					if (Input.GetMouseButton (iIndex))
+					if (UnityEngine.Input.GetMouseButton (iIndex))
 					{
 						this._abButton [iIndex] = true;
 						if (this._listWeapon.Count > iIndex && this._listWeapon [iIndex] != null)
