@@ -11,10 +11,9 @@ namespace UnityEngine
     {
         // The step one frame advances the clock by, before timeScale.
         public static float frameStep = 1f / 60f;
-        // Runs after each FixedUpdate pass (the physics step).
-        public static event Action physicsStep;
-
         static float s_FixedAccum;
+        // The physics stand-in's contact step (Physics.DispatchContacts), run after each FixedUpdate pass when present.
+        static readonly MethodInfo s_PhysicsStep = typeof(Physics).GetMethod("DispatchContacts", BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static, null, Type.EmptyTypes, null);
 
         public static void RunFrames(int count) { for (int i = 0; i < count; i++) RunFrame(); }
 
@@ -34,7 +33,7 @@ namespace UnityEngine
                 try
                 {
                     Lifecycle.CallAll("FixedUpdate");
-                    physicsStep?.Invoke();
+                    if (s_PhysicsStep != null) Lifecycle.Invoke(null, s_PhysicsStep, null);
                     Coroutines.Pass(Coroutines.Phase.Fixed);
                 }
                 finally { Time.s_InFixed = false; }
