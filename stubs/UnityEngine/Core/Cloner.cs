@@ -10,6 +10,8 @@ namespace UnityEngine
 {
     internal static class Cloner
     {
+        internal sealed class Map : Dictionary<Object, Object> { public Map() : base(ReferenceEqualityComparer.Instance) { } }
+
         const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
         static readonly Assembly s_Stubs = typeof(Object).Assembly;
         static readonly HashSet<Type> s_Core = new HashSet<Type> { typeof(Object), typeof(Component), typeof(Behaviour), typeof(MonoBehaviour), typeof(Transform), typeof(RectTransform), typeof(GameObject), typeof(ScriptableObject) };
@@ -22,13 +24,13 @@ namespace UnityEngine
             if ((object)srcGo == null)
             {
                 var copy = (Object)Activator.CreateInstance(original.GetType(), true);
-                var map0 = new Dictionary<Object, Object> { { original, copy } };
+                var map0 = new Map { { original, copy } };
                 CopyFields(original, copy, map0);
                 copy.name = original.name + "(Clone)";
                 return copy;
             }
 
-            var map = new Dictionary<Object, Object>();
+            var map = new Map();
             var pairs = new List<(GameObject src, GameObject dst)>();
             var root = Build(srcGo, null, map, pairs);
             foreach (var (s, d) in pairs)
@@ -75,7 +77,7 @@ namespace UnityEngine
             return original is GameObject ? (Object)root : map[original];
         }
 
-        static GameObject Build(GameObject src, Transform parent, Dictionary<Object, Object> map, List<(GameObject, GameObject)> pairs)
+        static GameObject Build(GameObject src, Transform parent, Map map, List<(GameObject, GameObject)> pairs)
         {
             var dst = new GameObject(src.name, true);
             dst.m_ActiveSelf = src.m_ActiveSelf;
@@ -125,7 +127,7 @@ namespace UnityEngine
         }
 
         // Copies the fields Unity would serialize (for stand-in types: all their fields), remapping references.
-        internal static void CopyFields(object src, object dst, Dictionary<Object, Object> map)
+        internal static void CopyFields(object src, object dst, Map map)
         {
             for (var t = src.GetType(); t != null && t != typeof(object); t = t.BaseType)
             {
@@ -133,7 +135,8 @@ namespace UnityEngine
                 foreach (var f in t.GetFields(Fields))
                 {
                     if (!Copied(f)) continue;
-                    f.SetValue(dst, CopyValue(f.GetValue(src), f.FieldType, map, t.Assembly == s_Stubs, 0));
+                    var v = CopyValue(f.GetValue(src), map, 0);
+                    if (v != Keep) f.SetValue(dst, v);
                 }
             }
         }
@@ -154,50 +157,75 @@ namespace UnityEngine
             if (t.IsArray) return t.GetArrayRank() == 1 && Serializable(t.GetElementType());
             if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Serializable(t.GetGenericArguments()[0]);
             if (t.Assembly == s_Stubs) return true;
-            if (t.IsValueType) return t.IsDefined(typeof(SerializableAttribute), false) || t.Namespace == "UnityEngine";
+            if (t.IsGenericType || (t.Namespace != null && t.Namespace.StartsWith("System"))) return false;
             return t.IsDefined(typeof(SerializableAttribute), false) && !t.IsAbstract && !typeof(Delegate).IsAssignableFrom(t);
         }
 
-        static object CopyValue(object v, Type declared, Dictionary<Object, Object> map, bool stub, int depth)
+        static readonly object Keep = new object();
+
+        static bool CopyableClass(Type t)
+        {
+            if (t.Assembly == s_Stubs) return true;
+            if (t.IsGenericType || t.IsAbstract || (t.Namespace != null && t.Namespace.StartsWith("System"))) return false;
+            return t.IsDefined(typeof(SerializableAttribute), false);
+        }
+
+        // The copy of a field's value; Keep when the copy keeps the value its constructor gave.
+        static object CopyValue(object v, Map map, int depth)
         {
             if (v == null) return null;
             var t = v.GetType();
             if (v is Object o) return map.TryGetValue(o, out var m) ? m : o;
             if (t.IsPrimitive || t.IsEnum || v is string) return v;
             if (v is Delegate d) return RemapDelegate(d, map);
-            if (depth > 10) return v;
+            if (depth > 10) return Keep;
             if (v is Array a)
             {
                 var na = Array.CreateInstance(t.GetElementType(), a.Length);
-                for (int i = 0; i < a.Length; i++) na.SetValue(CopyValue(a.GetValue(i), t.GetElementType(), map, stub, depth + 1), i);
+                for (int i = 0; i < a.Length; i++)
+                {
+                    var e = CopyValue(a.GetValue(i), map, depth + 1);
+                    if (e != Keep) na.SetValue(e, i);
+                }
                 return na;
             }
             if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
             {
-                var src = (IList)v;
                 var nl = (IList)Activator.CreateInstance(t);
-                foreach (var e in src) nl.Add(CopyValue(e, t.GetGenericArguments()[0], map, stub, depth + 1));
+                foreach (var e in (IList)v)
+                {
+                    var c = CopyValue(e, map, depth + 1);
+                    nl.Add(c == Keep ? null : c);
+                }
                 return nl;
             }
-            if (t.Assembly != s_Stubs && !t.IsDefined(typeof(SerializableAttribute), false)) return stub ? v : null;
-            if (t.Assembly == typeof(object).Assembly) return v;
+            if (t.IsValueType)
+            {
+                if (t.Assembly != s_Stubs && t.Namespace != null && t.Namespace.StartsWith("System")) return v;
+                object sv = v;
+                foreach (var f in t.GetFields(Fields))
+                {
+                    if (f.IsLiteral || f.FieldType.IsPrimitive) continue;
+                    var fv = CopyValue(f.GetValue(v), map, depth + 1);
+                    if (fv != Keep) f.SetValue(sv, fv);
+                }
+                return sv;
+            }
+            if (!CopyableClass(t)) return Keep;
             object copy;
-            try { copy = t.IsValueType ? Activator.CreateInstance(t) : (t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null ? Activator.CreateInstance(t, true) : RuntimeHelpers.GetUninitializedObject(t)); }
-            catch { return v; }
-            for (var bt = t; bt != null && bt != typeof(object) && bt != typeof(ValueType); bt = bt.BaseType)
+            try { copy = t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null ? Activator.CreateInstance(t, true) : RuntimeHelpers.GetUninitializedObject(t); }
+            catch { return Keep; }
+            for (var bt = t; bt != null && bt != typeof(object); bt = bt.BaseType)
                 foreach (var f in bt.GetFields(Fields))
                 {
-                    if (f.IsLiteral) continue;
-                    if (bt.Assembly != s_Stubs && (f.IsDefined(typeof(NonSerializedAttribute), false) || (!f.IsPublic && !f.IsDefined(typeof(SerializeField), true)) || !Serializable(f.FieldType)))
-                    {
-                        if (!t.IsValueType) continue;
-                    }
-                    f.SetValue(copy, CopyValue(f.GetValue(v), f.FieldType, map, bt.Assembly == s_Stubs, depth + 1));
+                    if (!Copied(f)) continue;
+                    var fv = CopyValue(f.GetValue(v), map, depth + 1);
+                    if (fv != Keep) f.SetValue(copy, fv);
                 }
             return copy;
         }
 
-        static Delegate RemapDelegate(Delegate d, Dictionary<Object, Object> map)
+        static Delegate RemapDelegate(Delegate d, Map map)
         {
             var list = d.GetInvocationList();
             Delegate result = null;
