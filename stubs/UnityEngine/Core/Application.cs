@@ -33,7 +33,8 @@ namespace UnityEngine
             get
             {
                 var p = Environment.GetEnvironmentVariable("TELRATO_DATA_PATH");
-                if (string.IsNullOrEmpty(p)) p = Path.Combine(Path.GetTempPath(), "TELRATO");
+                // The default mimics a device's layout (<storage>/Android/data/<app>/files), which the code climbs out of.
+                if (string.IsNullOrEmpty(p)) p = Path.Combine(Path.GetTempPath(), "TELRATO", "Android", "data", "TELRATO", "files");
                 Directory.CreateDirectory(p);
                 return p;
             }
