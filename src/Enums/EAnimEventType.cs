@@ -1,0 +1,8 @@
+namespace TELRATO
+{
+    public enum EAnimEventType
+    {
+        eEnter,
+        eExit,
+    }
+}

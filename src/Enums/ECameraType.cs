@@ -1,0 +1,9 @@
+namespace TELRATO
+{
+    public enum ECameraType
+    {
+        Normal,
+        Special,
+        VR,
+    }
+}

@@ -1,0 +1,10 @@
+namespace TELRATO
+{
+    public enum ECompareMethod
+    {
+        Equal,
+        NotEqual,
+        LessThan,
+        MoreThan,
+    }
+}

@@ -1,0 +1,6 @@
+namespace TELRATO
+{
+    public enum EEquipmentType
+    {
+    }
+}

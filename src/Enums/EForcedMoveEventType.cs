@@ -1,0 +1,7 @@
+namespace TELRATO
+{
+    public enum EForcedMoveEventType
+    {
+        eAddForce,
+    }
+}

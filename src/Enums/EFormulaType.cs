@@ -1,0 +1,7 @@
+namespace TELRATO
+{
+    public enum EFormulaType
+    {
+        Projectile,
+    }
+}

@@ -1,0 +1,7 @@
+namespace TELRATO
+{
+    public enum EGradeType
+    {
+        GRADE_00 = 0,
+    }
+}

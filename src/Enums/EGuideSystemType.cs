@@ -1,0 +1,12 @@
+namespace TELRATO
+{
+    /// <summary>
+    /// AmmoSet GuideSystemType column; 0 = none.
+    /// </summary>
+    public enum EGuideSystemType
+    {
+        None,
+        NoGuide,
+        Guide,
+    }
+}

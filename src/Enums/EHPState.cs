@@ -1,0 +1,13 @@
+namespace TELRATO
+{
+    /// <summary>
+    /// Damage steps of the hull HUD.
+    /// </summary>
+    public enum EHPState
+    {
+        None,
+        State_Play,
+        State_Step1,
+        State_Step2,
+    }
+}

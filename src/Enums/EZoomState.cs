@@ -1,0 +1,9 @@
+/// <summary>
+/// TestCamera's zoom; global like TestCamera.
+/// </summary>
+public enum EZoomState
+{
+    None,
+    ZoomIn,
+    ZoomOut,
+}
