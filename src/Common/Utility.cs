@@ -74,7 +74,7 @@ namespace TELRATO.Common
                 return null;
             }
 
-            if (current.name.StartsWith(prefix, StringComparison.Ordinal))
+            if (current.name != null && current.name.StartsWith(prefix, StringComparison.Ordinal))
             {
                 return current;
             }
@@ -118,7 +118,7 @@ namespace TELRATO.Common
                 return;
             }
 
-            if (current.name.StartsWith(prefix, StringComparison.Ordinal))
+            if (current.name != null && current.name.StartsWith(prefix, StringComparison.Ordinal))
             {
                 result.Add(current);
             }
