@@ -5,9 +5,7 @@ namespace UnityEngine
 {
     public class AndroidJavaObject : IDisposable
     {
-        public AndroidJavaObject(string className, params object[] args) { this.className = className; }
-
-        internal string className { get; }
+        public AndroidJavaObject(string className, params object[] args) { }
 
         public T GetStatic<T>(string fieldName) { return default(T); }
         public T Get<T>(string fieldName) { return default(T); }
