@@ -87,7 +87,7 @@ namespace UnityEngine
             d %= 360.0;
             if (d < 0) d += 360.0;
             float f = (float)d;
-            return f >= 360f ? 0f : f;
+            return f >= 360f ? 0f : f + 0f;
         }
 
         static Quaternion Normalize(Quaternion q)
