@@ -36,6 +36,7 @@ namespace UnityEngine
         public Vector3 center { get; set; }
         public float radius { get; set; } = 0.5f;
         public float height { get; set; } = 2f;
+        public float slopeLimit { get; set; } = 45f;
     }
 
     [System.Flags]
