@@ -8,7 +8,7 @@ using System.Runtime.CompilerServices;
 namespace UnityEngine
 {
     // A collider's world shape: a segment (a point for a sphere) swept by a radius, or an oriented box.
-    internal struct Shape
+    internal struct PhysicsShape
     {
         public bool isBox;
         public Vector3 p0, p1;
@@ -17,26 +17,26 @@ namespace UnityEngine
         public Quaternion rotation;
         public Bounds bounds;
 
-        public static Shape Capsule(Vector3 p0, Vector3 p1, float radius)
+        public static PhysicsShape Capsule(Vector3 p0, Vector3 p1, float radius)
         {
             Vector3 lo = new Vector3(Math.Min(p0.x, p1.x), Math.Min(p0.y, p1.y), Math.Min(p0.z, p1.z)) - Vector3.one * radius;
             Vector3 hi = new Vector3(Math.Max(p0.x, p1.x), Math.Max(p0.y, p1.y), Math.Max(p0.z, p1.z)) + Vector3.one * radius;
-            return new Shape { p0 = p0, p1 = p1, radius = radius, bounds = new Bounds((lo + hi) * 0.5f, hi - lo) };
+            return new PhysicsShape { p0 = p0, p1 = p1, radius = radius, bounds = new Bounds((lo + hi) * 0.5f, hi - lo) };
         }
 
-        public static Shape Box(Vector3 center, Quaternion rotation, Vector3 half)
+        public static PhysicsShape Box(Vector3 center, Quaternion rotation, Vector3 half)
         {
             Vector3 ax = rotation * Vector3.right, ay = rotation * Vector3.up, az = rotation * Vector3.forward;
             Vector3 ext = new Vector3(
                 Math.Abs(ax.x) * half.x + Math.Abs(ay.x) * half.y + Math.Abs(az.x) * half.z,
                 Math.Abs(ax.y) * half.x + Math.Abs(ay.y) * half.y + Math.Abs(az.y) * half.z,
                 Math.Abs(ax.z) * half.x + Math.Abs(ay.z) * half.y + Math.Abs(az.z) * half.z);
-            return new Shape { isBox = true, center = center, rotation = rotation, half = half, bounds = new Bounds(center, ext * 2f) };
+            return new PhysicsShape { isBox = true, center = center, rotation = rotation, half = half, bounds = new Bounds(center, ext * 2f) };
         }
 
-        public Shape Moved(Vector3 offset)
+        public PhysicsShape Moved(Vector3 offset)
         {
-            Shape s = this;
+            PhysicsShape s = this;
             s.p0 += offset; s.p1 += offset; s.center += offset;
             s.bounds.center += offset;
             return s;
@@ -63,7 +63,7 @@ namespace UnityEngine
         public float Distance(Vector3 p) => Math.Max(0f, CoreDistance(p) - radius);
     }
 
-    internal static class Geometry
+    internal static class PhysicsGeometry
     {
         // Minimum of a convex function on [a, b] (golden-section search); returns the argument.
         public static float MinimizeConvex(Func<float, float> f, float a, float b)
@@ -96,18 +96,18 @@ namespace UnityEngine
         }
 
         // Point of segment (s0, s1) nearest to the core of shape, as the segment parameter.
-        public static float SegmentParamNearest(Vector3 s0, Vector3 s1, Shape shape)
+        public static float SegmentParamNearest(Vector3 s0, Vector3 s1, PhysicsShape shape)
         {
             Vector3 d = s1 - s0;
             if (d.sqrMagnitude < 1E-12f) return 0f;
             return MinimizeConvex(t => shape.CoreDistance(s0 + d * t), 0f, 1f);
         }
 
-        public static bool Overlap(Shape a, Shape b)
+        public static bool Overlap(PhysicsShape a, PhysicsShape b)
         {
             if (!BoundsOverlap(a.bounds, b.bounds)) return false;
             if (a.isBox && b.isBox) return BoxesOverlap(a, b);
-            if (a.isBox) { Shape t = a; a = b; b = t; }
+            if (a.isBox) { PhysicsShape t = a; a = b; b = t; }
             float s = SegmentParamNearest(a.p0, a.p1, b);
             Vector3 p = a.p0 + (a.p1 - a.p0) * s;
             return b.CoreDistance(p) <= a.radius + b.radius;
@@ -119,7 +119,7 @@ namespace UnityEngine
             return amin.x <= bmax.x && amax.x >= bmin.x && amin.y <= bmax.y && amax.y >= bmin.y && amin.z <= bmax.z && amax.z >= bmin.z;
         }
 
-        static bool BoxesOverlap(Shape a, Shape b)
+        static bool BoxesOverlap(PhysicsShape a, PhysicsShape b)
         {
             Vector3[] ua = { a.rotation * Vector3.right, a.rotation * Vector3.up, a.rotation * Vector3.forward };
             Vector3[] ub = { b.rotation * Vector3.right, b.rotation * Vector3.up, b.rotation * Vector3.forward };
@@ -149,7 +149,7 @@ namespace UnityEngine
         }
 
         // Where a ray (unit direction) from outside enters the shape within maxDistance.
-        public static bool Raycast(Shape s, Vector3 origin, Vector3 dir, float maxDistance, out float distance, out Vector3 normal)
+        public static bool Raycast(PhysicsShape s, Vector3 origin, Vector3 dir, float maxDistance, out float distance, out Vector3 normal)
         {
             distance = 0f;
             normal = Vector3.zero;
@@ -196,9 +196,9 @@ namespace UnityEngine
 
     public partial class Collider
     {
-        internal virtual bool TryGetShape(out Shape shape)
+        internal virtual bool TryGetShape(out PhysicsShape shape)
         {
-            shape = default(Shape);
+            shape = default(PhysicsShape);
             return false;
         }
 
@@ -214,7 +214,7 @@ namespace UnityEngine
         {
             get
             {
-                if (TryGetShape(out Shape s)) return s.bounds;
+                if (TryGetShape(out PhysicsShape s)) return s.bounds;
                 return new Bounds(transform.position, Vector3.zero);
             }
         }
@@ -222,7 +222,7 @@ namespace UnityEngine
         public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
 
         // The capsule of a capsule-like collider: axis 0/1/2 in local space, scaled as Unity scales it.
-        internal Shape CapsuleShape(Vector3 center, float radius, float height, int direction)
+        internal PhysicsShape CapsuleShape(Vector3 center, float radius, float height, int direction)
         {
             Transform t = transform;
             Vector3 s = t.lossyScale;
@@ -234,36 +234,36 @@ namespace UnityEngine
             axis[direction] = 1f;
             Vector3 c = WorldPoint(center);
             Vector3 w = t.rotation * axis;
-            return Shape.Capsule(c - w * h, c + w * h, r);
+            return PhysicsShape.Capsule(c - w * h, c + w * h, r);
         }
     }
 
     public partial class SphereCollider
     {
-        internal override bool TryGetShape(out Shape shape)
+        internal override bool TryGetShape(out PhysicsShape shape)
         {
             Vector3 s = transform.lossyScale;
             float r = radius * Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z)));
             Vector3 c = WorldPoint(center);
-            shape = Shape.Capsule(c, c, r);
+            shape = PhysicsShape.Capsule(c, c, r);
             return true;
         }
     }
 
     public partial class BoxCollider
     {
-        internal override bool TryGetShape(out Shape shape)
+        internal override bool TryGetShape(out PhysicsShape shape)
         {
             Vector3 half = Vector3.Scale(transform.lossyScale, size) * 0.5f;
             half = new Vector3(Math.Abs(half.x), Math.Abs(half.y), Math.Abs(half.z));
-            shape = Shape.Box(WorldPoint(center), transform.rotation, half);
+            shape = PhysicsShape.Box(WorldPoint(center), transform.rotation, half);
             return true;
         }
     }
 
     public partial class CapsuleCollider
     {
-        internal override bool TryGetShape(out Shape shape)
+        internal override bool TryGetShape(out PhysicsShape shape)
         {
             shape = CapsuleShape(center, radius, height, Mathf.Clamp(direction, 0, 2));
             return true;
@@ -272,7 +272,7 @@ namespace UnityEngine
 
     public partial class CharacterController
     {
-        internal override bool TryGetShape(out Shape shape)
+        internal override bool TryGetShape(out PhysicsShape shape)
         {
             shape = CapsuleShape(center, radius, height, 1);
             return true;
@@ -285,7 +285,7 @@ namespace UnityEngine
         public CollisionFlags Move(Vector3 motion)
         {
             CollisionFlags flags = CollisionFlags.None;
-            if (!IsLive || !TryGetShape(out Shape me)) return flags;
+            if (!IsLive || !TryGetShape(out PhysicsShape me)) return flags;
             List<Collider> others = new List<Collider>();
             foreach (Collider c in Physics.LiveColliders())
             {
@@ -295,24 +295,24 @@ namespace UnityEngine
             Vector3 remaining = motion;
             for (int iteration = 0; iteration < 3 && remaining.sqrMagnitude > 1E-12f; iteration++)
             {
-                Shape start = me.Moved(moved);
+                PhysicsShape start = me.Moved(moved);
                 float length = remaining.magnitude;
                 float firstT = 1f;
                 Collider hitCollider = null;
-                Shape hitShape = default(Shape);
+                PhysicsShape hitShape = default(PhysicsShape);
                 foreach (Collider c in others)
                 {
-                    if (!c.TryGetShape(out Shape other)) continue;
+                    if (!c.TryGetShape(out PhysicsShape other)) continue;
                     Bounds sweep = start.bounds;
                     sweep.extents += new Vector3(Math.Abs(remaining.x), Math.Abs(remaining.y), Math.Abs(remaining.z));
-                    if (!Geometry.BoundsOverlap(sweep, other.bounds)) continue;
+                    if (!PhysicsGeometry.BoundsOverlap(sweep, other.bounds)) continue;
                     Vector3 step = remaining;
-                    Shape s0 = start;
+                    PhysicsShape s0 = start;
                     Func<float, float> gap = t => Gap(s0.Moved(step * t), other);
                     if (gap(0f) <= 0f) continue;
-                    float tMin = Geometry.MinimizeConvex(gap, 0f, 1f);
+                    float tMin = PhysicsGeometry.MinimizeConvex(gap, 0f, 1f);
                     if (gap(tMin) > 0f) continue;
-                    float t0 = Geometry.FirstZero(gap, 0f, tMin);
+                    float t0 = PhysicsGeometry.FirstZero(gap, 0f, tMin);
                     if (t0 < firstT) { firstT = t0; hitCollider = c; hitShape = other; }
                 }
                 if (hitCollider == null)
@@ -322,8 +322,8 @@ namespace UnityEngine
                 }
                 float back = Math.Min(firstT, SkinWidth / length);
                 moved += remaining * (firstT - back);
-                Shape at = me.Moved(moved);
-                float sp = Geometry.SegmentParamNearest(at.p0, at.p1, hitShape);
+                PhysicsShape at = me.Moved(moved);
+                float sp = PhysicsGeometry.SegmentParamNearest(at.p0, at.p1, hitShape);
                 Vector3 mine = at.p0 + (at.p1 - at.p0) * sp;
                 Vector3 theirs = hitShape.CoreClosest(mine);
                 Vector3 normal = (mine - theirs).normalized;
@@ -348,9 +348,9 @@ namespace UnityEngine
             return flags;
         }
 
-        static float Gap(Shape me, Shape other)
+        static float Gap(PhysicsShape me, PhysicsShape other)
         {
-            float s = Geometry.SegmentParamNearest(me.p0, me.p1, other);
+            float s = PhysicsGeometry.SegmentParamNearest(me.p0, me.p1, other);
             Vector3 p = me.p0 + (me.p1 - me.p0) * s;
             return other.CoreDistance(p) - me.radius - other.radius;
         }
@@ -392,8 +392,8 @@ namespace UnityEngine
             if (dir.sqrMagnitude < 0.5f || maxDistance < 0f || float.IsNaN(maxDistance)) return hits;
             foreach (Collider c in LiveColliders())
             {
-                if (!InMask(c, layerMask) || !c.TryGetShape(out Shape s)) continue;
-                if (Geometry.Raycast(s, origin, dir, maxDistance, out float distance, out Vector3 normal))
+                if (!InMask(c, layerMask) || !c.TryGetShape(out PhysicsShape s)) continue;
+                if (PhysicsGeometry.Raycast(s, origin, dir, maxDistance, out float distance, out Vector3 normal))
                 {
                     hits.Add(new RaycastHit(c, origin + dir * distance, normal, distance));
                 }
@@ -449,11 +449,11 @@ namespace UnityEngine
 
         public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers)
         {
-            Shape probe = Shape.Capsule(position, position, radius);
+            PhysicsShape probe = PhysicsShape.Capsule(position, position, radius);
             List<Collider> found = new List<Collider>();
             foreach (Collider c in LiveColliders())
             {
-                if (InMask(c, layerMask) && c.TryGetShape(out Shape s) && Geometry.Overlap(probe, s)) found.Add(c);
+                if (InMask(c, layerMask) && c.TryGetShape(out PhysicsShape s) && PhysicsGeometry.Overlap(probe, s)) found.Add(c);
             }
             return found.ToArray();
         }
@@ -478,10 +478,10 @@ namespace UnityEngine
         public static void DispatchContacts()
         {
             List<Collider> live = new List<Collider>();
-            List<Shape> shapes = new List<Shape>();
+            List<PhysicsShape> shapes = new List<PhysicsShape>();
             foreach (Collider c in LiveColliders())
             {
-                if (c.TryGetShape(out Shape s)) { live.Add(c); shapes.Add(s); }
+                if (c.TryGetShape(out PhysicsShape s)) { live.Add(c); shapes.Add(s); }
             }
             HashSet<Pair> now = new HashSet<Pair>();
             List<Pair> order = new List<Pair>();
@@ -494,7 +494,7 @@ namespace UnityEngine
                     if (a.gameObject == b.gameObject) continue;
                     Rigidbody ra = a.attachedRigidbody;
                     if (ra != null && ra == b.attachedRigidbody) continue;
-                    if (!Geometry.Overlap(shapes[i], shapes[j])) continue;
+                    if (!PhysicsGeometry.Overlap(shapes[i], shapes[j])) continue;
                     Pair p = new Pair(a, b);
                     if (now.Add(p)) order.Add(p);
                 }
