@@ -1,4 +1,4 @@
-// Stand-in for Unity's engine (UnityEngine.UI, .EventSystems, .Events): UI components that keep their values; events invoke their listeners.
+// Stand-in for Unity's engine (UnityEngine.UI, .EventSystems): UI components; plain until the object model they rest on is in.
 namespace UnityEngine
 {
     public class Canvas : Behaviour { }
@@ -13,32 +13,20 @@ namespace UnityEngine.EventSystems
     public class EventSystem : UIBehaviour { }
 }
 
-namespace UnityEngine.Events
-{
-    public delegate void UnityAction();
-    public delegate void UnityAction<T0>(T0 arg0);
-    public class UnityEventBase { }
-    public class UnityEvent : UnityEventBase { }
-    public abstract class UnityEvent<T0> : UnityEventBase { }
-}
-
 namespace UnityEngine.UI
 {
     public class Graphic : EventSystems.UIBehaviour { }
-    public class MaskableGraphic : Graphic { }
-    public class Text : MaskableGraphic { }
-    public class Image : MaskableGraphic { }
-    public class RawImage : MaskableGraphic { }
+    public class Text : Graphic { }
+    public class Image : Graphic { }
+    public class RawImage : Graphic { }
     public class Selectable : EventSystems.UIBehaviour { }
     public class Button : Selectable { }
     public class Toggle : Selectable { }
     public class ToggleGroup : EventSystems.UIBehaviour { }
     public class Slider : Selectable { }
-    public class Scrollbar : Selectable { }
     public class InputField : Selectable { }
     public class ScrollRect : EventSystems.UIBehaviour { }
     public class CanvasScaler : EventSystems.UIBehaviour { }
     public class GraphicRaycaster : EventSystems.UIBehaviour { }
     public class Shadow : EventSystems.UIBehaviour { }
-    public class Outline : Shadow { }
 }
