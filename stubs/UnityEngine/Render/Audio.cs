@@ -20,7 +20,7 @@ namespace UnityEngine
         public Audio.AudioMixerGroup outputAudioMixerGroup { get; set; }
 
         // Playing from Play until Stop or Pause; time does not advance.
-        public bool isPlaying { get; private set; }
+        [field: System.NonSerialized] public bool isPlaying { get; private set; }
 
         public void Play() { isPlaying = true; }
         public void Stop() { isPlaying = false; }

@@ -1,5 +1,6 @@
 // Stand-in for Unity's engine (UnityEngine.Events): actions and events that really invoke their listeners.
 using System.Collections.Generic;
+using System.Runtime.CompilerServices;
 
 namespace UnityEngine.Events
 {
@@ -11,33 +12,40 @@ namespace UnityEngine.Events
 
     public abstract class UnityEventBase
     {
-        internal readonly List<System.Delegate> _calls = new List<System.Delegate>();
+        // Listeners added at run time are not part of the event's data, so a copied object starts without them, as in Unity.
+        private static readonly ConditionalWeakTable<UnityEventBase, List<System.Delegate>> s_Calls = new ConditionalWeakTable<UnityEventBase, List<System.Delegate>>();
+
+        private List<System.Delegate> Listeners
+        {
+            get { return s_Calls.GetValue(this, e => new List<System.Delegate>()); }
+        }
 
         public void RemoveAllListeners()
         {
-            _calls.Clear();
+            Listeners.Clear();
         }
 
         internal void Add(System.Delegate d)
         {
             if (d != null)
             {
-                _calls.Add(d);
+                Listeners.Add(d);
             }
         }
 
         internal void Remove(System.Delegate d)
         {
-            int i = _calls.LastIndexOf(d);
+            List<System.Delegate> calls = Listeners;
+            int i = calls.LastIndexOf(d);
             if (i >= 0)
             {
-                _calls.RemoveAt(i);
+                calls.RemoveAt(i);
             }
         }
 
         internal System.Delegate[] Calls()
         {
-            return _calls.ToArray();
+            return Listeners.ToArray();
         }
     }
 
