@@ -1,0 +1,51 @@
+// Stand-in for ParadoxNotion's MonoManager (ParadoxNotion.Services, part of NodeCanvas): a MonoBehaviour singleton whose Update raises onUpdate unless paused.
+using System;
+using UnityEngine;
+
+namespace ParadoxNotion.Services
+{
+    public class MonoManager : MonoBehaviour
+    {
+        public static bool pause;
+
+        private static MonoManager _current;
+
+        public event Action onUpdate;
+
+        /// Created on first access, on its own object that outlives scene loads.
+        public static MonoManager current
+        {
+            get
+            {
+#if UNITY_READY
+                if (_current == null)
+                {
+                    GameObject go = new GameObject("_MonoManager");
+                    DontDestroyOnLoad(go);
+                    _current = go.AddComponent<MonoManager>();
+                }
+#endif
+                return _current;
+            }
+        }
+
+        public static void ReleaseInstance()
+        {
+            if (_current != null)
+            {
+#if UNITY_READY
+                Destroy(_current.gameObject);
+#endif
+                _current = null;
+            }
+        }
+
+        private void Update()
+        {
+            if (!pause && onUpdate != null)
+            {
+                onUpdate();
+            }
+        }
+    }
+}
