@@ -1,7 +1,6 @@
 using TELRATO;
 using TELRATO.Contents;
 using UnityEngine;
-using VacuumShaders.MeshMaterializer;
 
 namespace TELRATO
 {

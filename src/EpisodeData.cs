@@ -1,6 +1,4 @@
 using UnityEngine;
-using Google.ProtocolBuffers;
-using proto;
 using LitJson;
 
 namespace TELRATO

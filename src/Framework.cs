@@ -7,13 +7,10 @@ using TELRATO.Resource;
 using TELRATO.Resource.Loader;
 using TELRATO.Resource.Preloader;
 using TELRATO.Input;
-using Google.ProtocolBuffers.Descriptors;
 using System.Security.Cryptography.X509Certificates;
 using TELRATO.Scene;
 using TELRATO.Languages;
 using System.Linq;
-using DG.Tweening.Core;
-using ProtoBuf.Meta;
 
 namespace TELRATO
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.Purchasing;
 using UnityEngine.Events;
 using NodeCanvas.Framework;
 using NodeCanvas.BehaviourTrees;

@@ -1,8 +1,6 @@
-using Table;
 using System;
 using System.Text;
 using UnityEngine;
-using ClientCommon;
 using System.Collections.Generic;
 
 namespace TELRATO

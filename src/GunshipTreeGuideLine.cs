@@ -1,7 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using GameDataEnum;
-using DG.Tweening;
 
 namespace TELRATO
 {

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using GameDataEnum;
-using DG.Tweening;
 
 namespace TELRATO
 {

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using GameDataEnum;
-using TableAccess;
 
 namespace TELRATO
 {

@@ -2,7 +2,6 @@ using System;
 using Joycity;
 using SimpleJSON;
 using LitJson;
-using Assets.Scripts.Common.Config;
 
 namespace TELRATO
 {

@@ -1,4 +1,3 @@
-using Pathfinding;
 using NodeCanvas.Framework;
 using ParadoxNotion.Design;
 

@@ -1,8 +1,6 @@
 using ParadoxNotion.Design;
 using NodeCanvas.Framework;
 using TELRATO.AI;
-using FieldExtention;
-using PMTool;
 using UnityEngine;
 
 namespace TELRATO

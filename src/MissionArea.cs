@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using IO.Swagger.Model;
 using System.Linq;
 
 namespace TELRATO

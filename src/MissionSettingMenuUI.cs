@@ -3,7 +3,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using TELRATO.Input;
 using TELRATO.Scene;
-using Data;
 using Linq = System.Linq;
 
 namespace TELRATO

@@ -1,8 +1,4 @@
 using System;
-using Table;
-using developer;
-using ClientCommon;
-using ProtocolBuffer;
 using UnityEngine.UI;
 using UnityEngine;
 

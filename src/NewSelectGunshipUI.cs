@@ -2,9 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using DG.Tweening;
-using com.ootii.Messages;
-using BansheeGz.BGSpline.Curve;
 using UnityEngine.EventSystems;
 using System.Linq;
 

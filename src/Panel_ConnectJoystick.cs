@@ -1,6 +1,5 @@
 using UnityEngine;
 using TELRATO.UI;
-using UMG;
 using TELRATO.Input;
 
 namespace TELRATO

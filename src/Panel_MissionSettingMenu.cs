@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 using TBufferType = NSLobbyPacket.NSLobbyPacket;
-using Common.BufferTableDefine;
 
 namespace TELRATO
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using DG.Tweening;
 using UnityEngine.UI;
 using TELRATO.Multiple;
 

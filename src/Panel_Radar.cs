@@ -1,6 +1,5 @@
 using TELRATO.UI;
 using TBufferType = NSLobbyPacket.NSLobbyPacket;
-using Common.BufferTableDefine;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,4 +1,3 @@
-using ClassDefine;
 using UnityEngine;
 using UnityEngine.UI;
 using TELRATO.UI;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using TELRATO.UI;
-using ClassDefine;
 
 namespace TELRATO
 {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using TELRATO.UI;
-using ClassDefine;
 using System;
 
 namespace TELRATO

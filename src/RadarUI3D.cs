@@ -1,13 +1,10 @@
 using UnityEngine;
 using System.Collections.Generic;
 using UnityEngine.UI;
-using DG.Tweening;
 
 #if UNITY_5_3_OR_NEWER
 using UnityEngine.SceneManagement;
-using ExitGames.Client.Photon;
 #else
-using Prime31;
 #endif
 
 namespace TELRATO

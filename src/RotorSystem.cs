@@ -1,4 +1,3 @@
-using CPacket;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

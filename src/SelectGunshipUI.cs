@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using System;
-using com.ootii.Cameras;
-using com.ootii.Input;
 
 namespace TELRATO
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using TELRATO;
-using com.ootii.Messages;
 using UnityEngine.UI;
 
 

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using DG.Tweening;
 using NodeCanvas.Framework;
 using ParadoxNotion.Design;
 

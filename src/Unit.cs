@@ -4,7 +4,6 @@ using System.Collections.Generic;
 
 using TELRATO.SmallTask;
 using GameDB;
-using PD.SDK;
 
 namespace TELRATO
 {

@@ -2,7 +2,6 @@ using TELRATO.Common;
 using TELRATO.UnitAI;
 using NodeCanvas.Framework;
 using ParadoxNotion.Design;
-using Sirenix.OdinInspector;
 using UnityEngine;
 using LitJson;
 

@@ -1,10 +1,8 @@
 using UnityEngine;
-using DG.Tweening;
 using TELRATO;
 #if UNITY_5_3_OR_NEWER
 using UnityEngine.SceneManagement;
 #else
-using Prime31;
 #endif
 
 namespace TELRATO

@@ -1,12 +1,10 @@
 using UnityEngine;
 using UnityEngine.UI;
-using DG.Tweening;
 using TELRATO;
 
 #if UNITY_5_3_OR_NEWER
 using UnityEngine.SceneManagement;
 #else
-using Prime31;
 #endif
 
 namespace TELRATO

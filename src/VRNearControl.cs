@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using ServerSide;
 
 /// <summary>
 /// Moves the camera's near clip plane from _base toward _min as the camera's forward vector lines

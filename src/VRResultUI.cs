@@ -1,6 +1,4 @@
 using UnityEngine;
-using DG.Tweening;
-using DG.Tweening.Plugins.Options;
 using UnityEngine.UI;
 
 namespace TELRATO

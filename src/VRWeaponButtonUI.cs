@@ -1,13 +1,11 @@
 using UnityEngine;
 using UnityEngine.UI;
-using DG.Tweening;
 using TELRATO;
 using Stores;
 
 #if UNITY_5_3_OR_NEWER
 using UnityEngine.SceneManagement;
 #else
-using Prime31;
 #endif
 
 namespace TELRATO

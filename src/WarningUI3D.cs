@@ -1,12 +1,9 @@
 using UnityEngine;
 using UnityEngine.UI;
-using DG.Tweening;
 
 #if UNITY_5_3_OR_NEWER
 using UnityEngine.SceneManagement;
-using ExitGames.Client.Photon;
 #else
-using Prime31;
 #endif
 
 namespace TELRATO

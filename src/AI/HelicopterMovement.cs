@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using Assets.Script.UI;
 using TELRATO.Common;
 using Utility = TELRATO.Common.Utility;
 

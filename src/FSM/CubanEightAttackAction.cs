@@ -1,5 +1,4 @@
 using System;
-using DG.Tweening;
 using NodeCanvas.Framework;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using TELRATO.Item;
-using BlackJack.EffectPlayer;
 
 namespace TELRATO.FSM
 {

@@ -1,9 +1,5 @@
-using BlackJack.EffectPlayer;
-using Effect;
-using Effect.System;
 using TELRATO.Data;
 using UnityEngine;
-using PathologicalGames;
 
 namespace TELRATO.FSM
 {

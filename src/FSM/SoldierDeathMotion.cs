@@ -1,7 +1,6 @@
 using TELRATO.Data;
 using System;
 using UnityEngine;
-using PathologicalGames;
 namespace TELRATO.FSM
 {
 	public class SoldierDeathMotion : ActionTask<AIAgent>

@@ -1,6 +1,5 @@
 using TELRATO.AI;
 using UnityEngine;
-using BlackJack.EffectPlayer;
 namespace TELRATO.FSM
 {
 	public class StrafeAttackAction : ActionTask<AIAgent>

@@ -1,6 +1,5 @@
 using UnityEngine;
 using LitJson;
-using IO.Swagger.Model;
 namespace TELRATO.Online
 {
     public class LoadDataReceive : ReceivePacket

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 using TELRATO.Databases;
-using Welmeza.PlayerData.Asset;
 using TELRATO.Cls;
 
 namespace TELRATO.Contents.UI

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Gartatra.Localization;
 
 namespace TELRATO.Contents.UI
 {

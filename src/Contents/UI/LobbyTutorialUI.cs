@@ -1,5 +1,4 @@
 using UnityEngine;
-using Gartatra.Localization;
 
 namespace TELRATO.Contents.UI
 {

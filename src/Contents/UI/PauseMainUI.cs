@@ -2,8 +2,6 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using TELRATO;
 using TABLE;
-using CODE;
-using Keiwando.Nfc;
 using TELRATO.Scene;
 
 using TELRATO.UI;

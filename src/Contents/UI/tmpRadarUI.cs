@@ -1,8 +1,6 @@
 using UnityEngine;
 using TELRATO;
 using TABLE;
-using CODE;
-using Keiwando.Nfc;
 
 using TELRATO.UI;
 

@@ -7,9 +7,7 @@ using TELRATO.Resource.Pool;
 using TELRATO.Resource.Preloader;
 using TELRATO.Command;
 using TELRATO.Touch;
-using Paradox;
 using ParadoxNotion.Services;
-using InGame;
 
 namespace TELRATO.Scene.Switcher
 {

@@ -5,7 +5,6 @@ using TELRATO.Resource.Pool;
 using TELRATO.Resource.Preloader;
 using TELRATO.Command;
 using TELRATO.Touch;
-using Paradox;
 using ParadoxNotion.Services;
 
 namespace TELRATO.Scene.Switcher
