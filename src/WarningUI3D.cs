@@ -35,7 +35,7 @@ namespace TELRATO
 
         private void Update()
         {
-            if (Input.GetKeyDown(KeyCode.I))
+            if (UnityEngine.Input.GetKeyDown(KeyCode.I))
             {
             }
             
