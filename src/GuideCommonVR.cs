@@ -4,7 +4,6 @@ using NodeCanvas.Framework;
 using NodeCanvas.BehaviourTrees;
 using ParadoxNotion.Design;
 
-using Debug = ENGINE.Debug;
 
 namespace TELRATO
 {

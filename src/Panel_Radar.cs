@@ -1,5 +1,4 @@
 using TELRATO.UI;
-using TBufferType = NSLobbyPacket.NSLobbyPacket;
 using UnityEngine;
 using UnityEngine.UI;
 
