@@ -1,12 +1,10 @@
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.Purchasing;
 using UnityEngine.Events;
 using NodeCanvas.Framework;
 using NodeCanvas.BehaviourTrees;
 using ParadoxNotion.Design;
 
-using Debug = ENGINE.Debug;
 using TELRATO.Input;
 
 namespace TELRATO

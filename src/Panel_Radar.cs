@@ -1,6 +1,4 @@
 using TELRATO.UI;
-using TBufferType = NSLobbyPacket.NSLobbyPacket;
-using Common.BufferTableDefine;
 using UnityEngine;
 using UnityEngine.UI;
 
