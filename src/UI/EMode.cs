@@ -1,0 +1,8 @@
+namespace TELRATO.UI
+{
+    public enum EMode
+    {
+        Mobile,
+        VR,
+    }
+}
