@@ -33,6 +33,12 @@ namespace TELRATO.UI
         public Sprite[] _spriteAllyRadarPoint;
         public Sprite[] _spriteEnemyRadarPoint;
         public Sprite _sprAreaRadarPoint;
+        /// <summary>
+        /// In-game tutorial images, indexed by InGameTutorialUI's step enums (NONE = 0 has none).
+        /// </summary>
+        public Sprite[] _spriteTutorialStep;
+        public Sprite[] _spriteTutorialDaydreamStep;
+        public Sprite[] _spriteTutorialArcadeStep;
 
         /// <summary>
         /// Weapon icons, one list per weapon kind.
