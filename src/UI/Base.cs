@@ -1,3 +1,6 @@
+using UnityEngine;
+using UnityEngine.UI;
+
 namespace TELRATO.UI
 {
     /// <summary>
@@ -15,6 +18,9 @@ namespace TELRATO.UI
         protected T _panel;
         protected CanvasType _canvasType = CanvasType.eSSO;
 
+        private Graphic[] _effectGraphics;
+        private float[] _effectAlpha;
+
         public virtual bool Load()
         {
             string name = IsVRMode() ? panelVRName : panelName;
@@ -31,6 +37,7 @@ namespace TELRATO.UI
             }
 
             _canvasType = GetCanvasType(name);
+            _effectGraphics = null;
             UIManager.instance.Attach(_panel, bov, _canvasType);
 
             _panel._onLast = OnLast;
@@ -168,6 +175,38 @@ namespace TELRATO.UI
         public virtual bool OnSwipeY(float intensity)
         {
             return true;
+        }
+
+        /// <summary>
+        /// Fades the panel: colorDelta multiplies the alpha each image and text had on the first
+        /// call (1 restores it, 0 hides).
+        /// </summary>
+        public void UpdateEffect(float colorDelta)
+        {
+            if (IsLoaded() == false)
+            {
+                return;
+            }
+
+            if (_effectGraphics == null)
+            {
+                _effectGraphics = _panel.GetComponentsInChildren<Graphic>(true);
+                _effectAlpha = new float[_effectGraphics.Length];
+                for (int i = 0; i < _effectGraphics.Length; ++i)
+                {
+                    _effectAlpha[i] = _effectGraphics[i].color.a;
+                }
+            }
+
+            for (int i = 0; i < _effectGraphics.Length; ++i)
+            {
+                if (_effectGraphics[i] != null)
+                {
+                    Color col = _effectGraphics[i].color;
+                    col.a = colorDelta * _effectAlpha[i];
+                    _effectGraphics[i].color = col;
+                }
+            }
         }
 
         public bool IsVisible()
