@@ -23,6 +23,12 @@ namespace TELRATO.UI
 
         public virtual bool Load()
         {
+            // A loaded panel is kept; Load again does not make a second one.
+            if (IsLoaded())
+            {
+                return true;
+            }
+
             string name = IsVRMode() ? panelVRName : panelName;
             // A wrapper with no name for the current mode has nothing to show.
             if (string.IsNullOrEmpty(name))
@@ -35,6 +41,10 @@ namespace TELRATO.UI
             {
                 return false;
             }
+
+            // Loading does not show: the panel stays hidden until Show.
+            _panel._gameObject = _panel.gameObject;
+            _panel.gameObject.SetActive(false);
 
             _canvasType = GetCanvasType(name);
             _effectGraphics = null;
