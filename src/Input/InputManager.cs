@@ -70,8 +70,8 @@ namespace TELRATO.Input
         public void Initialize()
         {
             // Each command once, in value order; aliases (NONE, WeaponReplacement1) are not
-            // repeated.
-            _commandList = _command._commandList.Distinct().ToList();
+            // repeated and None is no command.
+            _commandList = _command._commandList.Where(command => command != ECommand.None).Distinct().ToList();
             _gameCommandList = _commandList.Where(command => _command._uiCommandList.Contains(command) == false).ToList();
 
             SetAllUse(true);
@@ -135,7 +135,7 @@ namespace TELRATO.Input
             T mapping = ResourceManager.instance.LoadResource<T>("input_" + deviceType.ToString(), false, false);
             if (mapping == null)
             {
-                Debug.LogError("Input mapping not found : " + deviceType.ToString());
+                Debug.LogWarning("Input mapping not found : " + deviceType.ToString());
                 return;
             }
 
