@@ -24,7 +24,7 @@ namespace TELRATO
         {
             for (int i = 0; i < UnityEngine.Input.touchCount; ++i)
             {
-                Touch touch = UnityEngine.Input.GetTouch(i);
+                UnityEngine.Touch touch = UnityEngine.Input.GetTouch(i);
                 if (touch.phase != TouchPhase.Moved)
                 {
                     continue;
