@@ -126,8 +126,14 @@ namespace TELRATO.Input
             AddDevice<Gamepad>(Device.EType.SteelSeries);
             AddDevice<StandAlone>(Device.EType.StandAlone);
 
+            // Without a device of the platform's own kind, the first one made is used.
+            if (FindDevice(mainType) == null && _devices.Count > 0)
+            {
+                mainType = _devices[0]._deviceType;
+            }
+
             _currentType = Device.EType.None;
-            SetInputDevice(mainType);
+            UseDevice(mainType);
         }
 
         private void AddDevice<T>(Device.EType deviceType) where T : Device.Mapping.Base
@@ -192,6 +198,14 @@ namespace TELRATO.Input
                 RunGameCommandExecuteValueZero();
             }
 
+            UseDevice(deviceType);
+        }
+
+        /// <summary>
+        /// Rebuilds the set of devices read: all but the Daydream mapping not chosen.
+        /// </summary>
+        private void UseDevice(Device.EType deviceType)
+        {
             _currentType = deviceType;
 
             _input.Clear();
