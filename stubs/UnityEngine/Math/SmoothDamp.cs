@@ -1,5 +1,4 @@
 // Stand-in for Unity's engine (UnityEngine): the SmoothDamp forms that step by the frame's Time.deltaTime.
-#if CORE_READY
 namespace UnityEngine
 {
     public static partial class Mathf
@@ -23,4 +22,3 @@ namespace UnityEngine
         }
     }
 }
-#endif

@@ -1,6 +1,5 @@
 // Stand-in for Unity's engine (UnityEngine): physics queries against the sphere, box and capsule colliders in the scene
 // (world position, rotation and scale of their transforms, layers), CharacterController.Move, and the trigger messages.
-#if CORE_READY
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
@@ -536,4 +535,3 @@ namespace UnityEngine
         }
     }
 }
-#endif
