@@ -147,6 +147,26 @@ namespace UnityEngine
             return true;
         }
 
+        static bool RayMeetsBounds(Bounds b, Vector3 origin, Vector3 dir, float maxDistance)
+        {
+            Vector3 lo = b.min, hi = b.max;
+            float tNear = 0f, tFar = maxDistance;
+            for (int i = 0; i < 3; i++)
+            {
+                if (Math.Abs(dir[i]) < 1E-12f)
+                {
+                    if (origin[i] < lo[i] || origin[i] > hi[i]) return false;
+                    continue;
+                }
+                float t1 = (lo[i] - origin[i]) / dir[i], t2 = (hi[i] - origin[i]) / dir[i];
+                if (t1 > t2) { float tmp = t1; t1 = t2; t2 = tmp; }
+                tNear = Math.Max(tNear, t1);
+                tFar = Math.Min(tFar, t2);
+                if (tNear > tFar) return false;
+            }
+            return true;
+        }
+
         // Where a ray (unit direction) from outside enters the shape within maxDistance.
         public static bool Raycast(PhysicsShape s, Vector3 origin, Vector3 dir, float maxDistance, out float distance, out Vector3 normal)
         {
@@ -179,6 +199,7 @@ namespace UnityEngine
                 normal = s.rotation * n;
                 return true;
             }
+            if (!RayMeetsBounds(s.bounds, origin, dir, maxDistance)) return false;
             if (s.CoreDistance(origin) <= s.radius) return false;
             float reach = Math.Max(Vector3.Dot(s.p0 - origin, dir), Vector3.Dot(s.p1 - origin, dir));
             float end = Math.Min(maxDistance, reach);
@@ -491,9 +512,9 @@ namespace UnityEngine
                     Collider a = live[i], b = live[j];
                     if (!a.isTrigger && !b.isTrigger) continue;
                     if (a.gameObject == b.gameObject) continue;
+                    if (!PhysicsGeometry.Overlap(shapes[i], shapes[j])) continue;
                     Rigidbody ra = a.attachedRigidbody;
                     if (ra != null && ra == b.attachedRigidbody) continue;
-                    if (!PhysicsGeometry.Overlap(shapes[i], shapes[j])) continue;
                     Pair p = new Pair(a, b);
                     if (now.Add(p)) order.Add(p);
                 }
