@@ -4,6 +4,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
+    [Serializable]
     public struct Keyframe
     {
         public float time, value, inTangent, outTangent;
@@ -15,7 +16,7 @@ namespace UnityEngine
     [Serializable]
     public class AnimationCurve
     {
-        readonly List<Keyframe> _keys = new List<Keyframe>();
+        [SerializeField] List<Keyframe> _keys = new List<Keyframe>();
 
         public AnimationCurve() { }
         public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
@@ -30,8 +31,6 @@ namespace UnityEngine
                 _keys.Sort((a, b) => a.time.CompareTo(b.time));
             }
         }
-
-        public int length => _keys.Count;
 
         public int AddKey(float time, float value) => AddKey(new Keyframe(time, value));
 
@@ -60,17 +59,6 @@ namespace UnityEngine
             float m0 = k0.outTangent * dt, m1 = k1.inTangent * dt;
             if (float.IsInfinity(m0) || float.IsInfinity(m1)) return k0.value;
             return (2f * t3 - 3f * t2 + 1f) * k0.value + (t3 - 2f * t2 + t) * m0 + (-2f * t3 + 3f * t2) * k1.value + (t3 - t2) * m1;
-        }
-
-        public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
-        {
-            float slope = timeEnd != timeStart ? (valueEnd - valueStart) / (timeEnd - timeStart) : 0f;
-            return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, slope), new Keyframe(timeEnd, valueEnd, slope, 0f));
-        }
-
-        public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
-        {
-            return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, 0f), new Keyframe(timeEnd, valueEnd, 0f, 0f));
         }
     }
 }

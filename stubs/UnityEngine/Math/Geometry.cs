@@ -6,7 +6,7 @@ namespace UnityEngine
 {
     public struct Rect
     {
-        float _x, _y, _width, _height;
+        [SerializeField] float _x, _y, _width, _height;
 
         public Rect(float x, float y, float width, float height) { _x = x; _y = y; _width = width; _height = height; }
         public Rect(Vector2 position, Vector2 size) { _x = position.x; _y = position.y; _width = size.x; _height = size.y; }
@@ -41,7 +41,7 @@ namespace UnityEngine
 
     public struct Bounds
     {
-        Vector3 _center, _extents;
+        [SerializeField] Vector3 _center, _extents;
 
         public Bounds(Vector3 center, Vector3 size) { _center = center; _extents = size * 0.5f; }
 
@@ -62,7 +62,7 @@ namespace UnityEngine
 
     public struct Ray
     {
-        Vector3 _origin, _direction;
+        [SerializeField] Vector3 _origin, _direction;
 
         public Ray(Vector3 origin, Vector3 direction) { _origin = origin; _direction = direction.normalized; }
 

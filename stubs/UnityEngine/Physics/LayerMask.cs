@@ -17,7 +17,7 @@ namespace UnityEngine
             "Trigger", "SpecialItem", "AntiCollision", "VR UI Mission", "UI SystemMsg", "", "", "",
         };
 
-        int _mask;
+        [SerializeField] int _mask;
 
         public int value { get { return _mask; } set { _mask = value; } }
 
