@@ -74,13 +74,9 @@ namespace Welmeza
         // The receiver of native events lives on its own object, kept across scenes.
         static DradevoManager Create()
         {
-#if UNITY_READY
             GameObject go = new GameObject("DradevoManager");
             DontDestroyOnLoad(go);
             return go.AddComponent<DradevoManager>();
-#else
-            return new DradevoManager();
-#endif
         }
 
         // Each setup checks the device's account again and reports it as OnDuplicateAccount.

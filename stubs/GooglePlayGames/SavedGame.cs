@@ -91,11 +91,7 @@ namespace GooglePlayGames.BasicApi.SavedGame
         {
             get
             {
-#if UNITY_READY
                 return Path.Combine(UnityEngine.Application.persistentDataPath, "SavedGames");
-#else
-                throw new InvalidOperationException("persistentDataPath is not there yet");
-#endif
             }
         }
 
