@@ -1,11 +1,14 @@
 using System.Collections.Generic;
 using UnityEngine;
+using Welmeza;
+using Welmeza.Billing;
 
 namespace TELRATO
 {
     /// <summary>
-    /// In-app purchases: product 1 and product 2 (the full-game package). A product counts as
-    /// owned only after the store confirms its purchase; with no store nothing is ever bought.
+    /// In-app purchases through the publisher's billing: product 1 and product 2 (the full-game
+    /// package). A product counts as owned only when the store reports it bought, either from the
+    /// inventory read once billing is set up for the signed-in user, or from a completed purchase.
     /// </summary>
     public class IAPManager : Singleton<IAPManager>
     {
@@ -15,8 +18,27 @@ namespace TELRATO
         private HashSet<string> _ownedProducts = new HashSet<string>();
         private string _product2Price = string.Empty;
 
+        // Billing is set up for one signed-in user; a failed setup is not retried for that user.
+        private long _setupUserKey = 0;
+        private bool _setup = false;
+        private bool _setupRequested = false;
+
+        private void Update()
+        {
+            LocalUser localUser = DradevoUser.Instance.LocalUser;
+            if (localUser == null)
+            {
+                return;
+            }
+
+            if (_setupRequested == false || _setupUserKey != localUser.userKey)
+            {
+                Setup(null);
+            }
+        }
+
         /// <summary>
-        /// True once either product has been bought.
+        /// True once either product is owned.
         /// </summary>
         public bool HasProduct()
         {
@@ -65,10 +87,87 @@ namespace TELRATO
             contents._missionSettingMenuUI.CheckPurchaseUI();
         }
 
+        /// <summary>
+        /// Sets billing up for the signed-in user, then reads which products are owned.
+        /// </summary>
+        private void Setup(System.Action<bool> result)
+        {
+            LocalUser localUser = DradevoUser.Instance.LocalUser;
+            if (localUser == null)
+            {
+                _setup = false;
+                if (result != null)
+                {
+                    result(false);
+                }
+                return;
+            }
+
+            if (_setup && _setupUserKey == localUser.userKey)
+            {
+                if (result != null)
+                {
+                    result(true);
+                }
+                return;
+            }
+
+            _setupRequested = true;
+            _setupUserKey = localUser.userKey;
+            _setup = false;
+            _ownedProducts.Clear();
+
+            DradevoInAppManager.StartSetup(localUser.userKey.ToString(), (bool success, DradevoException exception) =>
+            {
+                _setup = success && exception == null;
+                if (_setup)
+                {
+                    QueryProduct(PRODUCT_1);
+                    QueryProduct(PRODUCT_2);
+                }
+
+                if (result != null)
+                {
+                    result(_setup);
+                }
+            });
+        }
+
+        private void QueryProduct(string productId)
+        {
+            List<string> skuList = new List<string>();
+            skuList.Add(productId);
+
+            DradevoInAppManager.QueryInventory(skuList, (DradevoInventory inventory, DradevoException exception) =>
+            {
+                if (exception != null || inventory == null)
+                {
+                    return;
+                }
+
+                // Only owned products come back, so any item means this one is owned.
+                if (inventory.getInventory().Count > 0 && _ownedProducts.Add(productId))
+                {
+                    CheckIApUI(false);
+                }
+            });
+        }
+
         private void BuyProduct(string productId)
         {
-            // No store is connected, so the purchase is not made.
-            OnPurchaseResult(productId, false);
+            Setup((bool ready) =>
+            {
+                if (ready == false)
+                {
+                    OnPurchaseResult(productId, false);
+                    return;
+                }
+
+                DradevoInAppManager.BuyItem(productId, 0, null, (string paymentKey, DradevoException exception) =>
+                {
+                    OnPurchaseResult(productId, exception == null && string.IsNullOrEmpty(paymentKey) == false);
+                });
+            });
         }
 
         private void OnPurchaseResult(string productId, bool success)
