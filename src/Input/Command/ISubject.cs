@@ -1,6 +1,4 @@
-using TELRATO.Input.Command;
-
-namespace TELRATO.Input
+namespace TELRATO.Input.Command
 {
     /// <summary>
     /// Keeps the commands that observe one input source.
