@@ -6,7 +6,5 @@ namespace TELRATO.Input.Command
     public interface ISubject
     {
         void RegisterObserver(ICommand observer);
-        void RemoveObserver(ICommand observer);
-        void ClearObserver();
     }
 }
