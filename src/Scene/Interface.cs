@@ -1,13 +1,9 @@
 namespace TELRATO.Scene
 {
     /// <summary>
-    /// What the scene manager runs on the current scene: Enter after a switch, Execute each frame,
-    /// Exit before the next switch.
+    /// Marks a scene object; the scene manager drives it through Scene.Base.
     /// </summary>
     public interface Interface
     {
-        void Enter();
-        void Execute();
-        void Exit();
     }
 }

@@ -1,13 +1,10 @@
 namespace TELRATO.Resource.Loader
 {
     /// <summary>
-    /// Which loader serves resources: Resources folder, asset bundles, or asset bundles loaded
-    /// asynchronously.
+    /// Which loader serves resources (named after the loader classes).
     /// </summary>
     public enum EType
     {
-        Resource,
-        Assetbundle,
         AssetbundleAsync,
     }
 }
