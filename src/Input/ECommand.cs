@@ -47,7 +47,5 @@ namespace TELRATO.Input
         WeaponReplacement1 = WeaponReplacement,
         WeaponReplacement2,
         WeaponReplacement3,
-        WeaponReplacement4,
-        WeaponReplacement5,
     }
 }
