@@ -8,13 +8,19 @@ namespace TELRATO.Contents.UI
     public class VrHudUIStatus : Base<Panel_VRHUDStatus>
     {
         /// <summary>
-        /// Skill of the gunship; set before the HUD shows, the gauge takes it on Show.
+        /// Skill of the gunship; the gauge takes it on Show or on its next update.
         /// </summary>
         public PlayerUnitSkillData _SkillData;
+        private PlayerUnitSkillData _gaugeSkillData;
 
         public VrHudUIStatus()
         {
             panelVRName = "ui_Panel_VRHUDStatus_WS";
+        }
+
+        public override void OnLoadPanel()
+        {
+            _gaugeSkillData = null;
         }
 
         public override void Show()
@@ -24,8 +30,7 @@ namespace TELRATO.Contents.UI
             if (_panel == null)
                 return;
 
-            if (_SkillData != null)
-                _panel.SkillGauge.Init(_SkillData);
+            CheckSkillGauge();
         }
 
         public void SetGauge(float hpRate, float shieldRate)
@@ -50,6 +55,7 @@ namespace TELRATO.Contents.UI
             if (_panel == null)
                 return;
 
+            CheckSkillGauge();
             _panel.SkillGauge.SetState(state);
         }
 
@@ -58,7 +64,17 @@ namespace TELRATO.Contents.UI
             if (_panel == null)
                 return;
 
+            CheckSkillGauge();
             _panel.SkillGauge.SetRate(rate);
+        }
+
+        private void CheckSkillGauge()
+        {
+            if (_SkillData == null || _SkillData == _gaugeSkillData)
+                return;
+
+            _panel.SkillGauge.Init(_SkillData);
+            _gaugeSkillData = _SkillData;
         }
 
         public void SetActive(bool active)
