@@ -31,18 +31,22 @@ namespace TELRATO.Contents.UI
         }
 
         /// <summary>
-        /// isIn false keeps the object tracked but shows no arrow and no radar dot for it.
+        /// Only objects with a Unit are marked, as the arrows follow the unit's visibility. isIn
+        /// false keeps the object tracked but shows no arrow and no radar dot for it.
         /// </summary>
         public void AddMissionAssistObj(GameObject obj, ETeam team, bool isIn)
         {
             if (obj == null)
                 return;
 
+            Unit unit = obj.GetComponent<Unit>();
+            if (unit == null)
+                return;
+
             _targetIndicatorWS.AddMissionAssistObj(obj, team, isIn);
 
             RadarUI radar = GetRadar();
-            Unit unit = obj.GetComponent<Unit>();
-            if (radar != null && unit != null && isIn)
+            if (radar != null && isIn)
             {
                 radar.EnterAssistData(unit);
             }
