@@ -116,7 +116,7 @@ namespace TELRATO
 			RemoveAssistUI();
 			int total = listGameObject.Count;
 
-			MissionAssistUI assistUI = ContentsManager.instance._missionAssistUI;
+			Contents.UI.MissionAssistUI assistUI = ContentsManager.instance._missionAssistUI;
 			if(assistUI == null)
 				return ;
 			
@@ -134,7 +134,7 @@ namespace TELRATO
 
 			int total = listGameObject.Count;
 			
-			MissionAssistUI assistUI = ContentsManager.instance._missionAssistUI;
+			Contents.UI.MissionAssistUI assistUI = ContentsManager.instance._missionAssistUI;
 			if(assistUI == null)
 				return ;
 			

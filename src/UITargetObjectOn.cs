@@ -17,7 +17,7 @@ namespace TELRATO
 
 		protected override void OnExecute() 
 		{
-			MissionAssistUI assistUI = ContentsManager.instance._missionAssistUI;
+			Contents.UI.MissionAssistUI assistUI = ContentsManager.instance._missionAssistUI;
 			// If the assist UI is missing, the task returns without calling EndAction.
 			if(assistUI == null)
 				return ;
