@@ -207,7 +207,7 @@ namespace TELRATO
             }
             return soundSource;
         }
-        public SoundSource Play(string name, bool bLoop, bool bOneShot, Vector3? pos = null)
+        public SoundSource Play(string name, bool bLoop = false, bool bOneShot = true, Vector3? pos = null)
         {
 
             // Passing a position is what makes the sound 3D.
@@ -237,7 +237,7 @@ namespace TELRATO
             }
             return soundSource;
         }
-        public SoundSource Play(string name, EAudioGroup audioGroup, bool bLoop, bool bOneShot, Vector3? pos = null)
+        public SoundSource Play(string name, EAudioGroup audioGroup, bool bLoop = false, bool bOneShot = true, Vector3? pos = null)
         {
             //해당 오디오 클립을 플레이 할 수 있는 SoundSource 객체를 로드한다.
             SoundSource source = this.GetSound(name, audioGroup, bLoop, bOneShot, pos.HasValue);
@@ -259,7 +259,7 @@ namespace TELRATO
             return source;
         }
 
-        public SoundSource Play(SoundSource source, EAudioGroup audioGroup, bool bLoop, bool bOneShot, Vector3? pos = null)
+        public SoundSource Play(SoundSource source, EAudioGroup audioGroup, bool bLoop = false, bool bOneShot = true, Vector3? pos = null)
         {
             if (source != null)
             {
