@@ -12,6 +12,18 @@ namespace UnityEngine
         public RenderMode renderMode { get; set; }
         public Camera worldCamera { get; set; }
         public int sortingOrder { get; set; }
+
+        // A root canvas drawn over the screen covers the screen, as Unity places it.
+        internal void FitScreen()
+        {
+            RectTransform rt = transform as RectTransform;
+            if (renderMode != RenderMode.ScreenSpaceOverlay || rt == null || rt.parent != null)
+            {
+                return;
+            }
+            rt.sizeDelta = new Vector2(Screen.width, Screen.height);
+            rt.position = new Vector3(Screen.width * 0.5f, Screen.height * 0.5f, 0f);
+        }
     }
 
     public static class RectTransformUtility
@@ -87,6 +99,11 @@ namespace UnityEngine.UI
         // later in the hierarchy is drawn on top and comes first.
         public override void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList)
         {
+            Canvas canvas = GetComponent<Canvas>();
+            if (canvas != null)
+            {
+                canvas.FitScreen();
+            }
             Camera cam = eventCamera;
             Graphic[] graphics = GetComponentsInChildren<Graphic>();
             var hits = new List<RaycastResult>();
