@@ -32,8 +32,12 @@ namespace UnityEngine.Audio
 {
     public class AudioMixer : Object
     {
-        private readonly Dictionary<string, float> _params = new Dictionary<string, float>();
-        private readonly List<AudioMixerGroup> _groups = new List<AudioMixerGroup>();
+        // The mixer's data: the path of each group ("Master", "Master/Music", ...) in the mixer's
+        // order, read from the asset's file when there is one.
+        [SerializeField] private string[] m_Groups = new string[0];
+
+        [System.NonSerialized] private readonly Dictionary<string, float> _params = new Dictionary<string, float>();
+        [System.NonSerialized] private List<AudioMixerGroup> _groups;
 
         public bool SetFloat(string name, float value)
         {
@@ -51,13 +55,22 @@ namespace UnityEngine.Audio
             return _params.Remove(name);
         }
 
-        // The groups named by the path or under it; a group asked for that does not exist yet is made.
+        // The groups at the path or under it, in the mixer's order; a path the mixer does not
+        // have yet gets a group of that name.
         public AudioMixerGroup[] FindMatchingGroups(string subPath)
         {
-            var found = _groups.FindAll(g => g.name == subPath || g.name.StartsWith(subPath + "/"));
+            if (_groups == null)
+            {
+                _groups = new List<AudioMixerGroup>();
+                foreach (string path in m_Groups ?? new string[0])
+                {
+                    _groups.Add(new AudioMixerGroup(this, path));
+                }
+            }
+            var found = _groups.FindAll(g => g.path == subPath || g.path.StartsWith(subPath + "/"));
             if (found.Count == 0)
             {
-                var g = new AudioMixerGroup(this) { name = subPath };
+                var g = new AudioMixerGroup(this, subPath);
                 _groups.Add(g);
                 found.Add(g);
             }
@@ -67,12 +80,15 @@ namespace UnityEngine.Audio
 
     public class AudioMixerGroup : Object
     {
-        internal AudioMixerGroup(AudioMixer mixer)
+        internal AudioMixerGroup(AudioMixer mixer, string path)
         {
             audioMixer = mixer;
+            this.path = path;
+            name = path.Substring(path.LastIndexOf('/') + 1);
         }
 
         public AudioMixer audioMixer { get; private set; }
+        internal string path { get; private set; }
     }
 
     public class AudioMixerSnapshot : Object
