@@ -118,7 +118,7 @@ namespace UnityEngine.UI
                 {
                     continue;
                 }
-                hits.Add(new RaycastResult { gameObject = g.gameObject, module = this, depth = i });
+                hits.Add(new RaycastResult { gameObject = g.gameObject, module = this, depth = i, sortingOrder = canvas != null ? canvas.sortingOrder : 0 });
             }
             hits.Sort((a, b) => b.depth.CompareTo(a.depth));
             resultAppendList.AddRange(hits);

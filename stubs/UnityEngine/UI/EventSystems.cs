@@ -143,6 +143,7 @@ namespace UnityEngine.EventSystems
         public BaseRaycaster module { get; set; }
         public float distance { get; set; }
         public int depth { get; set; }
+        public int sortingOrder { get; set; }
     }
 
     public abstract class BaseRaycaster : UIBehaviour
@@ -169,29 +170,20 @@ namespace UnityEngine.EventSystems
         }
     }
 
-    public abstract class BaseInputModule : UIBehaviour { }
-
-    public abstract class PointerInputModule : BaseInputModule { }
-
     public class EventSystem : UIBehaviour
     {
         private static readonly List<EventSystem> s_Systems = new List<EventSystem>();
         [System.NonSerialized] private GameObject _selected;
 
+        // The first enabled event system still alive.
         public static EventSystem current
         {
-            get { return s_Systems.Count > 0 ? s_Systems[0] : null; }
-            set
+            get
             {
-                s_Systems.Remove(value);
-                if (value != null)
-                {
-                    s_Systems.Insert(0, value);
-                }
+                s_Systems.RemoveAll(s => s == null);
+                return s_Systems.Count > 0 ? s_Systems[0] : null;
             }
         }
-
-        public GameObject currentSelectedGameObject { get { return _selected; } }
 
         public void SetSelectedGameObject(GameObject selected)
         {
@@ -216,7 +208,10 @@ namespace UnityEngine.EventSystems
                     r.Raycast(eventData, raycastResults);
                 }
             }
-            raycastResults.Sort((a, b) => a.distance != b.distance ? a.distance.CompareTo(b.distance) : b.depth.CompareTo(a.depth));
+            raycastResults.Sort((a, b) =>
+                a.sortingOrder != b.sortingOrder ? b.sortingOrder.CompareTo(a.sortingOrder)
+                : a.depth != b.depth ? b.depth.CompareTo(a.depth)
+                : a.distance.CompareTo(b.distance));
         }
 
         protected override void OnEnable()
