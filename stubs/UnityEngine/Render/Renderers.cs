@@ -23,7 +23,7 @@ namespace UnityEngine
             set { sharedMaterials = new Material[] { value }; }
         }
 
-        public Material[] sharedMaterials
+        private Material[] sharedMaterials
         {
             get { return (Material[])_shared.Clone(); }
             set { _shared = value == null ? new Material[0] : (Material[])value.Clone(); _instanced = false; }
@@ -76,8 +76,6 @@ namespace UnityEngine
     public class MeshFilter : Component
     {
         private Mesh _mesh;
-
-        public Mesh sharedMesh { get { return _mesh; } set { _mesh = value; } }
 
         public Mesh mesh
         {
@@ -163,8 +161,6 @@ namespace UnityEngine
         {
             return _floats.ContainsKey(nameID) || _colors.ContainsKey(nameID) || _textures.ContainsKey(nameID) || _offsets.ContainsKey(nameID);
         }
-
-        public bool HasProperty(string name) { return HasProperty(Shader.PropertyToID(name)); }
 
         public void SetFloat(int nameID, float value) { _floats[nameID] = value; }
         public void SetFloat(string name, float value) { SetFloat(Shader.PropertyToID(name), value); }
