@@ -66,9 +66,7 @@ namespace CinemaDirector
             {
                 return;
             }
-#if UNITY_READY
             RunningTime += Time.deltaTime;
-#endif
             if (RunningTime >= Duration)
             {
                 Finish();

@@ -83,12 +83,10 @@ namespace NodeCanvas.Framework
                 {
                     resolved = newAgent;
                 }
-#if UNITY_READY
                 else
                 {
                     resolved = newAgent.GetComponent(agentType);
                 }
-#endif
             }
 
             if (!ReferenceEquals(resolved, _agent))
@@ -119,9 +117,7 @@ namespace NodeCanvas.Framework
 
         private static void LogError(string message)
         {
-#if UNITY_READY
             Debug.LogError(message);
-#endif
         }
 
         private IEnumerable<FieldInfo> ParameterFields()

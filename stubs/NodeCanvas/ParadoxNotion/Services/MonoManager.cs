@@ -17,14 +17,12 @@ namespace ParadoxNotion.Services
         {
             get
             {
-#if UNITY_READY
                 if (_current == null)
                 {
                     GameObject go = new GameObject("_MonoManager");
                     DontDestroyOnLoad(go);
                     _current = go.AddComponent<MonoManager>();
                 }
-#endif
                 return _current;
             }
         }
@@ -33,9 +31,8 @@ namespace ParadoxNotion.Services
         {
             if (_current != null)
             {
-#if UNITY_READY
+                _current.onUpdate = null;
                 Destroy(_current.gameObject);
-#endif
                 _current = null;
             }
         }
