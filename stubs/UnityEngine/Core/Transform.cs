@@ -53,6 +53,26 @@ namespace UnityEngine
         public Vector3 up { get { return TMath.Rotate(rotation, new Vector3(0f, 1f, 0f)); } set { rotation = TMath.FromTo(new Vector3(0f, 1f, 0f), value); } }
 
 
+        // Filled through Matrix4x4's m00..m33 fields where the maths stand-in has them.
+        public Matrix4x4 localToWorldMatrix
+        {
+            get
+            {
+                var r = rotation;
+                var s = lossyScale;
+                var p = position;
+                var cx = TMath.Mul(TMath.Rotate(r, new Vector3(1f, 0f, 0f)), s.x);
+                var cy = TMath.Mul(TMath.Rotate(r, new Vector3(0f, 1f, 0f)), s.y);
+                var cz = TMath.Mul(TMath.Rotate(r, new Vector3(0f, 0f, 1f)), s.z);
+                object m = default(Matrix4x4);
+                float[,] v = { { cx.x, cy.x, cz.x, p.x }, { cx.y, cy.y, cz.y, p.y }, { cx.z, cy.z, cz.z, p.z }, { 0f, 0f, 0f, 1f } };
+                for (int i = 0; i < 4; i++)
+                    for (int j = 0; j < 4; j++)
+                        typeof(Matrix4x4).GetField("m" + i + j)?.SetValue(m, v[i, j]);
+                return (Matrix4x4)m;
+            }
+        }
+
         public Transform parent { get { return m_Parent; } set { SetParent(value, true); } }
         public Transform root { get { var t = this; while (t.m_Parent != null) t = t.m_Parent; return t; } }
         public int childCount { get { return m_Children.Count; } }
