@@ -1,8 +1,6 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using TBufferType = NSLobbyPacket.NSLobbyPacket;
-using Common.BufferTableDefine;
 
 namespace TELRATO
 {
