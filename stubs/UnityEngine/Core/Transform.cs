@@ -337,13 +337,12 @@ namespace UnityEngine
 
         public void ForceUpdateRectTransforms() { }
 
-        // The rectangle in local space; built through Rect's (x, y, width, height) constructor.
         public Rect rect
         {
             get
             {
                 var s = Size();
-                return (Rect)Activator.CreateInstance(typeof(Rect), -m_Pivot.x * s.x, -m_Pivot.y * s.y, s.x, s.y);
+                return new Rect(-m_Pivot.x * s.x, -m_Pivot.y * s.y, s.x, s.y);
             }
         }
     }
