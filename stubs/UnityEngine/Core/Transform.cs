@@ -45,8 +45,8 @@ namespace UnityEngine
             get { return m_Parent == null ? m_LocalScale : TMath.Scale(m_Parent.lossyScale, m_LocalScale); }
         }
 
-        public Vector3 eulerAngles { get { return TMath.ToEuler(rotation); } set { rotation = TMath.Euler(value); } }
-        public Vector3 localEulerAngles { get { return TMath.ToEuler(m_LocalRotation); } set { localRotation = TMath.Euler(value); } }
+        public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
+        public Vector3 localEulerAngles { get { return m_LocalRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
 
         public Vector3 forward { get { return TMath.Rotate(rotation, new Vector3(0f, 0f, 1f)); } set { rotation = TMath.LookRotation(value, new Vector3(0f, 1f, 0f)); } }
         public Vector3 right { get { return TMath.Rotate(rotation, new Vector3(1f, 0f, 0f)); } set { rotation = TMath.Mul(TMath.FromTo(new Vector3(1f, 0f, 0f), value), new Quaternion(0f, 0f, 0f, 1f)); } }
@@ -350,7 +350,7 @@ namespace UnityEngine
     // Quaternion and vector helpers for the transform maths, written on the fields.
     internal static class TMath
     {
-        const float Deg2Rad = (float)(Math.PI / 180.0), Rad2Deg = (float)(180.0 / Math.PI);
+        const float Deg2Rad = (float)(Math.PI / 180.0);
 
         public static float Div(float a, float b) { return b == 0f ? 0f : a / b; }
         public static Vector3 Add(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
@@ -404,30 +404,6 @@ namespace UnityEngine
             var qy = AngleAxis(e.y, new Vector3(0f, 1f, 0f));
             var qz = AngleAxis(e.z, new Vector3(0f, 0f, 1f));
             return Mul(Mul(qy, qx), qz);
-        }
-
-        static float Wrap(float a) { a %= 360f; if (a < 0f) a += 360f; if (a >= 360f || Math.Abs(a) < 1e-4f || Math.Abs(a - 360f) < 1e-4f) a = 0f; return a; }
-
-        public static Vector3 ToEuler(Quaternion q)
-        {
-            q = Normalize(q);
-            float m00 = 1f - 2f * (q.y * q.y + q.z * q.z);
-            float m02 = 2f * (q.x * q.z + q.y * q.w);
-            float m10 = 2f * (q.x * q.y + q.z * q.w), m11 = 1f - 2f * (q.x * q.x + q.z * q.z), m12 = 2f * (q.y * q.z - q.x * q.w);
-            float m20 = 2f * (q.x * q.z - q.y * q.w), m22 = 1f - 2f * (q.x * q.x + q.y * q.y);
-            float sx = Math.Max(-1f, Math.Min(1f, -m12));
-            float x = (float)Math.Asin(sx), y, z;
-            if (Math.Abs(sx) < 0.9999f)
-            {
-                y = (float)Math.Atan2(m02, m22);
-                z = (float)Math.Atan2(m10, m11);
-            }
-            else
-            {
-                y = (float)Math.Atan2(-m20, m00);
-                z = 0f;
-            }
-            return new Vector3(Wrap(x * Rad2Deg) + 0f, Wrap(y * Rad2Deg) + 0f, Wrap(z * Rad2Deg) + 0f);
         }
 
         public static Quaternion LookRotation(Vector3 forward, Vector3 up)
