@@ -57,7 +57,7 @@ namespace UnityEngine
         public static bool PressKey(string name)
         {
             KeyCode k;
-            if (!TryKeyFromName(name, out k) && (name == null || name.Length == 0 || char.IsDigit(name[0]) || !Enum.TryParse(name, true, out k))) return false;
+            if (!TryKeyFromName(name, out k) && (name == null || name.Length == 0 || !char.IsLetter(name[0]) || !Enum.TryParse(name, true, out k))) return false;
             PressKey(k);
             return true;
         }
