@@ -36,6 +36,7 @@ namespace UnityEngine
         string m_Error;
         Dictionary<string, string> m_ResponseHeaders = new Dictionary<string, string>();
         volatile bool m_Done;
+        readonly int m_Frame = Time.frameCount;
 
         public WWW(string url) : this(url, null, null) { }
         public WWW(string url, WWWForm form) : this(url, form == null ? null : form.data, form == null ? null : form.headers) { }
@@ -48,11 +49,28 @@ namespace UnityEngine
         }
 
         public string url { get; private set; }
-        public bool isDone { get { return m_Done; } }
-        public float progress { get { return m_Done ? 1f : 0f; } }
-        public float uploadProgress { get { return m_Done ? 1f : 0f; } }
-        public string error { get { return m_Done ? m_Error : null; } }
-        public byte[] bytes { get { return m_Done ? m_Bytes : new byte[0]; } }
+
+        // Frames are simulated far faster than real time: the request is never done in the frame that made it, and
+        // the first look in a later frame waits for its answer (loopback answers quickly), so the game's clock never
+        // runs out while a request is in flight.
+        bool Finished
+        {
+            get
+            {
+                if (Time.frameCount == m_Frame) return false;
+                if (!m_Done)
+                {
+                    try { m_Task.Wait(); } catch (AggregateException) { }
+                }
+                return m_Done;
+            }
+        }
+
+        public bool isDone { get { return Finished; } }
+        public float progress { get { return Finished ? 1f : 0f; } }
+        public float uploadProgress { get { return Finished ? 1f : 0f; } }
+        public string error { get { return Finished ? m_Error : null; } }
+        public byte[] bytes { get { return Finished ? m_Bytes : new byte[0]; } }
         public int bytesDownloaded { get { return bytes.Length; } }
         public string text
         {
@@ -63,8 +81,8 @@ namespace UnityEngine
                 return Encoding.UTF8.GetString(b);
             }
         }
-        public Dictionary<string, string> responseHeaders { get { return m_Done ? m_ResponseHeaders : new Dictionary<string, string>(); } }
-        public override bool keepWaiting { get { return !m_Done; } }
+        public Dictionary<string, string> responseHeaders { get { return Finished ? m_ResponseHeaders : new Dictionary<string, string>(); } }
+        public override bool keepWaiting { get { return !Finished; } }
 
         public void Dispose() { }
 
