@@ -1,0 +1,58 @@
+// The start: does Unity's part and no more. It registers, for each scene name the game loads, the
+// scene script that scene carries, loads the first scene, runs frames, turns each line of standard
+// input into one press of a key or button, and ends at Application.Quit or at the end of input.
+using System;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+namespace TELRATO.Player
+{
+    public static class Program
+    {
+        // Frames run before the first line is read, and after each line (60 frames = 1 s).
+        const int FramesPerLine = 600;
+
+        public static int Main(string[] args)
+        {
+            RegisterScenes();
+            SceneManager.LoadScene("vr_sceneinit");
+            Run(FramesPerLine);
+
+            string line;
+            while (!Application.quitRequested && (line = Console.ReadLine()) != null)
+            {
+                line = line.Trim();
+                if (line.Length == 0)
+                    continue;
+                if (!UnityEngine.Input.PressKey(line))
+                    UnityEngine.Input.PressButton(line);
+                Run(FramesPerLine);
+            }
+
+            Console.WriteLine("[player] scene: " + SceneManager.GetActiveScene().name);
+            return 0;
+        }
+
+        static void Run(int frames)
+        {
+            for (int i = 0; i < frames && !Application.quitRequested; i++)
+                PlayerLoop.RunFrame();
+        }
+
+        // Each scene name the code loads, with the scene script that scene carries.
+        public static void RegisterScenes()
+        {
+            SceneManager.Register("vr_sceneinit", () => Carry<TELRATO.Scene.Intro>("vr_sceneinit"));
+            SceneManager.Register("Lobby", () => Carry<TELRATO.Scene.Lobby>("Lobby"));
+            SceneManager.Register("scene_empty", () => { });
+            SceneManager.Register("Stage_E01_S01", () => Carry<GameManager>("Stage_E01_S01"));
+            SceneManager.Register("Stage_E01_S02", () => Carry<GameManager>("Stage_E01_S02"));
+            SceneManager.Register("Cutscene_E01_S02", () => Carry<TELRATO.Scene.CutScene>("Cutscene_E01_S02"));
+        }
+
+        static void Carry<T>(string name) where T : Component
+        {
+            new GameObject(name).AddComponent<T>();
+        }
+    }
+}
