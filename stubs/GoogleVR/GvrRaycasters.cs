@@ -17,7 +17,6 @@ public class GvrPointerGraphicRaycaster : GraphicRaycaster
         _update = update;
     }
 
-#if UNITY_READY
     public override void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList)
     {
         if (_update)
@@ -25,7 +24,6 @@ public class GvrPointerGraphicRaycaster : GraphicRaycaster
             base.Raycast(eventData, resultAppendList);
         }
     }
-#endif
 }
 
 public class DaydreamRaycaster : GraphicRaycaster
@@ -44,7 +42,6 @@ public class DaydreamRaycaster : GraphicRaycaster
     {
     }
 
-#if UNITY_READY
     public override void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList)
     {
         int before = resultAppendList.Count;
@@ -54,5 +51,4 @@ public class DaydreamRaycaster : GraphicRaycaster
         }
         HitCount = resultAppendList.Count - before;
     }
-#endif
 }

@@ -19,7 +19,6 @@ public class OVRRaycaster : GraphicRaycaster
         _update = update;
     }
 
-#if UNITY_READY
     public override void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList)
     {
         if (_update)
@@ -27,7 +26,6 @@ public class OVRRaycaster : GraphicRaycaster
             base.Raycast(eventData, resultAppendList);
         }
     }
-#endif
 }
 
 namespace UnityEngine.EventSystems
