@@ -34,7 +34,7 @@ namespace TELRATO
         public EForcedMoveEventType     MovementType                = EForcedMoveEventType.eAddForce;
         public float                    ForeceMoveResumeTime        = 0.0f;
 
-        public PerformAttack.EPvPAttackType PvPAttackType           = PerformAttack.EPvPAttackType.eStandStillAttack;
+        public AI.PerformAttack.EPvPAttackType PvPAttackType           = AI.PerformAttack.EPvPAttackType.eStandStillAttack;
 
         public AIBehaviourProperty      AiBehaviourProperty         = new AIBehaviourProperty();                            // 행동 타입 저장
         public ActionEvaluatorProp      ActionEvaluatorProperties;                                                          // 행동 저장
@@ -966,7 +966,7 @@ namespace TELRATO
         public bool HasMovingPath()
         {
             // PerformPatrolProperties must be set before this is called; it is not null-checked.
-            if(PerformPatrolProperties.PatrolType != EPatrolType.None)
+            if(PerformPatrolProperties.PatrolType != EAIMoveType.eNone)
             {
                 return true;
             }
@@ -1567,7 +1567,7 @@ namespace TELRATO
 
                 // Weapons that reload only after emptying the magazine get a multiplier of total
                 // ammo times the table penalty, replacing the neutral 1.
-                if (weaponBaseData._eReloadType == EReloadUseType.FinishFire) //전탄발사후 재장전 하는 친구들은 페널티를 준다.
+                if ((EReloadUseType)weaponBaseData._eReloadType == EReloadUseType.FinishFire) //전탄발사후 재장전 하는 친구들은 페널티를 준다.
                     ammopenalty         = weaponBaseData._iAmmoTotalCount * _pvpAiConstance.AmmoReductionPenalty;
 
                 var isPossible          = weaponBox.CurrentWeaponAction.IsPossibleLaunch ? 1f : 0f;

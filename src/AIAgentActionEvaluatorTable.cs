@@ -21,7 +21,7 @@ namespace TELRATO
 
         public void LoadJson()
         {
-            var asset = Singleton<ResourceManager>.instance.LoadResource<TextAsset>("table_AiAgentActionEvaluator", ignoreSuffix:true);
+            var asset = Singleton<ResourceManager>.instance.LoadResource<TextAsset>("table_AiAgentActionEvaluator", false);
             if (asset != null)
             {
                 try

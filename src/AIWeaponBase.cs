@@ -153,8 +153,8 @@ namespace TELRATO
             _attackRange        = 0.0f;
 
             _weaponAction[(int)EWeaponActionType.eNormal]       = new NormalWeapon();
-            _weaponAction[(int)EWeaponActionType.eLaser]        = new LaserWeapon();
-            _weaponAction[(int)EWeaponActionType.eFixedLaser]   = new FixedLaserWeapon();
+            _weaponAction[(int)EWeaponActionType.ePrearrange]        = new LaserWeapon();
+            _weaponAction[(int)EWeaponActionType.ePrearrangeFixed]   = new FixedLaserWeapon();
 
             for (int i = 0; i < (int) EWeaponActionType.eMax; ++i)
             {

@@ -20,7 +20,7 @@ namespace TELRATO
 
 		public void LoadJson(string fileName) 
 		{
-			TextAsset asset = Singleton<ResourceManager>.instance.LoadResource<TextAsset>(fileName, ignoreSuffix:true);
+			TextAsset asset = Singleton<ResourceManager>.instance.LoadResource<TextAsset>(fileName, false);
 			if (asset != null)
 			{
 				// There is no try here, so malformed JSON throws to the caller.

@@ -19,7 +19,7 @@ namespace TELRATO
             base.OnExecute();
 
             // Reset first so an early exit leaves no attack type from a previous run.
-            agent.PvPAttackType = PerformAttack.EPvPAttackType.eNone;
+            agent.PvPAttackType = AI.PerformAttack.EPvPAttackType.eNone;
 
             _perform = agent.GetComponent<PerformAchillesAttackSelector>();
             if (_perform == null)
@@ -39,11 +39,11 @@ namespace TELRATO
             int mode = Random.Range(0, max);
             if (mode < cuban)
             {
-                agent.PvPAttackType = PerformAttack.EPvPAttackType.eCubanAttack;
+                agent.PvPAttackType = AI.PerformAttack.EPvPAttackType.eCubanAttack;
             }
             else
             {
-                agent.PvPAttackType = PerformAttack.EPvPAttackType.ePatrolAttack;
+                agent.PvPAttackType = AI.PerformAttack.EPvPAttackType.ePatrolAttack;
             }
 
             EndAction();

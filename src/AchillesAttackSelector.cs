@@ -18,7 +18,7 @@ public class AchillesAttackSelector : ActionTask<AIAgent>
         base.OnExecute();
 
         // Reset first, so the type stays eNone when the component is missing.
-        agent.PvPAttackType = PerformAttack.EPvPAttackType.eNone;
+        agent.PvPAttackType = AI.PerformAttack.EPvPAttackType.eNone;
 
         _perform = agent.GetComponent<PerformAchillesAttackSelector>();
         if (_perform == null)
@@ -33,9 +33,9 @@ public class AchillesAttackSelector : ActionTask<AIAgent>
         int randomRatio = UnityEngine.Random.Range(0, ratioTotal);
 
         if (randomRatio < _perform._randomPoint_CubanEightAttack)
-            agent.PvPAttackType = PerformAttack.EPvPAttackType.eCubanAttack;
+            agent.PvPAttackType = AI.PerformAttack.EPvPAttackType.eCubanAttack;
         else
-            agent.PvPAttackType = PerformAttack.EPvPAttackType.ePatrolAttack;
+            agent.PvPAttackType = AI.PerformAttack.EPvPAttackType.ePatrolAttack;
 
         EndAction();
     }

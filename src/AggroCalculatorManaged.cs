@@ -570,7 +570,7 @@ namespace TELRATO
         private bool IsFullForcedTargetType()
         {
             // Full mode additionally makes damage from non-special attackers be ignored.
-            if (HasSpecialTarget() && agent.AiBehaviourProperty.SpecialTargetAttackType == ESpecialTargetAttackType.Full)
+            if (HasSpecialTarget() && agent.AiBehaviourProperty.SpecialTargetAttackType == ESpecialTargetAttackType.eFullForcedTarget)
                 return true;
 
             return false;

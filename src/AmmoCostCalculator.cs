@@ -42,14 +42,14 @@ namespace TELRATO
 			PlayerUnitData data = Singleton<TableManager>.instance.playerUnitTable.GetData(unitIndex);
 			if (data == null)
 			{
-				Debug.LogError("플레이어 유닛 인덱스 오류.");
+				UnityEngine.Debug.LogError("플레이어 유닛 인덱스 오류.");
 			}
 			else
 			{
 				UnitElem unitElem = Singleton<InventoryManager>.instance.FindItemOfIndexAtFirst<UnitElem>(EItemType.Unit, Singleton<UserData>.instance.curSelectGunship);
 				if (unitElem == null)
 				{
-					Debug.LogError("인벤토리매니저 유닛 오류.");
+					UnityEngine.Debug.LogError("인벤토리매니저 유닛 오류.");
 				}
 				else
 				{

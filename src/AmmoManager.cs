@@ -272,7 +272,7 @@ namespace TELRATO
                 }
                 catch (Exception ex)
                 {
-                    Debug.LogError("AmmoManager Exception caught: " + ex.Message); 
+                    UnityEngine.Debug.LogError("AmmoManager Exception caught: " + ex.Message); 
                 }
         }
     }

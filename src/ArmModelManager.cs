@@ -29,7 +29,7 @@ public class ArmModelManager : MonoBehaviour
 
         // In the lobby the pointer mesh shows only while the pointer is over a canvas; the
         // assignment is skipped when unchanged.
-        if (IXRENIXSceneManager.instance._currScene.sceneType == Scene.EType.Lobby)
+        if (IXRENIXSceneManager.instance._currScene.sceneType == TELRATO.Scene.EType.Lobby)
         {
             bool isEnable = UIManager.instance.IsPointerInCanvas();
             if (MeshPointer.enabled != isEnable)

@@ -9,8 +9,8 @@ namespace TELRATO
     [Category("★ TELRATO AI Actions")]
     public class AttackSelector : ActionTask<AIAgent>
     {
-        private readonly List<PerformAttack> _actionsList = new List<PerformAttack>();
-        private readonly List<PerformAttack> _tmpActionCandidate = new List<PerformAttack>();
+        private readonly List<AI.PerformAttack> _actionsList = new List<AI.PerformAttack>();
+        private readonly List<AI.PerformAttack> _tmpActionCandidate = new List<AI.PerformAttack>();
 
         protected override void OnExecute()
         {

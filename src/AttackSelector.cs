@@ -6,8 +6,8 @@ namespace TELRATO.FSM;
 
 public class AttackSelector : ActionTask<AIAgent>
     {
-        private readonly List<PerformAttack> _actionsList = new List<PerformAttack>();
-        private readonly List<PerformAttack> _tmpActionCandidate = new List<PerformAttack>();
+        private readonly List<AI.PerformAttack> _actionsList = new List<AI.PerformAttack>();
+        private readonly List<AI.PerformAttack> _tmpActionCandidate = new List<AI.PerformAttack>();
 
         /// <summary>
         /// Candidates are built only on the first run and then cached. An Index of 0 means that

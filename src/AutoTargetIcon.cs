@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using TELRATO.Game;
 
 namespace TELRATO {
     public class AutoTargetIcon : MonoBehaviour {

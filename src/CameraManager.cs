@@ -49,9 +49,9 @@ namespace TELRATO
             // normal camera elsewhere.
             switch ( stageType )
             {
-                case EStageType.Main:
-                case EStageType.Conceptual:
-                case EStageType.Item:
+                case EStageType.Normal:
+                case EStageType.Tutorial:
+                case EStageType.PVP:
                 default:
                     {
                         if( Framework.instance._platform == Framework.Platform.GearVR ||

@@ -7,7 +7,6 @@ using System.Linq;
 using UnityEngine.SceneManagement;
 using ParadoxNotion.Services;
 
-using TELRATO.Analysis;
 
 namespace TELRATO
 {

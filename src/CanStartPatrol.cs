@@ -24,7 +24,7 @@ namespace TELRATO
                     return true;
                 }
             }
-            else if (agent.PerformPatrolProperties.PatrolType != EAIMoveType.eNONE)
+            else if (agent.PerformPatrolProperties.PatrolType != EAIMoveType.eStop)
             {
                 //loop, yo-yo
                 return true;

@@ -194,7 +194,7 @@ namespace TELRATO
 					if(nonPlayer.IsDisplayRaderDot == false) {
 						// A unit with its radar dot turned off stays visible only if it has an
 						// indicator. Detection resistance then shrinks its effective range.
-						if(nonPlayer.UnitIndicator == EIndicatorType.None) {
+						if(nonPlayer.UnitIndicator == EUnitIndicator.None) {
 							return false;
 						}
 

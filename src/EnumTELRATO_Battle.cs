@@ -65,6 +65,7 @@ namespace TELRATO
 
     public enum ETeam
     {
+        eNone = 0,
         Team1 = 1,
         Team2,
         Team3,

@@ -117,9 +117,9 @@ namespace TELRATO
                         bool bRemove = false;
                         switch (giudeMssiles[i]._weaponBaseData._eWeaponType)
                         {
-                            case EWeaponType.Missile:
-                            case EWeaponType.AntiAir:
-                            case EWeaponType.LaserMissile:
+                            case EWeaponType.MissileAirToGround:
+                            case EWeaponType.MissileAirToAir:
+                            case EWeaponType.MissileAirToShip:
                                 // Dead missiles, missiles without a guide, and guides no longer in
                                 // the Guide state cannot be lured.
                                 if (giudeMssiles[i].death || giudeMssiles[i]._Guide == null ||

@@ -58,11 +58,8 @@ namespace TELRATO
 {
     using UnityEngine.VR;
     using System.Linq;
-    using StageInfo = Resource.EqualsType.StageInfo;
-    using AIInfo = Resource.EqualsType.AIInfo;
     using System.Collections;
     using UnityEngine.SceneManagement;
-    using Stores;
     using TELRATO.Common;
 
     public partial class GameManager : TELRATO.Scene.Play

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using UnityEngine.UI;
 using System;
-using Stores;
 using Random = UnityEngine.Random;
 
 namespace TELRATO

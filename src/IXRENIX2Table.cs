@@ -26,7 +26,7 @@ namespace TELRATO
 
         public void LoadJson()
         {
-            var asset = Singleton<ResourceManager>.instance.LoadResource<TextAsset>(_FileName, ignoreSuffix: true);
+            var asset = Singleton<ResourceManager>.instance.LoadResource<TextAsset>(_FileName, false);
             if (asset != null)
             {
                 try
@@ -86,7 +86,7 @@ namespace TELRATO
 
         public void LoadJson()
         {
-            var asset = Singleton<ResourceManager>.instance.LoadResource<TextAsset>(_FileName, ignoreSuffix: true);
+            var asset = Singleton<ResourceManager>.instance.LoadResource<TextAsset>(_FileName, false);
             if (asset != null)
             {
                 try
@@ -153,7 +153,7 @@ namespace TELRATO
 
         public void LoadJson()
         {
-            var asset = Singleton<ResourceManager>.instance.LoadResource<TextAsset>(_FileName, ignoreSuffix: true);
+            var asset = Singleton<ResourceManager>.instance.LoadResource<TextAsset>(_FileName, false);
             if (asset != null)
             {
                 try
@@ -214,7 +214,7 @@ namespace TELRATO
 
         public void LoadJson(string fileName)
         {
-            var asset = Singleton<ResourceManager>.instance.LoadResource<TextAsset>(fileName, ignoreSuffix: true);
+            var asset = Singleton<ResourceManager>.instance.LoadResource<TextAsset>(fileName, false);
             if (asset != null)
             {
                 try

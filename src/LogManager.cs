@@ -182,7 +182,7 @@ namespace TELRATO
                 JsonMapper.ToJson(stringBuilder.ToString(), jsonWriter);
             }
 
-            Scene cScene = SceneManager.GetActiveScene();
+            UnityEngine.SceneManagement.Scene cScene = SceneManager.GetActiveScene();
 
             stringBuilder.Length = 0;
             stringBuilder.AppendLine(string.Empty);

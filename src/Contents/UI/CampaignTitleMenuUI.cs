@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
-using TELRATO.Databases;
-using TELRATO.Cls;
 
 namespace TELRATO.Contents.UI
 {

@@ -1,7 +1,5 @@
 using TELRATO.UI;
 using UnityEngine;
-using TABLE;
-using TABLE.STRUCT;
 
 namespace TELRATO.Contents.UI
 {

@@ -1,5 +1,4 @@
 using System;
-using TELRATO.Cls;
 
 namespace TELRATO.Contents.UI
 {

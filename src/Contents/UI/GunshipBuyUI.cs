@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using TELRATO.Layouts;
 using System.Text;
 
 namespace TELRATO.Contents.UI

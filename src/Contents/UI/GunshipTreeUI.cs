@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using TELRATO.Languages;
-using TELRATO.Layouts;
 
 namespace TELRATO.Contents.UI
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using TELRATO.Layouts;
 
 namespace TELRATO.Contents.UI
 {

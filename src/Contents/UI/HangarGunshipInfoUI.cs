@@ -1,6 +1,5 @@
 using UnityEngine;
 using TELRATO.UI;
-using TELRATO.Contents.Stores;
 
 namespace TELRATO.Contents.UI
 {

@@ -89,7 +89,7 @@ namespace TELRATO.Contents.UI
         public override bool OnBack()
         {
             base.OnBack();
-            TSingleton<ContentsManager>.instance._tmpLobbyUI.ChangeMode(Stores.EGameMode.hangarMode);
+            TSingleton<ContentsManager>.instance._tmpLobbyUI.ChangeMode(EGameMode.hangarMode);
             return false;
         }
 

@@ -60,11 +60,11 @@ namespace TELRATO.Contents.UI
         public override bool OnBack()
         {
             base.OnBack();
-            TSingleton<ContentsManager>.instance._tmpLobbyUI.ChangeMode(Stores.EGameMode.lobby);
+            TSingleton<ContentsManager>.instance._tmpLobbyUI.ChangeMode(EGameMode.lobby);
             return false;
         }
 
-        public void OnModeSelectBtn(Stores.EGameMode mode)
+        public void OnModeSelectBtn(EGameMode mode)
         {
             TSingleton<ContentsManager>.instance._tmpLobbyUI.ChangeMode(mode);
         }

@@ -1,6 +1,5 @@
 using UnityEngine;
 using TELRATO.UI;
-using TELRATO.Contents.Stores;
 using UnityStandardAssets.ImageEffects;
 
 namespace TELRATO.Contents.UI

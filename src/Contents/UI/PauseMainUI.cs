@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
 using TELRATO;
-using TABLE;
 using TELRATO.Scene;
 
 using TELRATO.UI;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using TELRATO;
-using TABLE;
 
 using TELRATO.UI;
 
