@@ -135,7 +135,7 @@ namespace TELRATO
         /// <summary>
         /// The option flag is stored but no option command is added or removed here.
         /// </summary>
-        public void UIInput(bool ok, bool back, bool option)
+        public void UIInput(bool ok, bool back, bool option = false)
         {
             if (ok)
             {
@@ -178,7 +178,7 @@ namespace TELRATO
         {
             // Daydream v2 takes a single fire command plus weapon-switch commands instead of one
             // command per weapon.
-            if (InputManager.instance.GetCurrentType() == Device.EType.Daydream_v2)
+            if (InputManager.instance.GetCurrentType() == Input.Device.EType.Daydream_v2)
             {
                 SetCommand_Ver2(user);
                 return;
@@ -262,7 +262,7 @@ namespace TELRATO
                 return;
             }
 
-            if (InputManager.instance.GetCurrentType() == Device.EType.Daydream_v2)
+            if (InputManager.instance.GetCurrentType() == Input.Device.EType.Daydream_v2)
             {
                 SetWeaponList_Ver2(weaponList);
                 return;

@@ -226,7 +226,7 @@ namespace TELRATO
 							_panel.DialogGroup.SetActive(false);
 							_isStory = false;
 
-							if (Singleton<CampaignManager>.instance.StageType == global::EStageType.Tutorial)
+							if (Singleton<CampaignManager>.instance.StageType == TELRATO.EStageType.Tutorial)
 							{
 								// 입력 시스템 초기화
 								InputManager.instance.SetCheckMode(false);
@@ -313,7 +313,7 @@ namespace TELRATO
 						_panel.DialogGroup.SetActive(true);
 						_isStory = true;
 
-						if (Singleton<CampaignManager>.instance.StageType == global::EStageType.Tutorial)
+						if (Singleton<CampaignManager>.instance.StageType == TELRATO.EStageType.Tutorial)
 						{
 							// 입력 시스템 관련.
 							InputManager.instance.SetCheckMode(true);

@@ -19,7 +19,7 @@ namespace TELRATO
 	    }
 
 
-	    public void AddState(T key, Action enter, Action execute, Action exit)
+	    public void AddState(T key, Action enter = null, Action execute = null, Action exit = null)
 	    {
 	        FuncState state = new FuncState();
 			

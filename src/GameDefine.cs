@@ -173,6 +173,7 @@ namespace TELRATO
         Briefing_Normal               = 103302,
         Briefing_Difficult            = 103303,
         Briefing_VeryDifficult        = 103304,
+        NormalDifficulty_Easy         = 103302,
 
         Briefing_Main                 = 129009,
         Briefing_Sub0                 = 129010,
@@ -198,6 +199,7 @@ namespace TELRATO
         GunshipSelect_GameStart       = 151004,
 
         //Loading
+        Loading_Tip_Page_1            = 80001,
         Loading_ToolTip2              = 80002,
         Loading_ToolTip3              = 80003,
         Loading_ToolTip4              = 80004,

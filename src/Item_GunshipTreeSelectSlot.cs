@@ -291,7 +291,7 @@ namespace TELRATO
             
             for(int i = 0; i < limitGroupData._LimitTypes.Count; i++)
             {
-                UnitElem unitData = Singleton<InventoryManager>.instance.FindItemOfIndex<UnitElem>(EItemType.Unit, limitGroupData._LimitKinds[i]);
+                UnitElem unitData = Singleton<InventoryManager>.instance.FindItemOfIndexAtFirst<UnitElem>(EItemType.Unit, limitGroupData._LimitKinds[i]);
 
                 if(unitData == null && limitType == (int)ECalculateType.AND)
                     return EHaveState.CannotBuy;

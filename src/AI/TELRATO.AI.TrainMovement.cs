@@ -37,7 +37,7 @@ namespace TELRATO.AI
         {
             // Cars are found as children of "meshObject" whose names contain "CargoTrain_0";
             // hierarchy order sets car order, and _nodes[0] is treated as the head.
-            Transform meshTransform = agent.transform.SearchHierarchyForTransform("meshObject");
+            Transform meshTransform = Utility.SearchHierarchyForTransform(agent.transform, "meshObject");
 
             Transform[] childTransforms = meshTransform.GetComponentsInChildren<Transform>();
 

@@ -264,14 +264,14 @@ namespace TELRATO.Contents.UI
                     weaponModelName = Singleton<TableManager>.instance.language.GetLanguage(weaponModelNameIndex);
 
                     _panel.SetSlotData(
-                        slotIndex: _equipIndex, 
-                        weaponItem: weaponItem, 
-                        iWeaponIcon: weaponData._weaponKindIndex, 
-                        imageMain: weaponData._iHangar_Icon, 
-                        imageType: Singleton<TableManager>.instance.weaponbasetable.GetWeaponTypeIcon(weaponItem.ItemIndex), 
-                        imageTire: weaponData._iTire, 
-                        isInstalled: isInstalled, 
-                        weaponModelName: weaponModelName
+                        index: _equipIndex, 
+                        weaponIndex: weaponItem, 
+                        iconKind: weaponData._weaponKindIndex, 
+                        iconImage: weaponData._iHangar_Icon, 
+                        typeImage: Singleton<TableManager>.instance.weaponbasetable.GetWeaponTypeIcon(weaponItem.ItemIndex), 
+                        tire: weaponData._iTire, 
+                        isEquip: isInstalled, 
+                        gunshipName: weaponModelName
                     );
 
                     // 씬 로딩하자마자 처음 무기 상세창 뿌림

@@ -220,14 +220,14 @@ namespace TELRATO.Contents.UI
                     weaponModelName = Singleton<TableManager>.instance.language.GetLanguage(weaponModelNameIndex);
 
                     _panel.SetSlotData(
-                        slotIndex: idx, 
-                        weaponItem: weaponItem, 
-                        iWeaponIcon: weaponData._weaponKindIndex, 
-                        imageMain: weaponData._iHangar_Icon, 
-                        imageType: Singleton<TableManager>.instance.weaponbasetable.GetWeaponTypeIcon(weaponData._iWeaponIndex), 
-                        imageTire: weaponData._iTire, 
-                        isInstalled: false, 
-                        weaponModelName: weaponModelName
+                        index: idx, 
+                        weaponIndex: weaponItem, 
+                        iconKind: weaponData._weaponKindIndex, 
+                        iconImage: weaponData._iHangar_Icon, 
+                        typeImage: Singleton<TableManager>.instance.weaponbasetable.GetWeaponTypeIcon(weaponData._iWeaponIndex), 
+                        tire: weaponData._iTire, 
+                        isEquip: false, 
+                        gunshipName: weaponModelName
                     );
 
                     bool isSelected = false;
@@ -434,7 +434,7 @@ namespace TELRATO.Contents.UI
             // tableData is read here even when the null check above failed.
             if (tableData.UpgradeType == 1)
             {
-                TSingleton<ContentsManager>.instance._hangarLevelUpEffectUI.SetData(Singleton<TableManager>.instance.language.GetLanguage(EStrIndex.Hangar_LevelUp), hp, armor, ammo, _curUnitElem.MyUnitLevel);
+                TSingleton<ContentsManager>.instance._hangarLevelUpEffectUI.SetData(Singleton<TableManager>.instance.language.GetLanguage(EStrIndex.Hangar_LevelUp), hp, armor, ammo, _curUnitElem.MyUnitLevel, false);
             }
             else if (tableData.UpgradeType == 2)
             {

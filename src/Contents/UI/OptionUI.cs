@@ -74,7 +74,7 @@ namespace TELRATO.Contents.UI
 
 			_panel.SelectSound(soundIndex);
 
-			if (Singleton<UserData>.instance.User.Data.controllerMode != EControllerMode.AUTO)
+			if (Singleton<UserData>.instance.User.Data.controllerMode != (int)EControllerMode.AUTO)
 			{
 				// AUTO leaves the current device alone; any other mode is cast straight to a
 				// device type, so the two enums must keep matching values.
