@@ -1,6 +1,4 @@
-using TELRATO.Input.Command;
-
-namespace TELRATO.Input
+namespace TELRATO.Input.Command
 {
     /// <summary>
     /// Keeps the commands that observe one input source.
@@ -8,7 +6,5 @@ namespace TELRATO.Input
     public interface ISubject
     {
         void RegisterObserver(ICommand observer);
-        void RemoveObserver(ICommand observer);
-        void ClearObserver();
     }
 }
