@@ -9,7 +9,7 @@ namespace TELRATO
 	/// </summary>
 	public class Detector
 	{
-		private ETeam _team = ETeam.eNone;
+		private ETeam _team = ETeam.Unknown;
 		private RadarData _radarData = null;
 		private bool _bRadarUiInit = false;
 

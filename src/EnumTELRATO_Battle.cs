@@ -65,7 +65,7 @@ namespace TELRATO
 
     public enum ETeam
     {
-        eNone = 0,
+        Unknown = 0,
         Team1 = 1,
         Team2,
         Team3,

@@ -13,7 +13,7 @@ namespace TELRATO.Command
         private bool _press;
         private BomberFunction _function;
 
-        public WeaponOnFireCommand(TELRATO.Input.ISubject subject, Weapon weapon, TELRATO.Input.ECommand value)
+        public WeaponOnFireCommand(ISubject subject, Weapon weapon, TELRATO.Input.ECommand value)
         {
             _weapon = weapon;
             _keyValue = (int)value;
