@@ -9,7 +9,7 @@ namespace TELRATO
 	/// </summary>
 	public class Detector
 	{
-		private ETeam _team = ETeam.eNone;
+		private ETeam _team = ETeam.Unknown;
 		private RadarData _radarData = null;
 		private bool _bRadarUiInit = false;
 
@@ -194,7 +194,7 @@ namespace TELRATO
 					if(nonPlayer.IsDisplayRaderDot == false) {
 						// A unit with its radar dot turned off stays visible only if it has an
 						// indicator. Detection resistance then shrinks its effective range.
-						if(nonPlayer.UnitIndicator == EIndicatorType.None) {
+						if(nonPlayer.UnitIndicator == EUnitIndicator.None) {
 							return false;
 						}
 
