@@ -25,7 +25,7 @@ public class MissionAreaCylinder : MonoBehaviour {
     /// </summary>
     void Awake()
     {
-		Singleton<MissionAreaCylinderManager>.instance.SetActiveCylinder(this);
+		TELRATO.Singleton<MissionAreaCylinderManager>.instance.SetActiveCylinder(this);
     }
     
     void Start()

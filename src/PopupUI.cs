@@ -4,7 +4,7 @@ using TELRATO;
 /// <summary>
 /// Scene-wide holder for the shared popups, reached through Singleton&lt;PopupUI&gt;.instance.
 /// </summary>
-public class PopupUI : Singleton<PopupUI>
+public class PopupUI : TELRATO.Singleton<PopupUI>
 {
 	public MessagePopup messagePopup = null;
 

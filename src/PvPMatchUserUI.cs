@@ -33,12 +33,12 @@ public class PvPMatchUserUI : MonoBehaviour
 			else
 			{
 				int iUnitIndex = _pvpMatchData._listPvPUnitData[i]._iUnitIndex;
-				PlayerUnitData data = Singleton<TableManager>.instance.playerUnitTable.GetData(iUnitIndex);
+				PlayerUnitData data = TELRATO.Singleton<TableManager>.instance.playerUnitTable.GetData(iUnitIndex);
 				
 				if(data != null)
 				{
 					_aImage[i].enabled = true;
-					string str = Singleton<TableManager>.instance.language.GetLanguage(data.UnitName);
+					string str = TELRATO.Singleton<TableManager>.instance.language.GetLanguage(data.UnitName);
 					_aText[i].text = str;
 					_aImage[i].sprite = FrontEndUI.instance._imageGunshipIcon[data.Icon];
 				}

@@ -151,7 +151,7 @@ public class PvPSelectUnitUI : FrontEndUIBase
 
 			if(_listPvPSelectMyUnit[i]._uniElem != null)
 			{
-				string str = Singleton<TableManager>.instance.language.GetLanguage(_listPvPSelectMyUnit[i]._playerUnitdata.UnitName);
+				string str = TELRATO.Singleton<TableManager>.instance.language.GetLanguage(_listPvPSelectMyUnit[i]._playerUnitdata.UnitName);
 				_aUnitName[i].text = str;
 				_aUnitName[i].enabled = true;
 				
@@ -183,7 +183,7 @@ public class PvPSelectUnitUI : FrontEndUIBase
 				if(_listPvPSelectMyUnit[i]._playerUnitdata == null)
 				{
 					_listPvPSelectMyUnit[i]._pvpUnitItemUI = pvpUnitUI;
-					_listPvPSelectMyUnit[i]._uniElem = Singleton<UserData>.instance.Unit.Find(pvpUnitUI._playerUnitData.PlayerUnitIndex);
+					_listPvPSelectMyUnit[i]._uniElem = TELRATO.Singleton<UserData>.instance.Unit.Find(pvpUnitUI._playerUnitData.PlayerUnitIndex);
 					_listPvPSelectMyUnit[i]._playerUnitdata = pvpUnitUI._playerUnitData;
 
 					_listPvPSelectMyUnit[i]._pvpUnitItemUI.SetPvpSelectIcon(true);
@@ -219,13 +219,13 @@ public class PvPSelectUnitUI : FrontEndUIBase
 			}
 		}
 
-		Singleton<UserData>.instance.Defender.slot1 = aIndex[0];
-		Singleton<UserData>.instance.Defender.slot2 = aIndex[1];
-		Singleton<UserData>.instance.Defender.slot3 = aIndex[2];
-		Singleton<UserData>.instance.Defender.slot4 = aIndex[3];
+		TELRATO.Singleton<UserData>.instance.Defender.slot1 = aIndex[0];
+		TELRATO.Singleton<UserData>.instance.Defender.slot2 = aIndex[1];
+		TELRATO.Singleton<UserData>.instance.Defender.slot3 = aIndex[2];
+		TELRATO.Singleton<UserData>.instance.Defender.slot4 = aIndex[3];
 		// The profile is saved before the PvP player data is set from the compacted unit list.
-		Singleton<UserData>.instance.OnSave ();
+		TELRATO.Singleton<UserData>.instance.OnSave ();
 
-		Singleton<PvPStageManager>.instance.PlayerData.SetMyPvPPlayerData(listUnitList);
+		TELRATO.Singleton<PvPStageManager>.instance.PlayerData.SetMyPvPPlayerData(listUnitList);
 	}
 }

@@ -46,7 +46,7 @@ public class PvPUnitItemUI : MonoBehaviour,IBeginDragHandler, IDragHandler, IEnd
 		_pvpUnitListUI = pvpUnitListUI;
 		_scrollRect = scrollRect;
 		_unitElem = unitElem;
-		_playerUnitData = Singleton<TableManager>.instance.playerUnitTable.GetData(_unitElem.ItemIndex);
+		_playerUnitData = TELRATO.Singleton<TableManager>.instance.playerUnitTable.GetData(_unitElem.ItemIndex);
 		_iIndex = iIndex;
 
 
@@ -64,7 +64,7 @@ public class PvPUnitItemUI : MonoBehaviour,IBeginDragHandler, IDragHandler, IEnd
 
 		// Name string.bytes 에 있는 문자열 임의적으로 가져와서 사용
 
-		_textLabel.text = Singleton<TableManager>.instance.language.GetLanguage(_playerUnitData.UnitName);
+		_textLabel.text = TELRATO.Singleton<TableManager>.instance.language.GetLanguage(_playerUnitData.UnitName);
 
 		// Tier  unit.bytes 에 있는 UnitTierRank 정보 사용
 

@@ -31,7 +31,7 @@ public class SpItemInfoUI : MonoBehaviour {
 
 	 void SetupItem()
 	{
-		var itemList = Singleton<InventoryManager>.instance.FindItemListOfType(type);
+		var itemList = TELRATO.Singleton<InventoryManager>.instance.FindItemListOfType(type);
 
 		for (int i = 0; i < itemList.Count; i++) 
 		{

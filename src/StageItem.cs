@@ -31,15 +31,15 @@ public class StageItem : MonoBehaviour {
             _LabelColor[2] = Color.black; _LabelColor[2].a = 0.6f;
         }
 
-        complateLabel.text = Singleton<TableManager>.instance.language.GetLanguage(EStrIndex.StageSelect_Complete);
-        lockLabel.text = Singleton<TableManager>.instance.language.GetLanguage(EStrIndex.StageSelect_Lock);
+        complateLabel.text = TELRATO.Singleton<TableManager>.instance.language.GetLanguage(EStrIndex.StageSelect_Complete);
+        lockLabel.text = TELRATO.Singleton<TableManager>.instance.language.GetLanguage(EStrIndex.StageSelect_Lock);
 
         SetState(state);
 
     }
 
 	public void SetLabel(int index) {
-        _textStage.text = Singleton<TableManager>.instance.language.GetLanguage(index);
+        _textStage.text = TELRATO.Singleton<TableManager>.instance.language.GetLanguage(index);
         
     }
 

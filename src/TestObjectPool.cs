@@ -12,7 +12,7 @@ public class TestObjectPool : MonoBehaviour
 		// Key 1 loads "ObjectPool/Cube"; a null result asserts.
 		if (Input.GetKeyDown(KeyCode.Alpha1))
 		{
-			GameObject pGameObject = Singleton<ResourceManager>.instance.LoadResource<GameObject>("ObjectPool/Cube", true);
+			GameObject pGameObject = TELRATO.Singleton<ResourceManager>.instance.LoadResource<GameObject>("ObjectPool/Cube", true);
 			if (pGameObject == null)
 			{
 				DEBUG.Assert(false);

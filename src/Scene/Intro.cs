@@ -304,7 +304,7 @@ namespace TELRATO.Scene
         void EnterGoogleLogin()
         {
             _introSceneUI.SetDesc(901001);   // 구글 로그인 중
-            Singleton<GPGSManager>.GetInstance.LoginGPGS((rt) => {
+            global::Singleton<GPGSManager>.GetInstance.LoginGPGS((rt) => {
                 if(rt)
                 {
                     _fsm.ChangeState(EState.LoadGoogleCloudData);

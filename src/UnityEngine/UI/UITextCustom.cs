@@ -76,7 +76,7 @@ namespace UnityEngine.UI
             // lookup, and the text set in the editor is kept.
             if(m_bInit) { return;}
             if(m_StringIndex == 0) {return;}
-            if(Singleton<TableManager>.instance.language == null) {return;}
+            if(TELRATO.Singleton<TableManager>.instance.language == null) {return;}
             UpdateText();
             m_bInit = true;
         }
@@ -96,7 +96,7 @@ namespace UnityEngine.UI
         
         private void UpdateText()
         {
-            text = Singleton<TableManager>.instance.language.GetLanguage(m_StringIndex);  
+            text = TELRATO.Singleton<TableManager>.instance.language.GetLanguage(m_StringIndex);  
         }
         
 
