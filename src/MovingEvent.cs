@@ -5,13 +5,11 @@ using ParadoxNotion.Design;
 using NodeCanvas.Framework;
 using System;
 using UnityEngine;
-using Stores;
 using System.Collections.Generic;
 using System.Linq;
 using TELRATO.AI;
 
 #if LOG_CRITICAL
-using Debug = Stores.Debug;
 #endif
 
 namespace TELRATO

@@ -2,7 +2,6 @@ using ParadoxNotion.Design;
 using NodeCanvas.Framework;
 using System;
 using UnityEngine;
-using Stores;
 
 /// <summary>
 /// 배 파괴 모션만 수행하는 Action Node

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using LitJson;
-using Utility;
 
 namespace TELRATO
 {

@@ -7,7 +7,6 @@ using UnityEngine;
 using System;
 using UnityEngine.UI;
 using UnityEngine.Events;
-using TELRATO.Multiple;
 
 
 namespace TELRATO

@@ -322,7 +322,7 @@ namespace TELRATO {
                         i++;
                     }
                 } catch (System.Exception ex) {
-                    Debug.LogError("RadarManager Exception caught: " + ex.Message);
+                    UnityEngine.Debug.LogError("RadarManager Exception caught: " + ex.Message);
                 }
             }
         }

@@ -1,7 +1,6 @@
 using ParadoxNotion.Design;
 using NodeCanvas.Framework;
 using UnityEngine;
-using Stores;
 
 namespace TELRATO
 {

@@ -1,4 +1,3 @@
-using TELRATO.Global;
 using UnityEngine;
 using UnityEngine.UI;
 

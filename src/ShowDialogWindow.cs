@@ -1,5 +1,4 @@
 using TELRATO.Input.Device;
-using TELRATO.Platform;
 using NodeCanvas.Framework;
 using ParadoxNotion.Design;
 using UnityEngine;

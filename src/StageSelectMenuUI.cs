@@ -3,7 +3,6 @@ using UnityEngine;
 using TELRATO.UI;
 using TELRATO.Input;
 using TELRATO.Scene;
-using TELRATO.Sound;
 
 namespace TELRATO
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
-using TELRATO.UserInfoTypes;
 
 namespace TELRATO
 {

@@ -37,7 +37,7 @@ namespace TELRATO
 			_analogPanelRectTF = InGameUI.analogUI.GetComponent<UnityEngine.RectTransform>();
 			if (_analogPanelRectTF == null)
 			{
-				Debug.LogError("Not Find _analogPanelRectTF");
+				UnityEngine.Debug.LogError("Not Find _analogPanelRectTF");
 			}
 			base.Init();
 		}

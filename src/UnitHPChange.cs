@@ -1,5 +1,4 @@
 using TELRATO.Common;
-using TELRATO.UnitAI;
 using NodeCanvas.Framework;
 using ParadoxNotion.Design;
 using UnityEngine;

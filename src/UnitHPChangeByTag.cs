@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-using TELRATO.UnitAI;
 using TELRATO.Common;
 using NodeCanvas.Framework;
 using ParadoxNotion.Design;

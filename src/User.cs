@@ -4,7 +4,6 @@ namespace TELRATO
     using System.Collections;
     using System.Collections.Generic;
     using TELRATO.Contents.UI;
-    using TELRATO.VibrationTable;
 
     public class User : Unit
     {

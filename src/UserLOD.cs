@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Framework;
+using static TELRATO.Framework;
 
 namespace TELRATO
 {

@@ -1,4 +1,3 @@
-using TELRATO.Platform;
 using NodeCanvas.Framework;
 using ParadoxNotion.Design;
 using UnityEngine;

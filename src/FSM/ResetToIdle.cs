@@ -1,4 +1,3 @@
-using TELRATO.Data;
 using UnityEngine;
 namespace TELRATO.FSM
 {

@@ -1,4 +1,3 @@
-using TELRATO.Data;
 using System;
 using UnityEngine;
 namespace TELRATO.FSM

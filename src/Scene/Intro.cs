@@ -1,4 +1,3 @@
-using TELRATO.PopupTableClient;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,4 +1,3 @@
-using TELRATO.Contents.Cinematic;
 using UnityEngine;
 
 namespace TELRATO.Scene

@@ -1,12 +1,10 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Common;
 using TELRATO.Common;
 using TELRATO.Resource;
 using TELRATO.Resource.Pool;
 using TELRATO.Resource.Preloader;
 using TELRATO.Command;
-using TELRATO.Touch;
 using ParadoxNotion.Services;
 
 namespace TELRATO.Scene.Switcher

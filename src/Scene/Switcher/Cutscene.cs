@@ -4,7 +4,6 @@ using TELRATO.Resource;
 using TELRATO.Resource.Pool;
 using TELRATO.Resource.Preloader;
 using TELRATO.Command;
-using TELRATO.Touch;
 using ParadoxNotion.Services;
 
 namespace TELRATO.Scene.Switcher

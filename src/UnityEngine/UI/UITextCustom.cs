@@ -67,7 +67,7 @@ namespace UnityEngine.UI
         {
             // Registers for language changes so the text is fetched again when the language
             // switches.
-            Singleton<TELRATO.Languages.LanguageManager>.instance.RegistLanguage(UpdateText);
+            TELRATO.Singleton<TELRATO.Languages.LanguageManager>.instance.RegistLanguage(UpdateText);
         }
 
         private void Update()
