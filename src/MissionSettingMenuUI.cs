@@ -244,7 +244,7 @@ namespace TELRATO
                     bool endStage = false;
                     // The right arrow needs an existing record for the next stage at the current
                     // difficulty.
-                    StageInfo nextInfo = Singleton<UserData>.instance.Stage.GetStageInfo(Singleton<CampaignManager>.instance.episode,
+                    StageElement nextInfo = Singleton<UserData>.instance.Stage.GetStageInfo(Singleton<CampaignManager>.instance.episode,
                     Singleton<CampaignManager>.instance.stage + 1,
                     Singleton<CampaignManager>.instance.difficulty);
 
@@ -320,7 +320,7 @@ namespace TELRATO
                     }
 
                     bool endStage = false;
-                    StageInfo nextInfo = Singleton<UserData>.instance.Stage.GetStageInfo(Singleton<CampaignManager>.instance.episode,
+                    StageElement nextInfo = Singleton<UserData>.instance.Stage.GetStageInfo(Singleton<CampaignManager>.instance.episode,
                     Singleton<CampaignManager>.instance.stage,
                     Singleton<CampaignManager>.instance.difficulty);
 
@@ -490,7 +490,7 @@ namespace TELRATO
                     // is raised to 1.
                     Singleton<CampaignManager>.instance.stage += moveIndex;
 
-                    StageInfo stageInfo = Singleton<UserData>.instance.Stage.GetStageInfo(Singleton<CampaignManager>.instance.episode, Singleton<CampaignManager>.instance.stage, Singleton<CampaignManager>.instance.difficulty);
+                    StageElement stageInfo = Singleton<UserData>.instance.Stage.GetStageInfo(Singleton<CampaignManager>.instance.episode, Singleton<CampaignManager>.instance.stage, Singleton<CampaignManager>.instance.difficulty);
 
                     if (stageInfo == null)
                     {

@@ -85,7 +85,7 @@ namespace TELRATO
                 public void OnModeSelectBtn(EKindOfMode mode)
                 {
                     // Only the campaign choice changes mode; any other choice does nothing here.
-                    if (mode == EKindOfMode.Campaign)
+                    if (mode == EKindOfMode.campaign)
                     {
                         TSingleton<ContentsManager>.instance._tmpLobbyUI.ChangeMode(EGameMode.campaignEpisode);
                     }

@@ -37,7 +37,7 @@ namespace TELRATO
 		[HideInInspector] public Vector3		_vController_Center	= Vector3.zero;	// 충돌체의 중심	
 
 		[HideInInspector] public bool _bUsingBoost=false;//an Key Input Boost
-		[HideInInspector] public EMovementType MovementType = EMovementType.EInput;//an Movemnet Type
+		[HideInInspector] public EMovementType MovementType = EMovementType.None;//an Movemnet Type
 		[HideInInspector] public float _upAnalogue = 0.0f;//an Up Analogue
 		[HideInInspector] public float _rightIntensity = 0.0f;//an Right Analogue
 		/// <summary>

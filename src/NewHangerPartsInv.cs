@@ -610,13 +610,13 @@ namespace TELRATO
                             switch(_curCategoryIdx)
                             {
 							case (int)EHangarItemType.Engine:
-                                    Singleton<InventoryManager>.instance.EquipItem(_selectedUnit.ItemIndex, _selectItem._EngineElem.ItemIndex, EItemType.Engine);
+                                    Singleton<InventoryManager>.instance.EquipItem(_selectedUnit.ItemIndex, _selectItem._EngineElem.ItemIndex, EItemType.Engine, _selectItem._EngineElem.ItemSN);
                                     Singleton<UserData>.instance.OnSave();
                                     UpdatePartsList();
                                     SelectFirstItem();
                                     break;
 							case (int)EHangarItemType.Radar:
-									Singleton<InventoryManager>.instance.EquipItem(_SelectedUnit.ItemIndex, _selectItem._RadarElem.ItemIndex, EItemType.Radar);
+									Singleton<InventoryManager>.instance.EquipItem(_SelectedUnit.ItemIndex, _selectItem._RadarElem.ItemIndex, EItemType.Radar, _selectItem._RadarElem.ItemSN);
                                     Singleton<UserData>.instance.OnSave();
                                     SortList(EHangarItemType.Radar);
 									UpdatePartsList();
@@ -633,7 +633,7 @@ namespace TELRATO
                                     }
                                     else
                                     {
-                                        Singleton<InventoryManager>.instance.EquipItem(_selectedUnit.ItemIndex, _selectItem._WeaponElem.ItemIndex, EItemType.Weapon);
+                                        Singleton<InventoryManager>.instance.EquipItem(_selectedUnit.ItemIndex, _selectItem._WeaponElem.ItemIndex, EItemType.Weapon, _selectItem._WeaponElem.ItemSN);
                                         Singleton<UserData>.instance.OnSave();
                                         _newHangarUI._GunshipModelManager.AttachWeapon(_selectItem._WeaponElem, true, _newHangarUI._HangarPartsEffect._EffectType, _newHangarUI._HangarPartsEffect._WeaponEffectColor);
                                         SortList(EHangarItemType.Weapon, (int)_selectItem._WeaponBaseData._eWeaponType);
@@ -688,7 +688,7 @@ namespace TELRATO
                                             Singleton<ItemManager>.instance.CreateItem(EItemType.Radar, 0, 0, 0, _selectItem._RadarData._iRadarIndex, 0);
                                             _selectItem.UpdateData();
 
-											Singleton<InventoryManager>.instance.EquipItem(_selectedUnit.ItemIndex, _selectItem._RadarElem.ItemIndex, EItemType.Radar);
+											Singleton<InventoryManager>.instance.EquipItem(_selectedUnit.ItemIndex, _selectItem._RadarElem.ItemIndex, EItemType.Radar, _selectItem._RadarElem.ItemSN);
                                             Singleton<UserData>.instance.OnSave();
                                             SortList(EHangarItemType.Radar);
 											UpdatePartsList();

@@ -112,7 +112,7 @@ namespace TELRATO
                 _inspector._resultFailGroupRoot.SetActive(true);
             }
 
-            AnalysisController.instance.LogScreen(success ?  AnalysisController.EScreen.DisplayVictory : AnalysisController.EScreen.DisplayDefeat);  
+            AnalysisController.instance.LogScreen(success ?  AnalysisController.EScreen.InGame_Result_Success : AnalysisController.EScreen.InGame_Result_Failed);  
             
         }
 

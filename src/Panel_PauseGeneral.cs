@@ -131,8 +131,8 @@ namespace TELRATO
         /// </summary>
         public void RefreshToggle()
         {
-            _inspactor._simulationImg.enabled = InputManager.instance.GetCurrentType() == Device.EType.Daydream;
-            _inspactor._arcadeImg.enabled = InputManager.instance.GetCurrentType() == Device.EType.Daydream_v2;
+            _inspactor._simulationImg.enabled = InputManager.instance.GetCurrentType() == Input.Device.EType.Daydream;
+            _inspactor._arcadeImg.enabled = InputManager.instance.GetCurrentType() == Input.Device.EType.Daydream_v2;
         }
     }
 }

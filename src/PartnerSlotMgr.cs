@@ -239,7 +239,7 @@ namespace TELRATO {
 				if (pSlot.CardData.ItemSN == data.ItemSN)
 				{
 					pSlot.SetRegist(bInserted);
-					pSlot.SetSlotState(bInserted ? ESlotState.Regist : ESlotState.Normal);
+					pSlot.SetSlotState(bInserted ? ESlotState.Attach : ESlotState.Normal);
 					break;
 				}
 			}

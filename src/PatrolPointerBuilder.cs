@@ -121,7 +121,7 @@ namespace TELRATO
 				// for the Pitch type, so repeated builds differ.
 				Vector3 euler = new Vector3(0, UnityEngine.Random.Range(0.0f, 360.0f), 0);
 
-				if (attribution.RandomType == PatrolPointAttribution.ERandomType.Pitch)
+				if (attribution.RandomType == PatrolPointAttribution.ERandomType.eSphere)
 				{
 					euler.x = UnityEngine.Random.Range(0.0f, 360.0f);
 				}
@@ -165,7 +165,7 @@ namespace TELRATO
 
 				Vector3 euler = new Vector3(0, UnityEngine.Random.Range(0.0f, 360.0f), 0);
 
-				if (attribution.RandomType == PatrolPointAttribution.ERandomType.Pitch)
+				if (attribution.RandomType == PatrolPointAttribution.ERandomType.eSphere)
 				{
 					euler.x = UnityEngine.Random.Range(0.0f, 360.0f);
 				}

@@ -9,7 +9,7 @@ namespace TELRATO
     /// </summary>
     public class PerformTakeoff : MonoBehaviour
     {
-        public ETakeoffType _takeoffType = ETakeoffType.eAircraft;
+        public ETakeoffType _takeoffType = ETakeoffType.Aircraft;
         public GameObject WarmUpFxToTakeOff_Prefab;
         public GameObject TakeOffAccelerationFx_Prefab;
         public float WarmUpTimeToTakeOff = 1.0f;

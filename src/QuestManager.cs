@@ -149,7 +149,7 @@ namespace TELRATO
         /// missions CheckMissionQuest registers to be counted, Quest_NPCDestroy must map to 100/4
         /// and Quest_ItemAble to 300/1.
         /// </summary>
-        public void SetQuestEvent(QuestType type, int mainValue, int subValue, int addValue)
+        public void SetQuestEvent(QuestType type, int mainValue = 0, int subValue = 0, int addValue = 1)
         {
             int type1 = 0, type2 = 0, iPCClassTier = 0;
             PlayerUnitData unit = Singleton<TableManager>.instance.playerUnitTable.GetData(Singleton<UserData>.instance.curSelectGunship);

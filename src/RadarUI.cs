@@ -64,7 +64,7 @@ namespace TELRATO
                 GameManager.instance.GetCurRadarMgr()._Detector._OnEnterProjectile += OnEnterProjectile;
                 GameManager.instance.GetCurRadarMgr()._Detector._OnExitProjectile += OnExitProjectile;
 
-                GameManager.instance.GetCurRadarMgr()._Detector.InitRadarUI();
+                GameManager.instance.GetCurRadarMgr()._Detector.InitRadarUI(true);
 
                 // The smallest radar radius from the data is used as the visible range.
                 _radarRadius = GameManager.instance.GetCurRadarMgr()._radarData._fRadarRadiusMin;

@@ -103,7 +103,7 @@ namespace TELRATO
                 case EOpenStep.slid:
                     Singleton<InGameUI>.instance.UpdateSlidPanel();
 
-                    if (Singleton<InGameUI>.instance.changeStep == ESlidStep.off)
+                    if (Singleton<InGameUI>.instance.changeStep == EChangeEffStep.stop)
                     {
                         _eOpenStep = EOpenStep.stop;
                     }

@@ -187,7 +187,7 @@ namespace TELRATO
 
             return soundSource;
         }
-        public SoundSource GetSound(string name, EAudioGroup audioGroup, bool bLoop, bool bOneShot, bool b3D)
+        public SoundSource GetSound(string name, EAudioGroup audioGroup, bool bLoop = false, bool bOneShot = false, bool b3D = false)
         {
             //해당 오디오 클립을 플레이 할 수 있는 SoundSource 객체를 로드한다.
             SoundSource soundSource = this.Load(name);

@@ -116,7 +116,7 @@ namespace TELRATO
                         StageBaseData stageBaseData = info._stageBaseData;
                         bool clear = Singleton<UserData>.instance.Stage.IsClearStage(stageBaseData.EpisodeIndex, info._iStage, diff);
                         bool endStage = false;
-                        StageInfo nextInfo = Singleton<UserData>.instance.Stage.GetStageInfo(stageBaseData.EpisodeIndex,
+                        StageElement nextInfo = Singleton<UserData>.instance.Stage.GetStageInfo(stageBaseData.EpisodeIndex,
                             info._iStage,
                             diff);
 

@@ -166,7 +166,7 @@ namespace TELRATO
         protected long _SN = 0;
         protected bool _bDeath = false;
 
-        public EUnitControlType _controlType = EUnitControlType.AI;
+        public EUnitControlType _controlType = EUnitControlType.eNonPlayerControl;
 
         protected int _iUpgradeHpPoint = 0;
         protected int _iUpgradeArmorPoint = 0;

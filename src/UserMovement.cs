@@ -121,12 +121,12 @@ namespace TELRATO
 			}
 			
 			// 멈춘 상태, 속도도 낮을 때만 각도 리셋한다.
-			if(_eMoveStateFB == EMoveState.NONE && _eMoveStateLR == EMoveState.NONE && moveDir.magnitude < 5.0f)
+			if(_eMoveStateFB == EMoveStateFB.None && _eMoveStateLR == EMoveStateLR.None && moveDir.magnitude < 5.0f)
 			{
                 _fCurPitch = Mathf.LerpAngle(_fCurPitch, 0, Time.fixedDeltaTime);
 			}
 
-			else if(_eMoveStateFB != EMoveState.NONE) //전진 / 후진
+			else if(_eMoveStateFB != EMoveStateFB.None) //전진 / 후진
 			{
 				// Pitch is measured against the camera's default pitch, so a camera at its resting
 				// angle asks for level flight.

@@ -18,7 +18,7 @@ namespace TELRATO.FSM
 
         protected override bool OnCheck()
         {
-            if (agent.PvPAttackType == PerformAttack.EPvPAttackType.ePatrolAttack)
+            if (agent.PvPAttackType == AI.PerformAttack.EPvPAttackType.ePatrolAttack)
             {
                 return true;
             }

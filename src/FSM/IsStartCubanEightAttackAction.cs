@@ -17,7 +17,7 @@ namespace TELRATO.FSM
 
         protected override bool OnCheck()
         {
-            if(agent.PvPAttackType == PerformAttack.EPvPAttackType.eCubanAttack)
+            if(agent.PvPAttackType == AI.PerformAttack.EPvPAttackType.eCubanAttack)
             {
                 return true;
             }

@@ -16,7 +16,7 @@ namespace TELRATO.FSM
 
         protected override bool OnCheck()
         {
-            if(agent.PvPAttackType == PerformAttack.EPvPAttackType.eStandStillAttack)
+            if(agent.PvPAttackType == AI.PerformAttack.EPvPAttackType.eStandStillAttack)
             {
                 return true;
             }

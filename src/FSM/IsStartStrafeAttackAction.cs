@@ -15,7 +15,7 @@ namespace TELRATO.FSM
 
         protected override bool OnCheck()
         {
-            if(agent.PvPAttackType == PerformAttack.EPvPAttackType.eStrafeAttack)
+            if(agent.PvPAttackType == AI.PerformAttack.EPvPAttackType.eStrafeAttack)
             {
                 return true;
             }

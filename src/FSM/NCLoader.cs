@@ -30,7 +30,7 @@ namespace TELRATO.FSM
                 throw new Exception(string.Format("AI FSM 파일({0}) 이름에 경로가 포함 되어 있습니다.", fileName));
             }
 
-            var jsonData = Singleton<ResourceManager>.instance.LoadResource<TextAsset>(fileName, isCache: false, errorLog: true);
+            var jsonData = Singleton<ResourceManager>.instance.LoadResource<TextAsset>(fileName, false, false);
 
             if (jsonData != null)
             {
@@ -63,7 +63,7 @@ namespace TELRATO.FSM
                 throw new Exception(string.Format("AI FSM 파일({0}) 이름에 경로가 포함 되어 있습니다.", fileName));
             }
 
-              var jsonData = Singleton<ResourceManager>.instance.LoadResource<TextAsset>(fileName, isCache: false, errorLog: true);
+              var jsonData = Singleton<ResourceManager>.instance.LoadResource<TextAsset>(fileName, false, false);
 
               if (jsonData != null)
               {
