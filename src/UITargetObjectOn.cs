@@ -27,7 +27,7 @@ namespace TELRATO
 			EndAction();
 		}
 
-		void AddMissionAssistObj(MissionAssistUI missionAssistUI)
+		void AddMissionAssistObj(Contents.UI.MissionAssistUI missionAssistUI)
 		{
 			int nCount = _listObject.value.Count;
 			for ( int i = 0; i < nCount; ++i )
