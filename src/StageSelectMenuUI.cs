@@ -3,7 +3,6 @@ using UnityEngine;
 using TELRATO.UI;
 using TELRATO.Input;
 using TELRATO.Scene;
-using TELRATO.Sound;
 
 namespace TELRATO
 {
@@ -117,7 +116,7 @@ namespace TELRATO
                         StageBaseData stageBaseData = info._stageBaseData;
                         bool clear = Singleton<UserData>.instance.Stage.IsClearStage(stageBaseData.EpisodeIndex, info._iStage, diff);
                         bool endStage = false;
-                        StageInfo nextInfo = Singleton<UserData>.instance.Stage.GetStageInfo(stageBaseData.EpisodeIndex,
+                        StageElement nextInfo = Singleton<UserData>.instance.Stage.GetStageInfo(stageBaseData.EpisodeIndex,
                             info._iStage,
                             diff);
 

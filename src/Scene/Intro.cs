@@ -1,4 +1,3 @@
-using TELRATO.PopupTableClient;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -304,7 +303,7 @@ namespace TELRATO.Scene
         void EnterGoogleLogin()
         {
             _introSceneUI.SetDesc(901001);   // 구글 로그인 중
-            Singleton<GPGSManager>.GetInstance.LoginGPGS((rt) => {
+            global::Singleton<GPGSManager>.GetInstance.LoginGPGS((rt) => {
                 if(rt)
                 {
                     _fsm.ChangeState(EState.LoadGoogleCloudData);
