@@ -1,4 +1,5 @@
 // Stand-in for Google Analytics V4 for Unity (the hit builders): each keeps the values set on it.
+using System.Collections.Generic;
 public class AppViewHitBuilder
 {
     public string ScreenName { get; private set; }
@@ -38,6 +39,21 @@ public class EventHitBuilder
     public EventHitBuilder SetEventValue(long eventValue)
     {
         EventValue = eventValue;
+        return this;
+    }
+
+    public Dictionary<int, string> CustomDimensions { get; } = new Dictionary<int, string>();
+    public Dictionary<int, string> CustomMetrics { get; } = new Dictionary<int, string>();
+
+    public EventHitBuilder SetCustomDimension(int index, string value)
+    {
+        CustomDimensions[index] = value;
+        return this;
+    }
+
+    public EventHitBuilder SetCustomMetric(int index, string value)
+    {
+        CustomMetrics[index] = value;
         return this;
     }
 }
