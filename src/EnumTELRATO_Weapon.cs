@@ -61,6 +61,7 @@ namespace TELRATO
         Flare                = 41, // 채프, 적의 heat-seeking 미사일을 유도
         Bomb                 = 51,
         LaserBeam            = 61,
+        Max,
 
     }
     public enum EWeaponIconType

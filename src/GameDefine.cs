@@ -9,6 +9,7 @@ namespace TELRATO
     /// </summary>
     public enum EItemType
     {
+        Amount        = 0,
         Weapon        = 1,
         Item          = 2,
         Module        = 3,
@@ -551,6 +552,10 @@ namespace TELRATO
         Lobby_MainMenuButton_Module            = 112008,
         Lobby_MainMenuButton_Campaign          = 112009,
         Lobby_MainMenuButton_PvP               = 112010,
+        Lobby_TooltipAmmoCost                  = 112011,
+        Lobby_TooltipKind1                     = 112012,
+        Lobby_TooltipKind2                     = 112013,
+        Lobby_TooltipKind3                     = 112014,
 
         PlayerUnitTree_BackButton              = 172001,
         PlayerUnitTree_PageTitle               = 172002, // 컬럼 번번짜리 숫자가 다른 이유: StringTable_KR 에서 key 100011까지는 의미있는 값, 1000 단위부터는 씬별 방식 사용 중.

@@ -80,7 +80,7 @@ namespace TELRATO
         {
             base.OnUpdate();
 
-            if (agent.MovementType != AIMovementType.eIdle)
+            if (agent.MovementType != EForcedMoveEventType.eNone)
             {
                 if (agent.HasPerformMove2PointAttack())
                 {

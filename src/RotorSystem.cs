@@ -47,7 +47,7 @@ namespace TELRATO {
                 if (transform != null)
                 {
                     // Example: CCW with RotorSpeed -250 gives 250, which flips the spin.
-                    float fDir = (rotorelem.Direction == eDirection.CCW) ? -1 : 1;
+                    float fDir = (rotorelem.Direction == eDirection.Left) ? -1 : 1;
                     float rotorSpeed = fDir * rotorelem.RotorSpeed;
                     float rotorMaxSpeed = fDir * rotorelem.RotorMaxSpeed;
                     float shaftSpeed = fDir * rotorelem.ShaftSpeed;
@@ -67,7 +67,7 @@ namespace TELRATO {
                 Transform transform2 = Utility.SearchHierarchyForTransform(base.transform, name2);
                 if (transform2 != null)
                 {
-                    float fDir = (rotorelem2.Direction == eDirection.CCW) ? -1 : 1;
+                    float fDir = (rotorelem2.Direction == eDirection.Left) ? -1 : 1;
                     float rotorSpeed = fDir * rotorelem2.RotorSpeed;
                     float rotorMaxSpeed = fDir * rotorelem2.RotorMaxSpeed;
                     float shaftSpeed = fDir * rotorelem2.ShaftSpeed;

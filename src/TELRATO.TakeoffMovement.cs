@@ -122,7 +122,7 @@ namespace TELRATO
                     StandbyEnter();
                 }
             }
-            else if (_takeoffState == ETakeoffState.IsAir)      // 자동회전값이 air이면
+            else if (_takeoffState == ETakeoffState.Normal)      // 자동회전값이 air이면
             {
                 _state = EState.Complete;
                 CompleteEnter();

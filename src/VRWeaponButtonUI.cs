@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using TELRATO;
-using Stores;
 
 #if UNITY_5_3_OR_NEWER
 using UnityEngine.SceneManagement;
@@ -27,7 +26,7 @@ namespace TELRATO
             _weapon = weapon;
             _image.sprite = sprite;
 
-            if (_weapon.weaponbasedata._eReloadCondition == ReloadType.AUTO)
+            if (_weapon.weaponbasedata._eReloadCondition == EReloadCondition.None)
             {
                 _gageImageBG.enabled = false;
                 _gageImage.enabled = false;

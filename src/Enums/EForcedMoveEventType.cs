@@ -2,6 +2,7 @@ namespace TELRATO
 {
     public enum EForcedMoveEventType
     {
+        eNone,
         eAddForce,
     }
 }

@@ -75,7 +75,7 @@ namespace TELRATO.FSM
         {
             base.OnUpdate();
             //@@공격 패턴 확인
-            if (agent.MovementType != EMovementType.eNone && agent.HasPerformMove2PointAttack())
+            if (agent.MovementType != EForcedMoveEventType.eNone && agent.HasPerformMove2PointAttack())
             {
                 UpdateMovingAttack();
             }

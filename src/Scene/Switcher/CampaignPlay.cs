@@ -508,11 +508,11 @@ namespace TELRATO.Scene.Switcher
 
                     // The five map-item effects whose pickup resources are preloaded, 5 instances
                     // each.
-                    int[] imapItemEffectStingTable = new int[] {(int)EMapItemEffect.ArmorUp, 
-                        (int)EMapItemEffect.AttackBoost, 
-                        (int)EMapItemEffect.Remodeling,
-                        (int)EMapItemEffect.RunnigPower,
-                        (int)EMapItemEffect.Shield};
+                    int[] imapItemEffectStingTable = new int[] {(int)EMapItemEffect.AttackPowerUp, 
+                        (int)EMapItemEffect.HpRecovery, 
+                        (int)EMapItemEffect.AddDollar_1,
+                        (int)EMapItemEffect.AddDollar_2,
+                        (int)EMapItemEffect.AddDollar_3};
 
                     for (int i = 0; i < imapItemEffectStingTable.Length; ++i)
                     {
