@@ -1,5 +1,6 @@
 // Stand-in for Unity's engine (UnityEngine): Application, Debug, Screen, SystemInfo and the small enums they use.
 using System;
+using System.Linq;
 using System.Collections.Generic;
 using System.IO;
 
@@ -105,7 +106,7 @@ namespace UnityEngine
         {
             string line = type == LogType.Log ? message : type + ": " + message;
             lock (lines) lines.Add(line);
-            if (writeToConsole) Console.WriteLine(line);
+            if (writeToConsole) Console.WriteLine(type == LogType.Exception && stackTrace != null ? line + "\n" + string.Join("\n", stackTrace.Split('\n').Take(3)) : line);
             Application.Log(message, stackTrace ?? "", type);
         }
 
