@@ -42,6 +42,12 @@ namespace TELRATO
 			}
 		}
 
+		public override void Clear()
+		{
+			base.Clear();
+			clearList.Clear();
+		}
+
 		public void ParseToServer(JsonData jsonData)
 		{
 			JsonData data = jsonData["progress"];
