@@ -1,4 +1,4 @@
-// Stand-in for Unity's engine (UnityEngine): Rect, Bounds and Ray, for real.
+// Stand-in for Unity's engine (UnityEngine): Rect, Bounds and Ray, for real; Matrix4x4's values.
 using System;
 using System.Globalization;
 
@@ -74,5 +74,12 @@ namespace UnityEngine
         public override string ToString() => string.Format(CultureInfo.InvariantCulture, "Origin: {0}, Dir: {1}", _origin, _direction);
     }
 
-    public struct Matrix4x4 { }
+    // Row r, column c in mRC; Transform.localToWorldMatrix fills it, Gizmos.matrix keeps it.
+    public struct Matrix4x4
+    {
+        public float m00, m01, m02, m03;
+        public float m10, m11, m12, m13;
+        public float m20, m21, m22, m23;
+        public float m30, m31, m32, m33;
+    }
 }
