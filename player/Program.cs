@@ -39,20 +39,24 @@ namespace TELRATO.Player
                 PlayerLoop.RunFrame();
         }
 
-        // Each scene name the code loads, with the scene script that scene carries.
+        // Each scene name the code loads, with the scene script that scene carries and the scene type set on it.
         public static void RegisterScenes()
         {
-            SceneManager.Register("vr_sceneinit", () => Carry<TELRATO.Scene.Intro>("vr_sceneinit"));
-            SceneManager.Register("Lobby", () => Carry<TELRATO.Scene.Lobby>("Lobby"));
+            SceneManager.Register("vr_sceneinit", () => Carry<TELRATO.Scene.Intro>("vr_sceneinit", TELRATO.Scene.EType.Intro));
+            SceneManager.Register("Lobby", () => Carry<TELRATO.Scene.Lobby>("Lobby", TELRATO.Scene.EType.Lobby));
             SceneManager.Register("scene_empty", () => { });
-            SceneManager.Register("Stage_E01_S01", () => Carry<GameManager>("Stage_E01_S01"));
-            SceneManager.Register("Stage_E01_S02", () => Carry<GameManager>("Stage_E01_S02"));
-            SceneManager.Register("Cutscene_E01_S02", () => Carry<TELRATO.Scene.CutScene>("Cutscene_E01_S02"));
+            SceneManager.Register("Stage_E01_S01", () => Carry<GameManager>("Stage_E01_S01", TELRATO.Scene.EType.CampaignPlay));
+            SceneManager.Register("Stage_E01_S02", () => Carry<GameManager>("Stage_E01_S02", TELRATO.Scene.EType.CampaignPlay));
+            SceneManager.Register("Cutscene_E01_S02", () => Carry<TELRATO.Scene.CutScene>("Cutscene_E01_S02", TELRATO.Scene.EType.Cutscene));
         }
 
-        static void Carry<T>(string name) where T : Component
+        // The scene object with its script, whose serialized scene type is set before Awake, as a scene file holds it.
+        static void Carry<T>(string name, TELRATO.Scene.EType sceneType) where T : Component
         {
-            new GameObject(name).AddComponent<T>();
+            GameObject sceneObject = new GameObject(name);
+            sceneObject.SetActive(false);
+            JsonUtility.FromJsonOverwrite("{\"_sceneType\":" + (int)sceneType + "}", sceneObject.AddComponent<T>());
+            sceneObject.SetActive(true);
         }
     }
 }
