@@ -42,10 +42,17 @@ namespace Welmeza.Billing
         static string _setupUserKey;
         static readonly Dictionary<string, string> _bought = new Dictionary<string, string>();
 
-        // For tests only: marks a product as bought. Nothing in the SDK or the game calls it.
-        public static void SetBought(string sku)
+        // For tests only: marks a product as bought (or no longer bought). Nothing in the SDK or the game calls it.
+        public static void SetBought(string sku, bool bought = true)
         {
-            _bought[sku] = Guid.NewGuid().ToString("N");
+            if (bought)
+            {
+                _bought[sku] = Guid.NewGuid().ToString("N");
+            }
+            else
+            {
+                _bought.Remove(sku);
+            }
         }
 
         public static void StartSetup(string userKey, Action<bool, DradevoException> callback)

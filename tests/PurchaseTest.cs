@@ -1,0 +1,140 @@
+using System.Collections.Generic;
+using System.Reflection;
+using TELRATO.Contents.UI;
+using UnityEngine;
+using UnityEngine.UI;
+using Welmeza.Billing;
+using Xunit;
+
+namespace TELRATO.Tests
+{
+    // J9: the full-game purchase goes through IAPManager to billing, which answers unpaid; the trial
+    // gates follow IAPManager.HasProduct.
+    public class PurchaseTest : GameTest
+    {
+        readonly ContentsManager _contents = TSingleton<ContentsManager>.instance;
+        Item_GunshipTreeSelectSlot _treeSlot;
+
+        public PurchaseTest()
+        {
+            TableManager.instance.LoadIntrodata();
+            TableManager.instance.Load();
+            // As Framework's first start-up step, then the publisher sign-in of the intro.
+            IAPManager.instance.DoNothing();
+            IXRENIXDradevoManager.AutoLogin();
+            PlayerLoop.RunFrame();
+        }
+
+        public override void Dispose()
+        {
+            DradevoInAppManager.SetBought("product_2", false);
+            base.Dispose();
+        }
+
+        [Fact]
+        public void BuyButtonGoesThroughBillingAndComesBackUnpaid()
+        {
+            _contents._gunshipInfoUI.Show();
+            Button package = Inspector<Button>(_contents._gunshipInfoUI, "_buyAllPackage");
+            Assert.True(package.gameObject.activeSelf);
+
+            package.onClick.Invoke();
+            Assert.True(_contents._purchaseUI.IsVisible());
+            Assert.False(package.gameObject.activeSelf);
+
+            int logged = Debug.lines.Count;
+            Inspector<Button>(_contents._purchaseUI, "_buyBtn").onClick.Invoke();
+
+            Assert.Contains(Debug.lines.GetRange(logged, Debug.lines.Count - logged), l => l.Contains("Purchase failed : product_2"));
+            Assert.False(IAPManager.instance.HasProduct());
+            Assert.False(Inspector<GameObject>(_contents._purchaseUI, "_purchaseGroup").activeSelf);
+            Assert.False(Inspector<GameObject>(_contents._purchaseUI, "_noticeGroup").activeSelf);
+            // The unpaid answer refreshes the screens: the package offer is back.
+            Assert.True(package.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void TrialGatesOpenOnlyWhenBillingReportsTheProductBought()
+        {
+            Singleton<CampaignManager>.instance.episode = 2;
+            Singleton<CampaignManager>.instance.stage = 5;
+            _contents._gunshipInfoUI.Load();
+            _contents._episodeSelectMenuUI.Load();
+            _contents._missionSettingMenuUI.Load();
+            _contents._gunshipBuyUI.Load();
+            // The tree slot prefab as saved: its state sprites and the gunship icons it indexes.
+            Item_GunshipTreeSelectSlot treeSlot = Prefab<Item_GunshipTreeSelectSlot>("ui_Item_GunshipTreeSelectSlot_CURVED");
+            treeSlot._SpriteLabel = new Sprite[4];
+            treeSlot._SpriteLabelTab = new Sprite[4];
+            treeSlot._SpriteHighligh = new Sprite[2];
+            UIManager.instance._uiResources._spriteGunshipIcon = new Sprite[2];
+            // One slot of the gunship tree, placed as GunshipTreeUI.UpdateTree places each.
+            _contents._gunshipTreeUI._gunshipTreeItems = new Dictionary<int, Item_GunshipTreeSelectSlot>();
+            _treeSlot = ResourceManager.instance.LoadResource<GameObject>("ui_Item_GunshipTreeSelectSlot_CURVED").GetComponent<Item_GunshipTreeSelectSlot>();
+            _treeSlot.Initialize(11);
+            IAPManager.instance.CheckIApUI(false);
+            Assert.Equal(new[] { false, false, false, false, false, false }, Gates());
+
+            // The inventory is read when billing is set up, as at the next start.
+            DradevoInAppManager.SetBought("product_2");
+            IAPManager.ReleaseInstance();
+            IAPManager.instance.DoNothing();
+            PlayerLoop.RunFrame();
+
+            Assert.True(IAPManager.instance.HasProduct());
+            Assert.Equal(new[] { true, true, true, true, true, true }, Gates());
+        }
+
+        // Whether each trial gate is open, read after the screens redraw as they do when shown.
+        bool[] Gates()
+        {
+            Item_StageSelectSlot stageSlot = Resources.Load<Item_StageSelectSlot>("ResourcesInGame/ui/ui_Item_StageSelectSlot");
+            Button stageButton = stageSlot.GetComponent<Button>() ?? stageSlot.gameObject.AddComponent<Button>();
+            stageSlot.SetData(5, false, false, false);
+
+            Panel_GunshipBuy buyPanel = Field<Panel_GunshipBuy>(_contents._gunshipBuyUI, "_panel");
+            buyPanel.SetButton(EHaveState.BuyAble);
+
+            _treeSlot.haveState = EHaveState.BuyAble;
+
+            return new[]
+            {
+                stageButton.interactable,
+                Inspector<Button>(_contents._missionSettingMenuUI, "_startButton").gameObject.activeSelf,
+                !Inspector<Button>(_contents._episodeSelectMenuUI, "_buyAllPackage").gameObject.activeSelf,
+                !Inspector<Button>(_contents._gunshipInfoUI, "_buyAllPackage").gameObject.activeSelf,
+                Inspector<Button>(_contents._gunshipBuyUI, "_buyButton").gameObject.activeSelf,
+                _treeSlot._haveText.text == TableManager.instance.language.GetLanguage(EStrIndex.GunshipBuy_Buy),
+            };
+        }
+
+        // The prefab ResourceManager loads for a UI name.
+        static T Prefab<T>(string name) where T : Component
+        {
+            string path = name.Replace("ui_", OptionMgr.instance.LanguageUIKey);
+            return Resources.Load<T>("ResourcesInGame/" + path.Substring(0, path.IndexOf('_')) + "/" + path);
+        }
+
+        // A serialized field of a screen's panel, as its prefab holds it.
+        static T Inspector<T>(object screen, string name)
+        {
+            object panel = Field<object>(screen, "_panel");
+            object inspector = Field<object>(panel, "_inspector", "_inspactor");
+            return Field<T>(inspector, name);
+        }
+
+        static T Field<T>(object o, params string[] names)
+        {
+            for (System.Type t = o.GetType(); t != null; t = t.BaseType)
+            {
+                foreach (string name in names)
+                {
+                    FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+                    if (f != null)
+                        return (T)f.GetValue(o);
+                }
+            }
+            throw new System.MissingFieldException(o.GetType().Name, names[0]);
+        }
+    }
+}
