@@ -14,6 +14,7 @@ namespace TELRATO.Tests
     {
         readonly ContentsManager _contents = TSingleton<ContentsManager>.instance;
         Item_GunshipTreeSelectSlot _treeSlot;
+        Item_StageSelectSlot _stageSlot;
 
         public PurchaseTest()
         {
@@ -72,6 +73,9 @@ namespace TELRATO.Tests
             _contents._gunshipTreeUI._gunshipTreeItems = new Dictionary<int, Item_GunshipTreeSelectSlot>();
             _treeSlot = ResourceManager.instance.LoadResource<GameObject>("ui_Item_GunshipTreeSelectSlot_CURVED").GetComponent<Item_GunshipTreeSelectSlot>();
             _treeSlot.Initialize(11);
+            // A stage slot as the stage-select panel's prefab holds it: a button carrying the slot.
+            _stageSlot = Prefab<Item_StageSelectSlot>("ui_Item_StageSelectSlot");
+            _stageSlot.gameObject.AddComponent<Button>();
             IAPManager.instance.CheckIApUI(false);
             Assert.Equal(new[] { false, false, false, false, false, false }, Gates());
 
@@ -88,9 +92,7 @@ namespace TELRATO.Tests
         // Whether each trial gate is open, read after the screens redraw as they do when shown.
         bool[] Gates()
         {
-            Item_StageSelectSlot stageSlot = Resources.Load<Item_StageSelectSlot>("ResourcesInGame/ui/ui_Item_StageSelectSlot");
-            Button stageButton = stageSlot.GetComponent<Button>() ?? stageSlot.gameObject.AddComponent<Button>();
-            stageSlot.SetData(5, false, false, false);
+            _stageSlot.SetData(5, false, false, false);
 
             Panel_GunshipBuy buyPanel = Field<Panel_GunshipBuy>(_contents._gunshipBuyUI, "_panel");
             buyPanel.SetButton(EHaveState.BuyAble);
@@ -99,7 +101,7 @@ namespace TELRATO.Tests
 
             return new[]
             {
-                stageButton.interactable,
+                _stageSlot.GetComponent<Button>().interactable,
                 Inspector<Button>(_contents._missionSettingMenuUI, "_startButton").gameObject.activeSelf,
                 !Inspector<Button>(_contents._episodeSelectMenuUI, "_buyAllPackage").gameObject.activeSelf,
                 !Inspector<Button>(_contents._gunshipInfoUI, "_buyAllPackage").gameObject.activeSelf,
