@@ -161,7 +161,7 @@ namespace UnityEngine
             foreach (var p in e.EnumerateObject())
             {
                 var f = fields.LastOrDefault(x => x.Name == p.Name);
-                if (f == null || typeof(Object).IsAssignableFrom(f.FieldType)) continue;
+                if (f == null || typeof(Object).IsAssignableFrom(f.FieldType) || (f.FieldType.IsArray && typeof(Object).IsAssignableFrom(f.FieldType.GetElementType()))) continue;
                 if (ReadValue(p.Value, f.FieldType, f.GetValue(obj), depth, out var v)) f.SetValue(obj, v);
             }
             if (obj is ISerializationCallbackReceiver r) r.OnAfterDeserialize();
