@@ -5,15 +5,19 @@ namespace TELRATO.Scene.Switcher
     /// <summary>
     /// Scene-switch state for the lobby: clears to an empty scene, releases NodeCanvas services,
     /// lifts the pause a stage left behind, unloads unused assets, runs the manual preload list
-    /// and loads the "Lobby" scene.
+    /// and loads the "Lobby" scene; Login and Restart switch the same way to their own scene.
     /// </summary>
     public class Lobby : Entity
     {
-        private const string SceneName = "Lobby";
+        private readonly string SceneName;
 
-        public Lobby(EType sceneType) : base(sceneType)
+        public Lobby(EType sceneType) : this(sceneType, "Lobby")
         {
+        }
 
+        protected Lobby(EType sceneType, string sceneName) : base(sceneType)
+        {
+            SceneName = sceneName;
         }
 
         protected override void InitSteps()
