@@ -1,47 +1,202 @@
 using System.IO;
 using System.Reflection;
+using LitJson;
 using TELRATO.Contents.UI;
 using TELRATO.Input;
+using TELRATO.Input.Device;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
 namespace TELRATO.Tests
 {
+    // J4: the lobby's option screens change OptionMgr, which saves GameOptionSaveData.json; the change is
+    // applied (mixer, language, input device) and a new start reads it back.
     public class OptionsTest : GameTest
     {
+        readonly ContentsManager _contents = TSingleton<ContentsManager>.instance;
+
+        string OptionPath { get { return Path.Combine(DataPath, "GameOptionSaveData.json"); } }
+
+        JsonData Saved { get { return JsonMapper.ToObject(File.ReadAllText(OptionPath)); } }
+
+        // A start as the program makes it: the Lobby scene's object, Framework's start-up steps, frames.
+        static void Start()
+        {
+            SceneManager.Register("Lobby", LobbyScene);
+            SceneManager.Register("scene_empty", () => { });
+            //LobbyScene();
+            Framework.instance.Initialize();
+            Frames(300);
+        }
+
+        static void LobbyScene()
+        {
+            GameObject scene = new GameObject("Lobby");
+            scene.SetActive(false);
+            JsonUtility.FromJsonOverwrite("{\"_sceneType\":" + (int)TELRATO.Scene.EType.Lobby + "}", scene.AddComponent<TELRATO.Scene.Lobby>());
+            scene.SetActive(true);
+        }
+
+        // A new run: every object goes (the audio mixer too), the files stay.
+        static void Restart()
+        {
+            foreach (var o in Resources.FindObjectsOfTypeAll(typeof(Object)))
+                Object.DestroyImmediate(o);
+            Start();
+        }
+
+        static void Frames(int n)
+        {
+            for (int i = 0; i < n; i++)
+                PlayerLoop.RunFrame();
+        }
+
         static T Inspector<T>(object ui, string field)
         {
             object panel = ui.GetType().BaseType.GetField("_panel", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(ui);
-            object inspector = panel.GetType().GetField("_inspactor", BindingFlags.Instance | BindingFlags.NonPublic)?.GetValue(panel)
-                ?? panel.GetType().GetField("_inspector", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(panel);
+            FieldInfo f = panel.GetType().GetField("_inspactor", BindingFlags.Instance | BindingFlags.NonPublic) ?? panel.GetType().GetField("_inspector", BindingFlags.Instance | BindingFlags.NonPublic);
+            object inspector = f.GetValue(panel);
             return (T)inspector.GetType().GetField(field).GetValue(inspector);
         }
 
-        static void Frames(int n) { for (int i = 0; i < n; i++) PlayerLoop.RunFrame(); }
+        static string InKorean(EStrIndex index)
+        {
+            Language table = new Language();
+            table.CreateTable();
+            table.LoadLanguage(ELanguage.Korean);
+            return table.GetLanguage(index);
+        }
 
         [Fact]
-        public void Probe()
+        public void VolumeLanguageAndControlChosenOnTheOptionScreensAreSavedAndAppliedAgainOnANewStart()
         {
-            Framework.instance.Initialize();
+            Start();
+
+            _contents._optionUI.Show();
+            Inspector<Toggle[]>(_contents._optionUI, "_bgm")[2].isOn = true;
+            Inspector<Toggle[]>(_contents._optionUI, "_sound")[5].isOn = true;
+            Assert.Equal(-12f, SoundManager.instance.GetVolume(EAudioGroup.Music));
+            Assert.Equal(0f, SoundManager.instance.GetVolume(EAudioGroup.Sound));
+
+            Inspector<Button>(_contents._optionUI, "_simulationBtn").onClick.Invoke();
+            Inspector<Button>(_contents._controlPopupUI, "_SelectBtn").onClick.Invoke();
+            Assert.Equal(EType.Daydream, InputManager.instance.GetCurrentType());
+            Assert.True(_contents._optionUI.IsVisible());
+
+            Inspector<Button>(_contents._optionUI, "_languageBtn").onClick.Invoke();
+            Inspector<ToggleCustom>(_contents._optionLanguageUI, "_koreaBtn").isOn = true;
+            string english = Inspector<Text>(_contents._messageBoxUI, "_descText").text;
+            Inspector<Button>(_contents._messageBoxUI, "_yes").onClick.Invoke();
             Frames(300);
-            var c = ContentsManager.instance;
-            c._optionUI.Show();
-            Inspector<Toggle[]>(c._optionUI, "_bgm")[2].isOn = true;
-            Inspector<Toggle[]>(c._optionUI, "_sound")[5].isOn = true;
-            System.Console.WriteLine("FILE " + File.ReadAllText(Path.Combine(DataPath, "GameOptionSaveData.json")));
-            Inspector<Button>(c._optionUI, "_simulationBtn").onClick.Invoke();
-            Inspector<Button>(c._controlPopupUI, "_SelectBtn").onClick.Invoke();
-            System.Console.WriteLine("DEVICE " + InputManager.instance.GetCurrentType());
-            Inspector<Button>(c._optionUI, "_controlBtn").onClick.Invoke();
-            c._optionControlUI.OnBack();
-            Inspector<Button>(c._optionUI, "_languageBtn").onClick.Invoke();
-            Inspector<ToggleCustom>(c._optionLanguageUI, "_koreaBtn").isOn = true;
-            System.Console.WriteLine("MSG " + Inspector<Text>(c._messageBoxUI, "_descText").text);
-            Inspector<Button>(c._messageBoxUI, "_yes").onClick.Invoke();
+            Assert.Equal(1, (int)Saved["LanguageIndex"]);
+
+            Restart();
+
+            Assert.Equal(40, OptionMgr.instance.MusicVolume);
+            Assert.Equal(100, OptionMgr.instance.SoundVolume);
+            Assert.Equal(1, OptionMgr.instance.LanguageIndex);
+            Assert.Equal(-12f, SoundManager.instance.GetVolume(EAudioGroup.Music));
+            Assert.Equal(EType.Daydream, InputManager.instance.GetCurrentType());
+            _contents._optionUI.Show();
+            Assert.True(Inspector<Toggle[]>(_contents._optionUI, "_bgm")[2].isOn);
+            Assert.True(Inspector<Toggle[]>(_contents._optionUI, "_sound")[5].isOn);
+            // The language popup now asks in Korean.
+            Inspector<Button>(_contents._optionUI, "_languageBtn").onClick.Invoke();
+            Assert.True(Inspector<ToggleCustom>(_contents._optionLanguageUI, "_koreaBtn").isOn);
+            Inspector<ToggleCustom>(_contents._optionLanguageUI, "_englishBtn").isOn = true;
+            string korean = Inspector<Text>(_contents._messageBoxUI, "_descText").text;
+            Assert.NotEqual(english, korean);
+            Assert.Equal(InKorean(EStrIndex.Popup_ChangeLanguage), korean);
+        }
+
+        // Volume steps: the screen's step i is i * 20 percent; 0 percent is silence (-80 dB), 1..100 map onto -20..0 dB,
+        // and a volume under one step still shows as step 1.
+        [Fact]
+        public void VolumeStepsMapOntoTheMixerAndASmallVolumeShowsAsTheFirstStep()
+        {
+            File.WriteAllText(OptionPath, "{ \"MusicVolume\": 10, \"MusicVolumeMax\": 100, \"SoundVolume\": 80, \"SoundVolumeMax\": 100, \"LanguageIndex\": 2 }");
+            Start();
+
+            Assert.Equal(-18f, SoundManager.instance.GetVolume(EAudioGroup.Music));
+            _contents._optionUI.Show();
+            Toggle[] bgm = Inspector<Toggle[]>(_contents._optionUI, "_bgm");
+            Assert.True(bgm[1].isOn);
+            Assert.True(Inspector<Toggle[]>(_contents._optionUI, "_sound")[4].isOn);
+
+            bgm[0].isOn = true;
+            Assert.Equal(-80f, SoundManager.instance.GetVolume(EAudioGroup.Music));
+            Assert.Equal(0, (int)Saved["MusicVolume"]);
+            bgm[3].isOn = true;
+            Assert.Equal(-8f, SoundManager.instance.GetVolume(EAudioGroup.Music));
+            Assert.Equal(60, (int)Saved["MusicVolume"]);
+        }
+
+        // A saved volume past its maximum is not clamped (only the sensitivities are): it is applied above 0 dB, and
+        // the option screen has no step for it, so its Show stops at the out-of-range toggle.
+        [Fact]
+        public void ASavedVolumePastItsRangeIsAppliedUnclampedAndTheOptionScreenHasNoStepForIt()
+        {
+            File.WriteAllText(OptionPath, "{ \"MusicVolume\": 130, \"MusicVolumeMax\": 100, \"SoundVolume\": 80, \"HorizontalSensitivity\": 9, \"VerticalSensitivity\": 0, \"LanguageIndex\": 2 }");
+            Start();
+
+            Assert.Equal(130, OptionMgr.instance.MusicVolume);
+            Assert.Equal(5, OptionMgr.instance.HorizontalSensitivity);
+            Assert.Equal(1, OptionMgr.instance.VerticalSensitivity);
+            Assert.Equal(6f, SoundManager.instance.GetVolume(EAudioGroup.Music), 3);
+            Assert.Throws<System.IndexOutOfRangeException>(() => _contents._optionUI.Show());
+        }
+
+        // The first start (no file) takes the system language and writes the table's defaults; an unreadable file
+        // leaves the defaults and is written over.
+        [Fact]
+        public void AFirstStartTakesTheSystemLanguageAndAnUnreadableFileFallsBackToTheDefaults()
+        {
+            SystemLanguage system = Application.systemLanguage;
+            Application.systemLanguage = SystemLanguage.Korean;
+            try
+            {
+                Start();
+            }
+            finally
+            {
+                Application.systemLanguage = system;
+            }
+            Assert.Equal(1, (int)Saved["LanguageIndex"]);
+            Assert.Equal(80, (int)Saved["MusicVolume"]);
+            Assert.Equal(TableManager.instance.language.GetLanguage(EStrIndex.Lobby_Shop), InKorean(EStrIndex.Lobby_Shop));
+
+            File.WriteAllText(OptionPath, "{ \"MusicVolume\": 20, ");
+            Restart();
+
+            Assert.Equal(80, OptionMgr.instance.MusicVolume);
+            Assert.Equal(2, (int)Saved["LanguageIndex"]);
+            Assert.Equal(80, (int)Saved["MusicVolume"]);
+        }
+
+        // Picking the language already set asks nothing; answering No keeps the language and puts the highlight back.
+        [Fact]
+        public void TheCurrentLanguageAsksNothingAndNoKeepsTheLanguage()
+        {
+            Start();
+            _contents._optionLanguageUI.Show();
+            ToggleCustom english = Inspector<ToggleCustom>(_contents._optionLanguageUI, "_englishBtn");
+            ToggleCustom korea = Inspector<ToggleCustom>(_contents._optionLanguageUI, "_koreaBtn");
+            Assert.True(english.isOn);
+
+            english.isOn = false;
+            english.isOn = true;
+            Assert.False(_contents._messageBoxUI.IsVisible());
+
+            korea.isOn = true;
+            Assert.True(_contents._messageBoxUI.IsVisible());
+            Inspector<Button>(_contents._messageBoxUI, "_no").onClick.Invoke();
             Frames(300);
-            System.Console.WriteLine("LINES:\n" + string.Join("\n", Debug.lines));
-            System.Console.WriteLine("FILE " + File.ReadAllText(Path.Combine(DataPath, "GameOptionSaveData.json")));
+            Assert.Equal(2, OptionMgr.instance.LanguageIndex);
+            Assert.Equal(2, (int)Saved["LanguageIndex"]);
+            Assert.True(english.isOn);
+            Assert.False(korea.isOn);
         }
     }
 }

@@ -199,6 +199,11 @@ namespace TELRATO.Input
             }
 
             UseDevice(deviceType);
+
+            // The chosen device is the saved controller mode that the next start (UserData) and
+            // the option screen's Show set again.
+            Singleton<UserData>.instance.User.Data.controllerMode = (int)deviceType;
+            Singleton<UserData>.instance.OnSave();
         }
 
         /// <summary>
