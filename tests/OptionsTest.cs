@@ -17,6 +17,20 @@ namespace TELRATO.Tests
     {
         readonly ContentsManager _contents = TSingleton<ContentsManager>.instance;
 
+        readonly SystemLanguage _systemLanguage = Application.systemLanguage;
+
+        public OptionsTest()
+        {
+            // A first start takes the system language: English unless a test says otherwise.
+            Application.systemLanguage = SystemLanguage.English;
+        }
+
+        public override void Dispose()
+        {
+            Application.systemLanguage = _systemLanguage;
+            base.Dispose();
+        }
+
         string OptionPath { get { return Path.Combine(DataPath, "GameOptionSaveData.json"); } }
 
         JsonData Saved { get { return JsonMapper.ToObject(File.ReadAllText(OptionPath)); } }
@@ -84,6 +98,11 @@ namespace TELRATO.Tests
             Inspector<Button>(_contents._controlPopupUI, "_SelectBtn").onClick.Invoke();
             Assert.Equal(EType.Daydream, InputManager.instance.GetCurrentType());
             Assert.True(_contents._optionUI.IsVisible());
+            // The control help follows the device: the simulation pages.
+            Inspector<Button>(_contents._optionUI, "_controlBtn").onClick.Invoke();
+            Assert.True(Inspector<Toggle>(_contents._optionControlUI, "_simulationToggle").isOn);
+            Assert.Equal("1 / 3", Inspector<Text>(_contents._optionControlUI, "_pageText").text);
+            _contents._optionControlUI.OnBack();
 
             Inspector<Button>(_contents._optionUI, "_languageBtn").onClick.Invoke();
             Inspector<ToggleCustom>(_contents._optionLanguageUI, "_koreaBtn").isOn = true;
@@ -153,16 +172,8 @@ namespace TELRATO.Tests
         [Fact]
         public void AFirstStartTakesTheSystemLanguageAndAnUnreadableFileFallsBackToTheDefaults()
         {
-            SystemLanguage system = Application.systemLanguage;
             Application.systemLanguage = SystemLanguage.Korean;
-            try
-            {
-                Start();
-            }
-            finally
-            {
-                Application.systemLanguage = system;
-            }
+            Start();
             Assert.Equal(1, (int)Saved["LanguageIndex"]);
             Assert.Equal(80, (int)Saved["MusicVolume"]);
             Assert.Equal(TableManager.instance.language.GetLanguage(EStrIndex.Lobby_Shop), InKorean(EStrIndex.Lobby_Shop));
