@@ -1,3 +1,4 @@
+#define ON_ANALYSIS
 using UnityEngine;
 using System.Text;
 

@@ -49,7 +49,7 @@ namespace TELRATO.Scene
         [SerializeField]
         GameObject _enviObject;
 
-        string _url="http://203.0.113.10/gbranch/branch/getzone";
+        string _url=Environment.GetEnvironmentVariable("TELRATO_ZONE_URL") ?? "http://203.0.113.10/gbranch/branch/getzone";
         StopWatchTimer _timer;
         bool _dradevoResult;
         bool _loginResult;

@@ -1,0 +1,101 @@
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace TELRATO.Tests
+{
+    // J20: Google sign-in and cloud save: GPGSManager and the Play Games saved game "SaveData.json".
+    public class CloudSaveTest : GameTest
+    {
+        readonly ContentsManager _contents = TSingleton<ContentsManager>.instance;
+        readonly GPGSManager _gpgs;
+
+        public CloudSaveTest()
+        {
+            // As Framework's start-up steps on Daydream: tables, the VR screens, Play Games, the save.
+            TableManager.instance.LoadIntrodata();
+            TableManager.instance.language.LoadLanguage(ELanguage.English);
+            TableManager.instance.Load();
+            UIManager.instance.SetPlatformType(Framework.Platform.Daydream);
+            new GameObject("Main Camera").AddComponent<Camera>().tag = "MainCamera";
+            // The options screens live in the lobby scene (its object kept inactive: its Awake starts the game).
+            GameObject lobby = new GameObject("Lobby");
+            lobby.SetActive(false);
+            Scene.Lobby scene = lobby.AddComponent<Scene.Lobby>();
+            JsonUtility.FromJsonOverwrite("{\"_sceneType\":" + (int)Scene.EType.Lobby + "}", scene);
+            IXRENIXSceneManager.instance._currScene = scene;
+            _gpgs = new GameObject("GPGSManager").AddComponent<GPGSManager>();
+            _gpgs.InitializeGPGS();
+            UserData.instance.Initialize();
+            Frames(2);
+        }
+
+        [Fact]
+        public void SignInSaveChangeTheLocalSaveAndLoadRestoresTheCloudCopy()
+        {
+            Assert.Equal(5000, InventoryManager.instance.GetDollar());
+            _contents._googleUserInfoUI.Show();
+            Click(_contents._googleUserInfoUI, "_login");
+            Assert.True(_gpgs.bLogin);
+
+            _contents._optionSaveLoadUI.Show();
+            Click(_contents._optionSaveLoadUI, "_saveBtn");
+            Assert.True(File.Exists(Path.Combine(DataPath, "SavedGames", "SaveData.json.bin")));
+
+            // Signed out, a save stays local.
+            Click(_contents._googleUserInfoUI, "_login");
+            Assert.False(_gpgs.bLogin);
+            InventoryManager.instance.RemoveMoney(EItemType.Dollar, 1000);
+            UserData.instance.OnSave();
+
+            Click(_contents._googleUserInfoUI, "_login");
+            Click(_contents._optionSaveLoadUI, "_loadBtn");
+            Frames(120);
+            Assert.Equal(5000, InventoryManager.instance.GetDollar());
+            Assert.Contains("5000", File.ReadAllText(Path.Combine(DataPath, "SaveData.json")));
+        }
+
+        [Fact]
+        public void ALoadWithNothingSavedEmptiesTheLocalSaveAndKeepsThePlayedData()
+        {
+            _contents._googleUserInfoUI.Show();
+            Click(_contents._googleUserInfoUI, "_login");
+            _contents._optionSaveLoadUI.Show();
+            Click(_contents._optionSaveLoadUI, "_loadBtn");
+            // An empty saved game reads as a success with no data, and that is copied over the local save.
+            Assert.Equal(string.Empty, File.ReadAllText(Path.Combine(DataPath, "SaveData.json")));
+            Frames(120);
+            Assert.Equal(5000, InventoryManager.instance.GetDollar());
+            Assert.False(_contents._optionSaveLoadUI.IsVisible());
+            Assert.True(_contents._reserveOptionSaveLoadUI);
+        }
+
+        [Fact]
+        public void SignedOutSaveAndLoadNeverStart()
+        {
+            _contents._optionSaveLoadUI.Show();
+            Click(_contents._optionSaveLoadUI, "_saveBtn");
+            Click(_contents._optionSaveLoadUI, "_loadBtn");
+            Assert.False(Directory.Exists(Path.Combine(DataPath, "SavedGames")));
+            Assert.False(_gpgs.Using());
+            Assert.True(_contents._optionSaveLoadUI.IsVisible());
+            Assert.True(_contents._systemMsgUI.IsVisible());
+            Assert.Contains("5000", File.ReadAllText(Path.Combine(DataPath, "SaveData.json")));
+        }
+
+        static void Click(object screen, string button)
+        {
+            object panel = screen.GetType().BaseType.GetField("_panel", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(screen);
+            object inspector = panel.GetType().GetField("_inspactor", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(panel);
+            ((Button)inspector.GetType().GetField(button).GetValue(inspector)).onClick.Invoke();
+        }
+
+        static void Frames(int n)
+        {
+            for (int i = 0; i < n; i++)
+                PlayerLoop.RunFrame();
+        }
+    }
+}
