@@ -32,6 +32,13 @@ namespace TELRATO.Tests
             Frames(2);
         }
 
+        public override void Dispose()
+        {
+            // A cloud load asks the rebuilt lobby to reopen this screen; no lobby here takes the request.
+            _contents._reserveOptionSaveLoadUI = false;
+            base.Dispose();
+        }
+
         [Fact]
         public void SignInSaveChangeTheLocalSaveAndLoadRestoresTheCloudCopy()
         {
