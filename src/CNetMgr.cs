@@ -99,7 +99,7 @@ namespace TELRATO
 
         public void OnSendTestCreateAccount(string ID, string PW)
         {
-            string url = "http://203.0.113.10/TestAccount.php";
+            string url = (Environment.GetEnvironmentVariable("TELRATO_GAME_SERVER") ?? "http://203.0.113.10") + "/TestAccount.php";
             var data = new Dictionary<string, string>();
             data.Add("nId", ID);
             data.Add("PW", PW);
@@ -109,7 +109,7 @@ namespace TELRATO
         public string GetUrl(string appendix)
         {
             url_sb_.Remove(0, url_sb_.Length);
-            url_sb_.Append("http://203.0.113.20:30000");
+            url_sb_.Append(Environment.GetEnvironmentVariable("TELRATO_GAME_SERVER") ?? "http://203.0.113.20:30000");
             url_sb_.Append(appendix);
 
             return url_sb_.ToString();

@@ -212,7 +212,7 @@ namespace TELRATO
             headers["Content-Type"] = "text/json";
             headers["Content-Length"] = log.Length.ToString();
 
-            WWW www = new WWW("http://203.0.113.10:31000", System.Text.Encoding.UTF8.GetBytes(log), headers);
+            WWW www = new WWW(Environment.GetEnvironmentVariable("TELRATO_LOG_SERVER") ?? "http://203.0.113.10:31000", System.Text.Encoding.UTF8.GetBytes(log), headers);
 
             yield return www;
 

@@ -84,7 +84,7 @@ namespace TELRATO
 			Singleton<UserData>.instance.Online = true;
 			loginButton.interactable = false;
 			LoginRequest req = new LoginRequest();
-			req.nID = this.id.text;
+			req.strToken = this.id.text;
 			TSingleton<GameMsgHandler>.instance.Build(true);
 			TSingleton<GameMsgHandler>.instance.OnSend(req);
 
@@ -95,8 +95,8 @@ namespace TELRATO
 
 		public void RemoveID()
 		{
-			LoginRequest req = new LoginRequest();
-			req.nID = this.id.text;
+			RemoveIDRequest req = new RemoveIDRequest();
+			req.strID = this.id.text;
 			TSingleton<GameMsgHandler>.instance.OnSend(req);
 		}
 

@@ -109,7 +109,7 @@ namespace TELRATO
             _inspactor.loginButton.interactable = false;
 
             LoginRequest _reqCheckID = new LoginRequest();
-            _reqCheckID.nID = _inspactor.id.text;
+            _reqCheckID.strToken = _inspactor.id.text;
 
             TSingleton<GameMsgHandler>.instance.Build();
             TSingleton<GameMsgHandler>.instance.OnSend(_reqCheckID);
@@ -121,8 +121,8 @@ namespace TELRATO
         public void RemoveID()
         {
 
-            LoginRequest _reqCheckID = new LoginRequest();
-            _reqCheckID.nID = _inspactor.id.text;
+            RemoveIDRequest _reqCheckID = new RemoveIDRequest();
+            _reqCheckID.strID = _inspactor.id.text;
             TSingleton<GameMsgHandler>.instance.OnSend(_reqCheckID);
         }
 
