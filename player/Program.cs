@@ -15,6 +15,7 @@ namespace TELRATO.Player
         public static int Main(string[] args)
         {
             RegisterScenes();
+            StartServers();
             SceneManager.LoadScene("vr_sceneinit");
             Run(FramesPerLine);
 
@@ -31,6 +32,15 @@ namespace TELRATO.Player
 
             Console.WriteLine("[player] scene: " + SceneManager.GetActiveScene().name);
             return 0;
+        }
+
+        // The game-server and log-server stand-in on 127.0.0.1; the settings point at it unless already set.
+        static void StartServers()
+        {
+            string address = "http://127.0.0.1:" + GameServer.Server.Start(0);
+            foreach (string setting in new[] { "TELRATO_GAME_SERVER", "TELRATO_LOG_SERVER" })
+                if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable(setting)))
+                    Environment.SetEnvironmentVariable(setting, address);
         }
 
         static void Run(int frames)
