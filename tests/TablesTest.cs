@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -22,6 +24,30 @@ namespace TELRATO.Tests
             string korean = tables.language.GetLanguage(EStrIndex.Lobby_Shop);
             Assert.False(string.IsNullOrEmpty(english));
             Assert.NotEqual(english, korean);
+        }
+
+        // A missing table file leaves the table empty; a malformed one is caught and logged, and the load goes on.
+        [Fact]
+        public void MissingOrMalformedTableFileLeavesTheTableEmpty()
+        {
+            UnitBaseManager missing = new UnitBaseManager();
+            missing.CreateDictionary("table_NoSuchTable");
+            Assert.Null(missing.FindIndex(1));
+
+            string file = Path.Combine(AppContext.BaseDirectory, "Resources", "ResourcesInGame", "table", "table_Malformed.json");
+            File.WriteAllText(file, "[{\"UnitBaseIndex\": 1}, {\"UnitBaseIndex\": ");
+            try
+            {
+                int logged = Debug.lines.Count;
+                UnitBaseManager malformed = new UnitBaseManager();
+                malformed.CreateDictionary("table_Malformed");
+                Assert.Null(malformed.FindIndex(1));
+                Assert.Contains(Debug.lines.GetRange(logged, Debug.lines.Count - logged), l => l.StartsWith("Error: UnitBase Exception caught"));
+            }
+            finally
+            {
+                File.Delete(file);
+            }
         }
     }
 }
