@@ -34,13 +34,15 @@ namespace TELRATO.Player
             return 0;
         }
 
-        // The game-server and log-server stand-in on 127.0.0.1; the settings point at it unless already set.
+        // The game-server and log-server stand-in on 127.0.0.1; the server settings (and the publisher's zone address) point at it unless already set.
         static void StartServers()
         {
             string address = "http://127.0.0.1:" + GameServer.Server.Start(0);
             foreach (string setting in new[] { "TELRATO_GAME_SERVER", "TELRATO_LOG_SERVER" })
                 if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable(setting)))
                     Environment.SetEnvironmentVariable(setting, address);
+            if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("TELRATO_ZONE_URL")))
+                Environment.SetEnvironmentVariable("TELRATO_ZONE_URL", address + "/gbranch/branch/getzone");
         }
 
         static void Run(int frames)
