@@ -42,9 +42,7 @@ namespace TELRATO.UI
                 return false;
             }
 
-            // Loading does not show: the panel stays hidden until Show.
             _panel._gameObject = _panel.gameObject;
-            _panel.gameObject.SetActive(false);
 
             _canvasType = GetCanvasType(name);
             _effectGraphics = null;
@@ -68,6 +66,9 @@ namespace TELRATO.UI
             _panel._funcSwipeY = OnSwipeY;
 
             OnLoadPanel();
+            // Loading does not show: the panel stays hidden until Show. It is active while its
+            // items are built in OnLoadPanel, as the prefab comes, so their components are found.
+            _panel.gameObject.SetActive(false);
             return true;
         }
 

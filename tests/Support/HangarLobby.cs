@@ -1,0 +1,114 @@
+// Test support for the lobby's shop and hangar jobs (J6-J8): the start-up step, the full game bought, the lobby's scene objects.
+using System.Collections.Generic;
+using System.Reflection;
+using LitJson;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Welmeza.Billing;
+
+namespace TELRATO.Tests
+{
+    static class Lobby
+    {
+        // The start as player runs it, up to the lobby menu, with the full game owned.
+        public static void Start()
+        {
+            DradevoInAppManager.SetBought("product_2");
+            // The startup flag is static; a fresh process starts with it clear.
+            typeof(Framework).GetField("_startup", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+            SceneManager.Register("vr_sceneinit", () => Carry<TELRATO.Scene.Intro>("vr_sceneinit", TELRATO.Scene.EType.Intro));
+            SceneManager.Register("scene_empty", () => { });
+            // The lobby scene's environment holds the gunship model manager the lobby menu sets its background on.
+            SceneManager.Register("Lobby", () =>
+            {
+                Carry<TELRATO.Scene.Lobby>("Lobby", TELRATO.Scene.EType.Lobby);
+                new GameObject("GunshipModelManager").AddComponent<GunshipModelManager>();
+            });
+            SceneManager.LoadScene("vr_sceneinit");
+            Run(600);
+            UnityEngine.Input.PressKey("Return");
+            Run(600);
+            Prefabs();
+        }
+
+        // The tree's item prefabs as saved: their components with the sprites they index.
+        static void Prefabs()
+        {
+            Item_GunshipTreeSelectSlot slot = Prefab<Item_GunshipTreeSelectSlot>("ui_Item_GunshipTreeSelectSlot_CURVED");
+            slot._SpriteLabel = Sprites(4);
+            slot._SpriteLabelTab = Sprites(4);
+            slot._SpriteHighligh = Sprites(2);
+            Prefab<Item_GunshipTreeTierSlot>("ui_Item_GunshipTreeTierText_CURVED");
+            Item_GunshipTreeGuideLine line = Prefab<Item_GunshipTreeGuideLine>("ui_Item_GunshipTreeGuideLine_CURVED");
+            line.gameObject.AddComponent<RectTransform>();
+            line._image = line.gameObject.AddComponent<Image>();
+            line._ableSprite = Sprites(6);
+            line._disableSprite = Sprites(6);
+            UIManager.instance._uiResources._spriteGunshipIcon = Sprites(4);
+            Inspector<Transform>(Prefab<Panel_GunshipTree>("ui_Panel_GunshipTree_CURVED"), "_scrollListItem").gameObject.AddComponent<RectTransform>();
+        }
+
+        static Sprite[] Sprites(int count)
+        {
+            Sprite[] sprites = new Sprite[count];
+            for (int i = 0; i < count; i++)
+                sprites[i] = Resources.Load<Sprite>("sprite" + i);
+            return sprites;
+        }
+
+        // The prefab ResourceManager loads for a UI name.
+        static T Prefab<T>(string name) where T : Component
+        {
+            string path = name.Replace("ui_", OptionMgr.instance.LanguageUIKey);
+            return Resources.Load<T>("ResourcesInGame/" + path.Substring(0, path.IndexOf('_')) + "/" + path);
+        }
+
+        public static void Run(int frames)
+        {
+            for (int i = 0; i < frames; i++)
+                PlayerLoop.RunFrame();
+        }
+
+        static void Carry<T>(string name, TELRATO.Scene.EType sceneType) where T : Component
+        {
+            GameObject sceneObject = new GameObject(name);
+            sceneObject.SetActive(false);
+            JsonUtility.FromJsonOverwrite("{\"_sceneType\":" + (int)sceneType + "}", sceneObject.AddComponent<T>());
+            sceneObject.SetActive(true);
+        }
+
+        public static void Stop()
+        {
+            DradevoInAppManager.SetBought("product_2", false);
+        }
+
+        public static IEnumerable<JsonData> Rows(JsonData list)
+        {
+            for (int i = 0; i < list.Count; i++)
+                yield return list[i];
+        }
+
+        // A serialized field of a screen's panel, as its prefab holds it.
+        public static T Inspector<T>(object screen, string name)
+        {
+            object panel = screen is Component ? screen : Field<object>(screen, "_panel");
+            object inspector = Field<object>(panel, "_inspector", "_inspactor");
+            return Field<T>(inspector, name);
+        }
+
+        public static T Field<T>(object o, params string[] names)
+        {
+            for (System.Type t = o.GetType(); t != null; t = t.BaseType)
+            {
+                foreach (string name in names)
+                {
+                    FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+                    if (f != null)
+                        return (T)f.GetValue(o);
+                }
+            }
+            throw new System.MissingFieldException(o.GetType().Name, names[0]);
+        }
+    }
+}
