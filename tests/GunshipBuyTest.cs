@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using LitJson;
@@ -12,11 +13,12 @@ namespace TELRATO.Tests
     // J6: a gunship is bought from the gunship tree: GunshipTreeUI slot -> GunshipBuyUI buy -> Yes.
     public class GunshipBuyTest : GameTest
     {
-        readonly ContentsManager _contents = TSingleton<ContentsManager>.instance;
+        readonly ContentsManager _contents;
 
         public GunshipBuyTest()
         {
             Lobby.Start();
+            _contents = TSingleton<ContentsManager>.instance;
         }
 
         public override void Dispose()
@@ -46,6 +48,33 @@ namespace TELRATO.Tests
                 Assert.Contains(Lobby.Rows(saved["unit"]["Data"]), u => (int)u["ItemIndex"] == unit && (long)u["ItemSN"] == sn);
                 Assert.Contains(Lobby.Rows(saved["radar"]["Data"]), r => (long)r["MyUnitSN"] == sn);
             }
+        }
+
+        // The buy button checks the tree's price against the money before asking: too little is refused with a message, nothing taken or owned.
+        [Fact]
+        public void TooLittleMoneyIsRefusedBeforeTheConfirmBox()
+        {
+            _contents._tmpLobbyUI.ChangeMode(EGameMode.gunshipTree);
+            InventoryManager.instance.RemoveMoney(EItemType.Dollar, 5000 - 1499);
+            Queue<string> messages = Lobby.Field<Queue<string>>(_contents._systemMsgUI, "_queueMessage");
+            messages.Clear();
+
+            _contents._gunshipTreeUI._gunshipTreeItems[12].button.onClick.Invoke();
+            Lobby.Inspector<Button>(_contents._gunshipBuyUI, "_buyButton").onClick.Invoke();
+
+            Assert.False(_contents._messageBoxUI.IsVisible());
+            Assert.Equal(TableManager.instance.language.GetLanguage(EStrIndex.Popup_ShortDollar), Assert.Single(messages));
+            Assert.Equal(1499, InventoryManager.instance.GetDollar());
+            Assert.Equal(0, InventoryManager.instance.GetSN(EItemType.Unit, 11002002));
+            Assert.Equal(EHaveState.BuyAble, _contents._gunshipTreeUI._gunshipTreeItems[12].haveState);
+
+            // With the price in hand the same press asks, and No leaves everything as it was.
+            InventoryManager.instance.AddItem(EItemType.Dollar, new MoneyElem { ItemValue = 1 });
+            Lobby.Inspector<Button>(_contents._gunshipBuyUI, "_buyButton").onClick.Invoke();
+            Assert.True(_contents._messageBoxUI.IsVisible());
+            Lobby.Inspector<Button>(_contents._messageBoxUI, "_no").onClick.Invoke();
+            Assert.Equal(1500, InventoryManager.instance.GetDollar());
+            Assert.Equal(0, InventoryManager.instance.GetSN(EItemType.Unit, 11002002));
         }
 
         // Opens the tree slot, presses the buy screen's button and answers Yes.

@@ -15,6 +15,8 @@ namespace TELRATO.Tests
         public static void Start()
         {
             DradevoInAppManager.SetBought("product_2");
+            // A fresh process: new screens (they keep their built lists) and the startup flag clear.
+            TSingleton<ContentsManager>.instance.Release();
             // The startup flag is static; a fresh process starts with it clear.
             typeof(Framework).GetField("_startup", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
             SceneManager.Register("vr_sceneinit", () => Carry<TELRATO.Scene.Intro>("vr_sceneinit", TELRATO.Scene.EType.Intro));
