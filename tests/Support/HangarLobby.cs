@@ -4,7 +4,6 @@ using System.Reflection;
 using LitJson;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using UnityEngine.UI;
 using Welmeza.Billing;
 
 namespace TELRATO.Tests
@@ -31,39 +30,6 @@ namespace TELRATO.Tests
             Run(600);
             UnityEngine.Input.PressKey("Return");
             Run(600);
-            Prefabs();
-        }
-
-        // The tree's item prefabs as saved: their components with the sprites they index.
-        static void Prefabs()
-        {
-            Item_GunshipTreeSelectSlot slot = Prefab<Item_GunshipTreeSelectSlot>("ui_Item_GunshipTreeSelectSlot_CURVED");
-            slot._SpriteLabel = Sprites(4);
-            slot._SpriteLabelTab = Sprites(4);
-            slot._SpriteHighligh = Sprites(2);
-            Prefab<Item_GunshipTreeTierSlot>("ui_Item_GunshipTreeTierText_CURVED");
-            Item_GunshipTreeGuideLine line = Prefab<Item_GunshipTreeGuideLine>("ui_Item_GunshipTreeGuideLine_CURVED");
-            line.gameObject.AddComponent<RectTransform>();
-            line._image = line.gameObject.AddComponent<Image>();
-            line._ableSprite = Sprites(6);
-            line._disableSprite = Sprites(6);
-            UIManager.instance._uiResources._spriteGunshipIcon = Sprites(4);
-            Inspector<Transform>(Prefab<Panel_GunshipTree>("ui_Panel_GunshipTree_CURVED"), "_scrollListItem").gameObject.AddComponent<RectTransform>();
-        }
-
-        static Sprite[] Sprites(int count)
-        {
-            Sprite[] sprites = new Sprite[count];
-            for (int i = 0; i < count; i++)
-                sprites[i] = Resources.Load<Sprite>("sprite" + i);
-            return sprites;
-        }
-
-        // The prefab ResourceManager loads for a UI name.
-        static T Prefab<T>(string name) where T : Component
-        {
-            string path = name.Replace("ui_", OptionMgr.instance.LanguageUIKey);
-            return Resources.Load<T>("ResourcesInGame/" + path.Substring(0, path.IndexOf('_')) + "/" + path);
         }
 
         public static void Run(int frames)
@@ -72,6 +38,7 @@ namespace TELRATO.Tests
                 PlayerLoop.RunFrame();
         }
 
+        // As player registers a scene: its scene script, with the serialized scene type set before Awake.
         static void Carry<T>(string name, TELRATO.Scene.EType sceneType) where T : Component
         {
             GameObject sceneObject = new GameObject(name);
