@@ -30,6 +30,16 @@ namespace TELRATO.Tests
             Run(600);
             UnityEngine.Input.PressKey("Return");
             Run(600);
+            // The hangar's level-up effect as its prefab holds it: an animation with its clip.
+            AnimationEventer effect = Inspector<AnimationEventer>(Prefab<Panel_HangarLevelUpEffect>("ui_Panel_HangarLevelUpEffect_CURVED"), "_ani");
+            (effect.GetComponent<Animation>() ?? effect.gameObject.AddComponent<Animation>()).clip = new AnimationClip { name = "HangarLevelUp" };
+        }
+
+        // The prefab ResourceManager loads for a UI name.
+        static T Prefab<T>(string name) where T : Component
+        {
+            string path = name.Replace("ui_", OptionMgr.instance.LanguageUIKey);
+            return Resources.Load<T>("ResourcesInGame/" + path.Substring(0, path.IndexOf('_')) + "/" + path);
         }
 
         public static void Run(int frames)

@@ -1,0 +1,100 @@
+using System.Collections.Generic;
+using System.IO;
+using LitJson;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace TELRATO.Tests
+{
+    // J7: the hangar: gunship setting (spare weapons fed as material, then the paid level-up) and weapon setting (equip from the detail card).
+    public class HangarTest : GameTest
+    {
+        readonly ContentsManager _contents;
+
+        public HangarTest()
+        {
+            Lobby.Start();
+            _contents = TSingleton<ContentsManager>.instance;
+        }
+
+        public override void Dispose()
+        {
+            Lobby.Stop();
+            base.Dispose();
+        }
+
+        UnitElem Gunship { get { return InventoryManager.instance.FindItemOfIndexAtFirst<UnitElem>(EItemType.Unit, 11002001); } }
+
+        [Fact]
+        public void PowerUpLevelUpAndEquipChangeTheGunshipSpendMoneyAndMaterialsAndSave()
+        {
+            // Weapons won as stage awards are: three spare cannons and a rocket pod.
+            for (int i = 0; i < 3; i++)
+                ItemManager.instance.CreateItem(EItemType.Weapon, 1, 0, 0, 21001002);
+            ItemManager.instance.CreateItem(EItemType.Weapon, 1, 0, 0, 22001002);
+
+            _contents._tmpLobbyUI.ChangeMode(EGameMode.hangarMode);
+            ModeButton(1).onClick.Invoke();
+
+            // Power-up: two spare cannons (60 exp each) are spent; the gauge keeps the experience at the 100 the first level needs.
+            MaterialToggle(0).isOn = true;
+            MaterialToggle(1).isOn = true;
+            Lobby.Inspector<Button>(_contents._hangarGunshipMaterialSlot, "_upgradeButton").onClick.Invoke();
+            Assert.Equal(100, Gunship.PlayerUnitExpValue);
+            Assert.Equal(0, Gunship.MyUnitLevel);
+            Assert.Equal(1, InventoryManager.instance.GetWeaponCount(21001002));
+            Assert.Equal(5000, InventoryManager.instance.GetDollar());
+
+            // Level-up: paid at the level's upgrade price (500 dollars).
+            Lobby.Inspector<Button>(_contents._hangarGunshipMaterialSlot, "_levelUpButton").onClick.Invoke();
+            Assert.Equal(1, Gunship.MyUnitLevel);
+            Assert.Equal(0, Gunship.PlayerUnitExpValue);
+            Assert.Equal(11002201, Gunship.UpgradeIndex);
+            Assert.Equal(4500, InventoryManager.instance.GetDollar());
+
+            // Weapon setting: the gun slot's list, then the rocket slot's, each equipped from its detail card.
+            _contents._hangarGunshipHaveItemPage.OnBack();
+            ModeButton(0).onClick.Invoke();
+            Equip(0, 21001002);
+            Equip(1, 22001002);
+
+            List<WeaponElem> equipped = InventoryManager.instance.GetEquipWeaponList(Gunship.ItemSN);
+            Assert.Equal(new[] { 21001002, 22001002 }, equipped.ConvertAll(w => w.ItemIndex).ToArray());
+
+            JsonData saved = JsonMapper.ToObject(File.ReadAllText(Path.Combine(DataPath, "SaveData.json")))["data"];
+            JsonData unit = saved["unit"]["Data"][0];
+            Assert.Equal(1, (int)unit["MyUnitLevel"]);
+            Assert.Equal(11002201, (int)unit["UpgradeIndex"]);
+            Assert.Equal(4500, (int)saved["money"]["Data"][0]["ItemValue"]);
+            List<int> savedOnGunship = new List<int>();
+            foreach (JsonData weapon in Lobby.Rows(saved["weapon"]["Data"]))
+                if ((long)weapon["MyUnitSN"] == Gunship.ItemSN)
+                    savedOnGunship.Add((int)weapon["ItemIndex"]);
+            savedOnGunship.Sort();
+            Assert.Equal(new[] { 21001002, 22001002 }, savedOnGunship.ToArray());
+        }
+
+        // The hangar menu's entries: 0 weapon setting, 1 gunship setting.
+        Button ModeButton(int entry)
+        {
+            return Lobby.Inspector<Item_HangarModeSelectSlot[]>(_contents._hangarModeSelectUI, "_item")[entry].GetComponent<Button>();
+        }
+
+        Toggle MaterialToggle(int slot)
+        {
+            return Lobby.Field<Toggle>(Lobby.Inspector<Item_HangarWeaponButton[]>(_contents._hangarGunshipHaveItemPage, "_hangarWeaponSlot")[slot], "_toggle");
+        }
+
+        // Picks the weapon slot, the listed weapon with that index, and presses Equip on its card.
+        void Equip(int weaponSlot, int weaponIndex)
+        {
+            Lobby.Field<Toggle>(Lobby.Inspector<Item_HangarWeaponSlot[]>(_contents._hangarWeaponSlotInfoUI, "_weapon")[weaponSlot], "_toggle").isOn = true;
+            Item_HangarWeaponButton[] list = Lobby.Inspector<Item_HangarWeaponButton[]>(_contents._hangarEquipWeaponPageUI, "_hangarWeaponSlot");
+            Item_HangarWeaponButton pick = System.Array.Find(list, b => b._weaponIndex != null && b._weaponIndex.ItemIndex == weaponIndex);
+            pick._toggle.isOn = true;
+            Item_HangarWeaponDetailInfo card = Lobby.Inspector<Item_HangarWeaponDetailInfo[]>(_contents._hangarEquipDatailInfoUI, "_weaponDetail")[1];
+            Lobby.Inspector<Button>(card, "_equipButton").onClick.Invoke();
+        }
+    }
+}
