@@ -29,7 +29,7 @@ namespace TELRATO
 
             // Order of choice: the equipped radar, then the unit's first listed radar, then a
             // fixed default index.
-            RadarElem radarElem = UserData.instance.Radar.GetEquipRadar(data.PlayerUnitIndex);
+            RadarElem radarElem = UserData.instance.Radar.GetEquipRadar(InventoryManager.instance.GetSN(EItemType.Unit, data.PlayerUnitIndex));
             if (radarElem != null)
             {
                 _radarData = TableManager.instance.radartable.Find(radarElem.ItemIndex);

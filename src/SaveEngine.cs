@@ -100,7 +100,7 @@ namespace TELRATO
 		
 		public EngineElem GetEquipEngine(int iUnitIndex)
 		{
-			return null;
+			return Singleton<InventoryManager>.instance.FindItemOfEquipUnitSN(EItemType.Engine, Singleton<InventoryManager>.instance.GetSN(EItemType.Unit, iUnitIndex)) as EngineElem;
 		}
 	}
 }

@@ -101,7 +101,7 @@ namespace TELRATO
 		
 		public RadarElem GetEquipRadar(long iUnitSN)
 		{
-			return null;
+			return Singleton<InventoryManager>.instance.FindItemOfEquipUnitSN(EItemType.Radar, iUnitSN) as RadarElem;
 		}
 	}
 }

@@ -75,6 +75,97 @@ namespace TELRATO.Tests
             Assert.Equal(new[] { 21001002, 22001002 }, savedOnGunship.ToArray());
         }
 
+        // The level-up is paid at the level's upgrade price: too little is refused with a message, as is pressing power-up with no material;
+        // the material list leaves out weapons on a gunship and the default ones.
+        [Fact]
+        public void MaterialsAndTheLevelUpPriceAreChecked()
+        {
+            ItemManager.instance.CreateItem(EItemType.Weapon, 1, 0, 0, 21001002);
+            ItemManager.instance.CreateItem(EItemType.Weapon, 1, 0, 0, 21001001);
+            _contents._tmpLobbyUI.ChangeMode(EGameMode.hangarMode);
+            ModeButton(1).onClick.Invoke();
+            Assert.Equal(21001002, MaterialSlot(0)._weaponIndex.ItemIndex);
+            Assert.Null(MaterialSlot(1)._weaponIndex);
+
+            Lobby.Inspector<Button>(_contents._hangarGunshipMaterialSlot, "_upgradeButton").onClick.Invoke();
+            Assert.Equal(0, Gunship.PlayerUnitExpValue);
+            Assert.Equal(1, InventoryManager.instance.GetWeaponCount(21001002));
+
+            MaterialToggle(0).isOn = true;
+            Lobby.Inspector<Button>(_contents._hangarGunshipMaterialSlot, "_upgradeButton").onClick.Invoke();
+            Assert.Equal(60, Gunship.PlayerUnitExpValue);
+            Assert.Equal(0, InventoryManager.instance.GetWeaponCount(21001002));
+
+            // Full experience with 499 of the 500 dollars: refused, nothing spent.
+            Gunship.PlayerUnitExpValue = 100;
+            InventoryManager.instance.RemoveMoney(EItemType.Dollar, 5000 - 499);
+            Lobby.Inspector<Button>(_contents._hangarGunshipMaterialSlot, "_levelUpButton").onClick.Invoke();
+            Assert.Equal(0, Gunship.MyUnitLevel);
+            Assert.Equal(499, InventoryManager.instance.GetDollar());
+            Assert.Equal(new[] { TableManager.instance.language.GetLanguage(12004), TableManager.instance.language.GetLanguage(12005) }, Shown());
+
+            // The top level needs no experience and takes no more.
+            InventoryManager.instance.UpdateUnitData(11002001, 2, 0, 11002202);
+            _contents._hangarGunshipHaveItemPage.UpdateUnitData();
+            InventoryManager.instance.AddItem(EItemType.Dollar, new MoneyElem { ItemValue = 5000 });
+            Lobby.Inspector<Button>(_contents._hangarGunshipMaterialSlot, "_levelUpButton").onClick.Invoke();
+            Assert.Equal(2, Gunship.MyUnitLevel);
+            Assert.Equal(5499, InventoryManager.instance.GetDollar());
+        }
+
+        // A part (a radar, bought as the parts screen does) equipped on the gunship takes the place of its radar, is saved,
+        // and is the radar the stage's radar manager reads; a weapon equipped in one group leaves the other group's weapon on.
+        [Fact]
+        public void AnEquippedRadarReplacesTheOldOneIsSavedAndReachesTheStage()
+        {
+            ItemManager.instance.CreateItem(EItemType.Radar, 0, 0, 0, 31001002);
+            long radarSN = InventoryManager.instance.GetSN(EItemType.Radar, 31001002);
+            InventoryManager.instance.EquipItem(11002001, 31001002, EItemType.Radar, radarSN);
+            UserData.instance.OnSave();
+
+            Assert.Equal(radarSN, InventoryManager.instance.FindItemOfEquipUnitSN(EItemType.Radar, Gunship.ItemSN).ItemSN);
+            Assert.Equal(0, InventoryManager.instance.FindItemOfIndexAtFirst<RadarElem>(EItemType.Radar, 31001001).MyUnitSN);
+            JsonData saved = JsonMapper.ToObject(File.ReadAllText(Path.Combine(DataPath, "SaveData.json")))["data"];
+            Assert.Contains(Lobby.Rows(saved["radar"]["Data"]), r => (int)r["ItemIndex"] == 31001002 && (long)r["MyUnitSN"] == Gunship.ItemSN);
+
+            // A stage's game manager (its scene object, not started here) with the player's gunship.
+            GameObject stage = new GameObject("GameManager");
+            stage.SetActive(false);
+            GameManager.instance = stage.AddComponent<GameManager>();
+            try
+            {
+                Unit player = new GameObject("Gunship").AddComponent<Unit>();
+                GameManager.instance._gunshipObject = player.gameObject;
+                RadarMgr radar = new RadarMgr(TableManager.instance.playerUnitTable.GetData(11002001), player);
+                Assert.Equal(1300, radar.RadarRadius);
+            }
+            finally
+            {
+                GameManager.instance = null;
+            }
+            Assert.Equal(41001001, UserData.instance.Engine.GetEquipEngine(11002001).ItemIndex);
+
+            ItemManager.instance.CreateItem(EItemType.Weapon, 1, 0, 0, 21001002);
+            InventoryManager.instance.EquipItem(11002001, 21001002, EItemType.Weapon, InventoryManager.instance.GetSN(EItemType.Weapon, 21001002));
+            Assert.Equal(new[] { 21001002, 22001001 }, InventoryManager.instance.GetEquipWeaponList(Gunship.ItemSN).ConvertAll(w => w.ItemIndex).ToArray());
+            Assert.Equal(0, InventoryManager.instance.FindItemOfIndexAtFirst<WeaponElem>(EItemType.Weapon, 21001001).MyUnitSN);
+        }
+
+        // The system messages on screen (each stays until its animation ends).
+        string[] Shown()
+        {
+            List<string> shown = new List<string>();
+            foreach (Item_SystemMsg item in Lobby.Field<List<Item_SystemMsg>>(Lobby.Field<object>(_contents._systemMsgUI, "_panel"), "_itemList"))
+                if (item.gameObject.activeSelf)
+                    shown.Add(Lobby.Field<Text>(item, "_msgText").text);
+            return shown.ToArray();
+        }
+
+        Item_HangarWeaponButton MaterialSlot(int slot)
+        {
+            return Lobby.Inspector<Item_HangarWeaponButton[]>(_contents._hangarGunshipHaveItemPage, "_hangarWeaponSlot")[slot];
+        }
+
         // The hangar menu's entries: 0 weapon setting, 1 gunship setting.
         Button ModeButton(int entry)
         {
@@ -83,7 +174,7 @@ namespace TELRATO.Tests
 
         Toggle MaterialToggle(int slot)
         {
-            return Lobby.Field<Toggle>(Lobby.Inspector<Item_HangarWeaponButton[]>(_contents._hangarGunshipHaveItemPage, "_hangarWeaponSlot")[slot], "_toggle");
+            return MaterialSlot(slot)._toggle;
         }
 
         // Picks the weapon slot, the listed weapon with that index, and presses Equip on its card.
