@@ -77,6 +77,29 @@ namespace TELRATO.Tests
             Assert.Equal(0, InventoryManager.instance.GetSN(EItemType.Unit, 11002002));
         }
 
+        // ItemManager's award types as the buy uses them: only the first copy of a unit brings default gear and open module
+        // slots; money and an item with neither index are refused by CreateItem.
+        [Fact]
+        public void OnlyAFirstCopyBringsDefaultGearAndCreateItemRefusesMoneyAndEmptyIndexes()
+        {
+            int weapons = InventoryManager.instance.FindItemListOfType(EItemType.Weapon).Count;
+            ItemManager.instance.CreateItem(EItemType.Unit, 1, 0, 11002002);
+            ItemManager.instance.CreateItem(EItemType.Unit, 1, 0, 11002002);
+
+            List<ItemContext> copies = InventoryManager.instance.FindItemListOfType(EItemType.Unit).FindAll(u => u.ItemInfo.ItemIndex == 11002002);
+            Assert.Equal(2, copies.Count);
+            Assert.Equal("0", ((UnitElem)copies[0].ItemInfo).moduleSlotArrayInfo);
+            Assert.Equal(string.Empty, ((UnitElem)copies[1].ItemInfo).moduleSlotArrayInfo);
+            Assert.Equal(weapons + 2, InventoryManager.instance.FindItemListOfType(EItemType.Weapon).Count);
+            Assert.Empty(InventoryManager.instance.GetEquipWeaponList(copies[1].ItemInfo.ItemSN));
+
+            int items = InventoryManager.instance.ItemList.Count;
+            ItemManager.instance.CreateItem(EItemType.Dollar, 100, 0, 0, 1);
+            ItemManager.instance.CreateItem(EItemType.Weapon, 1);
+            Assert.Equal(items, InventoryManager.instance.ItemList.Count);
+            Assert.Equal(5000, InventoryManager.instance.GetDollar());
+        }
+
         // Opens the tree slot, presses the buy screen's button and answers Yes.
         void Buy(int treeSlot)
         {
