@@ -130,9 +130,8 @@ namespace TELRATO
         {
             if (_pMovement != null)
             {
-                // This sends the previous boost state, because _bUseBoost is updated only at the
-                // end.
-                _pMovement.OnBoost(_bUseBoost);
+                // Only a change of the boost state reaches the movement.
+                if (BBOOSTON != _bUseBoost) _pMovement.OnBoost(BBOOSTON);
             }
 
             // The camera effects and hyperspace effect change only on an actual toggle.
