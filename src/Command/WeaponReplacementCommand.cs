@@ -3,7 +3,7 @@ using TELRATO.Input.Command;
 namespace TELRATO.Command
 {
     /// <summary>
-    /// Switches the shared fire command to this weapon and key. Ignored while paused.
+    /// Switches the shared fire command to this weapon and key when pressed. Ignored while paused.
     /// </summary>
     public class WeaponReplacementCommand : ICommand
     {
@@ -21,7 +21,7 @@ namespace TELRATO.Command
         }
         public override void Execute(float intensity)
         {
-            if (TSingleton<GameEnviroment>.instance.isPauseGame)
+            if (TSingleton<GameEnviroment>.instance.isPauseGame || intensity == 0f)
             {
                 return;
             }

@@ -16,10 +16,6 @@ namespace TELRATO.Tests
             // Objects of an earlier test are gone; the input updater is made again.
             TELRATO.Input.InputManager.instance.Initialize();
 
-            GameObject model = Resources.Load<GameObject>("ResourcesInGame/unit/unit_Gunship01");
-            foreach (string socket in new[] { "Socket_Gun", "Socket_RocketL", "Socket_RocketR" })
-                if (model.transform.Find(socket) == null)
-                    new GameObject(socket).transform.SetParent(model.transform, false);
             BuildHud();
 
             SceneManager.Register("Stage_E01_S01", () =>
@@ -28,6 +24,8 @@ namespace TELRATO.Tests
                 cameras._CameraMain = new GameObject("NormalCamera").AddComponent<NormalCamera>();
                 cameras._CameraSpecial = Inactive("SpecialCamera").AddComponent<SpecialStageCamera>();
                 cameras._CameraVR = Inactive("VRCamera").AddComponent<VRCamera>();
+                cameras._CameraVR.TrackingSpace = new GameObject("TrackingSpace").transform;
+                cameras._CameraVR.TrackingSpace.SetParent(cameras._CameraVR.transform, false);
                 GameObject camera = new GameObject("Main Camera");
                 camera.tag = "MainCamera";
                 cameras._Camera = camera.AddComponent<Camera>();
@@ -59,7 +57,7 @@ namespace TELRATO.Tests
         // An enemy of the non-player unit table, with a collider, at a distance along the crosshair's aim.
         public static NonPlayerUnit Enemy(int unitIndex, float distance, float radius = 6f)
         {
-            Transform aim = Camera.main.transform;
+            Transform aim = CameraManager._Instance._Camera.transform;
             GameObject go = Inactive("Enemy" + unitIndex);
             go.layer = LayerMask.NameToLayer("UnitEnemy");
             go.transform.position = aim.position + aim.forward * distance;
