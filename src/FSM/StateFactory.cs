@@ -325,10 +325,9 @@ namespace TELRATO.FSM
                 {
                     for (int actIdx = 0; actIdx < elem.Nodes[i].Actions.Count; ++actIdx)
                     {
-                        // The first five characters of the stored class name are dropped before
-                        // lookup, so stored names must carry a prefix of at least that length or
-                        // Substring throws.
-                        var className = elem.Nodes[i].Actions[actIdx].ClassName.Substring(5);
+                        // The namespace of the stored type name ("TELRATO.FindEnemy") is dropped
+                        // before lookup.
+                        var className = elem.Nodes[i].Actions[actIdx].ClassName.Substring(elem.Nodes[i].Actions[actIdx].ClassName.LastIndexOf('.') + 1);
 
                         int hash = Utility.GetHashCode(className);
                         if (_actionMaps.ContainsKey(hash) == true)
@@ -367,7 +366,7 @@ namespace TELRATO.FSM
                 {
                     if (elem.Conditions[i].CompleteAction == false)
                     {
-                        var className = elem.Conditions[i].ClassName.Substring(5);
+                        var className = elem.Conditions[i].ClassName.Substring(elem.Conditions[i].ClassName.LastIndexOf('.') + 1);
 
                         int hash = Utility.GetHashCode(className);
                         // An unregistered condition name is dropped silently, unlike an unknown
