@@ -1,16 +1,13 @@
-using System;
+using TELRATO.AI;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
-using Xunit.Abstractions;
 
 namespace TELRATO.Tests
 {
-    // J13: an enemy unit runs the state machine of its ai_ file.
+    // J13: an enemy with an ai_ file runs the state machine StateFactory builds from it.
     public class EnemyAITest : GameTest
     {
-        readonly ITestOutputHelper _out;
-        public EnemyAITest(ITestOutputHelper o) { _out = o; }
-
         static GameObject Inactive(string name)
         {
             var go = new GameObject(name);
@@ -18,12 +15,13 @@ namespace TELRATO.Tests
             return go;
         }
 
-        [Fact]
-        public void Explore()
+        // A stage scene with its camera rig, the gunship and the GameManager, reached through the start.
+        static User LoadStage(Vector3 gunshipPos)
         {
             Framework.Startup();
             for (int i = 0; i < 600 && !Framework.IsStartup(); i++) PlayerLoop.RunFrame();
-            UnityEngine.SceneManagement.SceneManager.Register("Stage_E01_S01", () =>
+            Framework.instance._platform = Framework.Platform.Mobile;
+            SceneManager.Register("Stage_E01_S01", () =>
             {
                 var cm = new GameObject("CameraManager").AddComponent<CameraManager>();
                 cm._CameraMain = new GameObject("NormalCamera").AddComponent<NormalCamera>();
@@ -33,53 +31,88 @@ namespace TELRATO.Tests
                 cam.tag = "MainCamera";
                 cm._Camera = cam.AddComponent<Camera>();
                 var g = new GameObject("Gunship");
-                g.transform.position = new Vector3(0, 50, 3000);
+                g.transform.position = gunshipPos;
                 g.AddComponent<SphereCollider>().radius = 5;
                 g.AddComponent<WeaponManager>();
                 new GameObject("Stage_E01_S01").AddComponent<GameManager>();
                 g.AddComponent<User>();
             });
-            UnityEngine.SceneManagement.SceneManager.LoadScene("Stage_E01_S01");
-            for (int i = 0; i < 120; i++) PlayerLoop.RunFrame();
-            var user = GameManager.Player;
-            var gunship = user.gameObject;
-            _out.WriteLine("player " + user + " hp " + user.HP + " team " + user.teamEnum);
+            SceneManager.LoadScene("Stage_E01_S01");
+            PlayerLoop.RunFrames(60);
+            return GameManager.Player;
+        }
 
-            var enemyObj = new GameObject("EnemyTank");
-            enemyObj.SetActive(false);
-            enemyObj.AddComponent<SphereCollider>().radius = 3;
-            var enemy = enemyObj.AddComponent<NonPlayerUnit>();
-            enemy.UnitIndex = 91001001;
-            var agent = enemyObj.AddComponent<AIAgent>();
-            agent.AiJsonFileName = "ai_VehicleFSM";
-            var path = new GameObject("PatrolPath").AddComponent<PatrolPointAttribution>();
-            foreach (var p in new[] { new Vector3(20, 0, 0), new Vector3(20, 0, 40) })
+        // The enemy tank as its prefab carries it: the table unit, its ai_ file, a patrol path and the property indexes.
+        static AIAgent Tank(string aiFile)
+        {
+            var obj = Inactive("EnemyTank");
+            obj.AddComponent<SphereCollider>().radius = 3;
+            Transform part = obj.transform;
+            foreach (var name in new[] { "meshObject", "dum_WeaponBody_01", "dum_WeaponBarrel_01", "eff_fire_01" })
             {
-                var n = new GameObject("pt");
+                var child = new GameObject(name).transform;
+                child.SetParent(part, false);
+                part = child;
+            }
+            obj.AddComponent<NonPlayerUnit>().UnitIndex = 91001001;
+            var agent = obj.AddComponent<AIAgent>();
+            agent.AiJsonFileName = aiFile;
+            var path = new GameObject("PatrolPath").AddComponent<PatrolPointAttribution>();
+            foreach (var p in new[] { new Vector3(0, 0, 20), new Vector3(0, 0, 60) })
+            {
+                var n = new GameObject("point");
                 n.transform.position = p;
-                n.transform.SetParent(path.transform);
                 path.Nodes.Add(new Node(n.transform));
             }
-            agent.PerformPatrolProperties = new TELRATO.AI.PerformPatrolProp { PatrolPath = path, PatrolType = EAIMoveType.eRepeat };
+            agent.PerformPatrolProperties = new PerformPatrolProp { PatrolPath = path, PatrolType = EAIMoveType.eRepeat };
             agent.AiBehaviourProperty.WeaponProbAbilityIndex = 1;
-            agent.ActionEvaluatorProperties = new TELRATO.AI.ActionEvaluatorProp { Index = 1 };
-            agent.SeekEnemyProperties = new TELRATO.AI.SeekEnemyProp { Index = 1 };
-            agent.PerformAttackProperties = new[] { new TELRATO.AI.PerformAttackProp { Index = 1 } };
-            agent.PerformDodgeProperties = new TELRATO.AI.PerformDodgeProp();
-            agent.PerformStandStillProperties = new TELRATO.AI.PerformStandStillManeuverProp { Index = 1 };
-            agent.PerformCubanEightProperties = new TELRATO.AI.PerformCubanEightManeuverProp();
-            agent.PerformStrafeProperties = new TELRATO.AI.PerformStrafeManeuverProp();
-            enemyObj.SetActive(true);
+            agent.ActionEvaluatorProperties = new ActionEvaluatorProp { Index = 1 };
+            agent.SeekEnemyProperties = new SeekEnemyProp { Index = 1 };
+            agent.PerformAttackProperties = new[] { new PerformAttackProp { Index = 1 } };
+            agent.PerformDodgeProperties = new PerformDodgeProp();
+            agent.PerformStandStillProperties = new PerformStandStillManeuverProp { Index = 1 };
+            agent.PerformCubanEightProperties = new PerformCubanEightManeuverProp();
+            agent.PerformStrafeProperties = new PerformStrafeManeuverProp();
+            obj.SetActive(true);
+            return agent;
+        }
 
-            for (int i = 0; i < 600; i++)
+        [Fact]
+        public void TankPatrolsFindsTheGunshipFiresAndDiesWithItsDeathMotion()
+        {
+            var platform = Framework.instance._platform;
+            try
             {
-                PlayerLoop.RunFrame();
-                if (i == 0) _out.WriteLine("weapons " + agent.AiBehaviourProperty.WeaponIndexList?.Length + " " + agent.WeaponList.Count + " ctl " + enemy.controlType + " table " + enemy.unitTable);
-                if (i == 300) gunship.transform.position = new Vector3(0, 50, 300);
-                if (i % 30 == 0)
-                    _out.WriteLine("{0} state={1} sub={2} pos={3} enemy={4} gunshipHP={5} moved={6}", i, agent.StateMachine?.CurrentState?.Name, agent.StateMachine?.CurrentState?.SubMachine?.CurrentState?.Name, enemyObj.transform.position, agent.mainEnemy, user.HP, agent.movement?.state + " proj " + UnityEngine.Object.FindObjectsOfType<Projectile>().Length);
+                User gunship = LoadStage(new Vector3(0, 50, 3000));
+                AIAgent tank = Tank("ai_VehicleFSM");
+
+                PlayerLoop.RunFrames(240);
+                Assert.Equal("Patrol", tank.StateMachine.CurrentState.Name);
+                Assert.True(tank.transform.position.z > 10f);
+                Assert.Null(tank.mainEnemy);
+
+                gunship.transform.position = new Vector3(0, 50, 300);
+                bool fired = false;
+                for (int i = 0; i < 600 && !fired; i++)
+                {
+                    PlayerLoop.RunFrame();
+                    fired = Object.FindObjectsOfType<Projectile>().Length > 0;
+                }
+                Assert.Same(gunship, tank.mainEnemy);
+                Assert.Equal("ai_NestedFSM_VehicleCombat", tank.StateMachine.CurrentState.Name);
+                Assert.True(fired);
+
+                tank.Owner.Damage(new UnitDamage { _fDamage = 100000f, _vPos = tank.transform.position });
+                float y = tank.transform.position.y;
+                PlayerLoop.RunFrames(30);
+                Assert.True(tank.Owner.death);
+                Assert.Equal("Death", tank.StateMachine.CurrentState.Name);
+                Assert.NotEqual(y, tank.transform.position.y);
             }
-            foreach (var l in Debug.lines) _out.WriteLine(l);
+            finally
+            {
+                Framework.instance._platform = platform;
+            }
         }
     }
 }
