@@ -1,5 +1,5 @@
 // Test support: a stage scene as the game's stage scenes carry it (camera rig, gunship, GameManager),
-// with the few art pieces the flight and weapon code looks up (weapon sockets, the in-game HUD).
+// on the start's platform (Daydream).
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -10,13 +10,13 @@ namespace TELRATO.Tests
         // Starts the game as the first scene does, then loads "Stage_E01_S01" built as its scene is.
         public static User Load()
         {
+            TSingleton<ContentsManager>.instance.Release();
+            // The startup flag is static; a fresh process starts with it clear.
+            typeof(Framework).GetField("_startup", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
             Framework.Startup();
             for (int i = 0; i < 600 && !Framework.IsStartup(); i++)
                 PlayerLoop.RunFrame();
-            // Objects of an earlier test are gone; the input updater is made again.
-            TELRATO.Input.InputManager.instance.Initialize();
 
-            BuildHud();
 
             SceneManager.Register("Stage_E01_S01", () =>
             {
@@ -26,13 +26,12 @@ namespace TELRATO.Tests
                 cameras._CameraVR = Inactive("VRCamera").AddComponent<VRCamera>();
                 cameras._CameraVR.TrackingSpace = new GameObject("TrackingSpace").transform;
                 cameras._CameraVR.TrackingSpace.SetParent(cameras._CameraVR.transform, false);
-                GameObject camera = new GameObject("Main Camera");
-                camera.tag = "MainCamera";
-                cameras._Camera = camera.AddComponent<Camera>();
+                cameras._Camera = new GameObject("Camera").AddComponent<Camera>();
 
                 new GameObject("Gunship").AddComponent<WeaponManager>();
                 new GameObject("Stage_E01_S01").AddComponent<GameManager>();
-                GameObject.Find("Gunship").AddComponent<User>();
+                // The scene's gunship is set in its inspector as the player's.
+                GameObject.Find("Gunship").AddComponent<User>()._controlType = EUnitControlType.ePlayerControl;
             });
             SceneManager.LoadScene("Stage_E01_S01");
             Run(60);
@@ -54,7 +53,7 @@ namespace TELRATO.Tests
             Run(1);
         }
 
-        // An enemy of the non-player unit table, with a collider, at a distance along the crosshair's aim.
+        // An enemy of the non-player unit table, with a collider, at a distance along the view's aim.
         public static NonPlayerUnit Enemy(int unitIndex, float distance, float radius = 6f)
         {
             Transform aim = CameraManager._Instance._Camera.transform;
@@ -73,32 +72,6 @@ namespace TELRATO.Tests
             GameObject go = new GameObject(name);
             go.SetActive(false);
             return go;
-        }
-
-        // The in-game UI prefab's HUD canvas with the crosshair and weapon buttons.
-        static void BuildHud()
-        {
-            string key = OptionMgr.instance.LanguageUIKey;
-            GameObject ui = Resources.Load<GameObject>("ResourcesInGame/" + key.TrimEnd('_') + "/" + key + "InGameUI");
-            if (ui.GetComponent<InGameUI>() != null)
-                return;
-            ui.AddComponent<InGameUI>();
-            GameObject hud = new GameObject("HUDCanvas");
-            hud.transform.SetParent(ui.transform, false);
-            hud.AddComponent<RectTransform>().sizeDelta = new Vector2(1920f, 1080f);
-            hud.AddComponent<UnityEngine.UI.CanvasScaler>().referenceResolution = new Vector2(1920f, 1080f);
-            GameObject crosshair = new GameObject("Crosshair");
-            crosshair.transform.SetParent(hud.transform, false);
-            crosshair.AddComponent<RectTransform>();
-            CrosshairUI aim = crosshair.AddComponent<CrosshairUI>();
-            aim.fMaxAngle = 30f;
-            aim.aimObj = crosshair.AddComponent<UnityEngine.UI.Image>();
-            aim.pointObj = new GameObject("Point");
-            aim.pointObj.transform.SetParent(crosshair.transform, false);
-            GameObject buttons = Inactive("WeaponButtons");
-            buttons.AddComponent<GunshipWeaponUI>()._weaponButton = new GunshipWeaponButton[0];
-            buttons.transform.SetParent(hud.transform, false);
-            buttons.SetActive(true);
         }
     }
 }
