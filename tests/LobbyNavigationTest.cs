@@ -1,0 +1,200 @@
+using System.Collections.Generic;
+using System.Reflection;
+using TELRATO.Contents.UI;
+using TELRATO.Scene;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+namespace TELRATO.Tests
+{
+    // J5: in the lobby the start reaches, typed keys go through InputManager (StandAlone mapping) to CommandManager's
+    // UI commands and UIManager's top panels; the lobby's buttons (as the pointer clicks them) change tmpLobbyUI's mode.
+    public class LobbyNavigationTest : GameTest
+    {
+        [Fact]
+        public void KeysAndButtonsMoveThroughTheLobbyModesAndBackReturns()
+        {
+            ContentsManager c = StartToLobby();
+            int logged = Debug.lines.Count;
+
+            // Page keys reach the gunship carousel (the lobby's gunship select); help opens the lobby tutorial, OK does not close it.
+            Key("PageUp");
+            Assert.True(c._gunshipSelectUI.IsVisible());
+            Key("H");
+            Assert.True(c._lobbyTutorialUI.IsVisible());
+            Key("Backspace");
+            Assert.False(c._lobbyTutorialUI.IsVisible());
+
+            Click(Nav("_hangar"));
+            Assert.Equal(EGameMode.hangarMode, c._tmpLobbyUI._mode);
+            Assert.True(c._hangarModeSelectUI.IsVisible());
+            Key("Backspace");
+            Assert.Equal(EGameMode.lobby, c._tmpLobbyUI._mode);
+            Assert.False(c._hangarModeSelectUI.IsVisible());
+            Assert.True(c._gunshipSelectUI.IsVisible());
+
+            Click(Nav("_start"));
+            Assert.Equal(EGameMode.campaignEpisode, c._tmpLobbyUI._mode);
+            Assert.True(c._episodeSelectMenuUI.IsVisible());
+            Assert.False(c._gunshipSelectUI.IsVisible());
+            Assert.False(c._gunshipInfoUI.IsVisible());
+            Key("Backspace");
+            Assert.Equal(EGameMode.lobby, c._tmpLobbyUI._mode);
+            Assert.False(c._episodeSelectMenuUI.IsVisible());
+            Assert.True(c._gunshipInfoUI.IsVisible());
+
+            // Back on the lobby's first screen: the lobby panel takes it and stays; Escape (Android's back key) quits.
+            Key("Backspace");
+            Assert.Equal(EGameMode.lobby, c._tmpLobbyUI._mode);
+            Assert.True(c._tmpLobbyUI.IsVisible());
+            Assert.False(Application.quitRequested);
+            Key("Escape");
+            Assert.True(Application.quitRequested);
+            Assert.DoesNotContain(Debug.lines.GetRange(logged, Debug.lines.Count - logged), l => l.StartsWith("Exception"));
+        }
+
+        [Fact]
+        public void UIManagerGivesInputToTheTopActivePanelUntilOneTakesIt()
+        {
+            UIManager ui = UIManager.instance;
+            ui.Clear();
+            var calls = new List<string>();
+            TELRATO.UI.Panel bottom = Panel("bottom", calls, true);
+            TELRATO.UI.Panel middle = Panel("middle", calls, true);
+            TELRATO.UI.Panel top = Panel("top", calls, false);
+            ui.AddPanel(bottom);
+            ui.AddPanel(middle);
+            ui.AddPanel(top);
+
+            // The top panel takes OK (returns false): the ones under it get nothing.
+            ui.OnOk();
+            Assert.Equal(new[] { "top" }, calls);
+
+            // Added again, a panel moves to the top; a panel that passes (true) hands the input down.
+            calls.Clear();
+            ui.AddPanel(middle);
+            Assert.Same(middle, ui.FindLastPanel());
+            ui.OnOk();
+            Assert.Equal(new[] { "middle", "top" }, calls);
+
+            // An inactive panel is skipped; FirstPanel puts a panel last in line.
+            calls.Clear();
+            top.gameObject.SetActive(false);
+            ui.FirstPanel(middle);
+            ui.OnOk();
+            Assert.Equal(new[] { "bottom", "middle" }, calls);
+
+            // Back, page and slide skip a panel whose parent is hidden; OK still reaches it.
+            calls.Clear();
+            top.gameObject.SetActive(true);
+            GameObject layer = new GameObject("layer");
+            top.transform.SetParent(layer.transform);
+            layer.SetActive(false);
+            ui.OnBack();
+            ui.OnOk();
+            Assert.Equal(new[] { "back bottom", "back middle", "top" }, calls);
+
+            // A removed panel gets no input.
+            calls.Clear();
+            ui.RemovePanel(top);
+            ui.RemovePanel(bottom);
+            ui.OnOk();
+            Assert.Equal(new[] { "middle" }, calls);
+            ui.Clear();
+        }
+
+        [Fact]
+        public void TypedKeysReachOnlyTheUICommandsThatAreBound()
+        {
+            ContentsManager c = StartToLobby();
+            var calls = new List<string>();
+            TELRATO.UI.Panel top = Panel("top", calls, false);
+            top._funcPageUp = () => { calls.Add("page up"); return false; };
+            top._funcSlideX = (v) => { if (v != 0f) calls.Add("slide " + v); return false; };
+            top._funcHelp = () => { calls.Add("help"); return false; };
+            UIManager.instance.AddPanel(top);
+
+            Key("Return");
+            Key("PageUp");
+            Key("RightArrow");
+            Key("LeftArrow");
+            Key("H");
+            Assert.Equal(new[] { "top", "page up", "slide 1", "slide -1", "help" }, calls);
+
+            // Unbound, OK reaches no panel.
+            calls.Clear();
+            CommandManager.instance.UIInput(false, true);
+            Key("Return");
+            Assert.Empty(calls);
+            CommandManager.instance.UIInput(true, true);
+            Key("Return");
+            Assert.Equal(new[] { "top" }, calls);
+        }
+
+        static TELRATO.UI.Panel Panel(string name, List<string> calls, bool passOn)
+        {
+            TELRATO.UI.Panel panel = new GameObject(name).AddComponent<TELRATO.UI.Panel>();
+            panel._funcOK = () => { calls.Add(name); return passOn; };
+            panel._funcBack = () => { calls.Add("back " + name); return true; };
+            return panel;
+        }
+
+        // The start as player runs it, with the Lobby scene's gunship model manager, up to the lobby menu.
+        internal static ContentsManager StartToLobby()
+        {
+            // A fresh process: screens new, the startup flag clear.
+            TSingleton<ContentsManager>.instance.Release();
+            typeof(Framework).GetField("_startup", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+            typeof(Application).GetProperty("quitRequested").SetValue(null, false);
+            SceneManager.Register("vr_sceneinit", () => Carry<Intro>("vr_sceneinit", EType.Intro));
+            SceneManager.Register("scene_empty", () => { });
+            SceneManager.Register("Lobby", () =>
+            {
+                Carry<TELRATO.Scene.Lobby>("Lobby", EType.Lobby);
+                new GameObject("GunshipModelManager").AddComponent<GunshipModelManager>();
+            });
+            SceneManager.LoadScene("vr_sceneinit");
+            Run(600);
+            UnityEngine.Input.PressKey("Return");
+            Run(600);
+            Assert.True(TSingleton<ContentsManager>.instance._tmpLobbyUI.IsVisible());
+            return TSingleton<ContentsManager>.instance;
+        }
+
+        internal static void Key(string key)
+        {
+            UnityEngine.Input.PressKey(key);
+            Run(2);
+        }
+
+        // A button as the pointer clicks it.
+        static void Click(Button button)
+        {
+            UnityEngine.EventSystems.ExecuteEvents.Execute(button.gameObject, new UnityEngine.EventSystems.PointerEventData(null), UnityEngine.EventSystems.ExecuteEvents.pointerClickHandler);
+            Run(2);
+        }
+
+        static Button Nav(string name)
+        {
+            Panel_NavigationMenu panel = Object.FindObjectOfType<Panel_NavigationMenu>();
+            object inspector = typeof(Panel_NavigationMenu).GetField("_inspactor", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(panel);
+            return (Button)inspector.GetType().GetField(name).GetValue(inspector);
+        }
+
+        static void Carry<T>(string name, EType sceneType) where T : Component
+        {
+            GameObject sceneObject = new GameObject(name);
+            sceneObject.SetActive(false);
+            JsonUtility.FromJsonOverwrite("{\"_sceneType\":" + (int)sceneType + "}", sceneObject.AddComponent<T>());
+            sceneObject.SetActive(true);
+        }
+
+        internal static void Run(int frames)
+        {
+            for (int i = 0; i < frames; i++)
+                PlayerLoop.RunFrame();
+        }
+    }
+}
