@@ -29,6 +29,11 @@ namespace TELRATO.Tests
         {
             foreach (var o in Resources.FindObjectsOfTypeAll(typeof(GameObject)))
                 UnityEngine.Object.DestroyImmediate(o);
+            // What one test sets on the engine does not carry over to the next.
+            typeof(Application).GetProperty("quitRequested").SetValue(null, false);
+            Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+            Time.timeScale = 1f;
+            UnityEngine.Input.ResetInputAxes();
         }
     }
 }
