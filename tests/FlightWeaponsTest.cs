@@ -1,15 +1,11 @@
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
 namespace TELRATO.Tests
 {
     // J12: keys fly the gunship; its weapons' projectiles hit enemies through the damage formula.
     public class FlightWeaponsTest : GameTest
     {
-        readonly ITestOutputHelper _out;
-        public FlightWeaponsTest(ITestOutputHelper o) { _out = o; }
-
         [Fact]
         public void KeysFireBothWeaponsAtEnemiesInTheAimAndFlyTheGunship()
         {
@@ -31,7 +27,6 @@ namespace TELRATO.Tests
             for (int i = 0; i < 600 && !tank.death; i++) Stage.Run(1);
             UnityEngine.Input.SetKey(KeyCode.Space, false);
             Stage.Run(1);
-            _out.WriteLine("after gun: tank " + tank.hp + " heli " + heli.hp + " aside " + aside.hp + " kills " + GameManager.instance._iKillCount + " was " + kills + " shots " + (gun.ammoTotalCount - gun.curammocount));
             Assert.True(tank.death);
             Assert.Equal(kills + 1, GameManager.instance._iKillCount);
 
@@ -41,7 +36,6 @@ namespace TELRATO.Tests
             UnityEngine.Input.SetKey(KeyCode.Space, true);
             for (int i = 0; i < 600 && !heli.death; i++) Stage.Run(1);
             UnityEngine.Input.SetKey(KeyCode.Space, false);
-            _out.WriteLine("heli " + heliHp + " -> " + heli.hp + " rockets " + (rockets.ammoTotalCount - rockets.curammocount) + " kills " + GameManager.instance._iKillCount);
             Assert.True(heli.death);
             Assert.Equal(kills + 2, GameManager.instance._iKillCount);
 
@@ -54,7 +48,6 @@ namespace TELRATO.Tests
             Vector3 start = user.transform.position;
             UnityEngine.Input.SetKey(KeyCode.W, true);
             Stage.Run(60);
-            _out.WriteLine("speed " + user.movement._fCurSpeed + " moved " + (user.transform.position - start));
             Assert.Equal(move.ForwardAcceleration, user.movement._fCurSpeed, 1);
             Assert.InRange((user.transform.position - start).magnitude, 4f, 6f);
 

@@ -53,7 +53,7 @@ namespace TELRATO.Tests
             Run(1);
         }
 
-        // An enemy of the non-player unit table, with a collider, at a distance along the view's aim.
+        // An enemy of the non-player unit table, with a collider and a mesh, at a distance along the view's aim.
         public static NonPlayerUnit Enemy(int unitIndex, float distance, float radius = 6f)
         {
             Transform aim = CameraManager._Instance._Camera.transform;
@@ -61,6 +61,7 @@ namespace TELRATO.Tests
             go.layer = LayerMask.NameToLayer("UnitEnemy");
             go.transform.position = aim.position + aim.forward * distance;
             go.AddComponent<SphereCollider>().radius = radius;
+            go.AddComponent<MeshRenderer>();
             NonPlayerUnit unit = go.AddComponent<NonPlayerUnit>();
             unit.UnitIndex = unitIndex;
             go.SetActive(true);
