@@ -1,11 +1,8 @@
 using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
 using LitJson;
-using TELRATO.Contents.UI;
 using UnityEngine;
 using UnityEngine.UI;
-using Welmeza.Billing;
 using Xunit;
 
 namespace TELRATO.Tests
@@ -30,7 +27,7 @@ namespace TELRATO.Tests
         [Fact]
         public void BuyingTwoGunshipsFromTheTreeTakesTheirPricesAndGivesEachItsDefaultGear()
         {
-            _contents._tmpLobbyUI.ChangeMode(EGameMode.gunshipTree);
+            Lobby.Inspector<Button>(_contents._navigationMenuUI, "_tree").onClick.Invoke();
             Buy(12);
             Buy(21);
 
@@ -54,7 +51,7 @@ namespace TELRATO.Tests
         [Fact]
         public void TooLittleMoneyIsRefusedBeforeTheConfirmBox()
         {
-            _contents._tmpLobbyUI.ChangeMode(EGameMode.gunshipTree);
+            Lobby.Inspector<Button>(_contents._navigationMenuUI, "_tree").onClick.Invoke();
             InventoryManager.instance.RemoveMoney(EItemType.Dollar, 5000 - 1499);
             Queue<string> messages = Lobby.Field<Queue<string>>(_contents._systemMsgUI, "_queueMessage");
             messages.Clear();

@@ -34,7 +34,7 @@ namespace TELRATO.Tests
                 ItemManager.instance.CreateItem(EItemType.Weapon, 1, 0, 0, 21001002);
             ItemManager.instance.CreateItem(EItemType.Weapon, 1, 0, 0, 22001002);
 
-            _contents._tmpLobbyUI.ChangeMode(EGameMode.hangarMode);
+            Lobby.Inspector<Button>(_contents._navigationMenuUI, "_hangar").onClick.Invoke();
             ModeButton(1).onClick.Invoke();
 
             // Power-up: two spare cannons (60 exp each) are spent; the gauge keeps the experience at the 100 the first level needs.
@@ -82,7 +82,7 @@ namespace TELRATO.Tests
         {
             ItemManager.instance.CreateItem(EItemType.Weapon, 1, 0, 0, 21001002);
             ItemManager.instance.CreateItem(EItemType.Weapon, 1, 0, 0, 21001001);
-            _contents._tmpLobbyUI.ChangeMode(EGameMode.hangarMode);
+            Lobby.Inspector<Button>(_contents._navigationMenuUI, "_hangar").onClick.Invoke();
             ModeButton(1).onClick.Invoke();
             Assert.Equal(21001002, MaterialSlot(0)._weaponIndex.ItemIndex);
             Assert.Null(MaterialSlot(1)._weaponIndex);
