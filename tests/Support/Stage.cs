@@ -33,6 +33,9 @@ namespace TELRATO.Tests
                 // The scene's gunship is set in its inspector as the player's.
                 GameObject.Find("Gunship").AddComponent<User>()._controlType = EUnitControlType.ePlayerControl;
             });
+            // A stage in play: no pause or shutter left from an earlier scene.
+            GameEnviroment.instance.isPauseGame = false;
+            GameEnviroment.instance.isShutter = false;
             SceneManager.LoadScene("Stage_E01_S01");
             Run(60);
             return GameManager.Player;
