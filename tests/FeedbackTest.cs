@@ -6,7 +6,7 @@ using Xunit;
 namespace TELRATO.Tests
 {
     // J25: in-stage feedback: the radar's detector, weapon sounds in their mixer group, camera shake,
-    // volumes.
+    // volumes, vibration requests.
     public class FeedbackTest : GameTest
     {
         [Fact]
@@ -80,6 +80,30 @@ namespace TELRATO.Tests
             Assert.Equal(0f, SoundManager.instance.GetVolume(EAudioGroup.Sound), 3);
             SoundManager.instance.SetVolumePer(EAudioGroup.Sound, 0f);
             Assert.Equal(-80f, SoundManager.instance.GetVolume(EAudioGroup.Sound), 3);
+        }
+
+        // Vibration requests play by the table's priority: a lower one is dropped (and clears the
+        // priority), an unknown one clears it, and none plays with the option off.
+        [Fact]
+        public void VibrationRequestsFollowTheTablePriority()
+        {
+            Stage.Load();
+            VibrationMgr vibration = VibrationMgr.instance;
+            GameManager.instance.Vibrate = true;
+            vibration.Priority = 0;
+
+            vibration.Vibrate((int)Vibrations.EVibrationType.BeingHit);
+            Assert.Equal(3, vibration.Priority);
+            vibration.Vibrate(1);
+            Assert.Equal(0, vibration.Priority);
+            vibration.Vibrate(1);
+            Assert.Equal(1, vibration.Priority);
+            vibration.Vibrate(999);
+            Assert.Equal(0, vibration.Priority);
+
+            GameManager.instance.Vibrate = false;
+            vibration.Vibrate((int)Vibrations.EVibrationType.BeingHit);
+            Assert.Equal(0, vibration.Priority);
         }
     }
 }
