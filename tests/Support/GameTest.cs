@@ -23,16 +23,30 @@ namespace TELRATO.Tests
         public virtual void Dispose()
         {
             Clear();
+            ResetGame();
         }
 
         static void Clear()
         {
             foreach (var o in Resources.FindObjectsOfTypeAll(typeof(GameObject)))
                 UnityEngine.Object.DestroyImmediate(o);
+        }
+
+        // The game's plain singletons and its start-up flag begin anew for the next test, as in a new
+        // process (after the test: field initialisers of a test class run before this base class).
+        static void ResetGame()
+        {
+            foreach (var t in typeof(Framework).Assembly.GetTypes())
+                if (t.BaseType != null && t.BaseType.IsGenericType && t.BaseType.GetGenericTypeDefinition() == typeof(TSingleton<>))
+                    t.BaseType.GetField("_Instance", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
+            typeof(Framework).GetField("_startup", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, false);
             // What one test sets on the engine does not carry over to the next.
             typeof(Application).GetProperty("quitRequested").SetValue(null, false);
             Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
             Time.timeScale = 1f;
+            foreach (var e in typeof(Application).GetFields(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic))
+                if (typeof(Delegate).IsAssignableFrom(e.FieldType))
+                    e.SetValue(null, null);
             UnityEngine.Input.ResetInputAxes();
         }
     }
