@@ -1,6 +1,5 @@
 using TELRATO.AI;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace TELRATO.Tests
@@ -8,44 +7,10 @@ namespace TELRATO.Tests
     // J13: an enemy with an ai_ file runs the state machine StateFactory builds from it.
     public class EnemyAITest : GameTest
     {
-        static GameObject Inactive(string name)
-        {
-            var go = new GameObject(name);
-            go.SetActive(false);
-            return go;
-        }
-
-        // A stage scene with its camera rig, the gunship and the GameManager, reached through the start.
-        static User LoadStage(Vector3 gunshipPos)
-        {
-            Framework.Startup();
-            for (int i = 0; i < 600 && !Framework.IsStartup(); i++) PlayerLoop.RunFrame();
-            Framework.instance._platform = Framework.Platform.Mobile;
-            SceneManager.Register("Stage_E01_S01", () =>
-            {
-                var cm = new GameObject("CameraManager").AddComponent<CameraManager>();
-                cm._CameraMain = new GameObject("NormalCamera").AddComponent<NormalCamera>();
-                cm._CameraSpecial = Inactive("SpecialCamera").AddComponent<SpecialStageCamera>();
-                cm._CameraVR = Inactive("VRCamera").AddComponent<VRCamera>();
-                var cam = new GameObject("Main Camera");
-                cam.tag = "MainCamera";
-                cm._Camera = cam.AddComponent<Camera>();
-                var g = new GameObject("Gunship");
-                g.transform.position = gunshipPos;
-                g.AddComponent<SphereCollider>().radius = 5;
-                g.AddComponent<WeaponManager>();
-                new GameObject("Stage_E01_S01").AddComponent<GameManager>();
-                g.AddComponent<User>();
-            });
-            SceneManager.LoadScene("Stage_E01_S01");
-            PlayerLoop.RunFrames(60);
-            return GameManager.Player;
-        }
-
         // The enemy tank as its prefab carries it: the table unit, its ai_ file, a patrol path and the property indexes.
         static AIAgent Tank(string aiFile)
         {
-            var obj = Inactive("EnemyTank");
+            var obj = Stage.Inactive("EnemyTank");
             obj.AddComponent<SphereCollider>().radius = 3;
             Transform part = obj.transform;
             foreach (var name in new[] { "meshObject", "dum_WeaponBody_01", "dum_WeaponBarrel_01", "eff_fire_01" })
@@ -80,10 +45,9 @@ namespace TELRATO.Tests
         [Fact]
         public void TankPatrolsFindsTheGunshipFiresAndDiesWithItsDeathMotion()
         {
-            var platform = Framework.instance._platform;
             try
             {
-                User gunship = LoadStage(new Vector3(0, 50, 3000));
+                User gunship = Stage.Load(new Vector3(0, 50, 3000));
                 AIAgent tank = Tank("ai_VehicleFSM");
 
                 PlayerLoop.RunFrames(240);
@@ -111,7 +75,7 @@ namespace TELRATO.Tests
             }
             finally
             {
-                Framework.instance._platform = platform;
+                Framework.instance._platform = Stage.Platform;
             }
         }
     }

@@ -1,0 +1,70 @@
+using NodeCanvas.BehaviourTrees;
+using NodeCanvas.Framework;
+using UnityEngine;
+using Xunit;
+
+namespace TELRATO.Tests
+{
+    // J18: the stage graph's tasks, run by a behaviour tree owner, change the stage.
+    public class StageTasksTest : GameTest
+    {
+        static NonPlayerUnit Unit(string tag)
+        {
+            var obj = Stage.Inactive("Tank_" + tag);
+            var unit = obj.AddComponent<NonPlayerUnit>();
+            unit.UnitIndex = 91001001;
+            unit.UnitTag.Add(tag);
+            obj.SetActive(true);
+            return unit;
+        }
+
+        static void Run(ActionTask task, Component owner, IBlackboard bb, int frames = 60)
+        {
+            var status = task.ExecuteAction(owner, bb);
+            for (int i = 0; i < frames && status == Status.Running; i++)
+            {
+                PlayerLoop.RunFrame();
+                status = task.UpdateAction();
+            }
+            PlayerLoop.RunFrames(frames);
+        }
+
+        [Fact]
+        public void GraphTasksTurnAGroupOffAndOnSetTheMissionAndDamageATaggedUnit()
+        {
+            try
+            {
+                Stage.Load(new Vector3(0, 50, 3000));
+                var graph = new GameObject("StageGraph");
+                var owner = graph.AddComponent<BehaviourTreeOwner>();
+                var bb = graph.AddComponent<Blackboard>();
+                var a = Unit("Group1");
+                var b = Unit("Group1");
+                var other = Unit("Group2");
+                PlayerLoop.RunFrames(2);
+
+                Run(new UnitDisableByGroup { UnitTag = "Group1" }, owner, bb);
+                Assert.False(a.gameObject.activeSelf);
+                Assert.False(b.gameObject.activeSelf);
+                Assert.True(other.gameObject.activeSelf);
+
+                Run(new UnitEnableByGroup { UnitTag = "Group1", _dealy = 0.1f }, owner, bb);
+                Assert.True(a.gameObject.activeSelf);
+                Assert.True(b.gameObject.activeSelf);
+
+                Run(new SetMissionsState { _bSuccess = true }, owner, bb);
+                Assert.Equal(EMissionComplateType.Success, MissionManager.instance._eMissionComplateType);
+
+                // Two damage ticks of a quarter of the maximum HP each, a second apart.
+                int full = other.hp;
+                Run(new UnitHPChangeByTag { UnitTag = "Group2", _ratio = -0.25f, _timeInterval = 1f, _count = 2 }, owner, bb, 90);
+                Assert.Equal(full / 2, other.hp);
+                Assert.Equal(full, a.hp);
+            }
+            finally
+            {
+                Framework.instance._platform = Stage.Platform;
+            }
+        }
+    }
+}
