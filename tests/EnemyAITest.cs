@@ -10,7 +10,8 @@ namespace TELRATO.Tests
         // The enemy tank as its prefab carries it: the table unit, its ai_ file, a patrol path and the property indexes.
         static AIAgent Tank(string aiFile)
         {
-            var obj = Stage.Inactive("EnemyTank");
+            var obj = new GameObject("EnemyTank");
+            obj.SetActive(false);
             obj.AddComponent<SphereCollider>().radius = 3;
             Transform part = obj.transform;
             foreach (var name in new[] { "meshObject", "dum_WeaponBody_01", "dum_WeaponBarrel_01", "eff_fire_01" })
@@ -45,9 +46,9 @@ namespace TELRATO.Tests
         [Fact]
         public void TankPatrolsFindsTheGunshipFiresAndDiesWithItsDeathMotion()
         {
-            try
             {
-                User gunship = Stage.Load(new Vector3(0, 50, 3000));
+                User gunship = StageTasksTest.LoadStage();
+                gunship.transform.position = new Vector3(0, 50, 3000);
                 AIAgent tank = Tank("ai_VehicleFSM");
 
                 PlayerLoop.RunFrames(240);
@@ -72,10 +73,6 @@ namespace TELRATO.Tests
                 Assert.True(tank.Owner.death);
                 Assert.Equal("Death", tank.StateMachine.CurrentState.Name);
                 Assert.NotEqual(y, tank.transform.position.y);
-            }
-            finally
-            {
-                Framework.instance._platform = Stage.Platform;
             }
         }
     }

@@ -10,12 +10,23 @@ namespace TELRATO.Tests
     {
         static NonPlayerUnit Unit(string tag)
         {
-            var obj = Stage.Inactive("Tank_" + tag);
+            var obj = new GameObject("Tank_" + tag);
+            obj.SetActive(false);
             var unit = obj.AddComponent<NonPlayerUnit>();
             unit.UnitIndex = 91001001;
             unit.UnitTag.Add(tag);
             obj.SetActive(true);
             return unit;
+        }
+
+        // Support/Stage's scene with the tables loaded and the game running, whatever an earlier test left.
+        internal static User LoadStage()
+        {
+            TableManager.instance.LoadIntrodata();
+            TableManager.instance.Load();
+            TSingleton<GameEnviroment>.instance.isPauseGame = false;
+            UserData.instance.curSelectGunship = 11002001;
+            return Stage.Load();
         }
 
         static void Run(ActionTask task, Component owner, IBlackboard bb, int frames = 60)
@@ -32,9 +43,8 @@ namespace TELRATO.Tests
         [Fact]
         public void GraphTasksTurnAGroupOffAndOnSetTheMissionAndDamageATaggedUnit()
         {
-            try
             {
-                Stage.Load(new Vector3(0, 50, 3000));
+                LoadStage();
                 var graph = new GameObject("StageGraph");
                 var owner = graph.AddComponent<BehaviourTreeOwner>();
                 var bb = graph.AddComponent<Blackboard>();
@@ -60,10 +70,6 @@ namespace TELRATO.Tests
                 Run(new UnitHPChangeByTag { UnitTag = "Group2", _ratio = -0.25f, _timeInterval = 1f, _count = 2 }, owner, bb, 90);
                 Assert.Equal(full / 2, other.hp);
                 Assert.Equal(full, a.hp);
-            }
-            finally
-            {
-                Framework.instance._platform = Stage.Platform;
             }
         }
     }
