@@ -46,34 +46,32 @@ namespace TELRATO.Tests
         [Fact]
         public void TankPatrolsFindsTheGunshipFiresAndDiesWithItsDeathMotion()
         {
+            User gunship = StageTasksTest.LoadStage();
+            gunship.transform.position = new Vector3(0, 50, 3000);
+            AIAgent tank = Tank("ai_VehicleFSM");
+
+            PlayerLoop.RunFrames(240);
+            Assert.Equal("Patrol", tank.StateMachine.CurrentState.Name);
+            Assert.True(tank.transform.position.z > 10f);
+            Assert.Null(tank.mainEnemy);
+
+            gunship.transform.position = new Vector3(0, 50, 300);
+            bool fired = false;
+            for (int i = 0; i < 600 && !fired; i++)
             {
-                User gunship = StageTasksTest.LoadStage();
-                gunship.transform.position = new Vector3(0, 50, 3000);
-                AIAgent tank = Tank("ai_VehicleFSM");
-
-                PlayerLoop.RunFrames(240);
-                Assert.Equal("Patrol", tank.StateMachine.CurrentState.Name);
-                Assert.True(tank.transform.position.z > 10f);
-                Assert.Null(tank.mainEnemy);
-
-                gunship.transform.position = new Vector3(0, 50, 300);
-                bool fired = false;
-                for (int i = 0; i < 600 && !fired; i++)
-                {
-                    PlayerLoop.RunFrame();
-                    fired = Object.FindObjectsOfType<Projectile>().Length > 0;
-                }
-                Assert.Same(gunship, tank.mainEnemy);
-                Assert.Equal("ai_NestedFSM_VehicleCombat", tank.StateMachine.CurrentState.Name);
-                Assert.True(fired);
-
-                tank.Owner.Damage(new UnitDamage { _fDamage = 100000f, _vPos = tank.transform.position });
-                float y = tank.transform.position.y;
-                PlayerLoop.RunFrames(30);
-                Assert.True(tank.Owner.death);
-                Assert.Equal("Death", tank.StateMachine.CurrentState.Name);
-                Assert.NotEqual(y, tank.transform.position.y);
+                PlayerLoop.RunFrame();
+                fired = Object.FindObjectsOfType<Projectile>().Length > 0;
             }
+            Assert.Same(gunship, tank.mainEnemy);
+            Assert.Equal("ai_NestedFSM_VehicleCombat", tank.StateMachine.CurrentState.Name);
+            Assert.True(fired);
+
+            tank.Owner.Damage(new UnitDamage { _fDamage = 100000f, _vPos = tank.transform.position });
+            float y = tank.transform.position.y;
+            PlayerLoop.RunFrames(30);
+            Assert.True(tank.Owner.death);
+            Assert.Equal("Death", tank.StateMachine.CurrentState.Name);
+            Assert.NotEqual(y, tank.transform.position.y);
         }
     }
 }

@@ -43,34 +43,32 @@ namespace TELRATO.Tests
         [Fact]
         public void GraphTasksTurnAGroupOffAndOnSetTheMissionAndDamageATaggedUnit()
         {
-            {
-                LoadStage();
-                var graph = new GameObject("StageGraph");
-                var owner = graph.AddComponent<BehaviourTreeOwner>();
-                var bb = graph.AddComponent<Blackboard>();
-                var a = Unit("Group1");
-                var b = Unit("Group1");
-                var other = Unit("Group2");
-                PlayerLoop.RunFrames(2);
+            LoadStage();
+            var graph = new GameObject("StageGraph");
+            var owner = graph.AddComponent<BehaviourTreeOwner>();
+            var bb = graph.AddComponent<Blackboard>();
+            var a = Unit("Group1");
+            var b = Unit("Group1");
+            var other = Unit("Group2");
+            PlayerLoop.RunFrames(2);
 
-                Run(new UnitDisableByGroup { UnitTag = "Group1" }, owner, bb);
-                Assert.False(a.gameObject.activeSelf);
-                Assert.False(b.gameObject.activeSelf);
-                Assert.True(other.gameObject.activeSelf);
+            Run(new UnitDisableByGroup { UnitTag = "Group1" }, owner, bb);
+            Assert.False(a.gameObject.activeSelf);
+            Assert.False(b.gameObject.activeSelf);
+            Assert.True(other.gameObject.activeSelf);
 
-                Run(new UnitEnableByGroup { UnitTag = "Group1", _dealy = 0.1f }, owner, bb);
-                Assert.True(a.gameObject.activeSelf);
-                Assert.True(b.gameObject.activeSelf);
+            Run(new UnitEnableByGroup { UnitTag = "Group1", _dealy = 0.1f }, owner, bb);
+            Assert.True(a.gameObject.activeSelf);
+            Assert.True(b.gameObject.activeSelf);
 
-                Run(new SetMissionsState { _bSuccess = true }, owner, bb);
-                Assert.Equal(EMissionComplateType.Success, MissionManager.instance._eMissionComplateType);
+            Run(new SetMissionsState { _bSuccess = true }, owner, bb);
+            Assert.Equal(EMissionComplateType.Success, MissionManager.instance._eMissionComplateType);
 
-                // Two damage ticks of a quarter of the maximum HP each, a second apart.
-                int full = other.hp;
-                Run(new UnitHPChangeByTag { UnitTag = "Group2", _ratio = -0.25f, _timeInterval = 1f, _count = 2 }, owner, bb, 90);
-                Assert.Equal(full / 2, other.hp);
-                Assert.Equal(full, a.hp);
-            }
+            // Two damage ticks of a quarter of the maximum HP each, a second apart.
+            int full = other.hp;
+            Run(new UnitHPChangeByTag { UnitTag = "Group2", _ratio = -0.25f, _timeInterval = 1f, _count = 2 }, owner, bb, 90);
+            Assert.Equal(full / 2, other.hp);
+            Assert.Equal(full, a.hp);
         }
     }
 }
