@@ -1,4 +1,5 @@
 using TELRATO.AI;
+using TELRATO.FSM;
 using UnityEngine;
 using Xunit;
 
@@ -72,6 +73,25 @@ namespace TELRATO.Tests
             Assert.True(tank.Owner.death);
             Assert.Equal("Death", tank.StateMachine.CurrentState.Name);
             Assert.NotEqual(y, tank.transform.position.y);
+        }
+
+        // The ai_ files name tasks by their full type name; the state factory looks them up without the namespace.
+        [Fact]
+        public void TaskNamesResolveWithoutTheirNamespaceAndAnUnknownTaskIsRefused()
+        {
+            StateFactory.instance.Initialize();
+            var elem = new NCSaveElem { StartState = 1 };
+            var node = new NCNodeElem { Id = 1, Name = "Patrol" };
+            node.Actions.Add(new NCActionElem { ClassName = "TELRATO.MovePatrolPoint" });
+            elem.Nodes.Add(node);
+            elem.Conditions.Add(new NCConnectionElem { ClassName = "TELRATO.IsDeath", SourceNode = 1, TargetNode = 2 });
+
+            StateMachine machine = StateFactory.instance.CreateFsm(elem, null);
+            Assert.IsType<TELRATO.FSM.MovePatrolPoint>(Assert.Single(machine.FindState(1).ActionMap));
+
+            node.Actions[0].ClassName = "TELRATO.NoSuchTask";
+            Assert.Throws<System.Exception>(() => StateFactory.instance.CreateFsm(elem, null));
+            Assert.Throws<System.Exception>(() => NCLoader.instance.Load(null, "ai/ai_VehicleFSM"));
         }
     }
 }
