@@ -64,8 +64,8 @@ namespace TELRATO.SmallTask.Players
 
                     // Reads _flareData._FireDelay even though the switch above allows _flareData
                     // to be null.
-                    flare.Init(_unit, angle * Vector3.forward, _tableData.DecoyLifeSpan, _tableData.DecoyLaunchSpeed, _tableData.DecoySlowDownVelocity, _tableData.DecoySearchRadius,
-                               _tableData.TemporaryHomingAddition, _tableData.DecoyExplosionRadius, _tableData.FlareExplosionFxPath, startPosition, _flareData._FireDelay);
+                    flare.Init(_unit, angle * Vector3.forward, _tableData.DecoyLifeSpan, _tableData.DecoyLaunchSpeed, _tableData.DecoySlowDownVelocity, _tableData.TemporaryHomingAddition,
+                               _tableData.DecoySearchRadius, _tableData.DecoyExplosionRadius, _tableData.FlareExplosionFxPath, startPosition, _flareData._FireDelay);
                 }
             }
 

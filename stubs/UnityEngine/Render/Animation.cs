@@ -172,7 +172,7 @@ namespace UnityEngine
     public class ParticleSystem : Component
     {
         [field: System.NonSerialized] public bool isPlaying { get; private set; }
-        public bool loop { get; set; } = true;
+        public bool loop = true;
         public float duration { get; set; } = 5f;
         public float startLifetime { get; set; } = 5f;
         public float playbackSpeed { get; set; } = 1f;
