@@ -47,6 +47,10 @@ namespace TELRATO.Tests
             agent.SeekEnemyProperties = new SeekEnemyProp { Index = 1 };
             agent.PerformAttackProperties = new[] { new PerformAttackProp { Index = 1 } };
             agent.PerformStandStillProperties = new PerformStandStillManeuverProp { Index = 1 };
+            // A ground unit moves along a path.
+            var path = new GameObject("PatrolPath").AddComponent<PatrolPointAttribution>();
+            path.Nodes.Add(new Node(unit.transform));
+            agent.PerformPatrolProperties = new PerformPatrolProp { PatrolPath = path, PatrolType = EAIMoveType.eRepeat };
             unit.gameObject.SetActive(true);
             Stage.Run(2);
             return agent;
@@ -62,12 +66,38 @@ namespace TELRATO.Tests
             return (int)typeof(AIAgent).GetField("_refCountAttkStun", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(agent);
         }
 
+        // A guided missile of the enemy's, fired from the unit at the target as a weapon fires it.
+        static Projectile Missile(Unit from, Unit at)
+        {
+            GameObject go = ResourceManager.instance.LoadResource<GameObject>("ammo_Missile01", true, true);
+            Projectile missile = ProjectileFactory.CreateProjectile(go, EWeaponType.MissileAirToAir, from.teamEnum);
+            missile.Reset();
+            missile.transform.position = from.transform.position;
+            missile.transform.LookAt(at.transform.position);
+            missile.OnFire(new WeaponBaseData { _eWeaponType = EWeaponType.MissileAirToAir }, TableManager.instance.ammomanager.FindIndex(53001001),
+                from, missile.transform.position, missile.transform.forward, false, 0, 0, at.transform);
+            return missile;
+        }
+
         [Fact]
-        public void EmpStunsTheUnitItHitsShieldRestoresTheGunshipsShieldAndASkillRechargingIsRefused()
+        public void FlareDecoysAMissileEmpStunsTheUnitItHitsAndARechargingSkillIsRefused()
         {
             User user = Load();
 
-            // EMP: held past its input time, released, its rocket stuns the helicopter in the aim.
+            // The gunship's own skill, the flare: its decoys draw the missile fired at it away, where it bursts.
+            NonPlayerUnit fighter = Stage.Enemy(91002001, 400f);
+            Projectile missile = Missile(fighter, user);
+            Stage.Run(30);
+            Assert.Equal(Projectile.Guide.State.Guide, missile._Guide._State);
+            Stage.Hold(KeyCode.F, 2);
+            Stage.Run(10);
+            Assert.Equal(Projectile.Guide.State.FakeGuide, missile._Guide._State);
+            for (int i = 0; i < 300 && !missile.death; i++) Stage.Run(1);
+            Assert.Equal(Projectile.Guide.State.Finish, missile._Guide._State);
+            Assert.True(Vector3.Distance(missile.transform.position, user.transform.position) > 50f);
+            fighter.gameObject.SetActive(false);
+
+            // EMP: held past its input time and released, its rocket stuns the helicopter in the aim.
             UseSkillGroup(EMP);
             AIAgent heli = Agent(91002001, 150f);
             Stage.Hold(KeyCode.F, 80);
@@ -75,7 +105,18 @@ namespace TELRATO.Tests
             Assert.Equal(1, MoveStuns(heli));
             Assert.Equal(1, AttackStuns(heli));
 
-            // Shield: one press restores the broken shield, which then takes a hit before the hull.
+            // Its one point spent, it recharges: held and released again, no second EMP comes.
+            Stage.Hold(KeyCode.F, 80);
+            Stage.Run(60);
+            Assert.Equal(1, MoveStuns(heli));
+        }
+
+        // The shield skill restores a broken shield, which takes a hit whole before the hull;
+        // once its recharge period is over it can be used again.
+        [Fact]
+        public void ShieldSkillRestoresTheShieldThatTakesHitsBeforeTheHull()
+        {
+            User user = Load();
             UseSkillGroup(Shield);
             user._UnitShield.Broken();
             Stage.Hold(KeyCode.F, 2);
@@ -85,16 +126,54 @@ namespace TELRATO.Tests
             user.Damage(new UnitDamage { _fDamage = 50f, _vPos = user.transform.position });
             Assert.Equal(hp, user.hp);
             Assert.True(user._UnitShield._CurValue < shield);
-
-            // Its one point is spent and recharging: pressed again, nothing happens.
+            // Refused while recharging; usable again after its period (5 s).
             user._UnitShield.Broken();
             Stage.Hold(KeyCode.F, 2);
             Assert.Equal(0f, user._UnitShield._CurValue);
-
-            // The recharge period over, the press restores the shield again.
             Stage.Run(6 * 60);
             Stage.Hold(KeyCode.F, 2);
             Assert.True(user._UnitShield._CurValue > 100f);
+        }
+
+        // The EMP a rocket carries stuns only the unit types its table lists; the stun ends after its effect time (3 s).
+        [Fact]
+        public void EmpStunsOnlyListedUnitTypesAndTheStunEnds()
+        {
+            User user = Load();
+            SkillEffectEMPData emp = TableManager.instance.skillEffectEmpTable.FindData(1);
+            AIAgent tank = Agent(91001001, 150f), heli = Agent(91002001, 100f);
+            foreach (AIAgent hit in new[] { tank, heli })
+            {
+                var task = new TELRATO.SmallTask.Players.EMPTask(emp.EffectTime, emp.EffectType, emp.ShieldAttackPower, emp.AffectUnitTypeList);
+                task.SetData(user, hit.Owner);
+                hit.Owner.AddTask(task);
+            }
+            Assert.Equal(0, MoveStuns(tank));
+            Assert.Equal(1, MoveStuns(heli));
+            Assert.Equal(1, AttackStuns(heli));
+            Stage.Run(2 * 60);
+            Assert.Equal(1, MoveStuns(heli));
+            Stage.Run(90);
+            Assert.Equal(0, MoveStuns(heli));
+            Assert.Equal(0, AttackStuns(heli));
+        }
+
+        // A status effect on an agent's status effect manager: the movement stun holds the agent for its second, then lets go.
+        [Fact]
+        public void StatusEffectStunEndsAfterItsTime()
+        {
+            Load();
+            AIAgent heli = Agent(91002001, 150f);
+            var manager = (StatusEffectManager)typeof(AIAgent).GetField("_statusEffectManager", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(heli);
+            var stun = new MovementStun();
+            stun.Init(heli);
+            Assert.True(manager.AddAction(stun));
+            Assert.False(manager.AddAction(null));
+            Assert.Equal(1, MoveStuns(heli));
+            Stage.Run(30);
+            Assert.Equal(1, MoveStuns(heli));
+            Stage.Run(40);
+            Assert.Equal(0, MoveStuns(heli));
         }
     }
 }
