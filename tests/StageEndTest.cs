@@ -1,53 +1,127 @@
+using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using LitJson;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
-using Xunit.Abstractions;
 
 namespace TELRATO.Tests
 {
-    // J11
+    // J11: MissionManager tracks the stage's objectives; CampaignManager.StageEnd grants exp, money and awards,
+    // shows the result screen, saves, and the result's buttons go back to the lobby or replay.
     public class StageEndTest : GameTest
     {
-        readonly ITestOutputHelper _out;
-        public StageEndTest(ITestOutputHelper o) { _out = o; }
+        readonly ContentsManager _c;
 
-        [Fact]
-        public void Probe()
+        public StageEndTest()
         {
             Campaign.Start();
-            ContentsManager c = TSingleton<ContentsManager>.instance;
-            int n = Debug.lines.Count;
-            try
-            {
-                Campaign.StartStage(1, false);
-                Campaign.Run(600);
-                _out.WriteLine("shutter " + c._shutterUI.IsVisible() + " pause " + GameEnviroment.instance.isPauseGame);
-                _out.WriteLine("panels " + string.Join(",", Campaign.Field<System.Collections.IList>(UIManager.instance, "_panels").Cast<Component>().Select(p => p.name + ":" + p.gameObject.activeSelf)) + " type " + TELRATO.Input.InputManager.instance.GetCurrentType());
-                UnityEngine.Input.PressKey("Backspace");
-                Campaign.Run(30);
-                _out.WriteLine("shutter " + c._shutterUI.IsVisible() + " directing " + c._startDirectingUI.IsVisible() + " pause " + GameEnviroment.instance.isPauseGame);
-                Object.FindObjectOfType<Panel_StartDirecting>().GetComponentInChildren<AnimationEventer>().SetEndEvent();
-                _out.WriteLine("pause " + GameEnviroment.instance.isPauseGame);
-                c._missionUI.Show();
-                _out.WriteLine("scene " + SceneManager.GetActiveScene().name + " player " + GameManager.Player + " state " + MissionManager.instance._eMissionComplateType);
-                var enemies = Enumerable.Range(0, 3).Select(i => Campaign.Enemy(91001001, new Vector3(i * 50, 0, 300))).ToList();
-                Campaign.Run(10);
-                foreach (var e in enemies) e.Damage(new UnitDamage { _fDamage = 10000f, _attackUnit = GameManager.Player });
-                Campaign.Run(10);
-                var lm = Campaign.Field<System.Collections.IList>(MissionManager.instance, "_listMission");
-                _out.WriteLine("missions " + lm.Count + " " + string.Join(",", lm.Cast<Mission>().SelectMany(m => m._listSubMission).Select(sm => sm._eMissionComplateType)));
-                _out.WriteLine("kills " + MissionManager.instance.GetUnitTagDeathCount("Enemy") + " state " + MissionManager.instance._eMissionComplateType);
-                _out.WriteLine("before lvl " + UserData.instance.User.Level + " exp " + UserData.instance.User.Exp + " $" + InventoryManager.instance.GetDollar());
-                new StageSuccess().ExecuteAction(GameManager.instance, null);
-                Campaign.Run(10);
-                _out.WriteLine("after lvl " + UserData.instance.User.Level + " exp " + UserData.instance.User.Exp + " $" + InventoryManager.instance.GetDollar() + " result " + c._inGameResultUI.IsVisible() + " clear " + UserData.instance.Stage.IsClearStage(1, 1, 0));
-                for (int i = 0; i < 4; i++) { UnityEngine.Input.PressKey("Return"); Campaign.Run(200); _out.WriteLine("state " + Campaign.Field<object>(c._inGameResultUI, "_fsm")); }
-            }
-            finally
-            {
-                foreach (var l in Debug.lines.Skip(n)) _out.WriteLine(l);
-            }
+            _c = TSingleton<ContentsManager>.instance;
+            Campaign.StartStage(1, false);
+            Campaign.Run(600);
+            Campaign.Begin();
+        }
+
+        static string ResultState(ContentsManager c)
+        {
+            object fsm = Campaign.Field<object>(c._inGameResultUI, "_fsm");
+            return fsm.GetType().GetMethod("GetCurrKey").Invoke(fsm, null).ToString();
+        }
+
+        static void Ok()
+        {
+            UnityEngine.Input.PressKey("Return");
+            Campaign.Run(200);
+        }
+
+        [Fact]
+        public void KillingTheStagesEnemiesClearsItGrantsTheTableRewardsAndGoesBackToTheLobby()
+        {
+            Assert.Equal("Stage_E01_S01", SceneManager.GetActiveScene().name);
+            Assert.False(GameEnviroment.instance.isPauseGame);
+            List<NonPlayerUnit> enemies = Enumerable.Range(0, 3).Select(i => Campaign.Enemy(91001001, new Vector3(i * 50f, 0f, 300f))).ToList();
+            Campaign.Run(10);
+            foreach (NonPlayerUnit enemy in enemies.Take(2))
+                enemy.Damage(new UnitDamage { _fDamage = 10000f, _attackUnit = GameManager.Player });
+            Campaign.Run(10);
+            Assert.Equal(EMissionComplateType.Check, MissionManager.instance._eMissionComplateType);
+            enemies[2].Damage(new UnitDamage { _fDamage = 10000f, _attackUnit = GameManager.Player });
+            Campaign.Run(10);
+            Assert.Equal(EMissionComplateType.Success, MissionManager.instance._eMissionComplateType);
+
+            // The stage graph's success node.
+            new StageSuccess().ExecuteAction(GameManager.instance, null);
+
+            // Exp: CombatExp 1 gives 50 x 100% for the clear and 50 x 3/3 for the kills; 100 takes level 1 to 2.
+            Assert.Equal(2, UserData.instance.User.Level);
+            Assert.Equal(0, UserData.instance.User.Exp);
+            Assert.Equal(100, UserData.instance.Unit.Find(11002001).PlayerUnitExpValue);
+            Assert.Equal(5000 + 1000, InventoryManager.instance.GetDollar());
+            Assert.True(_c._inGameResultUI.IsVisible());
+            Assert.True(UserData.instance.Stage.IsClearStage(1, 1, 0));
+            Assert.NotNull(UserData.instance.Stage.GetStageInfo(1, 2, 0));
+            JsonData saved = JsonMapper.ToObject(File.ReadAllText(Path.Combine(DataPath, "SaveData.json")))["data"];
+            Assert.Equal(6000, (int)saved["money"]["Data"][0]["ItemValue"]);
+
+            Campaign.Run(200);
+            Ok();
+            Assert.Equal("Exp", ResultState(_c));
+            Ok();
+            Assert.Equal("Reward", ResultState(_c));
+
+            // The reward clip (as the prefab holds it) stops at its box-choice frame, its event pausing it; the first box is chosen.
+            Animation reward = Campaign.Inspector<Animation>(_c._inGameResultUI, "_RewardAnimation");
+            reward.clip = new AnimationClip { name = "Reward" };
+            Campaign.Inspector<AnimationEventer>(_c._inGameResultUI, "_aniEventer").gameObject.AddComponent<Animation>().clip = reward.clip;
+            reward.gameObject.AddComponent<AnimationEventer>().SetPause();
+            List<AwardResultInfo> drawn = Campaign.Field<List<AwardResultInfo>>(RewardManager.instance, "_awardResultList");
+            Assert.Equal(3, drawn.Count);
+            Item_RewardBoxSlot[] boxes = Campaign.Inspector<Item_RewardBoxSlot[]>(_c._inGameResultUI, "_rewardBoxSlot");
+            foreach (Item_RewardBoxSlot b in boxes)
+                Campaign.Inspector<AnimationEventer>(b, "_rootAni").gameObject.AddComponent<Animation>().clip = new AnimationClip { name = "Box" };
+            Item_RewardBoxSlot box = boxes[0];
+            Campaign.Click(Campaign.Inspector<Button>(box, "_boxBtn"));
+            if ((EItemType)drawn[0].awardType == EItemType.Dollar)
+                Assert.Equal(6000 + 500, InventoryManager.instance.GetDollar());
+            else
+                Assert.Equal(1, InventoryManager.instance.FIndItemOfIndexAtCount(EItemType.EquipItem, 7001));
+            Campaign.Run(200);
+
+            // The reward buttons' lobby button.
+            Campaign.Field<Panel_InGameResult>(_c._inGameResultUI, "_panel").OnMenuButtonClick(2);
+            Campaign.Run(600);
+            Assert.Equal("Lobby", SceneManager.GetActiveScene().name);
+            Assert.Equal(EGameMode.lobby, _c._tmpLobbyUI._mode);
+        }
+
+        // The gunship gone fails the stage: the failure money and exp, no award step, nothing cleared; replay reopens the mission setting.
+        [Fact]
+        public void LosingTheGunshipFailsTheStageWithTheFailureGrantsAndReplayReopensTheMissionSetting()
+        {
+            Object.Destroy(GameManager.instance._gunshipObject);
+            Campaign.Run(2);
+            Assert.Equal(EMissionComplateType.Fail, MissionManager.instance._eMissionComplateType);
+
+            new StageFailure().ExecuteAction(GameManager.instance, null);
+
+            // CombatExp 1: 50 x 20% for a failure, no kills.
+            Assert.Equal(10, UserData.instance.User.Exp);
+            Assert.Equal(5000 + 200, InventoryManager.instance.GetDollar());
+            Assert.False(UserData.instance.Stage.IsClearStage(1, 1, 0));
+            Assert.Null(UserData.instance.Stage.GetStageInfo(1, 2, 0));
+
+            Ok();
+            Ok();
+            Assert.Equal("Exp", ResultState(_c));
+
+            // The failure buttons' retry.
+            Campaign.Field<Panel_InGameResult>(_c._inGameResultUI, "_panel").OnMenuButtonClick(1);
+            Campaign.Run(600);
+            Assert.Equal("Lobby", SceneManager.GetActiveScene().name);
+            Assert.Equal(EGameMode.campaignMissionSetting, _c._tmpLobbyUI._mode);
+            Assert.True(_c._missionSettingMenuUI.IsVisible());
         }
     }
 }
