@@ -125,3 +125,72 @@ namespace TELRATO.Tests
         }
     }
 }
+
+namespace TELRATO.Tests
+{
+    // J11's rules: exp and level-ups, the money of a clear and of a failure, the award draws.
+    public class StageRewardRulesTest : GameTest
+    {
+        public StageRewardRulesTest()
+        {
+            TableManager.instance.DoNothing();
+            TableManager.instance.UnloadIntrodata();
+            TableManager.instance.Load();
+            ItemManager.instance.DoNothing();
+            UserData.instance.DoNothing();
+            UserData.instance.Initialize();
+            PlayerLoop.RunFrame();
+        }
+
+        // Each level's RequiredUserExpValue is the exp to the next one, 0 the last level: 100 to level 2, 300 to level 3.
+        [Fact]
+        public void ExpCarriesOverLevelUpsAndStopsAtTheLastLevel()
+        {
+            var steps = new System.Collections.Generic.Dictionary<int, CalculateExpResult>();
+            Assert.Equal(40, RewardManager.instance.CalculateUserExp(40, steps));
+            Assert.Equal(1, UserData.instance.User.Level);
+            Assert.Equal(40, UserData.instance.User.Exp);
+
+            steps.Clear();
+            RewardManager.instance.CalculateUserExp(120, steps);
+            Assert.Equal(2, UserData.instance.User.Level);
+            Assert.Equal(60, UserData.instance.User.Exp);
+            Assert.Equal(new[] { 1, 2 }, steps.Keys.ToArray());
+            Assert.Equal(40, steps[1]._StartExp);
+            Assert.Equal(300, steps[2]._TotalExp);
+
+            steps.Clear();
+            RewardManager.instance.CalculateUserExp(1000, steps);
+            Assert.Equal(3, UserData.instance.User.Level);
+            Assert.Equal(0, UserData.instance.User.Exp);
+
+            // The gunship's exp stops at its level's requirement.
+            UserData.instance.curSelectGunship = 11002001;
+            RewardManager.instance.CaculateUnitExp(500);
+            Assert.Equal(100, UserData.instance.Unit.Find(11002001).PlayerUnitExpValue);
+        }
+
+        // A clear pays ClearFixedAward (1000), a failure FailureFixedAward (200); the three boxes are drawn from the clear's
+        // random award (1003: below 5000 of 10000 the $500, else the item 7001), and a chosen box is granted.
+        [Fact]
+        public void ClearAndFailureMoneyAndTheAwardDraws()
+        {
+            Assert.Equal(1000, RewardManager.instance.CaculateResultMoney(1, 1, 0, true));
+            Assert.Equal(200, RewardManager.instance.CaculateResultMoney(1, 1, 0, false));
+            Assert.Equal(1003, RewardManager.instance.GetArrayAward(1, 1, 0).AwardIndex);
+
+            Random.InitState(7);
+            List<AwardResultInfo> draws = RewardManager.instance.GetAwardList(1003, 400);
+            Assert.Equal(400, draws.Count);
+            int dollars = draws.Count(d => d.awardType == (int)EItemType.Dollar && d.AwardValueCount == 500);
+            Assert.Equal(400 - dollars, draws.Count(d => d.awardType == (int)EItemType.EquipItem && d.awardValue == 7001 && d.AwardValueCount == 1));
+            Assert.InRange(dollars, 160, 240);
+
+            int item = draws.FindIndex(d => d.awardValue == 7001);
+            RewardManager.instance.AddReward(item);
+            Assert.Equal(1, InventoryManager.instance.FIndItemOfIndexAtCount(EItemType.EquipItem, 7001));
+            RewardManager.instance.AddReward(draws.FindIndex(d => d.awardType == (int)EItemType.Dollar));
+            Assert.Equal(5000 + 500, InventoryManager.instance.GetDollar());
+        }
+    }
+}
