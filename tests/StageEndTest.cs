@@ -96,6 +96,37 @@ namespace TELRATO.Tests
             Assert.Equal(EGameMode.lobby, _c._tmpLobbyUI._mode);
         }
 
+        // The other objective kinds a stage row names, decided each frame by MissionManager: an arrival succeeds once the
+        // tagged unit is inside the tagged area; a survival objective fails once fewer tagged units live than it asks, which
+        // alone leaves the stage undecided (only a time-out fails a mission; the stage graph reads the objective).
+        [Fact]
+        public void ArrivalAndSurvivalObjectives()
+        {
+            GameManager.Player.UnitTag.Add("Player");
+            MissionAreaObject goal = new GameObject("Goal").AddComponent<MissionAreaObject>();
+            goal._Tag.Add("Goal");
+            goal._radius = 50f;
+            goal.transform.position = GameManager.Player.transform.position + new Vector3(0f, 0f, 2000f);
+            MissionManager.instance.Init(new StageBaseData { MissionObjList = new List<string> { "1003" } });
+            Campaign.Run(10);
+            Assert.Equal(EMissionComplateType.Check, MissionManager.instance._eMissionComplateType);
+            goal.transform.position = GameManager.Player.transform.position;
+            Campaign.Run(2);
+            Assert.Equal(EMissionComplateType.Success, MissionManager.instance._eMissionComplateType);
+
+            NonPlayerUnit ally = Campaign.Enemy(91001001, new Vector3(0f, 0f, 500f));
+            ally.UnitTag[0] = "Ally";
+            Campaign.Run(2);
+            MissionManager.instance.Init(new StageBaseData { MissionObjList = new List<string> { "1004" } });
+            Campaign.Run(10);
+            Mission survival = (Mission)Campaign.Field<System.Collections.IList>(MissionManager.instance, "_listMission")[0];
+            Assert.Equal(EMissionComplateType.Check, survival._listSubMission[0]._eMissionComplateType);
+            ally.Damage(new UnitDamage { _fDamage = 10000f });
+            Campaign.Run(2);
+            Assert.Equal(EMissionComplateType.Fail, survival._listSubMission[0]._eMissionComplateType);
+            Assert.Equal(EMissionComplateType.Check, MissionManager.instance._eMissionComplateType);
+        }
+
         // The gunship gone fails the stage: the failure money and exp, no award step, nothing cleared; replay reopens the mission setting.
         [Fact]
         public void LosingTheGunshipFailsTheStageWithTheFailureGrantsAndReplayReopensTheMissionSetting()
