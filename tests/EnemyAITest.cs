@@ -1,6 +1,6 @@
 using TELRATO.AI;
+using TELRATO.FSM;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace TELRATO.Tests
@@ -8,44 +8,11 @@ namespace TELRATO.Tests
     // J13: an enemy with an ai_ file runs the state machine StateFactory builds from it.
     public class EnemyAITest : GameTest
     {
-        static GameObject Inactive(string name)
-        {
-            var go = new GameObject(name);
-            go.SetActive(false);
-            return go;
-        }
-
-        // A stage scene with its camera rig, the gunship and the GameManager, reached through the start.
-        static User LoadStage(Vector3 gunshipPos)
-        {
-            Framework.Startup();
-            for (int i = 0; i < 600 && !Framework.IsStartup(); i++) PlayerLoop.RunFrame();
-            Framework.instance._platform = Framework.Platform.Mobile;
-            SceneManager.Register("Stage_E01_S01", () =>
-            {
-                var cm = new GameObject("CameraManager").AddComponent<CameraManager>();
-                cm._CameraMain = new GameObject("NormalCamera").AddComponent<NormalCamera>();
-                cm._CameraSpecial = Inactive("SpecialCamera").AddComponent<SpecialStageCamera>();
-                cm._CameraVR = Inactive("VRCamera").AddComponent<VRCamera>();
-                var cam = new GameObject("Main Camera");
-                cam.tag = "MainCamera";
-                cm._Camera = cam.AddComponent<Camera>();
-                var g = new GameObject("Gunship");
-                g.transform.position = gunshipPos;
-                g.AddComponent<SphereCollider>().radius = 5;
-                g.AddComponent<WeaponManager>();
-                new GameObject("Stage_E01_S01").AddComponent<GameManager>();
-                g.AddComponent<User>();
-            });
-            SceneManager.LoadScene("Stage_E01_S01");
-            PlayerLoop.RunFrames(60);
-            return GameManager.Player;
-        }
-
         // The enemy tank as its prefab carries it: the table unit, its ai_ file, a patrol path and the property indexes.
         static AIAgent Tank(string aiFile)
         {
-            var obj = Inactive("EnemyTank");
+            var obj = new GameObject("EnemyTank");
+            obj.SetActive(false);
             obj.AddComponent<SphereCollider>().radius = 3;
             Transform part = obj.transform;
             foreach (var name in new[] { "meshObject", "dum_WeaponBody_01", "dum_WeaponBarrel_01", "eff_fire_01" })
@@ -80,39 +47,51 @@ namespace TELRATO.Tests
         [Fact]
         public void TankPatrolsFindsTheGunshipFiresAndDiesWithItsDeathMotion()
         {
-            var platform = Framework.instance._platform;
-            try
+            User gunship = StageTasksTest.LoadStage();
+            gunship.transform.position = new Vector3(0, 50, 3000);
+            AIAgent tank = Tank("ai_VehicleFSM");
+
+            PlayerLoop.RunFrames(240);
+            Assert.Equal("Patrol", tank.StateMachine.CurrentState.Name);
+            Assert.True(tank.transform.position.z > 10f);
+            Assert.Null(tank.mainEnemy);
+
+            gunship.transform.position = new Vector3(0, 50, 300);
+            bool fired = false;
+            for (int i = 0; i < 600 && !fired; i++)
             {
-                User gunship = LoadStage(new Vector3(0, 50, 3000));
-                AIAgent tank = Tank("ai_VehicleFSM");
-
-                PlayerLoop.RunFrames(240);
-                Assert.Equal("Patrol", tank.StateMachine.CurrentState.Name);
-                Assert.True(tank.transform.position.z > 10f);
-                Assert.Null(tank.mainEnemy);
-
-                gunship.transform.position = new Vector3(0, 50, 300);
-                bool fired = false;
-                for (int i = 0; i < 600 && !fired; i++)
-                {
-                    PlayerLoop.RunFrame();
-                    fired = Object.FindObjectsOfType<Projectile>().Length > 0;
-                }
-                Assert.Same(gunship, tank.mainEnemy);
-                Assert.Equal("ai_NestedFSM_VehicleCombat", tank.StateMachine.CurrentState.Name);
-                Assert.True(fired);
-
-                tank.Owner.Damage(new UnitDamage { _fDamage = 100000f, _vPos = tank.transform.position });
-                float y = tank.transform.position.y;
-                PlayerLoop.RunFrames(30);
-                Assert.True(tank.Owner.death);
-                Assert.Equal("Death", tank.StateMachine.CurrentState.Name);
-                Assert.NotEqual(y, tank.transform.position.y);
+                PlayerLoop.RunFrame();
+                fired = Object.FindObjectsOfType<Projectile>().Length > 0;
             }
-            finally
-            {
-                Framework.instance._platform = platform;
-            }
+            Assert.Same(gunship, tank.mainEnemy);
+            Assert.Equal("ai_NestedFSM_VehicleCombat", tank.StateMachine.CurrentState.Name);
+            Assert.True(fired);
+
+            tank.Owner.Damage(new UnitDamage { _fDamage = 100000f, _vPos = tank.transform.position });
+            float y = tank.transform.position.y;
+            PlayerLoop.RunFrames(30);
+            Assert.True(tank.Owner.death);
+            Assert.Equal("Death", tank.StateMachine.CurrentState.Name);
+            Assert.NotEqual(y, tank.transform.position.y);
+        }
+
+        // The ai_ files name tasks by their full type name; the state factory looks them up without the namespace.
+        [Fact]
+        public void TaskNamesResolveWithoutTheirNamespaceAndAnUnknownTaskIsRefused()
+        {
+            StateFactory.instance.Initialize();
+            var elem = new NCSaveElem { StartState = 1 };
+            var node = new NCNodeElem { Id = 1, Name = "Patrol" };
+            node.Actions.Add(new NCActionElem { ClassName = "TELRATO.MovePatrolPoint" });
+            elem.Nodes.Add(node);
+            elem.Conditions.Add(new NCConnectionElem { ClassName = "TELRATO.IsDeath", SourceNode = 1, TargetNode = 2 });
+
+            StateMachine machine = StateFactory.instance.CreateFsm(elem, null);
+            Assert.IsType<TELRATO.FSM.MovePatrolPoint>(Assert.Single(machine.FindState(1).ActionMap));
+
+            node.Actions[0].ClassName = "TELRATO.NoSuchTask";
+            Assert.Throws<System.Exception>(() => StateFactory.instance.CreateFsm(elem, null));
+            Assert.Throws<System.Exception>(() => NCLoader.instance.Load(null, "ai/ai_VehicleFSM"));
         }
     }
 }
