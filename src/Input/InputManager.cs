@@ -312,6 +312,12 @@ namespace TELRATO.Input
 
                 if (_command.ContainsKeyCommand(key) == false)
                 {
+                    // In check mode a command in use reports its press and release even with
+                    // nothing bound to it (the tutorial waits for Back or Ok in play).
+                    if (_checkMode && IsUse(command))
+                    {
+                        CheckCallback(command, ReadCommand(command));
+                    }
                     continue;
                 }
 
