@@ -112,7 +112,7 @@ namespace TELRATO.Tests
             Assert.True(user.movement._fCurSpeed > 0f);
         }
 
-        // A stage with the gunship; its model's rotor as the prefab carries it.
+        // A stage in play with the gunship; its model's rotor as the prefab carries it.
         static User TutorialStage()
         {
             // A fresh start for each stage (new screens, the startup flag clear).
@@ -121,6 +121,8 @@ namespace TELRATO.Tests
             User user = Stage.Load();
             new GameObject("dum_MainRotor_01").transform.SetParent(user.transform, false);
             user.gameObject.AddComponent<RotorSystem>()._MainRotors.Add(new RotorElem());
+            // The stage's opening has played: the game runs.
+            TSingleton<GameEnviroment>.instance.isPauseGame = false;
             Stage.Run(1);
             return user;
         }
