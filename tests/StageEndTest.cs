@@ -1,0 +1,227 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using LitJson;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+namespace TELRATO.Tests
+{
+    // J11: MissionManager tracks the stage's objectives; CampaignManager.StageEnd grants exp, money and awards,
+    // shows the result screen, saves, and the result's buttons go back to the lobby or replay.
+    public class StageEndTest : GameTest
+    {
+        readonly ContentsManager _c;
+
+        public StageEndTest()
+        {
+            Campaign.Start();
+            _c = TSingleton<ContentsManager>.instance;
+            Campaign.StartStage(1, false);
+            Campaign.Run(600);
+            Campaign.Begin();
+        }
+
+        static string ResultState(ContentsManager c)
+        {
+            object fsm = Campaign.Field<object>(c._inGameResultUI, "_fsm");
+            return fsm.GetType().GetMethod("GetCurrKey").Invoke(fsm, null).ToString();
+        }
+
+        static void Ok()
+        {
+            UnityEngine.Input.PressKey("Return");
+            Campaign.Run(200);
+        }
+
+        [Fact]
+        public void KillingTheStagesEnemiesClearsItGrantsTheTableRewardsAndGoesBackToTheLobby()
+        {
+            Assert.Equal("Stage_E01_S01", SceneManager.GetActiveScene().name);
+            Assert.False(GameEnviroment.instance.isPauseGame);
+            List<NonPlayerUnit> enemies = Enumerable.Range(0, 3).Select(i => Campaign.Enemy(91001001, new Vector3(i * 50f, 0f, 300f))).ToList();
+            Campaign.Run(10);
+            foreach (NonPlayerUnit enemy in enemies.Take(2))
+                enemy.Damage(new UnitDamage { _fDamage = 10000f, _attackUnit = GameManager.Player });
+            Campaign.Run(10);
+            Assert.Equal(EMissionComplateType.Check, MissionManager.instance._eMissionComplateType);
+            enemies[2].Damage(new UnitDamage { _fDamage = 10000f, _attackUnit = GameManager.Player });
+            Campaign.Run(10);
+            Assert.Equal(EMissionComplateType.Success, MissionManager.instance._eMissionComplateType);
+
+            // The stage graph's success node.
+            new StageSuccess().ExecuteAction(GameManager.instance, null);
+
+            // Exp: CombatExp 1 gives 50 x 100% for the clear and 50 x 3/3 for the kills; 100 takes level 1 to 2.
+            Assert.Equal(2, UserData.instance.User.Level);
+            Assert.Equal(0, UserData.instance.User.Exp);
+            Assert.Equal(100, UserData.instance.Unit.Find(11002001).PlayerUnitExpValue);
+            Assert.Equal(5000 + 1000, InventoryManager.instance.GetDollar());
+            Assert.True(_c._inGameResultUI.IsVisible());
+            Assert.True(UserData.instance.Stage.IsClearStage(1, 1, 0));
+            Assert.NotNull(UserData.instance.Stage.GetStageInfo(1, 2, 0));
+            JsonData saved = JsonMapper.ToObject(File.ReadAllText(Path.Combine(DataPath, "SaveData.json")))["data"];
+            Assert.Equal(6000, (int)saved["money"]["Data"][0]["ItemValue"]);
+
+            Campaign.Run(200);
+            Ok();
+            Assert.Equal("Exp", ResultState(_c));
+            Ok();
+            Assert.Equal("Reward", ResultState(_c));
+
+            // The reward clip (as the prefab holds it) stops at its box-choice frame, its event pausing it; the first box is chosen.
+            Animation reward = Campaign.Inspector<Animation>(_c._inGameResultUI, "_RewardAnimation");
+            reward.clip = new AnimationClip { name = "Reward" };
+            Campaign.Inspector<AnimationEventer>(_c._inGameResultUI, "_aniEventer").gameObject.AddComponent<Animation>().clip = reward.clip;
+            reward.gameObject.AddComponent<AnimationEventer>().SetPause();
+            List<AwardResultInfo> drawn = Campaign.Field<List<AwardResultInfo>>(RewardManager.instance, "_awardResultList");
+            Assert.Equal(3, drawn.Count);
+            Item_RewardBoxSlot[] boxes = Campaign.Inspector<Item_RewardBoxSlot[]>(_c._inGameResultUI, "_rewardBoxSlot");
+            foreach (Item_RewardBoxSlot b in boxes)
+                Campaign.Inspector<AnimationEventer>(b, "_rootAni").gameObject.AddComponent<Animation>().clip = new AnimationClip { name = "Box" };
+            Item_RewardBoxSlot box = boxes[0];
+            Campaign.Click(Campaign.Inspector<Button>(box, "_boxBtn"));
+            if ((EItemType)drawn[0].awardType == EItemType.Dollar)
+                Assert.Equal(6000 + 500, InventoryManager.instance.GetDollar());
+            else
+                Assert.Equal(1, InventoryManager.instance.FIndItemOfIndexAtCount(EItemType.EquipItem, 7001));
+            Campaign.Run(200);
+
+            // The reward buttons' lobby button.
+            Campaign.Field<Panel_InGameResult>(_c._inGameResultUI, "_panel").OnMenuButtonClick(2);
+            Campaign.Run(600);
+            Assert.Equal("Lobby", SceneManager.GetActiveScene().name);
+            Assert.Equal(EGameMode.lobby, _c._tmpLobbyUI._mode);
+        }
+
+        // The other objective kinds a stage row names, decided each frame by MissionManager: an arrival succeeds once the
+        // tagged unit is inside the tagged area; a survival objective fails once fewer tagged units live than it asks, which
+        // alone leaves the stage undecided (only a time-out fails a mission; the stage graph reads the objective).
+        [Fact]
+        public void ArrivalAndSurvivalObjectives()
+        {
+            GameManager.Player.UnitTag.Add("Player");
+            MissionAreaObject goal = new GameObject("Goal").AddComponent<MissionAreaObject>();
+            goal._Tag.Add("Goal");
+            goal._radius = 50f;
+            goal.transform.position = GameManager.Player.transform.position + new Vector3(0f, 0f, 2000f);
+            MissionManager.instance.Init(new StageBaseData { MissionObjList = new List<string> { "1003" } });
+            Campaign.Run(10);
+            Assert.Equal(EMissionComplateType.Check, MissionManager.instance._eMissionComplateType);
+            goal.transform.position = GameManager.Player.transform.position;
+            Campaign.Run(2);
+            Assert.Equal(EMissionComplateType.Success, MissionManager.instance._eMissionComplateType);
+
+            NonPlayerUnit ally = Campaign.Enemy(91001001, new Vector3(0f, 0f, 500f));
+            ally.UnitTag[0] = "Ally";
+            Campaign.Run(2);
+            MissionManager.instance.Init(new StageBaseData { MissionObjList = new List<string> { "1004" } });
+            Campaign.Run(10);
+            Mission survival = (Mission)Campaign.Field<System.Collections.IList>(MissionManager.instance, "_listMission")[0];
+            Assert.Equal(EMissionComplateType.Check, survival._listSubMission[0]._eMissionComplateType);
+            ally.Damage(new UnitDamage { _fDamage = 10000f });
+            Campaign.Run(2);
+            Assert.Equal(EMissionComplateType.Fail, survival._listSubMission[0]._eMissionComplateType);
+            Assert.Equal(EMissionComplateType.Check, MissionManager.instance._eMissionComplateType);
+        }
+
+        // The gunship gone fails the stage: the failure money and exp, no award step, nothing cleared; replay reopens the mission setting.
+        [Fact]
+        public void LosingTheGunshipFailsTheStageWithTheFailureGrantsAndReplayReopensTheMissionSetting()
+        {
+            Object.Destroy(GameManager.instance._gunshipObject);
+            Campaign.Run(2);
+            Assert.Equal(EMissionComplateType.Fail, MissionManager.instance._eMissionComplateType);
+
+            new StageFailure().ExecuteAction(GameManager.instance, null);
+
+            // CombatExp 1: 50 x 20% for a failure, no kills.
+            Assert.Equal(10, UserData.instance.User.Exp);
+            Assert.Equal(5000 + 200, InventoryManager.instance.GetDollar());
+            Assert.False(UserData.instance.Stage.IsClearStage(1, 1, 0));
+            Assert.Null(UserData.instance.Stage.GetStageInfo(1, 2, 0));
+
+            Ok();
+            Ok();
+            Assert.Equal("Exp", ResultState(_c));
+
+            // The failure buttons' retry.
+            Campaign.Field<Panel_InGameResult>(_c._inGameResultUI, "_panel").OnMenuButtonClick(1);
+            Campaign.Run(600);
+            Assert.Equal("Lobby", SceneManager.GetActiveScene().name);
+            Assert.Equal(EGameMode.campaignMissionSetting, _c._tmpLobbyUI._mode);
+            Assert.True(_c._missionSettingMenuUI.IsVisible());
+        }
+    }
+}
+
+namespace TELRATO.Tests
+{
+    // J11's rules: exp and level-ups, the money of a clear and of a failure, the award draws.
+    public class StageRewardRulesTest : GameTest
+    {
+        public StageRewardRulesTest()
+        {
+            TableManager.instance.DoNothing();
+            TableManager.instance.UnloadIntrodata();
+            TableManager.instance.Load();
+            ItemManager.instance.DoNothing();
+            UserData.instance.DoNothing();
+            UserData.instance.Initialize();
+            PlayerLoop.RunFrame();
+        }
+
+        // Each level's RequiredUserExpValue is the exp to the next one, 0 the last level: 100 to level 2, 300 to level 3.
+        [Fact]
+        public void ExpCarriesOverLevelUpsAndStopsAtTheLastLevel()
+        {
+            var steps = new System.Collections.Generic.Dictionary<int, CalculateExpResult>();
+            Assert.Equal(40, RewardManager.instance.CalculateUserExp(40, steps));
+            Assert.Equal(1, UserData.instance.User.Level);
+            Assert.Equal(40, UserData.instance.User.Exp);
+
+            steps.Clear();
+            RewardManager.instance.CalculateUserExp(120, steps);
+            Assert.Equal(2, UserData.instance.User.Level);
+            Assert.Equal(60, UserData.instance.User.Exp);
+            Assert.Equal(new[] { 1, 2 }, steps.Keys.ToArray());
+            Assert.Equal(40, steps[1]._StartExp);
+            Assert.Equal(300, steps[2]._TotalExp);
+
+            steps.Clear();
+            RewardManager.instance.CalculateUserExp(1000, steps);
+            Assert.Equal(3, UserData.instance.User.Level);
+            Assert.Equal(0, UserData.instance.User.Exp);
+
+            // The gunship's exp stops at its level's requirement.
+            UserData.instance.curSelectGunship = 11002001;
+            RewardManager.instance.CaculateUnitExp(500);
+            Assert.Equal(100, UserData.instance.Unit.Find(11002001).PlayerUnitExpValue);
+        }
+
+        // A clear pays ClearFixedAward (1000), a failure FailureFixedAward (200); the three boxes are drawn from the clear's
+        // random award (1003: below 5000 of 10000 the $500, else the item 7001), and a chosen box is granted.
+        [Fact]
+        public void ClearAndFailureMoneyAndTheAwardDraws()
+        {
+            Assert.Equal(1000, RewardManager.instance.CaculateResultMoney(1, 1, 0, true));
+            Assert.Equal(200, RewardManager.instance.CaculateResultMoney(1, 1, 0, false));
+            Assert.Equal(1003, RewardManager.instance.GetArrayAward(1, 1, 0).AwardIndex);
+
+            Random.InitState(7);
+            List<AwardResultInfo> draws = RewardManager.instance.GetAwardList(1003, 400);
+            Assert.Equal(400, draws.Count);
+            int dollars = draws.Count(d => d.awardType == (int)EItemType.Dollar && d.AwardValueCount == 500);
+            Assert.Equal(400 - dollars, draws.Count(d => d.awardType == (int)EItemType.EquipItem && d.awardValue == 7001 && d.AwardValueCount == 1));
+            Assert.InRange(dollars, 160, 240);
+
+            int item = draws.FindIndex(d => d.awardValue == 7001);
+            RewardManager.instance.AddReward(item);
+            Assert.Equal(1, InventoryManager.instance.FIndItemOfIndexAtCount(EItemType.EquipItem, 7001));
+            RewardManager.instance.AddReward(draws.FindIndex(d => d.awardType == (int)EItemType.Dollar));
+            Assert.Equal(5000 + 500, InventoryManager.instance.GetDollar());
+        }
+    }
+}
