@@ -247,6 +247,8 @@ namespace TELRATO
                 convertName = convertName.Replace("ui_", Singleton<OptionMgr>.instance.LanguageUIKey);
             }
 
+            // A plain Resources path with no "_" (the older screens' prefabs) is loaded as written.
+            if (convertName.IndexOf("_") < 0) return convertName;
             string bundlePath = convertName.Substring(0, convertName.IndexOf("_"));
             // Reuses one builder between calls; this is not thread-safe.
             _builder.Length = 0;

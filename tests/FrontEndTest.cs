@@ -1,0 +1,205 @@
+using System;
+using System.IO;
+using LitJson;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+
+namespace TELRATO.Tests
+{
+    // J26: the old front end (FrontEndUI) as the lobby scene holds it: its screens switched with ChangeMode, each screen's
+    // action on the inventory and the save.
+    public class FrontEndTest : GameTest
+    {
+        FrontEndUI _frontEnd;
+
+        public FrontEndTest()
+        {
+            Lobby.Start();
+        }
+
+        public override void Dispose()
+        {
+            Lobby.Stop();
+            base.Dispose();
+        }
+
+        static T Make<T>(string name, Component parent = null) where T : Component
+        {
+            var go = new GameObject(name);
+            if (parent != null)
+                go.transform.SetParent(parent.transform, false);
+            if (typeof(T) != typeof(RectTransform))
+                go.AddComponent<RectTransform>();
+            if (typeof(Selectable).IsAssignableFrom(typeof(T)))
+                go.AddComponent<Image>();
+            return go.AddComponent<T>();
+        }
+
+        static void Click(Component c)
+        {
+            ExecuteEvents.Execute(c.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+        }
+
+        JsonData Saved(string section)
+        {
+            return JsonMapper.ToObject(File.ReadAllText(Path.Combine(DataPath, "SaveData.json")))["data"][section]["Data"];
+        }
+
+        // The scene's front end: its shared popups, top bar, button navigation, gunship view and the screens.
+        void Scene(EGameMode first)
+        {
+            TSingleton<ContentsManager>.instance._tmpLobbyUI._mode = first;
+
+            var popup = Make<PopupUI>("PopupUI");
+            popup.messagePopup = Make<MessagePopup>("MessagePopup", popup);
+            popup.messagePopup.btnOk = Make<Button>("Ok", popup.messagePopup);
+            popup.messagePopup.btnNo = Make<Button>("No", popup.messagePopup);
+            popup.messagePopup.btnCancel = Make<Button>("Cancel", popup.messagePopup);
+            popup.messagePopup.message = Make<Text>("Message", popup.messagePopup);
+            popup.moduleEnchantPopup = Make<PartnerCardEnchantPopup>("EnchantPopup", popup);
+            popup.modulePackPopup = Make<PartnerCardPackPopup>("PackPopup", popup);
+
+            var top = Make<TopUI>("TopUI");
+            top.mainTitle = Make<Text>("Main", top);
+            top.subTitle = Make<Text>("Sub", top);
+            top.goldValue = Make<Text>("Gold", top);
+            top.dollarValue = Make<Text>("Dollar", top);
+            top.hiddenObject = new GameObject("Hidden");
+            Make<ButtonNavigation>("ButtonNavigation");
+
+            var select = Make<NewSelectGunshipUI>("SelectGunship");
+            select.loadingBG = Make<RectTransform>("LoadingBG", select);
+            select.loadingLabel = Make<Text>("LoadingLabel", select);
+            select._curGunshipIndex = Make<Text>("Cur", select);
+            select._maxGunshipIndex = Make<Text>("Max", select);
+            select._cameraLookPos = Make<Transform>("Look", select);
+            select._mainCamera = Make<Camera>("Camera", select);
+            select._gunshipModelManager = UnityEngine.Object.FindObjectOfType<GunshipModelManager>();
+            // The gunship view lists the owned gunships its buy screen adds (AddNewGunship); the first run owns the default one.
+            select.AddNewGunship(11002001);
+
+            var screens = new GameObject("Screens").transform;
+            PartnerScreen(screens);
+
+            _frontEnd = Make<FrontEndUI>("FrontEnd");
+            _frontEnd.panelOpaCurve = new AnimationCurve(new Keyframe(0, 0), new Keyframe(1, 1));
+            _frontEnd._imageGunshipIcon = new Sprite[8];
+            _frontEnd._imageLevelS = new Sprite[8];
+            Lobby.Run(2);
+        }
+
+        PartnerUI PartnerScreen(Component parent)
+        {
+            var ui = Make<PartnerUI>("PartnerUI", parent);
+            var mgr = ui._pSlotMgr = Make<PartnerSlotMgr>("SlotMgr", ui);
+            mgr._rtfItemPanel = Make<RectTransform>("Items", mgr);
+            mgr._OrgCardSlot = CardSlot(mgr);
+            mgr._OrgPackSlot = Make<PartnerPackSlot>("PackSlot", mgr);
+            mgr._OrgPackSlot._ImageBG = Make<Image>("BG", mgr._OrgPackSlot);
+            mgr._OrgPackSlot._spriteState = new Sprite[4];
+            mgr._OrgPackSlot._TxtCost = Make<Text>("Cost", mgr._OrgPackSlot);
+            mgr._btnGradeSorting = Make<Button>("Grade", mgr);
+            mgr._btnIndexSorting = Make<Button>("Index", mgr);
+            mgr._spriteButtonState = new Sprite[3];
+
+            var inv = ui._pCardInventory = mgr._pPartnerCardInventory = Make<PartnerCardInventory>("Inventory", ui);
+            inv._rtCardInformation = Make<RectTransform>("Info", inv);
+            inv._btnCardRefund = Make<Button>("Refund", inv);
+            inv._btnCardEquip = Make<Button>("Equip", inv);
+            inv._btnCardEquip.onClick.AddListener(inv.OnEquip);
+            inv._txtEquip = Make<Text>("EquipText", inv);
+            inv._btnCardUnEquip = Make<Button>("UnEquip", inv);
+            inv._pslotMgr = mgr;
+
+            var enchant = ui._pCardEnchant = mgr._pPartnerCardEnchant = Make<PartnerCardEnchant>("Enchant", ui);
+            enchant._pSlot = new[] { Make<PartnerCardEnchantSlot>("Target", enchant), Make<PartnerCardEnchantSlot>("Material", enchant) };
+            enchant._pslotMgr = mgr;
+            enchant._btnEnchant = Make<Button>("EnchantButton", enchant);
+            enchant._btnEnchant.onClick.AddListener(enchant.OnCardEnchant);
+            enchant._txtEnchant = Make<Text>("EnchantText", enchant);
+
+            var shop = ui._pCardShop = mgr._PartnerCardShop = Make<PartnerCardShop>("Shop", ui);
+            shop._TextTip = Make<Text>("Tip", shop);
+            shop._TextCost = Make<Text>("Cost", shop);
+            shop._btnBuy = Make<Button>("Buy", shop);
+            shop._btnBuy.onClick.AddListener(shop.OnBuyCardPack);
+            shop._txtBuy = Make<Text>("BuyText", shop);
+
+            mgr._FirstToggle = Make<Toggle>("InventoryTab", ui);
+            mgr._FirstToggle.onValueChanged.AddListener(on => ui.ChangeUI((int)EModuleUIType.Inventory));
+            return ui;
+        }
+
+        static PartnerCardSlot CardSlot(Component parent)
+        {
+            var slot = Make<PartnerCardSlot>("CardSlot", parent);
+            slot._ImageBG = Make<Image>("BG", slot);
+            slot._spriteState = new Sprite[4];
+            slot.TextName = Make<Text>("Name", slot);
+            slot._ImageGrade = Make<Image>("Grade", slot);
+            slot._ImagePartner = Make<Image>("Partner", slot);
+            slot._imageEquiped = Make<Image>("Equiped", slot);
+            slot._ImageAttributes = new Image[0];
+            slot._Regist = Make<Image>("Regist", slot);
+            return slot;
+        }
+
+        // Logged in on the game-server stand-in through the login screen, as the player does.
+        static void Online()
+        {
+            int port = GameServer.Server.Start(0);
+            Environment.SetEnvironmentVariable("TELRATO_GAME_SERVER", "http://127.0.0.1:" + port);
+            var login = new GameObject("Login").AddComponent<Login>();
+            login.id = Make<Text>("id", login);
+            login.id.text = "pilot";
+            login.pass = Make<InputField>("pass", login);
+            login.pass.text = "pw";
+            login.loginButton = Make<Button>("login", login);
+            login.createButton = Make<Button>("create", login);
+            login.offlineBtn = new GameObject("offline");
+            Lobby.Run(2);
+            login.OnCreateID();
+            Lobby.Run(3);
+        }
+
+        static MessagePopup Popup { get { return PopupUI.instance.messagePopup; } }
+
+        // The partner-card screen opens on its inventory; a card is equipped on the selected gunship and saved; the
+        // shop lists the packs of the shop table and a pack's buy asks, then refuses offline.
+        [Fact]
+        public void PartnerCardsOpenEquipAndBuy()
+        {
+            ItemManager.instance.CreateItem(EItemType.Module, 1, 0, 0, 8001);
+            ItemManager.instance.CreateItem(EItemType.Module, 1, 0, 0, 8001);
+            Scene(EGameMode.module);
+            var ui = UnityEngine.Object.FindObjectOfType<PartnerUI>();
+            var slots = ui._pSlotMgr._rtfItemPanel.GetComponentsInChildren<PartnerCardSlot>();
+            Assert.True(ui._pCardInventory.gameObject.activeSelf);
+            Assert.False(ui._pCardShop.gameObject.activeSelf);
+            Assert.Equal(2, slots.Length);
+            Assert.Equal(TableManager.instance.language.GetLanguage(921001), slots[1].TextName.text);
+
+            slots[1].OnHandler();
+            Click(ui._pCardInventory._btnCardEquip);
+            long unitSN = InventoryManager.instance.GetSN(EItemType.Unit, 11002001);
+            Assert.Equal(unitSN, slots[1].CardData.UnitSN);
+            Assert.Equal(0, slots[0].CardData.UnitSN);
+            Assert.True(slots[1].Equiped);
+            Assert.Contains(Lobby.Rows(Saved("module")), m => (long)m["ItemSN"] == slots[1].CardData.ItemSN && (long)m["UnitSN"] == unitSN);
+
+            ui.ChangeUI((int)EModuleUIType.Shop);
+            Assert.False(ui._pCardInventory.gameObject.activeSelf);
+            var packs = ui._pSlotMgr._rtfItemPanel.GetComponentsInChildren<PartnerPackSlot>();
+            Assert.Equal("500", Assert.Single(packs)._TxtCost.text);
+            packs[0].OnHandler();
+            Click(ui._pCardShop._btnBuy);
+            Assert.Equal(TableManager.instance.language.GetLanguage(EStrIndex.Module_Shop_Buy_Question), Popup.message.text);
+            Popup.OnOK();
+            Assert.Equal("Failed OffLine Status", Popup.message.text);
+            Assert.Equal(5000, InventoryManager.instance.GetDollar());
+            Assert.Equal(2, InventoryManager.instance.FindItemListOfType(EItemType.Module).Count);
+        }
+    }
+}
