@@ -80,13 +80,18 @@ namespace TELRATO.Tests
             // The gunship view lists the owned gunships its buy screen adds (AddNewGunship); the first run owns the default one.
             select.AddNewGunship(11002001);
 
+            // As a scene loads: every field set before the screens wake.
             var screens = new GameObject("Screens").transform;
+            screens.gameObject.SetActive(false);
             PartnerScreen(screens);
+            TreeScreens(screens);
+            screens.gameObject.SetActive(true);
 
             _frontEnd = Make<FrontEndUI>("FrontEnd");
             _frontEnd.panelOpaCurve = new AnimationCurve(new Keyframe(0, 0), new Keyframe(1, 1));
             _frontEnd._imageGunshipIcon = new Sprite[8];
             _frontEnd._imageLevelS = new Sprite[8];
+            _frontEnd._imageWeaponS = new Sprite[32];
             Lobby.Run(2);
         }
 
@@ -130,6 +135,31 @@ namespace TELRATO.Tests
             mgr._FirstToggle = Make<Toggle>("InventoryTab", ui);
             mgr._FirstToggle.onValueChanged.AddListener(on => ui.ChangeUI((int)EModuleUIType.Inventory));
             return ui;
+        }
+
+        static void TreeScreens(Component parent)
+        {
+            var tree = Make<GunshipTreeUI_old>("GunshipTree", parent);
+            tree._scrollRect = Make<ScrollRect>("MainScroll", tree);
+            Make<RectTransform>("ScrollItem", tree._scrollRect);
+
+            var buy = Make<GunshipBuyUI_old>("GunshipBuy", parent);
+            buy._gunShipPay = Make<Text>("Pay", buy);
+            buy._weaponInfo = new[] { WeaponInfo(buy), WeaponInfo(buy), WeaponInfo(buy) };
+            buy._spWeaponInfo = new[] { WeaponInfo(buy), WeaponInfo(buy) };
+            buy._buyGunship = Make<Button>("Buy", buy);
+            buy._buyGunship.onClick.AddListener(buy.OnBuy);
+            Make<Text>("Label", buy._buyGunship);
+        }
+
+        static GunshipBuyInWeaponUI WeaponInfo(Component parent)
+        {
+            var info = Make<GunshipBuyInWeaponUI>("Weapon", parent);
+            info._weaponName = Make<Text>("Name", info);
+            info._noWeaponBG = Make<Image>("NoWeapon", info);
+            info._weaponBG = Make<Image>("BG", info);
+            info._weaponIcon = Make<Image>("Icon", info);
+            return info;
         }
 
         static PartnerCardSlot CardSlot(Component parent)
@@ -200,6 +230,34 @@ namespace TELRATO.Tests
             Assert.Equal("Failed OffLine Status", Popup.message.text);
             Assert.Equal(5000, InventoryManager.instance.GetDollar());
             Assert.Equal(2, InventoryManager.instance.FindItemListOfType(EItemType.Module).Count);
+        }
+
+        // The old gunship tree lists the tree table's gunships; one bought through the old buy screen takes its price,
+        // is owned and saved, and its tree slot shows it owned.
+        [Fact]
+        public void OldGunshipTreeBuy()
+        {
+            Scene(EGameMode.gunshipTree);
+            var tree = UnityEngine.Object.FindObjectOfType<GunshipTreeUI_old>();
+            Assert.Equal(3, tree._gunshipTreeItems.Count);
+            GunshipTreeItem item = tree._gunshipTreeItems[12];
+            Assert.Equal(EHaveState.BuyAble, item.haveState);
+
+            // The slot's press sets the gunship to buy on the gunship view (its switch goes to the newer lobby's screens).
+            NewSelectGunshipUI.instance.SetBuyGunship(11002002, item.haveState);
+            _frontEnd.ChangeMode(EGameMode.gunshipBuy);
+            Lobby.Run(130);
+            var buy = UnityEngine.Object.FindObjectOfType<GunshipBuyUI_old>();
+            Assert.Equal("1,500", buy._gunShipPay.text);
+            Click(buy._buyGunship);
+            Popup.OnOK();
+
+            Assert.Equal(3500, InventoryManager.instance.GetDollar());
+            long sn = InventoryManager.instance.GetSN(EItemType.Unit, 11002002);
+            Assert.NotEqual(0, sn);
+            Assert.Equal(EHaveState.Have, item.haveState);
+            Assert.Equal(3500, (int)Saved("money")[0]["ItemValue"]);
+            Assert.Contains(Lobby.Rows(Saved("unit")), u => (long)u["ItemSN"] == sn);
         }
     }
 }
