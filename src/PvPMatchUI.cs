@@ -74,6 +74,7 @@ public class PvPMatchUI : FrontEndUIBase
 
 	public void OnSearch()
 	{
+		TSingleton<GameMsgHandler>.instance.OnSend(new PvPMatchRequest());
 	}
 
 	public void OnRecvFindMatch()

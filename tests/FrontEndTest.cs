@@ -21,6 +21,7 @@ namespace TELRATO.Tests
 
         public override void Dispose()
         {
+            GameServer.Server.Stop();
             Lobby.Stop();
             base.Dispose();
         }
@@ -85,6 +86,7 @@ namespace TELRATO.Tests
             screens.gameObject.SetActive(false);
             PartnerScreen(screens);
             TreeScreens(screens);
+            PvPScreens(screens);
             screens.gameObject.SetActive(true);
 
             _frontEnd = Make<FrontEndUI>("FrontEnd");
@@ -92,6 +94,7 @@ namespace TELRATO.Tests
             _frontEnd._imageGunshipIcon = new Sprite[8];
             _frontEnd._imageLevelS = new Sprite[8];
             _frontEnd._imageWeaponS = new Sprite[32];
+            _frontEnd._imageClass = new Sprite[4];
             Lobby.Run(2);
         }
 
@@ -152,6 +155,48 @@ namespace TELRATO.Tests
             Make<Text>("Label", buy._buyGunship);
         }
 
+        static T[] Many<T>(string name, Component parent, int n) where T : Component
+        {
+            var list = new T[n];
+            for (int i = 0; i < n; i++)
+                list[i] = Make<T>(name + i, parent);
+            return list;
+        }
+
+        static void PvPScreens(Component parent)
+        {
+            var match = Make<PvPMatchUI>("PvPMatch", parent);
+            match._text = Make<Text>("Text", match);
+            match._buttonText = Make<Text>("ButtonText", match);
+            match._listMatchUserUI = Many<PvPMatchUserUI>("User", match, 3);
+            foreach (var user in match._listMatchUserUI)
+            {
+                user._imageBG = Make<Image>("BG", user);
+                user._name = Make<Text>("Name", user);
+                user._aText = Many<Text>("Unit", user, 4);
+                user._aImage = Many<Image>("Icon", user, 4);
+            }
+
+            var select = Make<PvPSelectUnitUI>("PvPSelect", parent);
+            select._imageStart = Make<Image>("Start", select);
+            select._textStart = Make<Text>("StartText", select);
+            select._aImageBG = Many<Image>("SlotBG", select, 4);
+            select._aUnitName = Many<Text>("SlotName", select, 4);
+            select._aUnitImage = Many<Image>("SlotImage", select, 4);
+            select._aSelectImage = Many<Image>("SlotSelect", select, 4);
+            select._pvpUnitListUI = Make<PvPUnitListUI>("UnitList", select);
+            var scroll = select._pvpUnitListUI.gameObject.AddComponent<GunshipSelectScroll>();
+            scroll._selectGunshipItemLayer = Make<RectTransform>("Layer", scroll);
+            var item = Make<SelectGunshipItem>("GunshipItem", scroll);
+            item._nameText = Make<Text>("Name", item);
+            item.gunshipIcon = Make<Image>("Icon", item);
+            item.gunshipIconLevel = Make<Image>("Level", item);
+            item._gunshipClass = Make<Image>("Class", item);
+            item._gunshipTier = Make<Text>("Tier", item);
+            item._pvpSelectIcon = Make<Image>("PvPSelect", item);
+            scroll._selectGunshipItemPref = item.gameObject;
+        }
+
         static GunshipBuyInWeaponUI WeaponInfo(Component parent)
         {
             var info = Make<GunshipBuyInWeaponUI>("Weapon", parent);
@@ -177,13 +222,13 @@ namespace TELRATO.Tests
         }
 
         // Logged in on the game-server stand-in through the login screen, as the player does.
-        static void Online()
+        static void Online(string pilot = "pilot")
         {
-            int port = GameServer.Server.Start(0);
-            Environment.SetEnvironmentVariable("TELRATO_GAME_SERVER", "http://127.0.0.1:" + port);
+            if (GameServer.Server.Port == 0 || Environment.GetEnvironmentVariable("TELRATO_GAME_SERVER") != "http://127.0.0.1:" + GameServer.Server.Port)
+                Environment.SetEnvironmentVariable("TELRATO_GAME_SERVER", "http://127.0.0.1:" + GameServer.Server.Start(0));
             var login = new GameObject("Login").AddComponent<Login>();
             login.id = Make<Text>("id", login);
-            login.id.text = "pilot";
+            login.id.text = pilot;
             login.pass = Make<InputField>("pass", login);
             login.pass.text = "pw";
             login.loginButton = Make<Button>("login", login);
@@ -192,6 +237,16 @@ namespace TELRATO.Tests
             Lobby.Run(2);
             login.OnCreateID();
             Lobby.Run(3);
+        }
+
+        // Another player's device: an account with its defence set on the server.
+        static void Rival()
+        {
+            Online("rival");
+            UserData.instance.Defender.slot1 = 11002001;
+            TSingleton<GameMsgHandler>.instance.OnSend(new PvPSetDefenderRequest());
+            Lobby.Run(3);
+            UserData.instance.Defender.slot1 = 0;
         }
 
         static MessagePopup Popup { get { return PopupUI.instance.messagePopup; } }
@@ -258,6 +313,28 @@ namespace TELRATO.Tests
             Assert.Equal(EHaveState.Have, item.haveState);
             Assert.Equal(3500, (int)Saved("money")[0]["ItemValue"]);
             Assert.Contains(Lobby.Rows(Saved("unit")), u => (long)u["ItemSN"] == sn);
+        }
+
+        // Online, the PvP match screen searches the server for an opponent on opening and gets the rival's defence;
+        // the unit screen puts the picked gunship on defence, saved.
+        [Fact]
+        public void PvPMatchScreensReachTheServer()
+        {
+            Rival();
+            Online();
+            Scene(EGameMode.pvp);
+            Lobby.Run(3);
+            Assert.Equal(11002001, PvPStageManager.instance.PlayerData.GetPvPPlayerEnemyData(0)._unitElem.ItemIndex);
+
+            _frontEnd.ChangeMode(EGameMode.pvpSelect);
+            Lobby.Run(130);
+            var select = UnityEngine.Object.FindObjectOfType<PvPSelectUnitUI>();
+            select._pvpUnitListUI.SelectItem(0);
+            Assert.True(select._aUnitName[0].enabled);
+            select.OnStartClick();
+            Assert.Equal(11002001, UserData.instance.Defender.slot1);
+            Assert.Equal(11002001, (int)Saved("defender")["slot1"]);
+            Assert.Equal(11002001, PvPStageManager.instance.PlayerData.GetPvPPlayerAllyData(0)._unitElem.ItemIndex);
         }
     }
 }
