@@ -336,5 +336,36 @@ namespace TELRATO.Tests
             Assert.Equal(11002001, (int)Saved("defender")["slot1"]);
             Assert.Equal(11002001, PvPStageManager.instance.PlayerData.GetPvPPlayerAllyData(0)._unitElem.ItemIndex);
         }
+
+        // The enchant button opens only when every enchant slot holds a card: a target without its material is not
+        // asked about, and offline no card goes in at all.
+        [Fact]
+        public void AnEnchantWithoutItsMaterialIsRefused()
+        {
+            ItemManager.instance.CreateItem(EItemType.Module, 1, 0, 0, 8001);
+            ItemManager.instance.CreateItem(EItemType.Module, 1, 0, 0, 8001);
+            Scene(EGameMode.module);
+            var ui = UnityEngine.Object.FindObjectOfType<PartnerUI>();
+            ui.ChangeUI((int)EModuleUIType.Enchant);
+            Lobby.Run(1);
+            var slots = ui._pSlotMgr._rtfItemPanel.GetComponentsInChildren<PartnerCardSlot>();
+            Assert.Equal(2, slots.Length);
+
+            slots[0].OnHandler();
+            Assert.Equal(TableManager.instance.language.GetLanguage(EStrIndex.Module_Enchant_Cant_OffLine), Popup.message.text);
+            Assert.Null(ui._pCardEnchant._pSlot[0].CardData);
+
+            Online();
+            Popup.SetActive(false);
+            slots[0].OnHandler();
+            Assert.Same(slots[0].CardData, ui._pCardEnchant._pSlot[0].CardData);
+            Click(ui._pCardEnchant._btnEnchant);
+            Assert.False(Popup.gameObject.activeSelf);
+
+            slots[1].OnHandler();
+            Click(ui._pCardEnchant._btnEnchant);
+            Assert.True(Popup.gameObject.activeSelf);
+            Assert.Equal(TableManager.instance.language.GetLanguage(EStrIndex.Module_Enchant_Question), Popup.message.text);
+        }
     }
 }
