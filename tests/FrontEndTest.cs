@@ -16,6 +16,8 @@ namespace TELRATO.Tests
 
         public FrontEndTest()
         {
+            FreshNet();
+            Environment.SetEnvironmentVariable("TELRATO_GAME_SERVER", "http://127.0.0.1:" + GameServer.Server.Start(0));
             Lobby.Start();
         }
 
@@ -24,6 +26,14 @@ namespace TELRATO.Tests
             GameServer.Server.Stop();
             Lobby.Stop();
             base.Dispose();
+            FreshNet();
+        }
+
+        // The network manager lives for the process and holds the request helper object a test's end destroys: each
+        // test (and the next one) gets a new one, as a new process would.
+        static void FreshNet()
+        {
+            typeof(CNetMgr).GetField("_instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
         }
 
         static T Make<T>(string name, Component parent = null) where T : Component
@@ -224,8 +234,6 @@ namespace TELRATO.Tests
         // Logged in on the game-server stand-in through the login screen, as the player does.
         static void Online(string pilot = "pilot")
         {
-            if (GameServer.Server.Port == 0 || Environment.GetEnvironmentVariable("TELRATO_GAME_SERVER") != "http://127.0.0.1:" + GameServer.Server.Port)
-                Environment.SetEnvironmentVariable("TELRATO_GAME_SERVER", "http://127.0.0.1:" + GameServer.Server.Start(0));
             var login = new GameObject("Login").AddComponent<Login>();
             login.id = Make<Text>("id", login);
             login.id.text = pilot;
@@ -252,7 +260,7 @@ namespace TELRATO.Tests
         static MessagePopup Popup { get { return PopupUI.instance.messagePopup; } }
 
         // The partner-card screen opens on its inventory; a card is equipped on the selected gunship and saved; the
-        // shop lists the packs of the shop table and a pack's buy asks, then refuses offline.
+        // shop lists the packs of the shop table and a pack's buy asks, then refuses offline and saves to the server online.
         [Fact]
         public void PartnerCardsOpenEquipAndBuy()
         {
@@ -284,6 +292,20 @@ namespace TELRATO.Tests
             Popup.OnOK();
             Assert.Equal("Failed OffLine Status", Popup.message.text);
             Assert.Equal(5000, InventoryManager.instance.GetDollar());
+            Assert.Equal(2, InventoryManager.instance.FindItemListOfType(EItemType.Module).Count);
+
+            // Online the confirmed buy sends the save to the server (it takes no money and adds no card here). The save
+            // and load requests read a gold balance, which a new game does not have.
+            ItemManager.instance.CreateMoney(EItemType.Gold, 10);
+            Online();
+            InventoryManager.instance.RemoveMoney(EItemType.Dollar, 1000);
+            Click(ui._pCardShop._btnBuy);
+            Popup.OnOK();
+            Lobby.Run(3);
+            InventoryManager.instance.RemoveMoney(EItemType.Dollar, 1000);
+            TSingleton<GameMsgHandler>.instance.OnSend(new GetRequest());
+            Lobby.Run(3);
+            Assert.Equal(4000, InventoryManager.instance.GetDollar());
             Assert.Equal(2, InventoryManager.instance.FindItemListOfType(EItemType.Module).Count);
         }
 
