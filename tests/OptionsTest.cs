@@ -5,7 +5,6 @@ using TELRATO.Contents.UI;
 using TELRATO.Input;
 using TELRATO.Input.Device;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -15,7 +14,7 @@ namespace TELRATO.Tests
     // applied (mixer, language, input device) and a new start reads it back.
     public class OptionsTest : GameTest
     {
-        readonly ContentsManager _contents = TSingleton<ContentsManager>.instance;
+        ContentsManager _contents { get { return TSingleton<ContentsManager>.instance; } }
 
         readonly SystemLanguage _systemLanguage = Application.systemLanguage;
 
@@ -35,22 +34,10 @@ namespace TELRATO.Tests
 
         JsonData Saved { get { return JsonMapper.ToObject(File.ReadAllText(OptionPath)); } }
 
-        // A start as the program makes it: the Lobby scene's object, Framework's start-up steps, frames.
+        // The start as the player runs it, up to the lobby menu.
         static void Start()
         {
-            SceneManager.Register("Lobby", LobbyScene);
-            SceneManager.Register("scene_empty", () => { });
-            //LobbyScene();
-            Framework.instance.Initialize();
-            Frames(300);
-        }
-
-        static void LobbyScene()
-        {
-            GameObject scene = new GameObject("Lobby");
-            scene.SetActive(false);
-            JsonUtility.FromJsonOverwrite("{\"_sceneType\":" + (int)TELRATO.Scene.EType.Lobby + "}", scene.AddComponent<TELRATO.Scene.Lobby>());
-            scene.SetActive(true);
+            LobbyNavigationTest.StartToLobby();
         }
 
         // A new run: every object goes (the audio mixer too), the files stay.
@@ -86,6 +73,7 @@ namespace TELRATO.Tests
         [Fact]
         public void VolumeLanguageAndControlChosenOnTheOptionScreensAreSavedAndAppliedAgainOnANewStart()
         {
+            int logged = Debug.lines.Count;
             Start();
 
             _contents._optionUI.Show();
@@ -110,6 +98,8 @@ namespace TELRATO.Tests
             Inspector<Button>(_contents._messageBoxUI, "_yes").onClick.Invoke();
             Frames(300);
             Assert.Equal(1, (int)Saved["LanguageIndex"]);
+            // The lobby is built again in the new language and reopens the language screen.
+            Assert.True(_contents._optionLanguageUI.IsVisible());
 
             Restart();
 
@@ -128,6 +118,7 @@ namespace TELRATO.Tests
             string korean = Inspector<Text>(_contents._messageBoxUI, "_descText").text;
             Assert.NotEqual(english, korean);
             Assert.Equal(InKorean(EStrIndex.Popup_ChangeLanguage), korean);
+            Assert.DoesNotContain(Debug.lines.GetRange(logged, Debug.lines.Count - logged), l => l.StartsWith("Exception"));
         }
 
         // Volume steps: the screen's step i is i * 20 percent; 0 percent is silence (-80 dB), 1..100 map onto -20..0 dB,
