@@ -40,10 +40,12 @@ namespace TELRATO.Tests
             LobbyNavigationTest.StartToLobby();
         }
 
-        // A new run: every object goes (the audio mixer too), the files stay.
+        // A new run: every object goes (the audio mixer with the volumes set on it too), the files stay.
         static void Restart()
         {
-            foreach (var o in Resources.FindObjectsOfTypeAll(typeof(Object)))
+            foreach (var o in Resources.FindObjectsOfTypeAll(typeof(GameObject)))
+                Object.DestroyImmediate(o);
+            foreach (var o in Resources.FindObjectsOfTypeAll(typeof(UnityEngine.Audio.AudioMixer)))
                 Object.DestroyImmediate(o);
             Start();
         }
