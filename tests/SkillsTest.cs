@@ -9,7 +9,7 @@ namespace TELRATO.Tests
     public class SkillsTest : GameTest
     {
         // Skill groups of table_PlayerUnitSkillGroup: one skill each.
-        const int Flare = 1, EMP = 2, Shield = 5;
+        const int Flare = 1, EMP = 2, DroneSpawn = 4, Shield = 5;
         int _group = -1;
         User _user;
 
@@ -109,6 +109,24 @@ namespace TELRATO.Tests
             Stage.Hold(KeyCode.F, 80);
             Stage.Run(60);
             Assert.Equal(1, MoveStuns(heli));
+        }
+
+        // Drone spawn: from its command, the table's number of drones (2), one each spawn interval (0.5 s),
+        // at its spawn positions around the gunship, each running its drone graph.
+        [Fact]
+        public void DroneSpawnLaunchesItsDronesOneAnIntervalAtTheTablePositions()
+        {
+            User user = Load();
+            UseSkillGroup(DroneSpawn);
+            Stage.Hold(KeyCode.F, 2);
+            Assert.Single(Object.FindObjectsOfType<AIAgent>());
+            Stage.Run(40);
+            AIAgent[] drones = Object.FindObjectsOfType<AIAgent>();
+            Assert.Equal(2, drones.Length);
+            Assert.Contains(drones, d => d.transform.position == user.transform.TransformPoint(new Vector3(0, 0, 5)));
+            Assert.Contains(drones, d => d.transform.position == user.transform.TransformPoint(new Vector3(5, 0, 0)));
+            Assert.All(drones, d => Assert.Same(user, d.Owner.ParentUnit));
+            Assert.All(drones, d => Assert.NotNull(d.StateMachine.CurrentState));
         }
 
         // The shield skill restores a broken shield, which takes a hit whole before the hull;
