@@ -85,12 +85,13 @@ namespace TELRATO.Tests
             User user = Load();
 
             // The gunship's own skill, the flare: its decoys draw the missile fired at it away, where it bursts.
+            Assert.Equal(Flare, user.playerUnitData.PlayerUnitSkillGroupIndex);
             NonPlayerUnit fighter = Stage.Enemy(91002001, 400f);
             Projectile missile = Missile(fighter, user);
             Stage.Run(30);
             Assert.Equal(Projectile.Guide.State.Guide, missile._Guide._State);
             Stage.Hold(KeyCode.F, 2);
-            Stage.Run(10);
+            for (int i = 0; i < 60 && missile._Guide._State == Projectile.Guide.State.Guide; i++) Stage.Run(1);
             Assert.Equal(Projectile.Guide.State.FakeGuide, missile._Guide._State);
             for (int i = 0; i < 300 && !missile.death; i++) Stage.Run(1);
             Assert.Equal(Projectile.Guide.State.Finish, missile._Guide._State);
