@@ -19,9 +19,7 @@ namespace TELRATO.Tests
             ContentsManager c = StartToLobby();
             int logged = Debug.lines.Count;
 
-            // Page keys reach the gunship carousel (the lobby's gunship select); help opens the lobby tutorial, OK does not close it.
-            Key("PageUp");
-            Assert.True(c._gunshipSelectUI.IsVisible());
+            // Help opens the lobby tutorial over the lobby; Back closes it.
             Key("H");
             Assert.True(c._lobbyTutorialUI.IsVisible());
             Key("Backspace");
@@ -34,6 +32,30 @@ namespace TELRATO.Tests
             Assert.Equal(EGameMode.lobby, c._tmpLobbyUI._mode);
             Assert.False(c._hangarModeSelectUI.IsVisible());
             Assert.True(c._gunshipSelectUI.IsVisible());
+
+            // Select gunship: with a second gunship owned, the page keys move the lobby's gunship carousel.
+            ItemManager.instance.CreateItem(EItemType.Unit, 1, 0, 11003001);
+            Click(Nav("_home"));
+            Assert.Equal(11002001, UserData.instance.curSelectGunship);
+            Key("PageUp");
+            Assert.Equal(11003001, UserData.instance.curSelectGunship);
+            Key("PageDown");
+            Assert.Equal(11002001, UserData.instance.curSelectGunship);
+
+            Click(Nav("_tree"));
+            Assert.Equal(EGameMode.gunshipTree, c._tmpLobbyUI._mode);
+            Assert.True(c._gunshipTreeUI.IsVisible());
+            Assert.False(c._gunshipSelectUI.IsVisible());
+            Key("Backspace");
+            Assert.Equal(EGameMode.lobby, c._tmpLobbyUI._mode);
+            Assert.False(c._gunshipTreeUI.IsVisible());
+
+            // The shop opens over the lobby; Back closes it.
+            Click(Field<Button>(Object.FindObjectOfType<Panel_SubMenu>(), "_shopBtn"));
+            Assert.True(c._wholeShopUI.IsVisible());
+            Key("Backspace");
+            Assert.False(c._wholeShopUI.IsVisible());
+            Assert.True(c._tmpLobbyUI.IsVisible());
 
             Click(Nav("_start"));
             Assert.Equal(EGameMode.campaignEpisode, c._tmpLobbyUI._mode);
@@ -178,9 +200,14 @@ namespace TELRATO.Tests
 
         static Button Nav(string name)
         {
-            Panel_NavigationMenu panel = Object.FindObjectOfType<Panel_NavigationMenu>();
-            object inspector = typeof(Panel_NavigationMenu).GetField("_inspactor", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(panel);
-            return (Button)inspector.GetType().GetField(name).GetValue(inspector);
+            return Field<Button>(Object.FindObjectOfType<Panel_NavigationMenu>(), name);
+        }
+
+        // A button of a panel's inspector.
+        static T Field<T>(TELRATO.UI.Panel panel, string name)
+        {
+            object inspector = panel.GetType().GetField("_inspactor", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(panel);
+            return (T)inspector.GetType().GetField(name).GetValue(inspector);
         }
 
         static void Carry<T>(string name, EType sceneType) where T : Component
