@@ -155,6 +155,32 @@ namespace TELRATO.Tests
             Assert.Equal(new[] { "top" }, calls);
         }
 
+        // The shop's Yes/No box is the top panel: OK is its Yes (the purchase), and the shop under it gets nothing.
+        [Fact]
+        public void OKOnAMessageBoxAnswersItAndStopsThere()
+        {
+            ContentsManager c = StartToLobby();
+            Click(Field<Button>(Object.FindObjectOfType<Panel_SubMenu>(), "_shopBtn"));
+            int dollar = InventoryManager.instance.GetDollar();
+            Item_WholeShopPack pack = ((Item_WholeShopPack[])Inspector(c._wholeShopUI.GetType(), c._wholeShopUI, "ItemPacks"))[1];
+            ((Button)pack.GetType().GetField("_button", BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).GetValue(pack)).onClick.Invoke();
+            Assert.True(c._messageBoxUI.IsVisible());
+
+            Key("Return");
+            Assert.False(c._messageBoxUI.IsVisible());
+            Assert.True(c._wholeShopUI.IsVisible());
+            Assert.Equal(dollar - 300, InventoryManager.instance.GetDollar());
+        }
+
+        static object Inspector(System.Type type, object screen, string name)
+        {
+            object panel = null;
+            for (System.Type t = type; panel == null && t != null; t = t.BaseType)
+                panel = t.GetField("_panel", BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly)?.GetValue(screen);
+            object inspector = panel.GetType().GetField("_inspactor", BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(panel) ?? panel;
+            return inspector.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).GetValue(inspector);
+        }
+
         static TELRATO.UI.Panel Panel(string name, List<string> calls, bool passOn)
         {
             TELRATO.UI.Panel panel = new GameObject(name).AddComponent<TELRATO.UI.Panel>();

@@ -58,7 +58,7 @@ namespace TELRATO.Contents.UI
         /// Raises whichever callback the current box type set; a Yes/No box counts OK as yes.
         /// Clicks are locked afterward.
         /// </summary>
-        public bool OnOK()
+        public override bool OnOK()
         {
             if (_panel._onOk != null)
             {
