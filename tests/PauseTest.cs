@@ -65,6 +65,32 @@ namespace TELRATO.Tests
             Assert.Equal(40, OptionMgr.instance.MusicVolume);
         }
 
+        // In a stage Back acts only as the controller allows: on the arcade device it closes the pause menu to the
+        // shutter, on the simulation device the pause menu ignores it; the general screen closes on either.
+        [Fact]
+        public void BackInAStageClosesThePauseMenuOnlyOnTheArcadeDevice()
+        {
+            ContentsManager c = EnterStage();
+            HoldKey(KeyCode.O, 130);
+            LobbyNavigationTest.Run(60);
+            LobbyNavigationTest.Key("Backspace");
+            Assert.False(c._pauseMainUI.IsVisible());
+            Assert.True(c._shutterUI.IsVisible());
+            LobbyNavigationTest.Key("Backspace");
+            Assert.False(c._shutterUI.IsVisible());
+
+            InputManager.instance.SetInputDevice(Input.Device.EType.Daydream);
+            LobbyNavigationTest.Key("O");
+            Assert.True(c._pauseMainUI.IsVisible());
+            LobbyNavigationTest.Run(60);
+            LobbyNavigationTest.Key("Backspace");
+            Assert.True(c._pauseMainUI.IsVisible());
+            Click(c._pauseMainUI, "_generalBtn");
+            LobbyNavigationTest.Key("Backspace");
+            Assert.False(c._pauseGeneralUI.IsVisible());
+            Assert.True(c._pauseMainUI.IsVisible());
+        }
+
         // From the lobby the start reaches, stage 1-1 as the mission start enters it: the loading screen, then the
         // scene switcher's CampaignPlay state loads the stage scene (built as Stage builds it, with its scene type)
         // and enters it; the shutter's Back (arcade device) and the opening clip's end event hand control over.
