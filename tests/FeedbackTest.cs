@@ -47,23 +47,40 @@ namespace TELRATO.Tests
             Assert.Equal(new Unit[] { near }, seen);
         }
 
-        // A camera effect's shake turns the view by at most its table's rotation intensity, for its
-        // table's time, then stops.
+        // A gun round hitting an enemy plays its ammo's explosion camera effect: the shake its table
+        // names turns the view by at most the shake's rotation intensity, for the shake's time; the
+        // hit plays the "Metal" sound in the player's weapon-hit mixer group.
         [Fact]
-        public void CameraShakeFollowsItsTable()
+        public void AHitShakesTheCameraAsItsTableSaysAndPlaysItsSoundInItsGroup()
         {
-            Stage.Load();
-            CameraEffectElem effect = TableManager.instance.cameramanager.FindIndex(1);
+            User user = Stage.Load();
+            NonPlayerUnit tank = Stage.Enemy(91001001, 80f);
+            int hp = tank.hp;
+            AmmoData ammo = user._weaponManager._listWeapon[0].ammoData;
+            CameraEffectElem effect = TableManager.instance.cameramanager.FindIndex(ammo._ExplosionCameraEffectIndex);
             CameraShakeElem shake = TableManager.instance.camerashakemanager.FindIndex(effect.ShakeId);
+            string sound = TableManager.instance.terrainTextureAttributeTable.Find("Metal").Sound;
             CameraBase camera = CameraManager._Instance.CurrentCamera;
-            Assert.Equal(0f, Quaternion.Angle(Quaternion.identity, camera.additionalRot), 3);
 
-            camera.PlayEffect(effect.Index);
+            // Firing alone neither shakes the view nor sounds the hit.
+            UnityEngine.Input.SetKey(KeyCode.Space, true);
             Stage.Run(1);
-            float turned = Quaternion.Angle(Quaternion.identity, camera.additionalRot);
-            Assert.InRange(turned, 0.0001f, shake.IntensityRot * 1.8f);
+            UnityEngine.Input.SetKey(KeyCode.Space, false);
+            Assert.Equal(0f, Quaternion.Angle(Quaternion.identity, camera.additionalRot), 3);
+            Assert.DoesNotContain(Resources.FindObjectsOfTypeAll<AudioSource>(), a => a.name == sound);
 
-            Stage.Run(Mathf.CeilToInt(shake.Time * 60f) + 2);
+            for (int i = 0; i < 60 && tank.hp == hp; i++) Stage.Run(1);
+            Assert.True(tank.hp < hp);
+            Assert.InRange(Quaternion.Angle(Quaternion.identity, camera.additionalRot), 0.0001f, shake.IntensityRot * 1.8f);
+            AudioSource hit = Resources.FindObjectsOfTypeAll<AudioSource>().Single(a => a.name == sound);
+            Assert.Same(SoundManager.instance._audioMixerGroup[(int)EAudioGroup.PlayerWeaponHit], hit.outputAudioMixerGroup);
+
+            // It keeps shaking until the shake's time has passed, then stops.
+            Stage.Run(Mathf.RoundToInt(shake.Time * 60f) - 5);
+            Quaternion shaking = camera.additionalRot;
+            Stage.Run(1);
+            Assert.NotEqual(shaking, camera.additionalRot);
+            Stage.Run(6);
             Quaternion stopped = camera.additionalRot;
             Stage.Run(10);
             Assert.Equal(stopped, camera.additionalRot);
