@@ -793,7 +793,7 @@ namespace TELRATO
 				_iData = 0;
 			}
 
-			bool bComplate = Singleton<MissionManager>.instance.IsComplate(0);
+			bool bComplate = Singleton<MissionManager>.instance.IsComplate(0) || _mission.OtherSubMissionSuccess(this);
 
 			if (bComplate)
 			{

@@ -127,6 +127,76 @@ namespace TELRATO.Tests
             Assert.Equal(EMissionComplateType.Check, MissionManager.instance._eMissionComplateType);
         }
 
+        static EMissionComplateType Objective(int i)
+        {
+            return ((Mission)Campaign.Field<System.Collections.IList>(MissionManager.instance, "_listMission")[0])._listSubMission[i]._eMissionComplateType;
+        }
+
+        // An item objective counts the tagged items the gunship has touched (each is taken once, then gone).
+        [Fact]
+        public void ItemObjective()
+        {
+            MissionManager.instance.Init(new StageBaseData { MissionObjList = new List<string> { "1005" } });
+            Vector3 at = GameManager.Player.transform.position;
+            GameObjectItem[] items = Enumerable.Range(0, 2).Select(i => new GameObject("Item" + i).AddComponent<GameObjectItem>()).ToArray();
+            foreach (GameObjectItem item in items)
+            {
+                item._listTag.Add("Item");
+                item.transform.position = at + new Vector3(0f, 0f, 3000f);
+                SphereCollider trigger = item.gameObject.AddComponent<SphereCollider>();
+                trigger.isTrigger = true;
+                trigger.radius = 20f;
+            }
+            Campaign.Run(10);
+            Assert.Equal(EMissionComplateType.Fail, Objective(0));
+            items[0].transform.position = at;
+            Campaign.Run(10);
+            Assert.Equal(1, Singleton<GameObjectItemManager>.instance.GetAcquisitionItemCount("Item"));
+            Assert.Equal(EMissionComplateType.Check, MissionManager.instance._eMissionComplateType);
+            items[1].transform.position = at;
+            Campaign.Run(10);
+            Assert.Equal(EMissionComplateType.Success, MissionManager.instance._eMissionComplateType);
+        }
+
+        // A time limit (Argument2 0) with a kill objective: the kills not made within 2 s fail the stage at the time-out.
+        // A hold-out time (Argument2 1) decides only at the time-out: it succeeds unless another objective has failed.
+        [Theory]
+        [InlineData("1001;1006", false, EMissionComplateType.Fail)]
+        [InlineData("1004;1007", false, EMissionComplateType.Success)]
+        [InlineData("1004;1007", true, EMissionComplateType.Fail)]
+        public void TimeObjectives(string objectives, bool loseTheAlly, EMissionComplateType atTimeOut)
+        {
+            NonPlayerUnit ally = Campaign.Enemy(91001001, new Vector3(0f, 0f, 500f));
+            ally.UnitTag[0] = "Ally";
+            Campaign.Run(2);
+            MissionManager.instance.Init(new StageBaseData { MissionObjList = new List<string> { objectives } });
+            if (loseTheAlly)
+                ally.Damage(new UnitDamage { _fDamage = 10000f });
+            Campaign.Run(100);
+            Assert.Equal(EMissionComplateType.Check, MissionManager.instance._eMissionComplateType);
+            Campaign.Run(30);
+            Assert.Equal(atTimeOut, MissionManager.instance._eMissionComplateType);
+        }
+
+        // A hull objective with a kill objective: once the kills are made, the hull (whole percent) must be above 50.
+        [Theory]
+        [InlineData(51, EMissionComplateType.Success)]
+        [InlineData(50, EMissionComplateType.Check)]
+        public void HullObjective(int hullPercent, EMissionComplateType afterTheKills)
+        {
+            MissionManager.instance.Init(new StageBaseData { MissionObjList = new List<string> { "1001;1008" } });
+            User player = GameManager.Player;
+            player.hp = player.maxHP * hullPercent / 100;
+            List<NonPlayerUnit> enemies = Enumerable.Range(0, 3).Select(i => Campaign.Enemy(91001001, new Vector3(i * 50f, 0f, 300f))).ToList();
+            Campaign.Run(10);
+            Assert.Equal(EMissionComplateType.Check, Objective(1));
+            foreach (NonPlayerUnit enemy in enemies)
+                enemy.Damage(new UnitDamage { _fDamage = 10000f, _attackUnit = player });
+            Campaign.Run(10);
+            Assert.Equal(hullPercent > 50 ? EMissionComplateType.Success : EMissionComplateType.Fail, Objective(1));
+            Assert.Equal(afterTheKills, MissionManager.instance._eMissionComplateType);
+        }
+
         // The gunship gone fails the stage: the failure money and exp, no award step, nothing cleared; replay reopens the mission setting.
         [Fact]
         public void LosingTheGunshipFailsTheStageWithTheFailureGrantsAndReplayReopensTheMissionSetting()
