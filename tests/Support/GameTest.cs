@@ -18,6 +18,8 @@ namespace TELRATO.Tests
             Directory.CreateDirectory(DataPath);
             Environment.SetEnvironmentVariable("TELRATO_DATA_PATH", DataPath);
             Clear();
+            // The game's random draws (shakes, drops, awards) repeat from run to run.
+            UnityEngine.Random.InitState(1);
         }
 
         public virtual void Dispose()
