@@ -204,7 +204,7 @@ namespace TELRATO
             {
                 // While the shield has charge, the shield's radius replaces the hull bound for
                 // collision and targeting range.
-                if (_UnitShield != null && _UnitShield._CurValue > 0)
+                if (_UnitShield != null && _UnitShield._CurValue > 0 && _UnitShield.GetRadius() > 0)
                 {
                     return _UnitShield.GetRadius();
                 }

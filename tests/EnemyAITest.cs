@@ -45,7 +45,7 @@ namespace TELRATO.Tests
         }
 
         [Fact]
-        public void TankPatrolsFindsTheGunshipFiresAndDiesWithItsDeathMotion()
+        public void TankPatrolsFindsTheGunshipHitsItsShieldAndDiesWithItsDeathMotion()
         {
             User gunship = StageTasksTest.LoadStage();
             gunship.transform.position = new Vector3(0, 50, 3000);
@@ -66,6 +66,14 @@ namespace TELRATO.Tests
             Assert.Same(gunship, tank.mainEnemy);
             Assert.Equal("ai_NestedFSM_VehicleCombat", tank.StateMachine.CurrentState.Name);
             Assert.True(fired);
+
+            // Its shots hit the gunship: the shield takes them until it is spent, then the hull.
+            int hp = gunship.hp;
+            Assert.True(gunship._UnitShield._CurValue > 0);
+            for (int i = 0; i < 1200 && gunship.hp == hp; i++)
+                PlayerLoop.RunFrame();
+            Assert.True(gunship.hp < hp);
+            Assert.Equal(0f, gunship._UnitShield._CurValue);
 
             tank.Owner.Damage(new UnitDamage { _fDamage = 100000f, _vPos = tank.transform.position });
             float y = tank.transform.position.y;

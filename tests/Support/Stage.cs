@@ -28,7 +28,11 @@ namespace TELRATO.Tests
                 cameras._CameraVR.TrackingSpace.SetParent(cameras._CameraVR.transform, false);
                 cameras._Camera = new GameObject("Camera").AddComponent<Camera>();
 
-                new GameObject("Gunship").AddComponent<WeaponManager>();
+                // The gunship is on the "Player" layer with its hull's sphere collider.
+                GameObject gunship = new GameObject("Gunship");
+                gunship.layer = LayerMask.NameToLayer("Player");
+                gunship.AddComponent<SphereCollider>().radius = 7f;
+                gunship.AddComponent<WeaponManager>();
                 new GameObject("Stage_E01_S01").AddComponent<GameManager>();
                 // The scene's gunship is set in its inspector as the player's.
                 GameObject.Find("Gunship").AddComponent<User>()._controlType = EUnitControlType.ePlayerControl;
@@ -38,6 +42,8 @@ namespace TELRATO.Tests
             GameEnviroment.instance.isShutter = false;
             SceneManager.LoadScene("Stage_E01_S01");
             Run(60);
+            // The stage's Enter shows the in-game UI, in VR with its HUD, once the loading screen fades.
+            TSingleton<ContentsManager>.instance._vrHudUI.Show();
             return GameManager.Player;
         }
 
