@@ -202,8 +202,8 @@ namespace TELRATO
         {
             get
             {
-                // While the shield has charge, the shield's radius replaces the hull bound for
-                // collision and targeting range.
+                // While the shield has charge and a radius (the shield skill sets one), the
+                // shield's radius replaces the hull bound for collision and targeting range.
                 if (_UnitShield != null && _UnitShield._CurValue > 0 && _UnitShield.GetRadius() > 0)
                 {
                     return _UnitShield.GetRadius();
