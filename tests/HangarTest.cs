@@ -151,6 +151,20 @@ namespace TELRATO.Tests
             Assert.Equal(0, InventoryManager.instance.FindItemOfIndexAtFirst<WeaponElem>(EItemType.Weapon, 21001001).MyUnitSN);
         }
 
+        // A cannon equipped through the hangar's screens is the gun the stage then built gives the selected gunship (WeaponManager.SetWeaponEquip).
+        [Fact]
+        public void TheEquippedWeaponReachesTheStage()
+        {
+            ItemManager.instance.CreateItem(EItemType.Weapon, 1, 0, 0, 21001002);
+            Lobby.Inspector<Button>(_contents._navigationMenuUI, "_hangar").onClick.Invoke();
+            ModeButton(0).onClick.Invoke();
+            Equip(0, 21001002);
+
+            User user = Stage.Load();
+            Assert.Equal(11002001, user.UnitIndex);
+            Assert.Equal(new[] { 21001002, 22001001 }, user._weaponManager._listWeapon.ConvertAll(w => w._iWeaponIndex).ToArray());
+        }
+
         // The system messages on screen (each stays until its animation ends).
         string[] Shown()
         {
