@@ -5,7 +5,7 @@ namespace TELRATO.Scene.Switcher
     /// <summary>
     /// Scene-switch state for the lobby: clears to an empty scene, releases NodeCanvas services,
     /// lifts the pause a stage left behind, unloads unused assets, runs the manual preload list
-    /// and loads the "Lobby" scene; Login and Restart switch the same way to their own scene.
+    /// and loads the "Lobby" scene; Login, Restart and PVPPlay switch the same way to their own scene.
     /// </summary>
     public class Lobby : Entity
     {
@@ -18,6 +18,14 @@ namespace TELRATO.Scene.Switcher
         protected Lobby(EType sceneType, string sceneName) : base(sceneType)
         {
             SceneName = sceneName;
+        }
+
+        /// <summary>
+        /// The scene the last step loads; PVPPlay takes its battle scene from the switch factor.
+        /// </summary>
+        protected virtual string TakeSceneName()
+        {
+            return SceneName;
         }
 
         protected override void InitSteps()
@@ -129,8 +137,13 @@ namespace TELRATO.Scene.Switcher
                 Step step = new Step();
                 step.EnterAction = () =>
                 {
-                    step._CompleteStep ++;
-                    aSync = ResourceManager.instance.LoadLevelAsync(SceneName);
+                    // Without a scene the step counts nothing and completes at once.
+                    string path = TakeSceneName();
+                    if (string.IsNullOrEmpty(path) == false)
+                    {
+                        step._CompleteStep ++;
+                        aSync = ResourceManager.instance.LoadLevelAsync(path);
+                    }
                 };
                 step.UpdateAction = () =>
                 {
