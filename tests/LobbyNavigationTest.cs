@@ -196,17 +196,8 @@ namespace TELRATO.Tests
             TSingleton<ContentsManager>.instance.Release();
             typeof(Framework).GetField("_startup", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
             typeof(Application).GetProperty("quitRequested").SetValue(null, false);
-            SceneManager.Register("vr_sceneinit", () => Carry<Intro>("vr_sceneinit", EType.Intro));
-            SceneManager.Register("scene_empty", () => { });
-            SceneManager.Register("Lobby", () =>
-            {
-                Carry<TELRATO.Scene.Lobby>("Lobby", EType.Lobby);
-                new GameObject("GunshipModelManager").AddComponent<GunshipModelManager>();
-            });
-            SceneManager.LoadScene("vr_sceneinit");
-            Run(600);
-            UnityEngine.Input.PressKey("Return");
-            Run(600);
+            PlayerStart.RegisterScenes();
+            PlayerStart.ToLobby();
             Assert.True(TSingleton<ContentsManager>.instance._tmpLobbyUI.IsVisible());
             return TSingleton<ContentsManager>.instance;
         }
@@ -236,18 +227,9 @@ namespace TELRATO.Tests
             return (T)inspector.GetType().GetField(name).GetValue(inspector);
         }
 
-        static void Carry<T>(string name, EType sceneType) where T : Component
-        {
-            GameObject sceneObject = new GameObject(name);
-            sceneObject.SetActive(false);
-            JsonUtility.FromJsonOverwrite("{\"_sceneType\":" + (int)sceneType + "}", sceneObject.AddComponent<T>());
-            sceneObject.SetActive(true);
-        }
-
         internal static void Run(int frames)
         {
-            for (int i = 0; i < frames; i++)
-                PlayerLoop.RunFrame();
+            PlayerStart.Run(frames);
         }
     }
 }

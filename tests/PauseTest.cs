@@ -97,23 +97,7 @@ namespace TELRATO.Tests
         static ContentsManager EnterStage()
         {
             ContentsManager c = LobbyNavigationTest.StartToLobby();
-            SceneManager.Register("Stage_E01_S01", () =>
-            {
-                CameraManager cameras = new GameObject("CameraManager").AddComponent<CameraManager>();
-                cameras._CameraMain = new GameObject("NormalCamera").AddComponent<NormalCamera>();
-                cameras._CameraSpecial = Inactive("SpecialCamera").AddComponent<SpecialStageCamera>();
-                cameras._CameraVR = Inactive("VRCamera").AddComponent<VRCamera>();
-                cameras._CameraVR.TrackingSpace = new GameObject("TrackingSpace").transform;
-                cameras._CameraVR.TrackingSpace.SetParent(cameras._CameraVR.transform, false);
-                GameObject camera = new GameObject("Main Camera");
-                camera.tag = "MainCamera";
-                cameras._Camera = camera.AddComponent<Camera>();
-                new GameObject("Gunship").AddComponent<WeaponManager>();
-                GameObject scene = Inactive("Stage_E01_S01");
-                JsonUtility.FromJsonOverwrite("{\"_sceneType\":" + (int)TELRATO.Scene.EType.CampaignPlay + "}", scene.AddComponent<GameManager>());
-                scene.SetActive(true);
-                GameObject.Find("Gunship").AddComponent<User>();
-            });
+            SceneManager.Register("Stage_E01_S01", () => Campaign.BuildStage("Stage_E01_S01"));
             CampaignManager.instance.episode = 1;
             CampaignManager.instance.stage = 1;
             CampaignManager.instance.SetEpisodeStageDifficulty();
@@ -129,13 +113,6 @@ namespace TELRATO.Tests
             c._missionUI.Show();
             Assert.False(GameEnviroment.instance.isPauseGame);
             return c;
-        }
-
-        static GameObject Inactive(string name)
-        {
-            GameObject go = new GameObject(name);
-            go.SetActive(false);
-            return go;
         }
 
         static void HoldKey(KeyCode key, int frames)

@@ -16,14 +16,7 @@ namespace TELRATO.Tests
         {
             // The startup flag is static; a fresh process starts with it clear.
             typeof(Framework).GetField("_startup", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
-            SceneManager.Register("vr_sceneinit", () => Carry<Intro>("vr_sceneinit", EType.Intro));
-            SceneManager.Register("scene_empty", () => { });
-            // The lobby scene's environment holds the gunship model manager the lobby menu sets its background on.
-            SceneManager.Register("Lobby", () =>
-            {
-                Carry<TELRATO.Scene.Lobby>("Lobby", EType.Lobby);
-                new GameObject("GunshipModelManager").AddComponent<GunshipModelManager>();
-            });
+            PlayerStart.RegisterScenes();
             int logged = Debug.lines.Count;
 
             SceneManager.LoadScene("vr_sceneinit");
@@ -58,19 +51,9 @@ namespace TELRATO.Tests
             return (Text)inspector.GetType().GetField("_desc").GetValue(inspector);
         }
 
-        // As player registers a scene: its scene script, with the serialized scene type set before Awake.
-        static void Carry<T>(string name, EType sceneType) where T : Component
-        {
-            GameObject sceneObject = new GameObject(name);
-            sceneObject.SetActive(false);
-            JsonUtility.FromJsonOverwrite("{\"_sceneType\":" + (int)sceneType + "}", sceneObject.AddComponent<T>());
-            sceneObject.SetActive(true);
-        }
-
         static void Run(int frames)
         {
-            for (int i = 0; i < frames; i++)
-                PlayerLoop.RunFrame();
+            PlayerStart.Run(frames);
         }
     }
 }

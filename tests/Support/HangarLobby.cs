@@ -18,18 +18,8 @@ namespace TELRATO.Tests
             TSingleton<ContentsManager>.instance.Release();
             // The startup flag is static; a fresh process starts with it clear.
             typeof(Framework).GetField("_startup", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
-            SceneManager.Register("vr_sceneinit", () => Carry<TELRATO.Scene.Intro>("vr_sceneinit", TELRATO.Scene.EType.Intro));
-            SceneManager.Register("scene_empty", () => { });
-            // The lobby scene's environment holds the gunship model manager the lobby menu sets its background on.
-            SceneManager.Register("Lobby", () =>
-            {
-                Carry<TELRATO.Scene.Lobby>("Lobby", TELRATO.Scene.EType.Lobby);
-                new GameObject("GunshipModelManager").AddComponent<GunshipModelManager>();
-            });
-            SceneManager.LoadScene("vr_sceneinit");
-            Run(600);
-            UnityEngine.Input.PressKey("Return");
-            Run(600);
+            PlayerStart.RegisterScenes();
+            PlayerStart.ToLobby();
             // The hangar's level-up effect as its prefab holds it: an animation with its clip.
             AnimationEventer effect = Inspector<AnimationEventer>(Prefab<Panel_HangarLevelUpEffect>("ui_Panel_HangarLevelUpEffect_CURVED"), "_ani");
             (effect.GetComponent<Animation>() ?? effect.gameObject.AddComponent<Animation>()).clip = new AnimationClip { name = "HangarLevelUp" };
@@ -44,17 +34,7 @@ namespace TELRATO.Tests
 
         public static void Run(int frames)
         {
-            for (int i = 0; i < frames; i++)
-                PlayerLoop.RunFrame();
-        }
-
-        // As player registers a scene: its scene script, with the serialized scene type set before Awake.
-        static void Carry<T>(string name, TELRATO.Scene.EType sceneType) where T : Component
-        {
-            GameObject sceneObject = new GameObject(name);
-            sceneObject.SetActive(false);
-            JsonUtility.FromJsonOverwrite("{\"_sceneType\":" + (int)sceneType + "}", sceneObject.AddComponent<T>());
-            sceneObject.SetActive(true);
+            PlayerStart.Run(frames);
         }
 
         public static void Stop()
