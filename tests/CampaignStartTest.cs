@@ -52,10 +52,10 @@ namespace TELRATO.Tests
             Assert.Equal("Stage_E01_S02", SceneManager.GetActiveScene().name);
             Assert.NotNull(GameManager.instance);
 
-            IList missions = Campaign.Field<IList>(MissionManager.instance, "_listMission");
+            IList missions = Screens.Field<IList>(MissionManager.instance, "_listMission");
             Mission mission = Assert.IsType<Mission>(Assert.Single(missions.Cast<object>()));
             SubMission objective = Assert.Single(mission._listSubMission);
-            Assert.Equal(1002, Campaign.Field<MissionObjectiveBaseData>(objective, "_missionObjectiveBaseData").MissionObjectiveIndex);
+            Assert.Equal(1002, Screens.Field<MissionObjectiveBaseData>(objective, "_missionObjectiveBaseData").MissionObjectiveIndex);
             Assert.Equal(EMissionComplateType.Check, MissionManager.instance._eMissionComplateType);
         }
 
@@ -70,7 +70,7 @@ namespace TELRATO.Tests
 
             Campaign.StartStage(2, true);
 
-            Assert.False(Campaign.Inspector<Button>(_c._missionSettingMenuUI, "_startButton").interactable);
+            Assert.False(Screens.Inspector<Button>(_c._missionSettingMenuUI, "_startButton").interactable);
             Assert.True(_c._missionSettingMenuUI.IsVisible());
             Assert.Equal(150, InventoryManager.instance.GetDollar());
             Assert.Equal(2, InventoryManager.instance.FIndItemOfIndexAtCount(EItemType.EquipItem, 7001));

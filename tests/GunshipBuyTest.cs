@@ -27,7 +27,7 @@ namespace TELRATO.Tests
         [Fact]
         public void BuyingTwoGunshipsFromTheTreeTakesTheirPricesAndGivesEachItsDefaultGear()
         {
-            Lobby.Inspector<Button>(_contents._navigationMenuUI, "_tree").onClick.Invoke();
+            Screens.Inspector<Button>(_contents._navigationMenuUI, "_tree").onClick.Invoke();
             Buy(12);
             Buy(21);
 
@@ -51,13 +51,13 @@ namespace TELRATO.Tests
         [Fact]
         public void TooLittleMoneyIsRefusedBeforeTheConfirmBox()
         {
-            Lobby.Inspector<Button>(_contents._navigationMenuUI, "_tree").onClick.Invoke();
+            Screens.Inspector<Button>(_contents._navigationMenuUI, "_tree").onClick.Invoke();
             InventoryManager.instance.RemoveMoney(EItemType.Dollar, 5000 - 1499);
-            Queue<string> messages = Lobby.Field<Queue<string>>(_contents._systemMsgUI, "_queueMessage");
+            Queue<string> messages = Screens.Field<Queue<string>>(_contents._systemMsgUI, "_queueMessage");
             messages.Clear();
 
             _contents._gunshipTreeUI._gunshipTreeItems[12].button.onClick.Invoke();
-            Lobby.Inspector<Button>(_contents._gunshipBuyUI, "_buyButton").onClick.Invoke();
+            Screens.Inspector<Button>(_contents._gunshipBuyUI, "_buyButton").onClick.Invoke();
 
             Assert.False(_contents._messageBoxUI.IsVisible());
             Assert.Equal(TableManager.instance.language.GetLanguage(EStrIndex.Popup_ShortDollar), Assert.Single(messages));
@@ -67,9 +67,9 @@ namespace TELRATO.Tests
 
             // With the price in hand the same press asks, and No leaves everything as it was.
             InventoryManager.instance.AddItem(EItemType.Dollar, new MoneyElem { ItemValue = 1 });
-            Lobby.Inspector<Button>(_contents._gunshipBuyUI, "_buyButton").onClick.Invoke();
+            Screens.Inspector<Button>(_contents._gunshipBuyUI, "_buyButton").onClick.Invoke();
             Assert.True(_contents._messageBoxUI.IsVisible());
-            Lobby.Inspector<Button>(_contents._messageBoxUI, "_no").onClick.Invoke();
+            Screens.Inspector<Button>(_contents._messageBoxUI, "_no").onClick.Invoke();
             Assert.Equal(1500, InventoryManager.instance.GetDollar());
             Assert.Equal(0, InventoryManager.instance.GetSN(EItemType.Unit, 11002002));
         }
@@ -101,8 +101,8 @@ namespace TELRATO.Tests
         void Buy(int treeSlot)
         {
             _contents._gunshipTreeUI._gunshipTreeItems[treeSlot].button.onClick.Invoke();
-            Lobby.Inspector<Button>(_contents._gunshipBuyUI, "_buyButton").onClick.Invoke();
-            Lobby.Inspector<Button>(_contents._messageBoxUI, "_yes").onClick.Invoke();
+            Screens.Inspector<Button>(_contents._gunshipBuyUI, "_buyButton").onClick.Invoke();
+            Screens.Inspector<Button>(_contents._messageBoxUI, "_yes").onClick.Invoke();
             PlayerLoop.RunFrame();
         }
     }

@@ -34,20 +34,20 @@ namespace TELRATO.Tests
                 ItemManager.instance.CreateItem(EItemType.Weapon, 1, 0, 0, 21001002);
             ItemManager.instance.CreateItem(EItemType.Weapon, 1, 0, 0, 22001002);
 
-            Lobby.Inspector<Button>(_contents._navigationMenuUI, "_hangar").onClick.Invoke();
+            Screens.Inspector<Button>(_contents._navigationMenuUI, "_hangar").onClick.Invoke();
             ModeButton(1).onClick.Invoke();
 
             // Power-up: two spare cannons (60 exp each) are spent; the gauge keeps the experience at the 100 the first level needs.
             MaterialToggle(0).isOn = true;
             MaterialToggle(1).isOn = true;
-            Lobby.Inspector<Button>(_contents._hangarGunshipMaterialSlot, "_upgradeButton").onClick.Invoke();
+            Screens.Inspector<Button>(_contents._hangarGunshipMaterialSlot, "_upgradeButton").onClick.Invoke();
             Assert.Equal(100, Gunship.PlayerUnitExpValue);
             Assert.Equal(0, Gunship.MyUnitLevel);
             Assert.Equal(1, InventoryManager.instance.GetWeaponCount(21001002));
             Assert.Equal(5000, InventoryManager.instance.GetDollar());
 
             // Level-up: paid at the level's upgrade price (500 dollars).
-            Lobby.Inspector<Button>(_contents._hangarGunshipMaterialSlot, "_levelUpButton").onClick.Invoke();
+            Screens.Inspector<Button>(_contents._hangarGunshipMaterialSlot, "_levelUpButton").onClick.Invoke();
             Assert.Equal(1, Gunship.MyUnitLevel);
             Assert.Equal(0, Gunship.PlayerUnitExpValue);
             Assert.Equal(11002201, Gunship.UpgradeIndex);
@@ -82,24 +82,24 @@ namespace TELRATO.Tests
         {
             ItemManager.instance.CreateItem(EItemType.Weapon, 1, 0, 0, 21001002);
             ItemManager.instance.CreateItem(EItemType.Weapon, 1, 0, 0, 21001001);
-            Lobby.Inspector<Button>(_contents._navigationMenuUI, "_hangar").onClick.Invoke();
+            Screens.Inspector<Button>(_contents._navigationMenuUI, "_hangar").onClick.Invoke();
             ModeButton(1).onClick.Invoke();
             Assert.Equal(21001002, MaterialSlot(0)._weaponIndex.ItemIndex);
             Assert.Null(MaterialSlot(1)._weaponIndex);
 
-            Lobby.Inspector<Button>(_contents._hangarGunshipMaterialSlot, "_upgradeButton").onClick.Invoke();
+            Screens.Inspector<Button>(_contents._hangarGunshipMaterialSlot, "_upgradeButton").onClick.Invoke();
             Assert.Equal(0, Gunship.PlayerUnitExpValue);
             Assert.Equal(1, InventoryManager.instance.GetWeaponCount(21001002));
 
             MaterialToggle(0).isOn = true;
-            Lobby.Inspector<Button>(_contents._hangarGunshipMaterialSlot, "_upgradeButton").onClick.Invoke();
+            Screens.Inspector<Button>(_contents._hangarGunshipMaterialSlot, "_upgradeButton").onClick.Invoke();
             Assert.Equal(60, Gunship.PlayerUnitExpValue);
             Assert.Equal(0, InventoryManager.instance.GetWeaponCount(21001002));
 
             // Full experience with 499 of the 500 dollars: refused, nothing spent.
             Gunship.PlayerUnitExpValue = 100;
             InventoryManager.instance.RemoveMoney(EItemType.Dollar, 5000 - 499);
-            Lobby.Inspector<Button>(_contents._hangarGunshipMaterialSlot, "_levelUpButton").onClick.Invoke();
+            Screens.Inspector<Button>(_contents._hangarGunshipMaterialSlot, "_levelUpButton").onClick.Invoke();
             Assert.Equal(0, Gunship.MyUnitLevel);
             Assert.Equal(499, InventoryManager.instance.GetDollar());
             Assert.Equal(new[] { TableManager.instance.language.GetLanguage(12004), TableManager.instance.language.GetLanguage(12005) }, Shown());
@@ -108,7 +108,7 @@ namespace TELRATO.Tests
             InventoryManager.instance.UpdateUnitData(11002001, 2, 0, 11002202);
             _contents._hangarGunshipHaveItemPage.UpdateUnitData();
             InventoryManager.instance.AddItem(EItemType.Dollar, new MoneyElem { ItemValue = 5000 });
-            Lobby.Inspector<Button>(_contents._hangarGunshipMaterialSlot, "_levelUpButton").onClick.Invoke();
+            Screens.Inspector<Button>(_contents._hangarGunshipMaterialSlot, "_levelUpButton").onClick.Invoke();
             Assert.Equal(2, Gunship.MyUnitLevel);
             Assert.Equal(5499, InventoryManager.instance.GetDollar());
         }
@@ -156,7 +156,7 @@ namespace TELRATO.Tests
         public void TheEquippedWeaponReachesTheStage()
         {
             ItemManager.instance.CreateItem(EItemType.Weapon, 1, 0, 0, 21001002);
-            Lobby.Inspector<Button>(_contents._navigationMenuUI, "_hangar").onClick.Invoke();
+            Screens.Inspector<Button>(_contents._navigationMenuUI, "_hangar").onClick.Invoke();
             ModeButton(0).onClick.Invoke();
             Equip(0, 21001002);
 
@@ -169,21 +169,21 @@ namespace TELRATO.Tests
         string[] Shown()
         {
             List<string> shown = new List<string>();
-            foreach (Item_SystemMsg item in Lobby.Field<List<Item_SystemMsg>>(Lobby.Field<object>(_contents._systemMsgUI, "_panel"), "_itemList"))
+            foreach (Item_SystemMsg item in Screens.Field<List<Item_SystemMsg>>(Screens.Field<object>(_contents._systemMsgUI, "_panel"), "_itemList"))
                 if (item.gameObject.activeSelf)
-                    shown.Add(Lobby.Field<Text>(item, "_msgText").text);
+                    shown.Add(Screens.Field<Text>(item, "_msgText").text);
             return shown.ToArray();
         }
 
         Item_HangarWeaponButton MaterialSlot(int slot)
         {
-            return Lobby.Inspector<Item_HangarWeaponButton[]>(_contents._hangarGunshipHaveItemPage, "_hangarWeaponSlot")[slot];
+            return Screens.Inspector<Item_HangarWeaponButton[]>(_contents._hangarGunshipHaveItemPage, "_hangarWeaponSlot")[slot];
         }
 
         // The hangar menu's entries: 0 weapon setting, 1 gunship setting.
         Button ModeButton(int entry)
         {
-            return Lobby.Inspector<Item_HangarModeSelectSlot[]>(_contents._hangarModeSelectUI, "_item")[entry].GetComponent<Button>();
+            return Screens.Inspector<Item_HangarModeSelectSlot[]>(_contents._hangarModeSelectUI, "_item")[entry].GetComponent<Button>();
         }
 
         Toggle MaterialToggle(int slot)
@@ -194,12 +194,12 @@ namespace TELRATO.Tests
         // Picks the weapon slot, the listed weapon with that index, and presses Equip on its card.
         void Equip(int weaponSlot, int weaponIndex)
         {
-            Lobby.Field<Toggle>(Lobby.Inspector<Item_HangarWeaponSlot[]>(_contents._hangarWeaponSlotInfoUI, "_weapon")[weaponSlot], "_toggle").isOn = true;
-            Item_HangarWeaponButton[] list = Lobby.Inspector<Item_HangarWeaponButton[]>(_contents._hangarEquipWeaponPageUI, "_hangarWeaponSlot");
+            Screens.Field<Toggle>(Screens.Inspector<Item_HangarWeaponSlot[]>(_contents._hangarWeaponSlotInfoUI, "_weapon")[weaponSlot], "_toggle").isOn = true;
+            Item_HangarWeaponButton[] list = Screens.Inspector<Item_HangarWeaponButton[]>(_contents._hangarEquipWeaponPageUI, "_hangarWeaponSlot");
             Item_HangarWeaponButton pick = System.Array.Find(list, b => b._weaponIndex != null && b._weaponIndex.ItemIndex == weaponIndex);
             pick._toggle.isOn = true;
-            Item_HangarWeaponDetailInfo card = Lobby.Inspector<Item_HangarWeaponDetailInfo[]>(_contents._hangarEquipDatailInfoUI, "_weaponDetail")[1];
-            Lobby.Inspector<Button>(card, "_equipButton").onClick.Invoke();
+            Item_HangarWeaponDetailInfo card = Screens.Inspector<Item_HangarWeaponDetailInfo[]>(_contents._hangarEquipDatailInfoUI, "_weaponDetail")[1];
+            Screens.Inspector<Button>(card, "_equipButton").onClick.Invoke();
         }
     }
 }

@@ -7,6 +7,7 @@ using TELRATO.Input.Device;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static TELRATO.Tests.Screens;
 
 namespace TELRATO.Tests
 {
@@ -54,14 +55,6 @@ namespace TELRATO.Tests
         {
             for (int i = 0; i < n; i++)
                 PlayerLoop.RunFrame();
-        }
-
-        static T Inspector<T>(object ui, string field)
-        {
-            object panel = ui.GetType().BaseType.GetField("_panel", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(ui);
-            FieldInfo f = panel.GetType().GetField("_inspactor", BindingFlags.Instance | BindingFlags.NonPublic) ?? panel.GetType().GetField("_inspector", BindingFlags.Instance | BindingFlags.NonPublic);
-            object inspector = f.GetValue(panel);
-            return (T)inspector.GetType().GetField(field).GetValue(inspector);
         }
 
         static string InKorean(EStrIndex index)

@@ -4,6 +4,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static TELRATO.Tests.Screens;
 
 namespace TELRATO.Tests
 {
@@ -130,13 +131,5 @@ namespace TELRATO.Tests
             LobbyNavigationTest.Run(2);
         }
 
-        static T Inspector<T>(object screen, string name)
-        {
-            object panel = null;
-            for (System.Type t = screen.GetType(); panel == null && t != null; t = t.BaseType)
-                panel = t.GetField("_panel", BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly)?.GetValue(screen);
-            object inspector = panel.GetType().GetField("_inspactor", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(panel);
-            return (T)inspector.GetType().GetField(name).GetValue(inspector);
-        }
     }
 }

@@ -4,6 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Welmeza;
 using Xunit;
+using static TELRATO.Tests.Screens;
 
 namespace TELRATO.Tests
 {
@@ -71,11 +72,5 @@ namespace TELRATO.Tests
             Assert.False(allowed);
         }
 
-        static T Inspector<T>(object screen, string name)
-        {
-            object panel = screen.GetType().BaseType.GetField("_panel", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(screen);
-            object inspector = panel.GetType().GetField("_inspactor", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(panel);
-            return (T)inspector.GetType().GetField(name).GetValue(inspector);
-        }
     }
 }

@@ -5,6 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Welmeza.Billing;
 using Xunit;
+using static TELRATO.Tests.Screens;
 
 namespace TELRATO.Tests
 {
@@ -117,26 +118,5 @@ namespace TELRATO.Tests
             return Resources.Load<T>("ResourcesInGame/" + path.Substring(0, path.IndexOf('_')) + "/" + path);
         }
 
-        // A serialized field of a screen's panel, as its prefab holds it.
-        static T Inspector<T>(object screen, string name)
-        {
-            object panel = Field<object>(screen, "_panel");
-            object inspector = Field<object>(panel, "_inspector", "_inspactor");
-            return Field<T>(inspector, name);
-        }
-
-        static T Field<T>(object o, params string[] names)
-        {
-            for (System.Type t = o.GetType(); t != null; t = t.BaseType)
-            {
-                foreach (string name in names)
-                {
-                    FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                    if (f != null)
-                        return (T)f.GetValue(o);
-                }
-            }
-            throw new System.MissingFieldException(o.GetType().Name, names[0]);
-        }
     }
 }

@@ -27,7 +27,7 @@ namespace TELRATO.Tests
         [Fact]
         public void BuyingTwoPacksTakesTheirPricesAndAddsTheirItems()
         {
-            Lobby.Inspector<Button>(_contents._subMenuUI, "_shopBtn").onClick.Invoke();
+            Screens.Inspector<Button>(_contents._subMenuUI, "_shopBtn").onClick.Invoke();
             Assert.True(_contents._wholeShopUI.IsVisible());
 
             // The shop's one tab lists its rows by index: 1 (pack 3, gold), 2 (pack 1), 3 (pack 2).
@@ -47,8 +47,8 @@ namespace TELRATO.Tests
         [Fact]
         public void APackIsRefusedWithoutItsCurrencyWithTooLittleOfItOrPastNineHundredNinetyNineItems()
         {
-            Lobby.Inspector<Button>(_contents._subMenuUI, "_shopBtn").onClick.Invoke();
-            Queue<string> messages = Lobby.Field<Queue<string>>(_contents._systemMsgUI, "_queueMessage");
+            Screens.Inspector<Button>(_contents._subMenuUI, "_shopBtn").onClick.Invoke();
+            Queue<string> messages = Screens.Field<Queue<string>>(_contents._systemMsgUI, "_queueMessage");
             messages.Clear();
 
             Buy(0);
@@ -75,10 +75,10 @@ namespace TELRATO.Tests
         // Presses the pack in the given slot of the shop page and answers Yes.
         void Buy(int slot)
         {
-            Button pack = Lobby.Field<Button>(Lobby.Inspector<Item_WholeShopPack[]>(_contents._wholeShopUI, "ItemPacks")[slot], "_button");
+            Button pack = Screens.Field<Button>(Screens.Inspector<Item_WholeShopPack[]>(_contents._wholeShopUI, "ItemPacks")[slot], "_button");
             Assert.True(pack.interactable);
             pack.onClick.Invoke();
-            Lobby.Inspector<Button>(_contents._messageBoxUI, "_yes").onClick.Invoke();
+            Screens.Inspector<Button>(_contents._messageBoxUI, "_yes").onClick.Invoke();
         }
 
         static int[] Indexes(JsonData items)

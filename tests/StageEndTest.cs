@@ -26,7 +26,7 @@ namespace TELRATO.Tests
 
         static string ResultState(ContentsManager c)
         {
-            object fsm = Campaign.Field<object>(c._inGameResultUI, "_fsm");
+            object fsm = Screens.Field<object>(c._inGameResultUI, "_fsm");
             return fsm.GetType().GetMethod("GetCurrKey").Invoke(fsm, null).ToString();
         }
 
@@ -72,17 +72,17 @@ namespace TELRATO.Tests
             Assert.Equal("Reward", ResultState(_c));
 
             // The reward clip (as the prefab holds it) stops at its box-choice frame, its event pausing it; the first box is chosen.
-            Animation reward = Campaign.Inspector<Animation>(_c._inGameResultUI, "_RewardAnimation");
+            Animation reward = Screens.Inspector<Animation>(_c._inGameResultUI, "_RewardAnimation");
             reward.clip = new AnimationClip { name = "Reward" };
-            Campaign.Inspector<AnimationEventer>(_c._inGameResultUI, "_aniEventer").gameObject.AddComponent<Animation>().clip = reward.clip;
+            Screens.Inspector<AnimationEventer>(_c._inGameResultUI, "_aniEventer").gameObject.AddComponent<Animation>().clip = reward.clip;
             reward.gameObject.AddComponent<AnimationEventer>().SetPause();
-            List<AwardResultInfo> drawn = Campaign.Field<List<AwardResultInfo>>(RewardManager.instance, "_awardResultList");
+            List<AwardResultInfo> drawn = Screens.Field<List<AwardResultInfo>>(RewardManager.instance, "_awardResultList");
             Assert.Equal(3, drawn.Count);
-            Item_RewardBoxSlot[] boxes = Campaign.Inspector<Item_RewardBoxSlot[]>(_c._inGameResultUI, "_rewardBoxSlot");
+            Item_RewardBoxSlot[] boxes = Screens.Inspector<Item_RewardBoxSlot[]>(_c._inGameResultUI, "_rewardBoxSlot");
             foreach (Item_RewardBoxSlot b in boxes)
-                Campaign.Inspector<AnimationEventer>(b, "_rootAni").gameObject.AddComponent<Animation>().clip = new AnimationClip { name = "Box" };
+                Screens.Inspector<AnimationEventer>(b, "_rootAni").gameObject.AddComponent<Animation>().clip = new AnimationClip { name = "Box" };
             Item_RewardBoxSlot box = boxes[0];
-            Campaign.Click(Campaign.Inspector<Button>(box, "_boxBtn"));
+            Campaign.Click(Screens.Inspector<Button>(box, "_boxBtn"));
             if ((EItemType)drawn[0].awardType == EItemType.Dollar)
                 Assert.Equal(6000 + 500, InventoryManager.instance.GetDollar());
             else
@@ -90,7 +90,7 @@ namespace TELRATO.Tests
             Campaign.Run(200);
 
             // The reward buttons' lobby button.
-            Campaign.Field<Panel_InGameResult>(_c._inGameResultUI, "_panel").OnMenuButtonClick(2);
+            Screens.Field<Panel_InGameResult>(_c._inGameResultUI, "_panel").OnMenuButtonClick(2);
             Campaign.Run(600);
             Assert.Equal("Lobby", SceneManager.GetActiveScene().name);
             Assert.Equal(EGameMode.lobby, _c._tmpLobbyUI._mode);
@@ -119,7 +119,7 @@ namespace TELRATO.Tests
             Campaign.Run(2);
             MissionManager.instance.Init(new StageBaseData { MissionObjList = new List<string> { "1004" } });
             Campaign.Run(10);
-            Mission survival = (Mission)Campaign.Field<System.Collections.IList>(MissionManager.instance, "_listMission")[0];
+            Mission survival = (Mission)Screens.Field<System.Collections.IList>(MissionManager.instance, "_listMission")[0];
             Assert.Equal(EMissionComplateType.Check, survival._listSubMission[0]._eMissionComplateType);
             ally.Damage(new UnitDamage { _fDamage = 10000f });
             Campaign.Run(2);
@@ -129,7 +129,7 @@ namespace TELRATO.Tests
 
         static EMissionComplateType Objective(int i)
         {
-            return ((Mission)Campaign.Field<System.Collections.IList>(MissionManager.instance, "_listMission")[0])._listSubMission[i]._eMissionComplateType;
+            return ((Mission)Screens.Field<System.Collections.IList>(MissionManager.instance, "_listMission")[0])._listSubMission[i]._eMissionComplateType;
         }
 
         // An item objective counts the tagged items the gunship has touched (each is taken once, then gone).
@@ -218,7 +218,7 @@ namespace TELRATO.Tests
             Assert.Equal("Exp", ResultState(_c));
 
             // The failure buttons' retry.
-            Campaign.Field<Panel_InGameResult>(_c._inGameResultUI, "_panel").OnMenuButtonClick(1);
+            Screens.Field<Panel_InGameResult>(_c._inGameResultUI, "_panel").OnMenuButtonClick(1);
             Campaign.Run(600);
             Assert.Equal("Lobby", SceneManager.GetActiveScene().name);
             Assert.Equal(EGameMode.campaignMissionSetting, _c._tmpLobbyUI._mode);

@@ -144,7 +144,7 @@ namespace TELRATO.Tests
         {
             System.Collections.Generic.List<string> shown = new System.Collections.Generic.List<string>();
             foreach (string page in new[] { "Lobby", "GunshipTree", "HangarWeapon", "HangarMaterial", "HangarLevelUp", "CampaignSelect", "CampaignSetting" })
-                if (Lobby.Inspector<GameObject>(tutorial, page).activeSelf)
+                if (Screens.Inspector<GameObject>(tutorial, page).activeSelf)
                     shown.Add(page);
             return shown.ToArray();
         }
@@ -157,8 +157,8 @@ namespace TELRATO.Tests
 
         static string Message(ContentsManager contents)
         {
-            object inspector = Lobby.Field<object>(Lobby.Field<object>(contents._tutorialUI, "_panel"), "_Inspector");
-            return Lobby.Field<Text>(inspector, "Message").text;
+            object inspector = Screens.Field<object>(Screens.Field<object>(contents._tutorialUI, "_panel"), "_Inspector");
+            return Screens.Field<Text>(inspector, "Message").text;
         }
 
         // A frame, then one update of the running step, as the graph ticks it.

@@ -5,6 +5,7 @@ using LitJson;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Welmeza.Billing;
+using static TELRATO.Tests.Screens;
 
 namespace TELRATO.Tests
 {
@@ -48,26 +49,5 @@ namespace TELRATO.Tests
                 yield return list[i];
         }
 
-        // A serialized field of a screen's panel, as its prefab holds it.
-        public static T Inspector<T>(object screen, string name)
-        {
-            object panel = screen is Component ? screen : Field<object>(screen, "_panel");
-            object inspector = Field<object>(panel, "_inspector", "_inspactor");
-            return Field<T>(inspector, name);
-        }
-
-        public static T Field<T>(object o, params string[] names)
-        {
-            for (System.Type t = o.GetType(); t != null; t = t.BaseType)
-            {
-                foreach (string name in names)
-                {
-                    FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                    if (f != null)
-                        return (T)f.GetValue(o);
-                }
-            }
-            throw new System.MissingFieldException(o.GetType().Name, names[0]);
-        }
     }
 }
