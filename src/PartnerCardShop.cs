@@ -74,6 +74,12 @@ namespace TELRATO
             // state changes.
             if(Singleton<UserData>.instance.Online)
             {
+                Singleton<InventoryManager>.instance.RemoveMoney((EItemType)_pPackData.PriceKind, _pPackData.PriceValue);
+                ModulePackElem pack = Singleton<TableManager>.instance.modulePackTable.FindIndex(_pPackData.ModulePackIndex);
+                // The pack's draw values are rising thresholds per 10000, read as the award draw reads its own.
+                int i = 0, roll = Random.Range(1, 10000);
+                while (roll > pack.PackDrawValues[i]) i++;
+                ModuleProcessor.BuyModule(Singleton<TableManager>.instance.moduleTable.FindIndex(pack.ModuleIndexs[i]));
                 var buyReq = new SaveRequest();
                 TSingleton<GameMsgHandler>.instance.OnSend(buyReq);
             }

@@ -294,19 +294,23 @@ namespace TELRATO.Tests
             Assert.Equal(5000, InventoryManager.instance.GetDollar());
             Assert.Equal(2, InventoryManager.instance.FindItemListOfType(EItemType.Module).Count);
 
-            // Online the confirmed buy sends the save to the server (it takes no money and adds no card here). The save
-            // and load requests read a gold balance, which a new game does not have.
+            // Online the confirmed buy takes the shop table's price, adds the pack table's card, saves it and sends the
+            // save to the server. The save and load requests read a gold balance, which a new game does not have.
             ItemManager.instance.CreateMoney(EItemType.Gold, 10);
             Online();
             InventoryManager.instance.RemoveMoney(EItemType.Dollar, 1000);
             Click(ui._pCardShop._btnBuy);
             Popup.OnOK();
             Lobby.Run(3);
+            Assert.Equal(3500, InventoryManager.instance.GetDollar());
+            var cards = InventoryManager.instance.FindItemListOfType(EItemType.Module);
+            Assert.Equal(3, cards.Count);
+            Assert.Equal(8001, cards[2].ItemInfo.ItemIndex);
+            Assert.Contains(Lobby.Rows(Saved("module")), m => (long)m["ItemSN"] == cards[2].ItemInfo.ItemSN);
             InventoryManager.instance.RemoveMoney(EItemType.Dollar, 1000);
             TSingleton<GameMsgHandler>.instance.OnSend(new GetRequest());
             Lobby.Run(3);
-            Assert.Equal(4000, InventoryManager.instance.GetDollar());
-            Assert.Equal(2, InventoryManager.instance.FindItemListOfType(EItemType.Module).Count);
+            Assert.Equal(3500, InventoryManager.instance.GetDollar());
         }
 
         // The old gunship tree lists the tree table's gunships; one bought through the old buy screen takes its price,
