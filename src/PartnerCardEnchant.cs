@@ -150,6 +150,12 @@ namespace TELRATO
 		public void CallBackCardEnchant(bool ret, object value)
 		{
 			if (false == ret) return;
+			List<ModuleItemElem> materials = new List<ModuleItemElem>();
+			for (int i = 1; i < _pSlot.Length; i++) materials.Add(_pSlot[i].CardData);
+			ModuleProcessor.MixModule(_pSlot[0].CardData, materials);
+			Singleton<UserData>.instance.OnSave();
+			Clear();
+			_pslotMgr.UpdateList();
 		}
 
 	    ModuleElem OnCardExtract(int iResultValue)

@@ -364,9 +364,10 @@ namespace TELRATO.Tests
         }
 
         // The enchant button opens only when every enchant slot holds a card: a target without its material is not
-        // asked about, and offline no card goes in at all.
+        // asked about, and offline no card goes in at all. Confirmed, the material's enchant EXP (module table) goes to
+        // the target and the material is gone, saved.
         [Fact]
-        public void AnEnchantWithoutItsMaterialIsRefused()
+        public void AnEnchantTakesItsMaterialAndIsRefusedWithout()
         {
             ItemManager.instance.CreateItem(EItemType.Module, 1, 0, 0, 8001);
             ItemManager.instance.CreateItem(EItemType.Module, 1, 0, 0, 8001);
@@ -392,6 +393,16 @@ namespace TELRATO.Tests
             Click(ui._pCardEnchant._btnEnchant);
             Assert.True(Popup.gameObject.activeSelf);
             Assert.Equal(TableManager.instance.language.GetLanguage(EStrIndex.Module_Enchant_Question), Popup.message.text);
+
+            var target = slots[0].CardData;
+            long material = slots[1].CardData.ItemSN;
+            Popup.OnOK();
+            Assert.Equal(10, target.ModuleEXP);
+            Assert.Same(target, Assert.Single(InventoryManager.instance.FindItemListOfType(EItemType.Module)).ItemInfo);
+            var saved = Assert.Single(Lobby.Rows(Saved("module")));
+            Assert.Equal(target.ItemSN, (long)saved["ItemSN"]);
+            Assert.Equal(10, (int)saved["moduleExp"]);
+            Assert.Null(ui._pCardEnchant._pSlot[1].CardData);
         }
     }
 }
