@@ -225,6 +225,7 @@ public class PvPSelectUnitUI : FrontEndUIBase
 		TELRATO.Singleton<UserData>.instance.Defender.slot4 = aIndex[3];
 		// The profile is saved before the PvP player data is set from the compacted unit list.
 		TELRATO.Singleton<UserData>.instance.OnSave ();
+		TSingleton<GameMsgHandler>.instance.OnSend(new PvPSetDefenderRequest());
 
 		TELRATO.Singleton<PvPStageManager>.instance.PlayerData.SetMyPvPPlayerData(listUnitList);
 	}

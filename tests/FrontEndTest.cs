@@ -337,26 +337,29 @@ namespace TELRATO.Tests
             Assert.Contains(Lobby.Rows(Saved("unit")), u => (long)u["ItemSN"] == sn);
         }
 
-        // Online, the PvP match screen searches the server for an opponent on opening and gets the rival's defence;
-        // the unit screen puts the picked gunship on defence, saved.
+        // Online, the unit screen puts the picked gunship on defence, saved and sent to the server; the rival's match
+        // screen search then gets that defence.
         [Fact]
         public void PvPMatchScreensReachTheServer()
         {
-            Rival();
             Online();
             Scene(EGameMode.pvp);
-            Lobby.Run(3);
-            Assert.Equal(11002001, PvPStageManager.instance.PlayerData.GetPvPPlayerEnemyData(0)._unitElem.ItemIndex);
-
+            var match = UnityEngine.Object.FindObjectOfType<PvPMatchUI>();
             _frontEnd.ChangeMode(EGameMode.pvpSelect);
             Lobby.Run(130);
             var select = UnityEngine.Object.FindObjectOfType<PvPSelectUnitUI>();
             select._pvpUnitListUI.SelectItem(0);
             Assert.True(select._aUnitName[0].enabled);
             select.OnStartClick();
+            Lobby.Run(3);
             Assert.Equal(11002001, UserData.instance.Defender.slot1);
             Assert.Equal(11002001, (int)Saved("defender")["slot1"]);
             Assert.Equal(11002001, PvPStageManager.instance.PlayerData.GetPvPPlayerAllyData(0)._unitElem.ItemIndex);
+
+            Rival();
+            match.OnSearch();
+            Lobby.Run(3);
+            Assert.Equal(11002001, PvPStageManager.instance.PlayerData.GetPvPPlayerEnemyData(0)._unitElem.ItemIndex);
         }
 
         // The enchant button opens only when every enchant slot holds a card: a target without its material is not
