@@ -9,7 +9,7 @@ namespace TELRATO.Tests
     public class SkillsTest : GameTest
     {
         // Skill groups of table_PlayerUnitSkillGroup: one skill each.
-        const int Flare = 1, EMP = 2, DroneSpawn = 4, Shield = 5;
+        const int Flare = 1, EMP = 2, Bomber = 3, DroneSpawn = 4, Shield = 5;
         int _group = -1;
         User _user;
 
@@ -110,6 +110,28 @@ namespace TELRATO.Tests
             Stage.Hold(KeyCode.F, 80);
             Stage.Run(60);
             Assert.Equal(1, MoveStuns(heli));
+        }
+
+        // Bomber: the skill held on the ground in the aim past its input time lays its mark; on the Daydream v2
+        // controller the fire button drops the bombs. The bomber's bombs fall on the enemy there.
+        [Fact]
+        public void BomberBombsTheEnemyOnTheGroundInTheAim()
+        {
+            User user = Load();
+            UseSkillGroup(Bomber);
+            Transform aim = CameraManager._Instance._Camera.transform;
+            GameObject ground = new GameObject("Terrain");
+            ground.layer = LayerMask.NameToLayer("Terrain");
+            ground.transform.position = aim.position + aim.forward * 300f;
+            ground.transform.rotation = aim.rotation;
+            ground.AddComponent<BoxCollider>().size = new Vector3(400f, 400f, 10f);
+            // A tank whose hull spans the bombardment radius (50) around the mark.
+            NonPlayerUnit tank = Stage.Enemy(91001001, 290f, 60f);
+            int hp = tank.hp;
+            Stage.Hold(KeyCode.F, 80);
+            Stage.Hold(KeyCode.Space, 2);
+            for (int i = 0; i < 1200 && tank.hp == hp; i++) Stage.Run(1);
+            Assert.True(tank.hp < hp);
         }
 
         // Drone spawn: from its command, the table's number of drones (2), one each spawn interval (0.5 s),

@@ -338,6 +338,13 @@ namespace TELRATO.Input
                     CheckCallback(command, intensity);
                 }
 
+                // A command at rest is executed once (its release), then no more until pressed.
+                float last;
+                if (intensity == 0f && _lastValues.TryGetValue(command, out last) && last == 0f)
+                {
+                    continue;
+                }
+
                 Execute(command, intensity);
             }
 

@@ -74,7 +74,7 @@ namespace UnityEngine
     public sealed class Animation : Behaviour
     {
         [System.NonSerialized] private readonly Dictionary<string, AnimationState> _states = new Dictionary<string, AnimationState>();
-        private AnimationClip _clip;
+        [SerializeField] private AnimationClip _clip;
 
         public AnimationClip clip
         {

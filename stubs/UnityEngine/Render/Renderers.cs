@@ -75,7 +75,8 @@ namespace UnityEngine
 
     public class MeshFilter : Component
     {
-        private Mesh _mesh;
+        // A prefab's <path>.json may give its mesh's vertices: {"type": "UnityEngine.MeshFilter", "_mesh": {"_vertices": [...]}}.
+        [SerializeField] private Mesh _mesh;
 
         public Mesh mesh
         {
@@ -93,7 +94,7 @@ namespace UnityEngine
 
     public sealed class Mesh : Object
     {
-        private Vector3[] _vertices = new Vector3[0];
+        [SerializeField] private Vector3[] _vertices = new Vector3[0];
 
         public Bounds bounds { get; set; }
 
