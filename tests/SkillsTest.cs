@@ -149,7 +149,22 @@ namespace TELRATO.Tests
             Assert.Contains(drones, d => d.transform.position == user.transform.TransformPoint(new Vector3(0, 0, 5)));
             Assert.Contains(drones, d => d.transform.position == user.transform.TransformPoint(new Vector3(5, 0, 0)));
             Assert.All(drones, d => Assert.Same(user, d.Owner.ParentUnit));
+            Assert.All(drones, d => Assert.True(d.Owner.hp > 0));
             Assert.All(drones, d => Assert.NotNull(d.StateMachine.CurrentState));
+        }
+
+        // The drones rush the enemy in the aim; each blows up within its trigger range, its blast (the drone
+        // table's damage) hitting the enemy.
+        [Fact]
+        public void DronesRushTheEnemyInTheAimAndTheirBlastDamagesIt()
+        {
+            Load();
+            UseSkillGroup(DroneSpawn);
+            NonPlayerUnit tank = Stage.Enemy(91001001, 150f);
+            int hp = tank.hp;
+            Stage.Hold(KeyCode.F, 2);
+            for (int i = 0; i < 900 && tank.hp == hp; i++) Stage.Run(1);
+            Assert.True(tank.hp < hp);
         }
 
         // The shield skill restores a broken shield, which takes a hit whole before the hull;
