@@ -387,6 +387,8 @@ namespace TELRATO
                 UnitElem unitElem = Singleton<UserData>.instance.Unit.Find(UnitIndex);
                 if (unitElem != null)
                 {
+                    // The serial number modules are fitted by (SetModuleItem).
+                    _SN = unitElem.ItemSN;
                     PlayerUnitUpgradeData data = Singleton<TableManager>.instance.unitUpgradeTable.Find(unitElem.UpgradeIndex);
                     // Upgrade values are stored in ten-thousandths. For example, an HP_addValue of
                     // 1500 on a 2000 max HP gives 2000*1500/10000 = 300. Integer division

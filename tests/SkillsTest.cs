@@ -14,9 +14,9 @@ namespace TELRATO.Tests
         User _user;
 
         // The stage, with its scene object found as the scene switcher does after a load.
-        User Load()
+        User Load(System.Action beforeStage = null)
         {
-            _user = Stage.Load();
+            _user = Stage.Load(beforeStage);
             _group = _user.playerUnitData.PlayerUnitSkillGroupIndex;
             IXRENIXSceneManager.instance.FindScene();
             return _user;
@@ -165,6 +165,31 @@ namespace TELRATO.Tests
             Stage.Hold(KeyCode.F, 2);
             for (int i = 0; i < 900 && tank.hp == hp; i++) Stage.Run(1);
             Assert.True(tank.hp < hp);
+        }
+
+        // The passive skill of a module fitted to the gunship: with the hull at or below 30% (its condition) it
+        // restores a quarter of it, once (its count limit).
+        [Fact]
+        public void AFittedModulesPassiveSkillRestoresTheHullBelowItsCondition()
+        {
+            User user = Load(() =>
+            {
+                ItemManager.instance.CreateItem(EItemType.Module, 1, 0, 0, 8002);
+                var module = (ModuleItemElem)InventoryManager.instance.FindItemListOfType(EItemType.Module)[0].ItemInfo;
+                module.UnitSN = InventoryManager.instance.GetSN(EItemType.Unit, 11002001);
+            });
+            user._UnitShield.Broken();
+            user.Damage(new UnitDamage { _fDamage = user.maxHP * 0.5f, _vPos = user.transform.position });
+            Stage.Run(2);
+            Assert.Equal(user.maxHP / 2, user.hp);
+            user.Damage(new UnitDamage { _fDamage = user.maxHP * 0.3f, _vPos = user.transform.position });
+            int hp = user.hp;
+            Stage.Run(2);
+            Assert.Equal(hp + (int)(user.maxHP * 0.25f), user.hp);
+            user.Damage(new UnitDamage { _fDamage = user.maxHP * 0.3f, _vPos = user.transform.position });
+            hp = user.hp;
+            Stage.Run(2);
+            Assert.Equal(hp, user.hp);
         }
 
         // The shield skill restores a broken shield, which takes a hit whole before the hull;

@@ -7,8 +7,9 @@ namespace TELRATO.Tests
 {
     public static class Stage
     {
-        // Starts the game as the first scene does, then loads "Stage_E01_S01" built as its scene is.
-        public static User Load()
+        // Starts the game as the first scene does, then loads "Stage_E01_S01" built as its scene is;
+        // beforeStage changes the user's data in between.
+        public static User Load(System.Action beforeStage = null)
         {
             TSingleton<ContentsManager>.instance.Release();
             // The startup flag is static; a fresh process starts with it clear.
@@ -40,6 +41,8 @@ namespace TELRATO.Tests
             // A stage in play: no pause or shutter left from an earlier scene.
             GameEnviroment.instance.isPauseGame = false;
             GameEnviroment.instance.isShutter = false;
+            if (beforeStage != null)
+                beforeStage();
             SceneManager.LoadScene("Stage_E01_S01");
             Run(60);
             // The stage's Enter shows the in-game UI, in VR with its HUD, once the loading screen fades.
