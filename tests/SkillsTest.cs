@@ -5,7 +5,8 @@ using Xunit;
 
 namespace TELRATO.Tests
 {
-    // J14: the gunship's active skill, used from its command (the ActiveSkill key), acts on the units in range.
+    // J14: the gunship's active skill, used from its command (the ActiveSkill key), acts on the units in range;
+    // a module fitted to it brings its passive skill.
     public class SkillsTest : GameTest
     {
         // Skill groups of table_PlayerUnitSkillGroup: one skill each.
@@ -117,7 +118,7 @@ namespace TELRATO.Tests
         [Fact]
         public void BomberBombsTheEnemyOnTheGroundInTheAim()
         {
-            User user = Load();
+            Load();
             UseSkillGroup(Bomber);
             Transform aim = CameraManager._Instance._Camera.transform;
             GameObject ground = new GameObject("Terrain");
