@@ -5,18 +5,19 @@ using Xunit;
 
 namespace TELRATO.Tests
 {
-    // J14: the gunship's active skill, used from its command (the ActiveSkill key), acts on the units in range.
+    // J14: the gunship's active skill, used from its command (the ActiveSkill key), acts on the units in range;
+    // a module fitted to it brings its passive skill.
     public class SkillsTest : GameTest
     {
         // Skill groups of table_PlayerUnitSkillGroup: one skill each.
-        const int Flare = 1, EMP = 2, DroneSpawn = 4, Shield = 5;
+        const int Flare = 1, EMP = 2, Bomber = 3, DroneSpawn = 4, Shield = 5;
         int _group = -1;
         User _user;
 
         // The stage, with its scene object found as the scene switcher does after a load.
-        User Load()
+        User Load(System.Action beforeStage = null)
         {
-            _user = Stage.Load();
+            _user = Stage.Load(beforeStage);
             _group = _user.playerUnitData.PlayerUnitSkillGroupIndex;
             IXRENIXSceneManager.instance.FindScene();
             return _user;
@@ -112,6 +113,28 @@ namespace TELRATO.Tests
             Assert.Equal(1, MoveStuns(heli));
         }
 
+        // Bomber: the skill held on the ground in the aim past its input time lays its mark; on the Daydream v2
+        // controller the fire button drops the bombs. The bomber's bombs fall on the enemy there.
+        [Fact]
+        public void BomberBombsTheEnemyOnTheGroundInTheAim()
+        {
+            Load();
+            UseSkillGroup(Bomber);
+            Transform aim = CameraManager._Instance._Camera.transform;
+            GameObject ground = new GameObject("Terrain");
+            ground.layer = LayerMask.NameToLayer("Terrain");
+            ground.transform.position = aim.position + aim.forward * 300f;
+            ground.transform.rotation = aim.rotation;
+            ground.AddComponent<BoxCollider>().size = new Vector3(400f, 400f, 10f);
+            // A tank whose hull spans the bombardment radius (50) around the mark.
+            NonPlayerUnit tank = Stage.Enemy(91001001, 290f, 60f);
+            int hp = tank.hp;
+            Stage.Hold(KeyCode.F, 80);
+            Stage.Hold(KeyCode.Space, 2);
+            for (int i = 0; i < 1200 && tank.hp == hp; i++) Stage.Run(1);
+            Assert.True(tank.hp < hp);
+        }
+
         // Drone spawn: from its command, the table's number of drones (2), one each spawn interval (0.5 s),
         // at its spawn positions around the gunship, each running its drone graph.
         [Fact]
@@ -127,7 +150,47 @@ namespace TELRATO.Tests
             Assert.Contains(drones, d => d.transform.position == user.transform.TransformPoint(new Vector3(0, 0, 5)));
             Assert.Contains(drones, d => d.transform.position == user.transform.TransformPoint(new Vector3(5, 0, 0)));
             Assert.All(drones, d => Assert.Same(user, d.Owner.ParentUnit));
+            Assert.All(drones, d => Assert.True(d.Owner.hp > 0));
             Assert.All(drones, d => Assert.NotNull(d.StateMachine.CurrentState));
+        }
+
+        // The drones rush the enemy in the aim; each blows up within its trigger range, its blast (the drone
+        // table's damage) hitting the enemy.
+        [Fact]
+        public void DronesRushTheEnemyInTheAimAndTheirBlastDamagesIt()
+        {
+            Load();
+            UseSkillGroup(DroneSpawn);
+            NonPlayerUnit tank = Stage.Enemy(91001001, 150f);
+            int hp = tank.hp;
+            Stage.Hold(KeyCode.F, 2);
+            for (int i = 0; i < 900 && tank.hp == hp; i++) Stage.Run(1);
+            Assert.True(tank.hp < hp);
+        }
+
+        // The passive skill of a module fitted to the gunship: with the hull at or below 30% (its condition) it
+        // restores a quarter of it, once (its count limit).
+        [Fact]
+        public void AFittedModulesPassiveSkillRestoresTheHullBelowItsCondition()
+        {
+            User user = Load(() =>
+            {
+                ItemManager.instance.CreateItem(EItemType.Module, 1, 0, 0, 8002);
+                var module = (ModuleItemElem)InventoryManager.instance.FindItemListOfType(EItemType.Module)[0].ItemInfo;
+                module.UnitSN = InventoryManager.instance.GetSN(EItemType.Unit, 11002001);
+            });
+            user._UnitShield.Broken();
+            user.Damage(new UnitDamage { _fDamage = user.maxHP * 0.5f, _vPos = user.transform.position });
+            Stage.Run(2);
+            Assert.Equal(user.maxHP / 2, user.hp);
+            user.Damage(new UnitDamage { _fDamage = user.maxHP * 0.3f, _vPos = user.transform.position });
+            int hp = user.hp;
+            Stage.Run(2);
+            Assert.Equal(hp + (int)(user.maxHP * 0.25f), user.hp);
+            user.Damage(new UnitDamage { _fDamage = user.maxHP * 0.3f, _vPos = user.transform.position });
+            hp = user.hp;
+            Stage.Run(2);
+            Assert.Equal(hp, user.hp);
         }
 
         // The shield skill restores a broken shield, which takes a hit whole before the hull;
