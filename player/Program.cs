@@ -1,9 +1,16 @@
 // The start: does Unity's part and no more. It registers, for each scene name the game loads, the
-// scene script that scene carries, loads the first scene, runs frames, turns each line of standard
-// input into one press of a key or button, and ends at Application.Quit or at the end of input.
+// scene script that scene carries and the scene's objects the code looks up, loads the first scene,
+// runs frames, turns each line of standard input into what the host gives the game (a key or button
+// press, a held key, a pointer click, a head pose), prints what is shown, and ends at
+// Application.Quit or at the end of input.
 using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 
 namespace TELRATO.Player
 {
@@ -18,16 +25,18 @@ namespace TELRATO.Player
             StartServers();
             SceneManager.LoadScene("vr_sceneinit");
             Run(FramesPerLine);
+            Console.WriteLine(Shown());
 
             string line;
             while (!Application.quitRequested && (line = Console.ReadLine()) != null)
             {
-                line = line.Trim();
-                if (line.Length == 0)
+                if (line.Trim().Length == 0)
                     continue;
-                if (!UnityEngine.Input.PressKey(line))
-                    UnityEngine.Input.PressButton(line);
+                string said = Line(line);
+                if (said != null)
+                    Console.WriteLine("[player] " + said);
                 Run(FramesPerLine);
+                Console.WriteLine(Shown());
             }
 
             Console.WriteLine("[player] scene: " + SceneManager.GetActiveScene().name);
@@ -45,30 +54,171 @@ namespace TELRATO.Player
                 Environment.SetEnvironmentVariable("TELRATO_ZONE_URL", address + "/gbranch/branch/getzone");
         }
 
-        static void Run(int frames)
+        public static void Run(int frames)
         {
             for (int i = 0; i < frames && !Application.quitRequested; i++)
                 PlayerLoop.RunFrame();
         }
 
-        // Each scene name the code loads, with the scene script that scene carries and the scene type set on it.
+        // One typed line: "click NAME" (a pointer click on the shown object of that name or hierarchy path),
+        // "look YAW PITCH" (the head pose, in degrees, pitch up positive), "KEY SECONDS" (the key held that
+        // long, then released), or a key or button name (one press). Returns what the host says of it, or null.
+        public static string Line(string line)
+        {
+            string[] words = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            float seconds, yaw, pitch;
+            if (words[0] == "click" && words.Length > 1)
+                return Click(line.Trim().Substring(6).Trim());
+            if (words[0] == "look" && words.Length == 3 && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out yaw)
+                && float.TryParse(words[2], NumberStyles.Float, CultureInfo.InvariantCulture, out pitch))
+            {
+                UnityEngine.VR.InputTracking.SetLocalRotation(UnityEngine.VR.VRNode.Head, Quaternion.Euler(-pitch, yaw, 0f));
+                return null;
+            }
+            if (words.Length == 2 && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out seconds))
+            {
+                KeyCode key;
+                if (!Enum.TryParse(words[0], true, out key))
+                    return "no key named " + words[0];
+                UnityEngine.Input.SetKey(key, true);
+                Run(Mathf.RoundToInt(seconds / PlayerLoop.frameStep));
+                UnityEngine.Input.SetKey(key, false);
+                return null;
+            }
+            if (!UnityEngine.Input.PressKey(line.Trim()))
+                UnityEngine.Input.PressButton(line.Trim());
+            return null;
+        }
+
+        // A pointer click, as the controller's ray gives it through the pointer input module: to the first
+        // object up from the one named that handles it. Nothing shown by that name: says so, changes nothing.
+        static string Click(string name)
+        {
+            GameObject target = ShownObjects().FirstOrDefault(go => go.name == name || Path(go).EndsWith("/" + name));
+            if (target == null)
+                return "nothing shown is named " + name;
+            PointerEventData pointer = new PointerEventData(EventSystem.current);
+            for (Transform t = target.transform; t != null; t = t.parent)
+                if (ExecuteEvents.Execute(t.gameObject, pointer, ExecuteEvents.pointerClickHandler))
+                    break;
+            return null;
+        }
+
+        // The shown screens (panels), the top one last, and the clickable buttons of each.
+        static IEnumerable<GameObject> ShownObjects()
+        {
+            return ShownPanels().Reverse().SelectMany(p => p.GetComponentsInChildren<Transform>()).Select(t => t.gameObject);
+        }
+
+        static IEnumerable<TELRATO.UI.Panel> ShownPanels()
+        {
+            return UnityEngine.Object.FindObjectsOfType<TELRATO.UI.Panel>().Where(p => p.gameObject.activeInHierarchy);
+        }
+
+        static string Path(GameObject go)
+        {
+            return go.transform.parent == null ? go.name : Path(go.transform.parent.gameObject) + "/" + go.name;
+        }
+
+        // What the user sees: the active scene, then each shown screen with the names of its clickable buttons.
+        public static string Shown()
+        {
+            var text = new System.Text.StringBuilder("[player] scene: " + SceneManager.GetActiveScene().name);
+            foreach (TELRATO.UI.Panel panel in ShownPanels())
+            {
+                IEnumerable<string> buttons = panel.GetComponentsInChildren<Selectable>()
+                    .Where(s => s is IPointerClickHandler && s.IsActive() && s.IsInteractable()).Select(s => Path(s.gameObject).Substring(Path(panel.gameObject).Length + 1));
+                text.Append("\n[player]   " + panel.name + ": " + string.Join(", ", buttons));
+            }
+            return text.ToString();
+        }
+
+        // Each scene name the code loads, with the scene script that scene carries (its scene type set on it)
+        // and the scene's objects that the code looks up.
         public static void RegisterScenes()
         {
             SceneManager.Register("vr_sceneinit", () => Carry<TELRATO.Scene.Intro>("vr_sceneinit", TELRATO.Scene.EType.Intro));
-            SceneManager.Register("Lobby", () => Carry<TELRATO.Scene.Lobby>("Lobby", TELRATO.Scene.EType.Lobby));
+            SceneManager.Register("Lobby", () =>
+            {
+                Carry<TELRATO.Scene.Lobby>("Lobby", TELRATO.Scene.EType.Lobby);
+                // The lobby's 3D gunship models, which the lobby menu sets its background on.
+                new GameObject("GunshipModelManager").AddComponent<GunshipModelManager>();
+            });
             SceneManager.Register("scene_empty", () => { });
-            SceneManager.Register("Stage_E01_S01", () => Carry<GameManager>("Stage_E01_S01", TELRATO.Scene.EType.CampaignPlay));
-            SceneManager.Register("Stage_E01_S02", () => Carry<GameManager>("Stage_E01_S02", TELRATO.Scene.EType.CampaignPlay));
+            SceneManager.Register("Stage_E01_S01", () => Stage("Stage_E01_S01", 3));
+            SceneManager.Register("Stage_E01_S02", () => Stage("Stage_E01_S02", 5));
             SceneManager.Register("Cutscene_E01_S02", () => Carry<TELRATO.Scene.CutScene>("Cutscene_E01_S02", TELRATO.Scene.EType.Cutscene));
         }
 
         // The scene object with its script, whose serialized scene type is set before Awake, as a scene file holds it.
-        static void Carry<T>(string name, TELRATO.Scene.EType sceneType) where T : Component
+        public static void Carry<T>(string name, TELRATO.Scene.EType sceneType) where T : Component
         {
             GameObject sceneObject = new GameObject(name);
             sceneObject.SetActive(false);
             JsonUtility.FromJsonOverwrite("{\"_sceneType\":" + (int)sceneType + "}", sceneObject.AddComponent<T>());
             sceneObject.SetActive(true);
+        }
+
+        // A stage scene: the camera rig, the player's gunship (its inspector set to player control), the
+        // GameManager, the enemies its objectives count (tanks of the non-player unit table, in a row ahead of the
+        // gunship), and the stage graph's end nodes.
+        static void Stage(string name, int enemies)
+        {
+            CameraManager cameras = new GameObject("CameraManager").AddComponent<CameraManager>();
+            cameras._CameraMain = new GameObject("NormalCamera").AddComponent<NormalCamera>();
+            cameras._CameraSpecial = Inactive("SpecialCamera").AddComponent<SpecialStageCamera>();
+            cameras._CameraVR = Inactive("VRCamera").AddComponent<VRCamera>();
+            cameras._CameraVR.TrackingSpace = new GameObject("TrackingSpace").transform;
+            cameras._CameraVR.TrackingSpace.SetParent(cameras._CameraVR.transform, false);
+            GameObject camera = new GameObject("Main Camera");
+            camera.tag = "MainCamera";
+            cameras._Camera = camera.AddComponent<Camera>();
+
+            // The gunship is on the "Player" layer with its hull's sphere collider.
+            GameObject gunship = new GameObject("Gunship");
+            gunship.layer = LayerMask.NameToLayer("Player");
+            gunship.AddComponent<SphereCollider>().radius = 7f;
+            gunship.AddComponent<WeaponManager>();
+            Carry<GameManager>(name, TELRATO.Scene.EType.CampaignPlay);
+            gunship.AddComponent<User>()._controlType = EUnitControlType.ePlayerControl;
+            GameObject.Find(name).AddComponent<StageGraph>();
+
+            for (int i = 0; i < enemies; i++)
+            {
+                GameObject go = Inactive("EnemyTank" + (i + 1));
+                go.layer = LayerMask.NameToLayer("UnitEnemy");
+                go.transform.position = new Vector3((i - (enemies - 1) * 0.5f) * 40f, 0f, 300f);
+                go.AddComponent<SphereCollider>().radius = 6f;
+                go.AddComponent<MeshRenderer>();
+                NonPlayerUnit unit = go.AddComponent<NonPlayerUnit>();
+                unit.UnitIndex = 91001001;
+                unit.UnitTag.Add("Enemy");
+                go.SetActive(true);
+            }
+        }
+
+        static GameObject Inactive(string name)
+        {
+            GameObject go = new GameObject(name);
+            go.SetActive(false);
+            return go;
+        }
+
+        // Stands in for the stage scene's graph (a NodeCanvas graph asset, not written here): once the missions
+        // are decided it runs the game's stage success or failure node.
+        public class StageGraph : MonoBehaviour
+        {
+            bool _ended;
+
+            void Update()
+            {
+                EMissionComplateType result = MissionManager.instance._eMissionComplateType;
+                if (_ended || result == EMissionComplateType.Check)
+                    return;
+                _ended = true;
+                NodeCanvas.Framework.ActionTask node = result == EMissionComplateType.Success ? new StageSuccess() : (NodeCanvas.Framework.ActionTask)new StageFailure();
+                node.ExecuteAction(GameManager.instance, null);
+            }
         }
     }
 }

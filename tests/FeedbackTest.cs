@@ -14,6 +14,7 @@ namespace TELRATO.Tests
         {
             User user = Stage.Load();
             RadarData radar = user._radarMgr._radarData;
+            List<Unit> tanks = Campaign.Enemies().ConvertAll(u => (Unit)u);
             NonPlayerUnit near = Stage.Enemy(91001001, radar._fRadarRadius * 0.5f);
             NonPlayerUnit far = Stage.Enemy(91002001, radar._fRadarRadius * 1.2f);
             NonPlayerUnit high = Stage.Enemy(91002001, radar._fRadarRadius * 0.5f);
@@ -26,12 +27,13 @@ namespace TELRATO.Tests
             detector._OnExit += u => seen.Remove(u);
             detector.InitRadarUI(true);
             Stage.Run(12);
-            Assert.Equal(new Unit[] { near }, seen);
+            // The scene's tanks, in range ahead, and the near one.
+            Assert.Equal(tanks.Append(near), seen);
 
             // Within radar height, flown into range: it enters.
             high.transform.position = near.transform.position + Vector3.up * radar._fRadarHeight * 0.4f;
             Stage.Run(12);
-            Assert.Equal(new Unit[] { near, high }, seen);
+            Assert.Equal(tanks.Append(near).Append(high), seen);
 
             // Firing the gun plays its sound in the player's weapon-fire mixer group.
             AudioSource gunSound = Object.FindObjectsOfType<AudioSource>().Single(a => a.name == "sound_Gun01");
@@ -44,7 +46,7 @@ namespace TELRATO.Tests
             // Flown out of range: it leaves.
             high.transform.position = far.transform.position;
             Stage.Run(12);
-            Assert.Equal(new Unit[] { near }, seen);
+            Assert.Equal(tanks.Append(near), seen);
         }
 
         // A gun round hitting an enemy plays its ammo's explosion camera effect: the shake its table

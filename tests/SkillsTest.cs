@@ -141,6 +141,8 @@ namespace TELRATO.Tests
         public void DroneSpawnLaunchesItsDronesOneAnIntervalAtTheTablePositions()
         {
             User user = Load();
+            // No enemy left for the drones to go for, so that they stay where they spawn.
+            Campaign.Enemies().ForEach(tank => Object.Destroy(tank.gameObject));
             UseSkillGroup(DroneSpawn);
             Stage.Hold(KeyCode.F, 2);
             Assert.Single(Object.FindObjectsOfType<AIAgent>());

@@ -41,7 +41,7 @@ namespace TELRATO.Tests
         {
             Assert.Equal("Stage_E01_S01", SceneManager.GetActiveScene().name);
             Assert.False(GameEnviroment.instance.isPauseGame);
-            List<NonPlayerUnit> enemies = Enumerable.Range(0, 3).Select(i => Campaign.Enemy(91001001, new Vector3(i * 50f, 0f, 300f))).ToList();
+            List<NonPlayerUnit> enemies = Campaign.Enemies();
             Campaign.Run(10);
             foreach (NonPlayerUnit enemy in enemies.Take(2))
                 enemy.Damage(new UnitDamage { _fDamage = 10000f, _attackUnit = GameManager.Player });
@@ -50,9 +50,6 @@ namespace TELRATO.Tests
             enemies[2].Damage(new UnitDamage { _fDamage = 10000f, _attackUnit = GameManager.Player });
             Campaign.Run(10);
             Assert.Equal(EMissionComplateType.Success, MissionManager.instance._eMissionComplateType);
-
-            // The stage graph's success node.
-            new StageSuccess().ExecuteAction(GameManager.instance, null);
 
             // Exp: CombatExp 1 gives 50 x 100% for the clear and 50 x 3/3 for the kills; 100 takes level 1 to 2.
             Assert.Equal(2, UserData.instance.User.Level);
@@ -82,7 +79,7 @@ namespace TELRATO.Tests
             foreach (Item_RewardBoxSlot b in boxes)
                 Screens.Inspector<AnimationEventer>(b, "_rootAni").gameObject.AddComponent<Animation>().clip = new AnimationClip { name = "Box" };
             Item_RewardBoxSlot box = boxes[0];
-            Campaign.Click(Screens.Inspector<Button>(box, "_boxBtn"));
+            PlayerStart.Line("click _rewardBoxSlot0/_boxBtn");
             if ((EItemType)drawn[0].awardType == EItemType.Dollar)
                 Assert.Equal(6000 + 500, InventoryManager.instance.GetDollar());
             else
@@ -102,6 +99,7 @@ namespace TELRATO.Tests
         [Fact]
         public void ArrivalAndSurvivalObjectives()
         {
+            ObjectivesAlone();
             GameManager.Player.UnitTag.Add("Player");
             MissionAreaObject goal = new GameObject("Goal").AddComponent<MissionAreaObject>();
             goal._Tag.Add("Goal");
@@ -127,6 +125,12 @@ namespace TELRATO.Tests
             Assert.Equal(EMissionComplateType.Check, MissionManager.instance._eMissionComplateType);
         }
 
+        // The stage graph off: it would end the stage at the first decided objective.
+        static void ObjectivesAlone()
+        {
+            Object.FindObjectOfType<TELRATO.Player.Program.StageGraph>().enabled = false;
+        }
+
         static EMissionComplateType Objective(int i)
         {
             return ((Mission)Screens.Field<System.Collections.IList>(MissionManager.instance, "_listMission")[0])._listSubMission[i]._eMissionComplateType;
@@ -136,6 +140,7 @@ namespace TELRATO.Tests
         [Fact]
         public void ItemObjective()
         {
+            ObjectivesAlone();
             MissionManager.instance.Init(new StageBaseData { MissionObjList = new List<string> { "1005" } });
             Vector3 at = GameManager.Player.transform.position;
             GameObjectItem[] items = Enumerable.Range(0, 2).Select(i => new GameObject("Item" + i).AddComponent<GameObjectItem>()).ToArray();
@@ -187,7 +192,7 @@ namespace TELRATO.Tests
             MissionManager.instance.Init(new StageBaseData { MissionObjList = new List<string> { "1001;1008" } });
             User player = GameManager.Player;
             player.hp = player.maxHP * hullPercent / 100;
-            List<NonPlayerUnit> enemies = Enumerable.Range(0, 3).Select(i => Campaign.Enemy(91001001, new Vector3(i * 50f, 0f, 300f))).ToList();
+            List<NonPlayerUnit> enemies = Campaign.Enemies();
             Campaign.Run(10);
             Assert.Equal(EMissionComplateType.Check, Objective(1));
             foreach (NonPlayerUnit enemy in enemies)
@@ -202,10 +207,8 @@ namespace TELRATO.Tests
         public void LosingTheGunshipFailsTheStageWithTheFailureGrantsAndReplayReopensTheMissionSetting()
         {
             Object.Destroy(GameManager.instance._gunshipObject);
-            Campaign.Run(2);
+            Campaign.Run(4);
             Assert.Equal(EMissionComplateType.Fail, MissionManager.instance._eMissionComplateType);
-
-            new StageFailure().ExecuteAction(GameManager.instance, null);
 
             // CombatExp 1: 50 x 20% for a failure, no kills.
             Assert.Equal(10, UserData.instance.User.Exp);

@@ -1,5 +1,5 @@
-// Test support: the start as player/ runs it, with the Lobby scene's own gunship model manager (an
-// environment object the start does not build).
+// Test support: the start as player/ runs it: its scene registrations, its line handling and its frames.
+using TELRATO.Player;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -7,17 +7,9 @@ namespace TELRATO.Tests
 {
     static class PlayerStart
     {
-        // The scenes the start registers up to the lobby; the lobby scene's environment holds the
-        // gunship model manager the lobby menu sets its background on.
         public static void RegisterScenes()
         {
-            SceneManager.Register("vr_sceneinit", () => Carry<TELRATO.Scene.Intro>("vr_sceneinit", TELRATO.Scene.EType.Intro));
-            SceneManager.Register("scene_empty", () => { });
-            SceneManager.Register("Lobby", () =>
-            {
-                Carry<TELRATO.Scene.Lobby>("Lobby", TELRATO.Scene.EType.Lobby);
-                new GameObject("GunshipModelManager").AddComponent<GunshipModelManager>();
-            });
+            Program.RegisterScenes();
         }
 
         // Loads vr_sceneinit and, at "please touch", presses OK (Return): on to the lobby menu.
@@ -25,8 +17,16 @@ namespace TELRATO.Tests
         {
             SceneManager.LoadScene("vr_sceneinit");
             Run(600);
-            UnityEngine.Input.PressKey("Return");
-            Run(600);
+            Line("Return", 600);
+        }
+
+        // One line typed to the start (a key, "KEY SECONDS", "click NAME", "look YAW PITCH"), then the frames
+        // run after it; returns what the start says of the line, or null.
+        public static string Line(string line, int frames = 2)
+        {
+            string said = Program.Line(line);
+            Run(frames);
+            return said;
         }
 
         public static void Run(int frames)
@@ -35,13 +35,5 @@ namespace TELRATO.Tests
                 PlayerLoop.RunFrame();
         }
 
-        // As player registers a scene: its scene script, with the serialized scene type set before Awake.
-        public static void Carry<T>(string name, TELRATO.Scene.EType sceneType) where T : Component
-        {
-            GameObject sceneObject = new GameObject(name);
-            sceneObject.SetActive(false);
-            JsonUtility.FromJsonOverwrite("{\"_sceneType\":" + (int)sceneType + "}", sceneObject.AddComponent<T>());
-            sceneObject.SetActive(true);
-        }
     }
 }

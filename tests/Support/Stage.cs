@@ -1,5 +1,5 @@
-// Test support: a stage scene as the game's stage scenes carry it (camera rig, gunship, GameManager),
-// on the start's platform (Daydream).
+// Test support: the stage scene as the start builds it (camera rig, gunship, GameManager, enemies), on the
+// start's platform (Daydream).
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -7,7 +7,7 @@ namespace TELRATO.Tests
 {
     public static class Stage
     {
-        // Starts the game as the first scene does, then loads "Stage_E01_S01" built as its scene is;
+        // Starts the game as the first scene does, then loads "Stage_E01_S01" as the start builds it;
         // beforeStage changes the user's data in between.
         public static User Load(System.Action beforeStage = null)
         {
@@ -17,27 +17,7 @@ namespace TELRATO.Tests
             Framework.Startup();
             for (int i = 0; i < 600 && !Framework.IsStartup(); i++)
                 PlayerLoop.RunFrame();
-
-
-            SceneManager.Register("Stage_E01_S01", () =>
-            {
-                CameraManager cameras = new GameObject("CameraManager").AddComponent<CameraManager>();
-                cameras._CameraMain = new GameObject("NormalCamera").AddComponent<NormalCamera>();
-                cameras._CameraSpecial = Inactive("SpecialCamera").AddComponent<SpecialStageCamera>();
-                cameras._CameraVR = Inactive("VRCamera").AddComponent<VRCamera>();
-                cameras._CameraVR.TrackingSpace = new GameObject("TrackingSpace").transform;
-                cameras._CameraVR.TrackingSpace.SetParent(cameras._CameraVR.transform, false);
-                cameras._Camera = new GameObject("Camera").AddComponent<Camera>();
-
-                // The gunship is on the "Player" layer with its hull's sphere collider.
-                GameObject gunship = new GameObject("Gunship");
-                gunship.layer = LayerMask.NameToLayer("Player");
-                gunship.AddComponent<SphereCollider>().radius = 7f;
-                gunship.AddComponent<WeaponManager>();
-                new GameObject("Stage_E01_S01").AddComponent<GameManager>();
-                // The scene's gunship is set in its inspector as the player's.
-                GameObject.Find("Gunship").AddComponent<User>()._controlType = EUnitControlType.ePlayerControl;
-            });
+            PlayerStart.RegisterScenes();
             // A stage in play: no pause or shutter left from an earlier scene.
             GameEnviroment.instance.isPauseGame = false;
             GameEnviroment.instance.isShutter = false;
@@ -56,13 +36,10 @@ namespace TELRATO.Tests
                 PlayerLoop.RunFrame();
         }
 
-        // Holds a key for the given frames, then releases it.
+        // Holds a key for the given frames, then releases it, as the start's "KEY SECONDS" line does.
         public static void Hold(KeyCode key, int frames)
         {
-            UnityEngine.Input.SetKey(key, true);
-            Run(frames);
-            UnityEngine.Input.SetKey(key, false);
-            Run(1);
+            PlayerStart.Line(key + " " + (frames * PlayerLoop.frameStep).ToString(System.Globalization.CultureInfo.InvariantCulture), 1);
         }
 
         // An enemy of the non-player unit table, with a collider and a mesh, at a distance along the view's aim.

@@ -40,6 +40,7 @@ namespace UnityEngine
             }
 
             Lifecycle.RunStarts();
+            UnityEngine.VR.InputTracking.UpdateCamera();
             Lifecycle.CallAll("Update");
             Coroutines.Pass(Coroutines.Phase.Update);
             Lifecycle.RunInvokes();

@@ -493,7 +493,7 @@ namespace UnityEngine
         }
 
         // Called by the player loop once each fixed step: finds the overlapping pairs of live colliders of which at least
-        // one is a trigger, and sends OnTriggerEnter (new pair), OnTriggerStay (still touching) and OnTriggerExit (parted,
+        // one is a trigger and one moves (a rigidbody or a character controller), and sends OnTriggerEnter (new pair), OnTriggerStay (still touching) and OnTriggerExit (parted,
         // both still live) to both objects (and to each one's rigidbody object), with the other collider as argument.
         public static void DispatchContacts()
         {
@@ -515,6 +515,8 @@ namespace UnityEngine
                     if (!PhysicsGeometry.Overlap(shapes[i], shapes[j])) continue;
                     Rigidbody ra = a.attachedRigidbody;
                     if (ra != null && ra == b.attachedRigidbody) continue;
+                    // As in Unity, two static colliders (no rigidbody, no character controller) send nothing.
+                    if (ra == null && b.attachedRigidbody == null && !(a is CharacterController) && !(b is CharacterController)) continue;
                     Pair p = new Pair(a, b);
                     if (now.Add(p)) order.Add(p);
                 }
