@@ -279,8 +279,9 @@ namespace TELRATO
 					// OptionMgr Create (Save File Load)
 					OptionMgr.instance.DoNothing();
 
-					// 음악 볼륨 설정
+					// 음악, 사운드 볼륨 설정
 					SoundManager.instance.SetVolumePer(EAudioGroup.Music, OptionMgr.instance.MusicVolume);
+					SoundManager.instance.SetVolumePer(EAudioGroup.Sound, OptionMgr.instance.SoundVolume);
 
 					// GearVR에서는 Controller가 붙으면 부터 진행
 					if (this._platform == Platform.GearVR && this._introScene != null)

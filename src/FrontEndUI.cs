@@ -173,9 +173,8 @@ namespace TELRATO
         /// </summary>
         public void OnBack()
         {
-            // After a finished fade the step is stop, not none, so this check also blocks later
-            // back presses.
-            if (_eChangeStep != EChangeEffStep.none) { return; }
+            // A finished fade leaves the step at stop.
+            if (_eChangeStep != EChangeEffStep.none && _eChangeStep != EChangeEffStep.stop) { return; }
 
             switch (TSingleton<ContentsManager>.instance._tmpLobbyUI._mode)
             {

@@ -314,7 +314,7 @@ namespace TELRATO.Tests
         }
 
         // The old gunship tree lists the tree table's gunships; one bought through the old buy screen takes its price,
-        // is owned and saved, and its tree slot shows it owned.
+        // is owned and saved, and its tree slot shows it owned. Back, after the screen change has ended, leaves the tree.
         [Fact]
         public void OldGunshipTreeBuy()
         {
@@ -339,6 +339,9 @@ namespace TELRATO.Tests
             Assert.Equal(EHaveState.Have, item.haveState);
             Assert.Equal(3500, (int)Saved("money")[0]["ItemValue"]);
             Assert.Contains(Lobby.Rows(Saved("unit")), u => (long)u["ItemSN"] == sn);
+
+            _frontEnd.OnBack();
+            Assert.Equal(EGameMode.lobby, TSingleton<ContentsManager>.instance._tmpLobbyUI._mode);
         }
 
         // Online, the unit screen puts the picked gunship on defence, saved and sent to the server; the rival's match

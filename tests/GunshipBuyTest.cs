@@ -56,7 +56,8 @@ namespace TELRATO.Tests
             Queue<string> messages = Screens.Field<Queue<string>>(_contents._systemMsgUI, "_queueMessage");
             messages.Clear();
 
-            _contents._gunshipTreeUI._gunshipTreeItems[12].button.onClick.Invoke();
+            Campaign.Click(_contents._gunshipTreeUI._gunshipTreeItems[12].button);
+            Assert.True(_contents._gunshipBuyUI.IsVisible());
             Screens.Inspector<Button>(_contents._gunshipBuyUI, "_buyButton").onClick.Invoke();
 
             Assert.False(_contents._messageBoxUI.IsVisible());
@@ -97,10 +98,10 @@ namespace TELRATO.Tests
             Assert.Equal(5000, InventoryManager.instance.GetDollar());
         }
 
-        // Opens the tree slot, presses the buy screen's button and answers Yes.
+        // Clicks the tree slot with the pointer, presses the buy screen's button and answers Yes.
         void Buy(int treeSlot)
         {
-            _contents._gunshipTreeUI._gunshipTreeItems[treeSlot].button.onClick.Invoke();
+            Campaign.Click(_contents._gunshipTreeUI._gunshipTreeItems[treeSlot].button);
             Screens.Inspector<Button>(_contents._gunshipBuyUI, "_buyButton").onClick.Invoke();
             Screens.Inspector<Button>(_contents._messageBoxUI, "_yes").onClick.Invoke();
             PlayerLoop.RunFrame();

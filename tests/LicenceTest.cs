@@ -10,7 +10,7 @@ namespace TELRATO.Tests
     public class LicenceTest : GameTest
     {
         [Fact]
-        public void TheLicenceServerRefusesAndIntroTakesTheRefusalAsItsCodeSays()
+        public void TheLicenceServerRefusesAndIntroShowsTheFailureAndQuits()
         {
             TableManager.instance.LoadIntrodata();
             TableManager.instance.Load();
@@ -30,10 +30,12 @@ namespace TELRATO.Tests
             Assert.Equal(EGoogleLicense.NOT_LICENSED, Field(intro, "_reciveResult").GetValue(intro));
 
             intro.IntroProcess();
-            // NOT_LICENSED goes on to the wait for a touch; only other answers show the quit message.
-            Assert.Equal("IntroCompleteWait", fsm.GetType().GetMethod("GetCurrKey").Invoke(fsm, null).ToString());
-            Assert.False(contents._messageBoxUI.IsVisible());
-            Assert.False(Application.quitRequested);
+            // Only LICENSED goes on; the refusal shows the licence failure, whose OK quits.
+            Assert.Equal("GoogleLVL", fsm.GetType().GetMethod("GetCurrKey").Invoke(fsm, null).ToString());
+            Assert.True(contents._messageBoxUI.IsVisible());
+            Assert.Equal(TableManager.instance.language.GetLanguage(11013), Screens.Inspector<UnityEngine.UI.Text>(contents._messageBoxUI, "_descText").text);
+            Screens.Inspector<UnityEngine.UI.Button>(contents._messageBoxUI, "_ok").onClick.Invoke();
+            Assert.True(Application.quitRequested);
         }
 
         static FieldInfo Field(object o, string name)

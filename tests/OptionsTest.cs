@@ -117,18 +117,19 @@ namespace TELRATO.Tests
         }
 
         // Volume steps: the screen's step i is i * 20 percent; 0 percent is silence (-80 dB), 1..100 map onto -20..0 dB,
-        // and a volume under one step still shows as step 1.
+        // and a volume under one step still shows as step 1. The start applies both saved volumes before the options open.
         [Fact]
         public void VolumeStepsMapOntoTheMixerAndASmallVolumeShowsAsTheFirstStep()
         {
-            File.WriteAllText(OptionPath, "{ \"MusicVolume\": 10, \"MusicVolumeMax\": 100, \"SoundVolume\": 80, \"SoundVolumeMax\": 100, \"LanguageIndex\": 2 }");
+            File.WriteAllText(OptionPath, "{ \"MusicVolume\": 10, \"MusicVolumeMax\": 100, \"SoundVolume\": 0, \"SoundVolumeMax\": 100, \"LanguageIndex\": 2 }");
             Start();
 
             Assert.Equal(-18f, SoundManager.instance.GetVolume(EAudioGroup.Music));
+            Assert.Equal(-80f, SoundManager.instance.GetVolume(EAudioGroup.Sound));
             _contents._optionUI.Show();
             Toggle[] bgm = Inspector<Toggle[]>(_contents._optionUI, "_bgm");
             Assert.True(bgm[1].isOn);
-            Assert.True(Inspector<Toggle[]>(_contents._optionUI, "_sound")[4].isOn);
+            Assert.True(Inspector<Toggle[]>(_contents._optionUI, "_sound")[0].isOn);
 
             bgm[0].isOn = true;
             Assert.Equal(-80f, SoundManager.instance.GetVolume(EAudioGroup.Music));

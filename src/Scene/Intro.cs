@@ -278,7 +278,7 @@ namespace TELRATO.Scene
             {
                 switch(_reciveResult)
                 {
-                    case EGoogleLicense.NOT_LICENSED:
+                    case EGoogleLicense.LICENSED:
                         _fsm.ChangeState(EState.IntroCompleteWait);
                         break;
                     default:
