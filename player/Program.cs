@@ -91,10 +91,14 @@ namespace TELRATO.Player
         }
 
         // A pointer click, as the controller's ray gives it through the pointer input module: to the first
-        // object up from the one named that handles it. Nothing shown by that name: says so, changes nothing.
+        // object up from the one named that handles it ("NAME#2": the second shown of that name). Nothing shown
+        // by that name: says so, changes nothing.
         static string Click(string name)
         {
-            GameObject target = ShownObjects().FirstOrDefault(go => go.name == name || Path(go).EndsWith("/" + name));
+            int k = 1, hash = name.LastIndexOf('#');
+            if (hash > 0 && int.TryParse(name.Substring(hash + 1), out k))
+                name = name.Substring(0, hash);
+            GameObject target = ShownObjects().Where(go => go.name == name || Path(go).EndsWith("/" + name)).Skip(k - 1).FirstOrDefault();
             if (target == null)
                 return "nothing shown is named " + name;
             PointerEventData pointer = new PointerEventData(EventSystem.current);
@@ -126,8 +130,11 @@ namespace TELRATO.Player
             var text = new System.Text.StringBuilder("[player] scene: " + SceneManager.GetActiveScene().name);
             foreach (TELRATO.UI.Panel panel in ShownPanels())
             {
-                IEnumerable<string> buttons = panel.GetComponentsInChildren<Selectable>()
-                    .Where(s => s is IPointerClickHandler && s.IsActive() && s.IsInteractable()).Select(s => Path(s.gameObject).Substring(Path(panel.gameObject).Length + 1));
+                List<string> buttons = panel.GetComponentsInChildren<Selectable>()
+                    .Where(s => s is IPointerClickHandler && s.IsActive() && s.IsInteractable()).Select(s => Path(s.gameObject).Substring(Path(panel.gameObject).Length + 1)).ToList();
+                // A name that stands more than once is told apart by its place: NAME#1, NAME#2, ...
+                var counted = new Dictionary<string, int>();
+                buttons = buttons.Select(b => buttons.Count(o => o == b) == 1 ? b : b + "#" + (counted[b] = counted.GetValueOrDefault(b) + 1)).ToList();
                 text.Append("\n[player]   " + panel.name + ": " + string.Join(", ", buttons));
             }
             return text.ToString();

@@ -116,12 +116,12 @@ namespace TELRATO
                 // and a dark tint.
                 if (Singleton<InventoryManager>.instance.FIndItemOfIndexAtCount(EItemType.Unit, useLimitGroup._LimitKinds[i]) > 0)
                 {
-                    prefab.GetComponentInChildren<Image>().color = new Color32(255, 255, 255, 255);
+                    prefab.GetComponentInChildren<Image>(true).color = new Color32(255, 255, 255, 255);
                 }
                 else
                 {
                     guideLineCompoenent.ChangeLineType(false);
-                    prefab.GetComponentInChildren<Image>().color = new Color32(26, 34, 44, 255);
+                    prefab.GetComponentInChildren<Image>(true).color = new Color32(26, 34, 44, 255);
                 }
             }
 

@@ -28,8 +28,10 @@ namespace TELRATO.Tests
         public void BuyingTwoGunshipsFromTheTreeTakesTheirPricesAndGivesEachItsDefaultGear()
         {
             Screens.Inspector<Button>(_contents._navigationMenuUI, "_tree").onClick.Invoke();
-            Buy(12);
-            Buy(21);
+            Buy(2);
+            // Back from the buy screen to the tree.
+            PlayerStart.Line("Backspace");
+            Buy(3);
 
             Assert.Equal(5000 - 1500 - 2500, InventoryManager.instance.GetDollar());
             JsonData saved = JsonMapper.ToObject(File.ReadAllText(Path.Combine(DataPath, "SaveData.json")))["data"];
@@ -56,7 +58,7 @@ namespace TELRATO.Tests
             Queue<string> messages = Screens.Field<Queue<string>>(_contents._systemMsgUI, "_queueMessage");
             messages.Clear();
 
-            Campaign.Click(_contents._gunshipTreeUI._gunshipTreeItems[12].button);
+            PlayerStart.Line("click Content/uieng_Item_GunshipTreeSelectSlot_CURVED/button#2");
             Assert.True(_contents._gunshipBuyUI.IsVisible());
             Screens.Inspector<Button>(_contents._gunshipBuyUI, "_buyButton").onClick.Invoke();
 
@@ -98,10 +100,10 @@ namespace TELRATO.Tests
             Assert.Equal(5000, InventoryManager.instance.GetDollar());
         }
 
-        // Clicks the tree slot with the pointer, presses the buy screen's button and answers Yes.
-        void Buy(int treeSlot)
+        // Clicks the tree's n-th slot (1: 11002001, 2: 11002002, 3: 11003001) with the pointer, presses the buy screen's button and answers Yes.
+        void Buy(int n)
         {
-            Campaign.Click(_contents._gunshipTreeUI._gunshipTreeItems[treeSlot].button);
+            PlayerStart.Line("click Content/uieng_Item_GunshipTreeSelectSlot_CURVED/button#" + n);
             Screens.Inspector<Button>(_contents._gunshipBuyUI, "_buyButton").onClick.Invoke();
             Screens.Inspector<Button>(_contents._messageBoxUI, "_yes").onClick.Invoke();
             PlayerLoop.RunFrame();
