@@ -49,7 +49,11 @@ namespace TELRATO.Tests
 
             _contents._optionSaveLoadUI.Show();
             Click(_contents._optionSaveLoadUI, "_saveBtn");
+            // Until the service answers, on a later frame, its message shows and Back is refused; then its buttons come back.
+            Assert.False(_contents._optionSaveLoadUI.OnBack());
+            Frames(2);
             Assert.True(File.Exists(Path.Combine(DataPath, "SavedGames", "SaveData.json.bin")));
+            Assert.True(Screens.Inspector<GameObject>(_contents._optionSaveLoadUI, "_buttonNode").activeSelf);
 
             // Signed out, a save stays local.
             Click(_contents._googleUserInfoUI, "_login");
@@ -71,9 +75,9 @@ namespace TELRATO.Tests
             Click(_contents._googleUserInfoUI, "_login");
             _contents._optionSaveLoadUI.Show();
             Click(_contents._optionSaveLoadUI, "_loadBtn");
+            Frames(120);
             // An empty saved game reads as a success with no data, and that is copied over the local save.
             Assert.Equal(string.Empty, File.ReadAllText(Path.Combine(DataPath, "SaveData.json")));
-            Frames(120);
             Assert.Equal(5000, InventoryManager.instance.GetDollar());
             Assert.False(_contents._optionSaveLoadUI.IsVisible());
             Assert.True(_contents._reserveOptionSaveLoadUI);

@@ -49,9 +49,12 @@ namespace TELRATO.Tests
         {
             User gunship = StageTasksTest.LoadStage();
             gunship.transform.position = new Vector3(0, 50, 3000);
+            // The stage's target HP bar is up, as the opened shutter shows it: it holds no unit of its own.
+            TSingleton<ContentsManager>.instance._autoTargetUI.Show();
             AIAgent tank = Tank("ai_VehicleFSM");
 
             PlayerLoop.RunFrames(240);
+            Assert.Equal(new Unit[] { gunship, tank.Owner }, UnitManager.instance.allUnitDicionary.Values);
             Assert.Equal("Patrol", tank.StateMachine.CurrentState.Name);
             Assert.True(tank.transform.position.z > 10f);
             Assert.Null(tank.mainEnemy);

@@ -24,9 +24,17 @@ namespace TELRATO.Tests
             Detector detector = user._radarMgr._Detector;
             detector._OnEnter += u => seen.Add(u);
             detector._OnExit += u => seen.Remove(u);
-            detector.InitRadarUI(true);
+            TSingleton<ContentsManager>.instance._radarUI.Show();
             Stage.Run(12);
             Assert.Equal(new Unit[] { near }, seen);
+            // It shows the enemy as an enemy dot, and tracks an enemy missile taken again from the pool (it keeps the
+            // weapon data it was fired with).
+            RadarUI radarUI = TSingleton<ContentsManager>.instance._radarUI.Radar;
+            Assert.Same(UIManager.instance._uiResources._spriteEnemyRadarPoint[0], radarUI.GetComponentInChildren<UnityEngine.UI.Image>().sprite);
+            ProjectileMissile missile = new GameObject("Missile").AddComponent<ProjectileMissile>();
+            missile._weaponBaseData._eWeaponType = EWeaponType.MissileAirToAir;
+            ProjectileFactory.CreateProjectile(missile.gameObject, EWeaponType.MissileAirToAir, near.teamEnum);
+            Assert.True(Screens.Field<Dictionary<int, RadarUI.ScanData>>(radarUI, "_dataCache").ContainsKey(missile.GetInstanceID()));
 
             // Within radar height, flown into range: it enters.
             high.transform.position = near.transform.position + Vector3.up * radar._fRadarHeight * 0.4f;

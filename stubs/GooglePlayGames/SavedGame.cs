@@ -74,7 +74,7 @@ namespace GooglePlayGames.BasicApi.SavedGame
     }
 
     // Saved games of the signed-in player: <folder>/<filename>.bin holds the data, <filename>.meta the played time
-    // (ticks) and the description, one a line. Answers come at once, on the caller's thread.
+    // (ticks) and the description, one a line. As the service's, answers come on a later frame (through the player loop).
     class LocalSavedGameClient : ISavedGameClient
     {
         // The names Google Play Games accepts; they cannot leave the folder.
@@ -87,6 +87,11 @@ namespace GooglePlayGames.BasicApi.SavedGame
             _user = user;
         }
 
+        static Action<S, T> Later<S, T>(Action<S, T> answer)
+        {
+            return (status, result) => UnityEngine.AsyncOperation.Queue(new UnityEngine.AsyncOperation(), () => answer(status, result));
+        }
+
         static string Folder
         {
             get
@@ -97,6 +102,7 @@ namespace GooglePlayGames.BasicApi.SavedGame
 
         public void OpenWithAutomaticConflictResolution(string filename, DataSource source, ConflictResolutionStrategy resolutionStrategy, Action<SavedGameRequestStatus, ISavedGameMetadata> completedCallback)
         {
+            completedCallback = Later(completedCallback);
             if (!_user.authenticated)
             {
                 completedCallback(SavedGameRequestStatus.AuthenticationError, null);
@@ -131,6 +137,7 @@ namespace GooglePlayGames.BasicApi.SavedGame
 
         public void CommitUpdate(ISavedGameMetadata metadata, SavedGameMetadataUpdate updateForMetadata, byte[] updatedBinaryData, Action<SavedGameRequestStatus, ISavedGameMetadata> callback)
         {
+            callback = Later(callback);
             Metadata game = metadata as Metadata;
             if (!_user.authenticated)
             {
@@ -166,6 +173,7 @@ namespace GooglePlayGames.BasicApi.SavedGame
 
         public void ReadBinaryData(ISavedGameMetadata metadata, Action<SavedGameRequestStatus, byte[]> completedCallback)
         {
+            completedCallback = Later(completedCallback);
             Metadata game = metadata as Metadata;
             if (!_user.authenticated)
             {
