@@ -75,6 +75,40 @@ namespace TELRATO.Tests
             Assert.Equal(new[] { 21001002, 22001002 }, savedOnGunship.ToArray());
         }
 
+        // The level-up effect holds on its last frame until Back, then plays out and closes; Back then leaves the hangar.
+        [Fact]
+        public void TheLevelUpEffectEndsOnBackAndBackThenLeavesTheHangar()
+        {
+            Screens.Inspector<Button>(_contents._navigationMenuUI, "_hangar").onClick.Invoke();
+            ModeButton(1).onClick.Invoke();
+            Gunship.PlayerUnitExpValue = 100;
+            Screens.Inspector<Button>(_contents._hangarGunshipMaterialSlot, "_levelUpButton").onClick.Invoke();
+            Lobby.Run(120);
+            Assert.True(_contents._hangarLevelUpEffectUI.IsVisible());
+            LobbyNavigationTest.Key("Backspace");
+            Lobby.Run(60);
+            Assert.False(_contents._hangarLevelUpEffectUI.IsVisible());
+            LobbyNavigationTest.Key("Backspace");
+            LobbyNavigationTest.Key("Backspace");
+            Assert.Equal(EGameMode.lobby, _contents._tmpLobbyUI._mode);
+        }
+
+        // Each refusal shows its system message until the message's clip ends, the fourth as the first three.
+        [Fact]
+        public void EachRefusalShowsItsMessageUntilItsClipEnds()
+        {
+            Screens.Inspector<Button>(_contents._navigationMenuUI, "_hangar").onClick.Invoke();
+            ModeButton(1).onClick.Invoke();
+            for (int i = 0; i < 4; i++)
+            {
+                Screens.Inspector<Button>(_contents._hangarGunshipMaterialSlot, "_upgradeButton").onClick.Invoke();
+                Lobby.Run(2);
+                Assert.Equal(new[] { TableManager.instance.language.GetLanguage(12004) }, Shown());
+                Lobby.Run(150);
+                Assert.Empty(Shown());
+            }
+        }
+
         // The level-up is paid at the level's upgrade price: too little is refused with a message, as is pressing power-up with no material;
         // the material list leaves out weapons on a gunship and the default ones.
         [Fact]

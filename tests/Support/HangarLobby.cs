@@ -21,9 +21,6 @@ namespace TELRATO.Tests
             typeof(Framework).GetField("_startup", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
             PlayerStart.RegisterScenes();
             PlayerStart.ToLobby();
-            // The hangar's level-up effect as its prefab holds it: an animation with its clip.
-            AnimationEventer effect = Inspector<AnimationEventer>(Prefab<Panel_HangarLevelUpEffect>("ui_Panel_HangarLevelUpEffect_CURVED"), "_ani");
-            (effect.GetComponent<Animation>() ?? effect.gameObject.AddComponent<Animation>()).clip = new AnimationClip { name = "HangarLevelUp" };
         }
 
         // The prefab ResourceManager loads for a UI name.

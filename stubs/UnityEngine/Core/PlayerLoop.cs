@@ -43,6 +43,7 @@ namespace UnityEngine
             Lifecycle.CallAll("Update");
             Coroutines.Pass(Coroutines.Phase.Update);
             Lifecycle.RunInvokes();
+            Animation.Advance();
             Lifecycle.CallAll("LateUpdate");
             Coroutines.Pass(Coroutines.Phase.EndOfFrame);
             Lifecycle.ProcessDestroyQueue();

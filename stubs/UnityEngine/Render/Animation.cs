@@ -1,5 +1,6 @@
-// Stand-in for Unity's engine (UnityEngine): animators, legacy animations and particle systems. Keep parameters and play state; time does not advance.
+// Stand-in for Unity's engine (UnityEngine): animators, legacy animations and particle systems. Keep parameters and play state; a legacy animation plays its clips over time and sends their events.
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -50,9 +51,29 @@ namespace UnityEngine
         }
     }
 
+    // An event of a clip: at its time, the function of that name on the animated object's components, with the parameter given.
+    [System.Serializable]
+    public sealed class AnimationEvent
+    {
+        public float time;
+        public string functionName = "";
+        public string stringParameter = "";
+        public float floatParameter;
+        public int intParameter;
+
+        internal object parameter
+        {
+            get { return stringParameter != "" ? stringParameter : floatParameter != 0f ? floatParameter : intParameter != 0 ? (object)intParameter : null; }
+        }
+    }
+
     public class AnimationClip : Object
     {
-        public float length { get { return 0f; } }
+        [SerializeField] private float _length;
+        [SerializeField] private AnimationEvent[] _events = new AnimationEvent[0];
+
+        public float length { get { return _length; } }
+        public AnimationEvent[] events { get { return _events.OrderBy(e => e.time).ToArray(); } }
     }
 
     public sealed class AnimationState
@@ -69,6 +90,8 @@ namespace UnityEngine
         public float time { get; set; }
         public float length { get { return clip.length; } }
         internal bool playing { get; set; }
+        // Started and not yet advanced: an event at the start time is still to come.
+        internal bool fresh { get; set; }
     }
 
     public sealed class Animation : Behaviour
@@ -143,10 +166,59 @@ namespace UnityEngine
             }
             foreach (AnimationState other in _states.Values)
             {
-                other.playing = false;
+                other.playing = other == s && other.playing;
             }
+            s.fresh = !s.playing;
             s.playing = true;
             return true;
+        }
+
+        // The player loop, after Update: each playing clip of the scene's active animations advances by the frame's time.
+        internal static void Advance()
+        {
+            foreach (GameObject go in SceneObjects.Live())
+            {
+                if (!go.activeInHierarchy)
+                {
+                    continue;
+                }
+                foreach (Animation a in go.GetComponents<Animation>())
+                {
+                    if (a.enabled)
+                    {
+                        a.Step(Time.deltaTime);
+                    }
+                }
+            }
+        }
+
+        // Moves each playing state on by its speed, sends the events passed (as Unity does, by name to the object's
+        // components) and stops a clip at its end.
+        private void Step(float deltaTime)
+        {
+            foreach (AnimationState s in _states.Values.ToArray())
+            {
+                if (!s.playing)
+                {
+                    continue;
+                }
+                float from = s.time;
+                bool fresh = s.fresh;
+                s.fresh = false;
+                s.time = Mathf.Min(from + deltaTime * s.speed, s.length);
+                foreach (AnimationEvent e in s.clip.events)
+                {
+                    if (s.playing && !s.fresh && (e.time > from || fresh && e.time == from) && e.time <= s.time)
+                    {
+                        gameObject.SendMessage(e.functionName, e.parameter);
+                    }
+                }
+                if (s.playing && !s.fresh && s.time >= s.length)
+                {
+                    s.playing = false;
+                    s.time = 0f;
+                }
+            }
         }
 
         public void Stop()
