@@ -71,17 +71,10 @@ namespace TELRATO.Tests
             Ok();
             Assert.Equal("Reward", ResultState(_c));
 
-            // The reward clip (as the prefab holds it) stops at its box-choice frame, its event pausing it; the first box is chosen.
-            Animation reward = Screens.Inspector<Animation>(_c._inGameResultUI, "_RewardAnimation");
-            reward.clip = new AnimationClip { name = "Reward" };
-            Screens.Inspector<AnimationEventer>(_c._inGameResultUI, "_aniEventer").gameObject.AddComponent<Animation>().clip = reward.clip;
-            reward.gameObject.AddComponent<AnimationEventer>().SetPause();
+            // The reward clip stops at its box-choice frame, its event pausing it; the first box is chosen.
             List<AwardResultInfo> drawn = Screens.Field<List<AwardResultInfo>>(RewardManager.instance, "_awardResultList");
             Assert.Equal(3, drawn.Count);
-            Item_RewardBoxSlot[] boxes = Screens.Inspector<Item_RewardBoxSlot[]>(_c._inGameResultUI, "_rewardBoxSlot");
-            foreach (Item_RewardBoxSlot b in boxes)
-                Screens.Inspector<AnimationEventer>(b, "_rootAni").gameObject.AddComponent<Animation>().clip = new AnimationClip { name = "Box" };
-            Item_RewardBoxSlot box = boxes[0];
+            Item_RewardBoxSlot box = Screens.Inspector<Item_RewardBoxSlot[]>(_c._inGameResultUI, "_rewardBoxSlot")[0];
             Campaign.Click(Screens.Inspector<Button>(box, "_boxBtn"));
             if ((EItemType)drawn[0].awardType == EItemType.Dollar)
                 Assert.Equal(6000 + 500, InventoryManager.instance.GetDollar());

@@ -98,6 +98,8 @@ namespace UnityEngine
     {
         [System.NonSerialized] private readonly Dictionary<string, AnimationState> _states = new Dictionary<string, AnimationState>();
         [SerializeField] private AnimationClip _clip;
+        [SerializeField] private bool _playAutomatically = true;
+        [System.NonSerialized] private bool _on;
 
         public AnimationClip clip
         {
@@ -173,18 +175,21 @@ namespace UnityEngine
             return true;
         }
 
-        // The player loop, after Update: each playing clip of the scene's active animations advances by the frame's time.
+        // The player loop, after Update: an animation just enabled plays its default clip (Play Automatically), and each
+        // playing clip of the scene's active animations advances by the frame's time.
         internal static void Advance()
         {
             foreach (GameObject go in SceneObjects.Live())
             {
-                if (!go.activeInHierarchy)
-                {
-                    continue;
-                }
                 foreach (Animation a in go.GetComponents<Animation>())
                 {
-                    if (a.enabled)
+                    bool on = go.activeInHierarchy && a.enabled;
+                    if (on && !a._on && a._playAutomatically && a._clip != null && !a.IsPlaying(a._clip.name))
+                    {
+                        a.Play();
+                    }
+                    a._on = on;
+                    if (on)
                     {
                         a.Step(Time.deltaTime);
                     }
