@@ -64,19 +64,12 @@ namespace TELRATO.Tests
             _contents._episodeSelectMenuUI.Load();
             _contents._missionSettingMenuUI.Load();
             _contents._gunshipBuyUI.Load();
-            // The tree slot prefab as saved: its state sprites and the gunship icons it indexes.
-            Item_GunshipTreeSelectSlot treeSlot = Prefab<Item_GunshipTreeSelectSlot>("ui_Item_GunshipTreeSelectSlot_CURVED");
-            treeSlot._SpriteLabel = new Sprite[4];
-            treeSlot._SpriteLabelTab = new Sprite[4];
-            treeSlot._SpriteHighligh = new Sprite[2];
-            UIManager.instance._uiResources._spriteGunshipIcon = new Sprite[2];
             // One slot of the gunship tree, placed as GunshipTreeUI.UpdateTree places each.
             _contents._gunshipTreeUI._gunshipTreeItems = new Dictionary<int, Item_GunshipTreeSelectSlot>();
             _treeSlot = ResourceManager.instance.LoadResource<GameObject>("ui_Item_GunshipTreeSelectSlot_CURVED").GetComponent<Item_GunshipTreeSelectSlot>();
             _treeSlot.Initialize(11);
-            // A stage slot as the stage-select panel's prefab holds it: a button carrying the slot.
-            _stageSlot = Prefab<Item_StageSelectSlot>("ui_Item_StageSelectSlot");
-            _stageSlot.gameObject.AddComponent<Button>();
+            // A stage slot of the stage-select panel: a button carrying the slot.
+            _stageSlot = Inspector<Item_StageSelectSlot[]>(Prefab<Panel_StageSelectMenu>("ui_Panel_StageSelectMenu_CURVED"), "_item")[0];
             IAPManager.instance.CheckIApUI(false);
             Assert.Equal(new[] { false, false, false, false, false, false }, Gates());
 
