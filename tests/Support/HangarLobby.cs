@@ -1,11 +1,8 @@
-// Test support for the lobby's shop and hangar jobs (J6-J8): the start-up step, the full game bought, the lobby's scene objects.
+// Test support for the lobby's shop and hangar jobs (J6-J8): the start up to the lobby with the full game bought.
 using System.Collections.Generic;
 using System.Reflection;
 using LitJson;
-using UnityEngine;
-using UnityEngine.SceneManagement;
 using Welmeza.Billing;
-using static TELRATO.Tests.Screens;
 
 namespace TELRATO.Tests
 {
@@ -21,16 +18,6 @@ namespace TELRATO.Tests
             typeof(Framework).GetField("_startup", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
             PlayerStart.RegisterScenes();
             PlayerStart.ToLobby();
-            // The hangar's level-up effect as its prefab holds it: an animation with its clip.
-            AnimationEventer effect = Inspector<AnimationEventer>(Prefab<Panel_HangarLevelUpEffect>("ui_Panel_HangarLevelUpEffect_CURVED"), "_ani");
-            (effect.GetComponent<Animation>() ?? effect.gameObject.AddComponent<Animation>()).clip = new AnimationClip { name = "HangarLevelUp" };
-        }
-
-        // The prefab ResourceManager loads for a UI name.
-        static T Prefab<T>(string name) where T : Component
-        {
-            string path = name.Replace("ui_", OptionMgr.instance.LanguageUIKey);
-            return Resources.Load<T>("ResourcesInGame/" + path.Substring(0, path.IndexOf('_')) + "/" + path);
         }
 
         public static void Run(int frames)
