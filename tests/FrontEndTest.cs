@@ -320,7 +320,7 @@ namespace TELRATO.Tests
         {
             Scene(EGameMode.gunshipTree);
             var tree = UnityEngine.Object.FindObjectOfType<GunshipTreeUI_old>();
-            Assert.Equal(3, tree._gunshipTreeItems.Count);
+            Assert.Equal(5, tree._gunshipTreeItems.Count);
             GunshipTreeItem item = tree._gunshipTreeItems[12];
             Assert.Equal(EHaveState.BuyAble, item.haveState);
 

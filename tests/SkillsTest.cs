@@ -9,33 +9,23 @@ namespace TELRATO.Tests
     // a module fitted to it brings its passive skill.
     public class SkillsTest : GameTest
     {
-        // Skill groups of table_PlayerUnitSkillGroup: one skill each.
-        const int Flare = 1, EMP = 2, Bomber = 3, DroneSpawn = 4, Shield = 5;
-        int _group = -1;
-        User _user;
+        // The gunships of table_PlayerUnit that carry each skill (their skill group's).
+        const int Flare = 11002001, EMP = 11002002, Bomber = 11003001, DroneSpawn = 11003002, Shield = 11003003;
 
-        // The stage, with its scene object found as the scene switcher does after a load.
-        User Load(System.Action beforeStage = null)
+        // The stage, with its scene object found as the scene switcher does after a load; the user owns and has
+        // picked the gunship (as the gunship screen picks it) before the stage loads.
+        static User Load(int gunship = Flare, System.Action beforeStage = null)
         {
-            _user = Stage.Load(beforeStage);
-            _group = _user.playerUnitData.PlayerUnitSkillGroupIndex;
+            User user = Stage.Load(() =>
+            {
+                if (gunship != Flare)
+                    ItemManager.instance.CreateItem(EItemType.Unit, 1, 0, gunship);
+                UserData.instance.curSelectGunship = gunship;
+                if (beforeStage != null)
+                    beforeStage();
+            });
             IXRENIXSceneManager.instance.FindScene();
-            return _user;
-        }
-
-        // The gunship takes the skill of another skill group (its table row's), built as the program builds it.
-        void UseSkillGroup(int group)
-        {
-            _user.playerUnitData.PlayerUnitSkillGroupIndex = group;
-            _user.CreateActiveSkill();
-        }
-
-        public override void Dispose()
-        {
-            // The table row is shared for the whole run.
-            if (_user != null)
-                _user.playerUnitData.PlayerUnitSkillGroupIndex = _group;
-            base.Dispose();
+            return user;
         }
 
         // An enemy of the table with an AI agent, at a distance along the view.
@@ -81,12 +71,12 @@ namespace TELRATO.Tests
         }
 
         [Fact]
-        public void FlareDecoysAMissileEmpStunsTheUnitItHitsAndARechargingSkillIsRefused()
+        public void FlareDecoysAMissileFiredAtTheGunship()
         {
             User user = Load();
 
-            // The gunship's own skill, the flare: its decoys draw the missile fired at it away, where it bursts.
-            Assert.Equal(Flare, user.playerUnitData.PlayerUnitSkillGroupIndex);
+            // The default gunship's skill, the flare: its decoys draw the missile fired at it away, where it bursts.
+            Assert.Equal(Flare, user.UnitIndex);
             NonPlayerUnit fighter = Stage.Enemy(91002001, 400f);
             Projectile missile = Missile(fighter, user);
             Stage.Run(30);
@@ -97,10 +87,14 @@ namespace TELRATO.Tests
             for (int i = 0; i < 300 && !missile.death; i++) Stage.Run(1);
             Assert.Equal(Projectile.Guide.State.Finish, missile._Guide._State);
             Assert.True(Vector3.Distance(missile.transform.position, user.transform.position) > 50f);
-            fighter.gameObject.SetActive(false);
+        }
 
-            // EMP: held past its input time and released, its rocket stuns the helicopter in the aim.
-            UseSkillGroup(EMP);
+        // EMP, on the gunship bought second: held past its input time and released, its rocket stuns the helicopter
+        // in the aim.
+        [Fact]
+        public void EmpStunsTheUnitItHitsAndARechargingSkillIsRefused()
+        {
+            Load(EMP);
             AIAgent heli = Agent(91002001, 150f);
             Stage.Hold(KeyCode.F, 80);
             for (int i = 0; i < 120 && MoveStuns(heli) == 0; i++) Stage.Run(1);
@@ -118,8 +112,7 @@ namespace TELRATO.Tests
         [Fact]
         public void BomberBombsTheEnemyOnTheGroundInTheAim()
         {
-            Load();
-            UseSkillGroup(Bomber);
+            Load(Bomber);
             Transform aim = CameraManager._Instance._Camera.transform;
             GameObject ground = new GameObject("Terrain");
             ground.layer = LayerMask.NameToLayer("Terrain");
@@ -140,8 +133,7 @@ namespace TELRATO.Tests
         [Fact]
         public void DroneSpawnLaunchesItsDronesOneAnIntervalAtTheTablePositions()
         {
-            User user = Load();
-            UseSkillGroup(DroneSpawn);
+            User user = Load(DroneSpawn);
             Stage.Hold(KeyCode.F, 2);
             Assert.Single(Object.FindObjectsOfType<AIAgent>());
             Stage.Run(40);
@@ -159,8 +151,7 @@ namespace TELRATO.Tests
         [Fact]
         public void DronesRushTheEnemyInTheAimAndTheirBlastDamagesIt()
         {
-            Load();
-            UseSkillGroup(DroneSpawn);
+            Load(DroneSpawn);
             NonPlayerUnit tank = Stage.Enemy(91001001, 150f);
             int hp = tank.hp;
             Stage.Hold(KeyCode.F, 2);
@@ -173,7 +164,7 @@ namespace TELRATO.Tests
         [Fact]
         public void AFittedModulesPassiveSkillRestoresTheHullBelowItsCondition()
         {
-            User user = Load(() =>
+            User user = Load(Flare, () =>
             {
                 ItemManager.instance.CreateItem(EItemType.Module, 1, 0, 0, 8002);
                 var module = (ModuleItemElem)InventoryManager.instance.FindItemListOfType(EItemType.Module)[0].ItemInfo;
@@ -198,8 +189,7 @@ namespace TELRATO.Tests
         [Fact]
         public void ShieldSkillRestoresTheShieldThatTakesHitsBeforeTheHull()
         {
-            User user = Load();
-            UseSkillGroup(Shield);
+            User user = Load(Shield);
             user._UnitShield.Broken();
             Stage.Hold(KeyCode.F, 2);
             float shield = user._UnitShield._CurValue;
