@@ -313,8 +313,8 @@ namespace TELRATO.Tests
             Assert.Equal(3500, InventoryManager.instance.GetDollar());
         }
 
-        // The old gunship tree lists the tree table's gunships; one bought through the old buy screen takes its price,
-        // is owned and saved, and its tree slot shows it owned.
+        // The old gunship tree lists the tree table's gunships; one bought through the old buy screen is refused short
+        // of its price, else takes it, is owned and saved, and its tree slot shows it owned.
         [Fact]
         public void OldGunshipTreeBuy()
         {
@@ -330,6 +330,13 @@ namespace TELRATO.Tests
             Lobby.Run(130);
             var buy = UnityEngine.Object.FindObjectOfType<GunshipBuyUI_old>();
             Assert.Equal("1,500", buy._gunShipPay.text);
+            // Short of its price the buy is refused.
+            InventoryManager.instance.RemoveMoney(EItemType.Dollar, 4000);
+            Click(buy._buyGunship);
+            Popup.OnOK();
+            Assert.Equal("Not enough dollars.", Popup.message.text);
+            Assert.Equal(0, InventoryManager.instance.GetSN(EItemType.Unit, 11002002));
+            ItemManager.instance.CreateMoney(EItemType.Dollar, 4000);
             Click(buy._buyGunship);
             Popup.OnOK();
 
