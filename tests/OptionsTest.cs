@@ -134,6 +134,8 @@ namespace TELRATO.Tests
             Assert.Equal(-80f, SoundManager.instance.GetVolume(EAudioGroup.Music));
             Assert.Equal(0, (int)Saved["MusicVolume"]);
             bgm[3].isOn = true;
+            // The steps are one group: the old step goes out.
+            Assert.False(bgm[0].isOn);
             Assert.Equal(-8f, SoundManager.instance.GetVolume(EAudioGroup.Music));
             Assert.Equal(60, (int)Saved["MusicVolume"]);
         }
