@@ -86,6 +86,21 @@ namespace TELRATO.Tests
             Assert.Equal(stopped, camera.additionalRot);
         }
 
+        // The aim assist's state change plays the stage camera's aim-assist effect (AimAssist.SetState): its zoom
+        // (table_CameraZoom) narrows the field of view; the next change widens it back to the camera's own.
+        [Fact]
+        public void AimAssistZoomsTheViewInAndOut()
+        {
+            Stage.Load();
+            CameraBase camera = CameraManager._Instance.CurrentCamera;
+            camera.PlayEffect(camera.EffectAimAssist);
+            Stage.Run(30);
+            Assert.Equal(TableManager.instance.camerazoommanager.FindIndex(1).TargetFov, Camera.main.fieldOfView);
+            camera.PlayEffect(camera.EffectAimAssist);
+            Stage.Run(30);
+            Assert.Equal(camera.BaseFov, Camera.main.fieldOfView);
+        }
+
         // The volume option maps 0..100 percent onto the mixer's -20..0 dB, and 0 to silence (-80 dB).
         [Fact]
         public void VolumeOptionSetsTheMixerGroup()
