@@ -313,14 +313,15 @@ namespace TELRATO.Tests
             Assert.Equal(3500, InventoryManager.instance.GetDollar());
         }
 
-        // The old gunship tree lists the tree table's gunships; one bought through the old buy screen takes its price,
-        // is owned and saved, and its tree slot shows it owned. Back, after the screen change has ended, leaves the tree.
+        // The old gunship tree lists the tree table's gunships; one bought through the old buy screen is refused short
+        // of its price, else takes it, is owned and saved, and its tree slot shows it owned. Back, after the screen
+        // change has ended, leaves the tree.
         [Fact]
         public void OldGunshipTreeBuy()
         {
             Scene(EGameMode.gunshipTree);
             var tree = UnityEngine.Object.FindObjectOfType<GunshipTreeUI_old>();
-            Assert.Equal(3, tree._gunshipTreeItems.Count);
+            Assert.Equal(5, tree._gunshipTreeItems.Count);
             GunshipTreeItem item = tree._gunshipTreeItems[12];
             Assert.Equal(EHaveState.BuyAble, item.haveState);
 
@@ -330,6 +331,13 @@ namespace TELRATO.Tests
             Lobby.Run(130);
             var buy = UnityEngine.Object.FindObjectOfType<GunshipBuyUI_old>();
             Assert.Equal("1,500", buy._gunShipPay.text);
+            // Short of its price the buy is refused.
+            InventoryManager.instance.RemoveMoney(EItemType.Dollar, 4000);
+            Click(buy._buyGunship);
+            Popup.OnOK();
+            Assert.Equal("Not enough dollars.", Popup.message.text);
+            Assert.Equal(0, InventoryManager.instance.GetSN(EItemType.Unit, 11002002));
+            ItemManager.instance.CreateMoney(EItemType.Dollar, 4000);
             Click(buy._buyGunship);
             Popup.OnOK();
 
