@@ -1,4 +1,3 @@
-using System.Reflection;
 using TELRATO.Input;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -94,7 +93,7 @@ namespace TELRATO.Tests
 
         // From the lobby the start reaches, stage 1-1 as the mission start enters it: the loading screen, then the
         // scene switcher's CampaignPlay state loads the stage scene (as the start builds it)
-        // and enters it; the shutter's Back (arcade device) and the opening clip's end event hand control over.
+        // and enters it; the shutter's Back (arcade device) and the opening clips hand control over.
         static ContentsManager EnterStage()
         {
             ContentsManager c = LobbyNavigationTest.StartToLobby();
@@ -105,12 +104,7 @@ namespace TELRATO.Tests
             PlayerStart.Run(900);
             Assert.Equal("Stage_E01_S01", SceneManager.GetActiveScene().name);
             Assert.True(c._shutterUI.IsVisible());
-            PlayerStart.Line("Backspace");
-            Panel_StartDirecting directing = Object.FindObjectOfType<Panel_StartDirecting>();
-            ((AnimationEventer)typeof(Panel_StartDirecting).GetField("_animationEventer", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(directing)).SetEndEvent();
-            PlayerStart.Run(2);
-            // The cockpit shutter's opening clip (a cockpit model part the test stage has not) shows the mission list in its event.
-            c._missionUI.Show();
+            PlayerStart.Line("Backspace", 300);
             Assert.False(GameEnviroment.instance.isPauseGame);
             return c;
         }

@@ -25,6 +25,9 @@ namespace TELRATO.Tests
                 beforeStage();
             SceneManager.LoadScene("Stage_E01_S01");
             Run(60);
+            // The cockpit shutter opens, as the opening's end opens it (its clip plays 1 s).
+            GameManager.Player._cockpitShutter.SetState(CockpitShutter.STATE.OPEN);
+            Run(70);
             // The stage's Enter shows the in-game UI, in VR with its HUD, once the loading screen fades.
             TSingleton<ContentsManager>.instance._vrHudUI.Show();
             return GameManager.Player;

@@ -47,6 +47,34 @@ namespace UnityEngine.Events
         {
             return Listeners.ToArray();
         }
+
+        // Calls set in the editor (a prefab's data): a method of the target by name, with its int argument if it
+        // has one; part of the event's data, so a copied object keeps them, aimed at its own copies.
+        [System.Serializable]
+        internal class PersistentCall
+        {
+            public Object target;
+            public string method;
+            public bool hasArgument;
+            public int argument;
+        }
+
+        [SerializeField] private List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
+
+        internal void AddPersistentCall(Object target, string method, int? argument)
+        {
+            m_PersistentCalls.Add(new PersistentCall { target = target, method = method, hasArgument = argument.HasValue, argument = argument ?? 0 });
+        }
+
+        // Runs the editor's calls, before the listeners added at run time, as Unity does.
+        protected void InvokePersistentCalls()
+        {
+            foreach (PersistentCall c in m_PersistentCalls.ToArray())
+            {
+                System.Reflection.MethodInfo m = c.target.GetType().GetMethod(c.method, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
+                m.Invoke(c.target, c.hasArgument ? new object[] { c.argument } : null);
+            }
+        }
     }
 
     public class UnityEvent : UnityEventBase
@@ -55,6 +83,7 @@ namespace UnityEngine.Events
         public void RemoveListener(UnityAction call) { Remove(call); }
         public void Invoke()
         {
+            InvokePersistentCalls();
             foreach (var d in Calls()) ((UnityAction)d)();
         }
     }
