@@ -95,10 +95,11 @@ namespace TELRATO.Player
         // by that name: says so, changes nothing.
         static string Click(string name)
         {
+            string path = name;
             int k = 1, hash = name.LastIndexOf('#');
             if (hash > 0 && int.TryParse(name.Substring(hash + 1), out k))
-                name = name.Substring(0, hash);
-            GameObject target = ShownObjects().Where(go => go.name == name || Path(go).EndsWith("/" + name)).Skip(k - 1).FirstOrDefault();
+                path = name.Substring(0, hash);
+            GameObject target = ShownObjects().Where(go => go.name == path || Path(go).EndsWith("/" + path)).Skip(k - 1).FirstOrDefault();
             if (target == null)
                 return "nothing shown is named " + name;
             PointerEventData pointer = new PointerEventData(EventSystem.current);

@@ -45,10 +45,7 @@ namespace TELRATO.Tests
             Assert.True(_c._skipUI.IsVisible());
 
             // Held OK skips the cutscene (2 s) and the stage the mission setting kept is loaded.
-            UnityEngine.Input.SetKey(KeyCode.Return, true);
-            Campaign.Run(150);
-            UnityEngine.Input.SetKey(KeyCode.Return, false);
-            Campaign.Run(600);
+            PlayerStart.Line("Return 2.5", 600);
             Assert.Equal("Stage_E01_S02", SceneManager.GetActiveScene().name);
             Assert.NotNull(GameManager.instance);
 

@@ -1,7 +1,5 @@
 using System.IO;
-using System.Reflection;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 namespace TELRATO.Tests
@@ -44,11 +42,11 @@ namespace TELRATO.Tests
         {
             Assert.Equal(5000, InventoryManager.instance.GetDollar());
             _contents._googleUserInfoUI.Show();
-            Click(_contents._googleUserInfoUI, "_login");
+            PlayerStart.Line("click _login", 0);
             Assert.True(_gpgs.bLogin);
 
             _contents._optionSaveLoadUI.Show();
-            Click(_contents._optionSaveLoadUI, "_saveBtn");
+            PlayerStart.Line("click _saveBtn", 0);
             // Until the service answers, on a later frame, its message shows and Back is refused; then its buttons come back.
             Assert.False(_contents._optionSaveLoadUI.OnBack());
             Frames(2);
@@ -56,13 +54,13 @@ namespace TELRATO.Tests
             Assert.True(Screens.Inspector<GameObject>(_contents._optionSaveLoadUI, "_buttonNode").activeSelf);
 
             // Signed out, a save stays local.
-            Click(_contents._googleUserInfoUI, "_login");
+            PlayerStart.Line("click _login", 0);
             Assert.False(_gpgs.bLogin);
             InventoryManager.instance.RemoveMoney(EItemType.Dollar, 1000);
             UserData.instance.OnSave();
 
-            Click(_contents._googleUserInfoUI, "_login");
-            Click(_contents._optionSaveLoadUI, "_loadBtn");
+            PlayerStart.Line("click _login", 0);
+            PlayerStart.Line("click _loadBtn", 0);
             Frames(120);
             Assert.Equal(5000, InventoryManager.instance.GetDollar());
             Assert.Contains("5000", File.ReadAllText(Path.Combine(DataPath, "SaveData.json")));
@@ -72,9 +70,9 @@ namespace TELRATO.Tests
         public void ALoadWithNothingSavedEmptiesTheLocalSaveAndKeepsThePlayedData()
         {
             _contents._googleUserInfoUI.Show();
-            Click(_contents._googleUserInfoUI, "_login");
+            PlayerStart.Line("click _login", 0);
             _contents._optionSaveLoadUI.Show();
-            Click(_contents._optionSaveLoadUI, "_loadBtn");
+            PlayerStart.Line("click _loadBtn", 0);
             Frames(120);
             // An empty saved game reads as a success with no data, and that is copied over the local save.
             Assert.Equal(string.Empty, File.ReadAllText(Path.Combine(DataPath, "SaveData.json")));
@@ -87,20 +85,13 @@ namespace TELRATO.Tests
         public void SignedOutSaveAndLoadNeverStart()
         {
             _contents._optionSaveLoadUI.Show();
-            Click(_contents._optionSaveLoadUI, "_saveBtn");
-            Click(_contents._optionSaveLoadUI, "_loadBtn");
+            PlayerStart.Line("click _saveBtn", 0);
+            PlayerStart.Line("click _loadBtn", 0);
             Assert.False(Directory.Exists(Path.Combine(DataPath, "SavedGames")));
             Assert.False(_gpgs.Using());
             Assert.True(_contents._optionSaveLoadUI.IsVisible());
             Assert.True(_contents._systemMsgUI.IsVisible());
             Assert.Contains("5000", File.ReadAllText(Path.Combine(DataPath, "SaveData.json")));
-        }
-
-        static void Click(object screen, string button)
-        {
-            object panel = screen.GetType().BaseType.GetField("_panel", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(screen);
-            object inspector = panel.GetType().GetField("_inspactor", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(panel);
-            ((Button)inspector.GetType().GetField(button).GetValue(inspector)).onClick.Invoke();
         }
 
         static void Frames(int n)

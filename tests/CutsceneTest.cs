@@ -60,16 +60,10 @@ namespace TELRATO.Tests
         [Fact]
         public void OkLetGoBeforeTwoSecondsDoesNotSkip()
         {
-            UnityEngine.Input.SetKey(KeyCode.Return, true);
-            Campaign.Run(90);
-            UnityEngine.Input.SetKey(KeyCode.Return, false);
-            Campaign.Run(600);
+            PlayerStart.Line("Return 1.5", 600);
             Assert.Equal("Cutscene_E01_S02", SceneManager.GetActiveScene().name);
 
-            UnityEngine.Input.SetKey(KeyCode.Return, true);
-            Campaign.Run(110);
-            UnityEngine.Input.SetKey(KeyCode.Return, false);
-            Campaign.Run(600);
+            PlayerStart.Line("Return 1.83", 600);
             Assert.Equal("Cutscene_E01_S02", SceneManager.GetActiveScene().name);
         }
     }

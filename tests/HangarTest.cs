@@ -85,11 +85,11 @@ namespace TELRATO.Tests
             Screens.Inspector<Button>(_contents._hangarGunshipMaterialSlot, "_levelUpButton").onClick.Invoke();
             Lobby.Run(120);
             Assert.True(_contents._hangarLevelUpEffectUI.IsVisible());
-            LobbyNavigationTest.Key("Backspace");
+            PlayerStart.Line("Backspace");
             Lobby.Run(60);
             Assert.False(_contents._hangarLevelUpEffectUI.IsVisible());
-            LobbyNavigationTest.Key("Backspace");
-            LobbyNavigationTest.Key("Backspace");
+            PlayerStart.Line("Backspace");
+            PlayerStart.Line("Backspace");
             Assert.Equal(EGameMode.lobby, _contents._tmpLobbyUI._mode);
         }
 

@@ -1,10 +1,6 @@
 using System.Collections.Generic;
 using System.Reflection;
-using TELRATO.Contents.UI;
-using TELRATO.Scene;
 using UnityEngine;
-using UnityEngine.SceneManagement;
-using UnityEngine.UI;
 using Xunit;
 
 namespace TELRATO.Tests
@@ -20,59 +16,63 @@ namespace TELRATO.Tests
             int logged = Debug.lines.Count;
 
             // Help opens the lobby tutorial over the lobby; Back closes it.
-            Key("H");
+            PlayerStart.Line("H");
             Assert.True(c._lobbyTutorialUI.IsVisible());
-            Key("Backspace");
+            PlayerStart.Line("Backspace");
             Assert.False(c._lobbyTutorialUI.IsVisible());
 
-            Click(Nav("_hangar"));
+            PlayerStart.Line("click _hangar");
             Assert.Equal(EGameMode.hangarMode, c._tmpLobbyUI._mode);
             Assert.True(c._hangarModeSelectUI.IsVisible());
-            Key("Backspace");
+            PlayerStart.Line("Backspace");
             Assert.Equal(EGameMode.lobby, c._tmpLobbyUI._mode);
             Assert.False(c._hangarModeSelectUI.IsVisible());
             Assert.True(c._gunshipSelectUI.IsVisible());
 
             // Select gunship: with a second gunship owned, the page keys move the lobby's gunship carousel.
             ItemManager.instance.CreateItem(EItemType.Unit, 1, 0, 11003001);
-            Click(Nav("_home"));
+            PlayerStart.Line("click _home");
             Assert.Equal(11002001, UserData.instance.curSelectGunship);
-            Key("PageUp");
+            PlayerStart.Line("PageUp");
             Assert.Equal(11003001, UserData.instance.curSelectGunship);
-            Key("PageDown");
+            PlayerStart.Line("PageDown");
             Assert.Equal(11002001, UserData.instance.curSelectGunship);
 
-            Click(Nav("_tree"));
+            PlayerStart.Line("click _tree");
             Assert.Equal(EGameMode.gunshipTree, c._tmpLobbyUI._mode);
             Assert.True(c._gunshipTreeUI.IsVisible());
             Assert.False(c._gunshipSelectUI.IsVisible());
-            Key("Backspace");
+            PlayerStart.Line("Backspace");
             Assert.Equal(EGameMode.lobby, c._tmpLobbyUI._mode);
             Assert.False(c._gunshipTreeUI.IsVisible());
 
             // The shop opens over the lobby; Back closes it.
-            Click(Field<Button>(Object.FindObjectOfType<Panel_SubMenu>(), "_shopBtn"));
+            PlayerStart.Line("click _shopBtn");
             Assert.True(c._wholeShopUI.IsVisible());
-            Key("Backspace");
+            PlayerStart.Line("Backspace");
             Assert.False(c._wholeShopUI.IsVisible());
             Assert.True(c._tmpLobbyUI.IsVisible());
 
-            Click(Nav("_start"));
+            PlayerStart.Line("click _start");
             Assert.Equal(EGameMode.campaignEpisode, c._tmpLobbyUI._mode);
             Assert.True(c._episodeSelectMenuUI.IsVisible());
             Assert.False(c._gunshipSelectUI.IsVisible());
             Assert.False(c._gunshipInfoUI.IsVisible());
-            Key("Backspace");
+            PlayerStart.Line("Backspace");
             Assert.Equal(EGameMode.lobby, c._tmpLobbyUI._mode);
             Assert.False(c._episodeSelectMenuUI.IsVisible());
             Assert.True(c._gunshipInfoUI.IsVisible());
 
+            // A click on nothing shown is told, and changes nothing.
+            Assert.Equal("nothing shown is named _shopBtn#2", PlayerStart.Line("click _shopBtn#2"));
+            Assert.False(c._wholeShopUI.IsVisible());
+
             // Back on the lobby's first screen: the lobby panel takes it and stays; Escape (Android's back key) quits.
-            Key("Backspace");
+            PlayerStart.Line("Backspace");
             Assert.Equal(EGameMode.lobby, c._tmpLobbyUI._mode);
             Assert.True(c._tmpLobbyUI.IsVisible());
             Assert.False(Application.quitRequested);
-            Key("Escape");
+            PlayerStart.Line("Escape");
             Assert.True(Application.quitRequested);
             Assert.DoesNotContain(Debug.lines.GetRange(logged, Debug.lines.Count - logged), l => l.StartsWith("Exception"));
         }
@@ -138,20 +138,20 @@ namespace TELRATO.Tests
             top._funcHelp = () => { calls.Add("help"); return false; };
             UIManager.instance.AddPanel(top);
 
-            Key("Return");
-            Key("PageUp");
-            Key("RightArrow");
-            Key("LeftArrow");
-            Key("H");
+            PlayerStart.Line("Return");
+            PlayerStart.Line("PageUp");
+            PlayerStart.Line("RightArrow");
+            PlayerStart.Line("LeftArrow");
+            PlayerStart.Line("H");
             Assert.Equal(new[] { "top", "page up", "slide 1", "slide -1", "help" }, calls);
 
             // Unbound, OK reaches no panel.
             calls.Clear();
             CommandManager.instance.UIInput(false, true);
-            Key("Return");
+            PlayerStart.Line("Return");
             Assert.Empty(calls);
             CommandManager.instance.UIInput(true, true);
-            Key("Return");
+            PlayerStart.Line("Return");
             Assert.Equal(new[] { "top" }, calls);
         }
 
@@ -160,25 +160,15 @@ namespace TELRATO.Tests
         public void OKOnAMessageBoxAnswersItAndStopsThere()
         {
             ContentsManager c = StartToLobby();
-            Click(Field<Button>(Object.FindObjectOfType<Panel_SubMenu>(), "_shopBtn"));
+            PlayerStart.Line("click _shopBtn");
             int dollar = InventoryManager.instance.GetDollar();
-            Item_WholeShopPack pack = ((Item_WholeShopPack[])Inspector(c._wholeShopUI.GetType(), c._wholeShopUI, "ItemPacks"))[1];
-            ((Button)pack.GetType().GetField("_button", BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).GetValue(pack)).onClick.Invoke();
+            PlayerStart.Line("click ItemPacks1/_button");
             Assert.True(c._messageBoxUI.IsVisible());
 
-            Key("Return");
+            PlayerStart.Line("Return");
             Assert.False(c._messageBoxUI.IsVisible());
             Assert.True(c._wholeShopUI.IsVisible());
             Assert.Equal(dollar - 300, InventoryManager.instance.GetDollar());
-        }
-
-        static object Inspector(System.Type type, object screen, string name)
-        {
-            object panel = null;
-            for (System.Type t = type; panel == null && t != null; t = t.BaseType)
-                panel = t.GetField("_panel", BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly)?.GetValue(screen);
-            object inspector = panel.GetType().GetField("_inspactor", BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(panel) ?? panel;
-            return inspector.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).GetValue(inspector);
         }
 
         static TELRATO.UI.Panel Panel(string name, List<string> calls, bool passOn)
@@ -200,36 +190,6 @@ namespace TELRATO.Tests
             PlayerStart.ToLobby();
             Assert.True(TSingleton<ContentsManager>.instance._tmpLobbyUI.IsVisible());
             return TSingleton<ContentsManager>.instance;
-        }
-
-        internal static void Key(string key)
-        {
-            UnityEngine.Input.PressKey(key);
-            Run(2);
-        }
-
-        // A button as the pointer clicks it.
-        static void Click(Button button)
-        {
-            UnityEngine.EventSystems.ExecuteEvents.Execute(button.gameObject, new UnityEngine.EventSystems.PointerEventData(null), UnityEngine.EventSystems.ExecuteEvents.pointerClickHandler);
-            Run(2);
-        }
-
-        static Button Nav(string name)
-        {
-            return Field<Button>(Object.FindObjectOfType<Panel_NavigationMenu>(), name);
-        }
-
-        // A button of a panel's inspector.
-        static T Field<T>(TELRATO.UI.Panel panel, string name)
-        {
-            object inspector = panel.GetType().GetField("_inspactor", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(panel);
-            return (T)inspector.GetType().GetField(name).GetValue(inspector);
-        }
-
-        internal static void Run(int frames)
-        {
-            PlayerStart.Run(frames);
         }
     }
 }

@@ -30,25 +30,21 @@ namespace TELRATO.Tests
             return fsm.GetType().GetMethod("GetCurrKey").Invoke(fsm, null).ToString();
         }
 
-        static void Ok()
-        {
-            UnityEngine.Input.PressKey("Return");
-            Campaign.Run(200);
-        }
-
         [Fact]
         public void KillingTheStagesEnemiesClearsItGrantsTheTableRewardsAndGoesBackToTheLobby()
         {
             Assert.Equal("Stage_E01_S01", SceneManager.GetActiveScene().name);
             Assert.False(GameEnviroment.instance.isPauseGame);
-            List<NonPlayerUnit> enemies = Campaign.Enemies();
-            Campaign.Run(10);
-            foreach (NonPlayerUnit enemy in enemies.Take(2))
-                enemy.Damage(new UnitDamage { _fDamage = 10000f, _attackUnit = GameManager.Player });
-            Campaign.Run(10);
+            // The gun, as typed to the start, on the tank ahead, then turned to the one on the right.
+            PlayerStart.Line("Space 5", 60);
+            PlayerStart.Line("RightArrow 0.17", 60);
+            PlayerStart.Line("Space 5", 60);
+            Assert.Single(Campaign.Enemies());
             Assert.Equal(EMissionComplateType.Check, MissionManager.instance._eMissionComplateType);
-            enemies[2].Damage(new UnitDamage { _fDamage = 10000f, _attackUnit = GameManager.Player });
-            Campaign.Run(10);
+            PlayerStart.Line("LeftArrow 0.34", 60);
+            PlayerStart.Line("Space 5", 60);
+            Assert.Empty(Campaign.Enemies());
+            // The stage graph's success node ends the stage.
             Assert.Equal(EMissionComplateType.Success, MissionManager.instance._eMissionComplateType);
 
             // Exp: CombatExp 1 gives 50 x 100% for the clear and 50 x 3/3 for the kills; 100 takes level 1 to 2.
@@ -63,9 +59,9 @@ namespace TELRATO.Tests
             Assert.Equal(6000, (int)saved["money"]["Data"][0]["ItemValue"]);
 
             Campaign.Run(200);
-            Ok();
+            PlayerStart.Line("Return", 200);
             Assert.Equal("Exp", ResultState(_c));
-            Ok();
+            PlayerStart.Line("Return", 200);
             Assert.Equal("Reward", ResultState(_c));
 
             // The reward clip stops at its box-choice frame, its event pausing it; the first box is chosen.
@@ -79,8 +75,7 @@ namespace TELRATO.Tests
             Campaign.Run(200);
 
             // The reward buttons' lobby button.
-            Screens.Field<Panel_InGameResult>(_c._inGameResultUI, "_panel").OnMenuButtonClick(2);
-            Campaign.Run(600);
+            PlayerStart.Line("click _buttons_reward/_lobby", 600);
             Assert.Equal("Lobby", SceneManager.GetActiveScene().name);
             Assert.Equal(EGameMode.lobby, _c._tmpLobbyUI._mode);
         }
@@ -208,13 +203,13 @@ namespace TELRATO.Tests
             Assert.False(UserData.instance.Stage.IsClearStage(1, 1, 0));
             Assert.Null(UserData.instance.Stage.GetStageInfo(1, 2, 0));
 
-            Ok();
-            Ok();
+            PlayerStart.Line("Return", 200);
+            PlayerStart.Line("Return", 200);
             Assert.Equal("Exp", ResultState(_c));
 
-            // The failure buttons' retry.
-            Screens.Field<Panel_InGameResult>(_c._inGameResultUI, "_panel").OnMenuButtonClick(1);
-            Campaign.Run(600);
+            // OK on the exp shows the failure buttons; their retry.
+            PlayerStart.Line("Return", 200);
+            PlayerStart.Line("click _buttons_exp/_retry", 600);
             Assert.Equal("Lobby", SceneManager.GetActiveScene().name);
             Assert.Equal(EGameMode.campaignMissionSetting, _c._tmpLobbyUI._mode);
             Assert.True(_c._missionSettingMenuUI.IsVisible());

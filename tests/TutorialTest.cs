@@ -20,19 +20,19 @@ namespace TELRATO.Tests
                 LobbyTutorialUI tutorial = contents._lobbyTutorialUI;
                 Assert.Equal(EGameMode.lobby, contents._tmpLobbyUI._mode);
 
-                Key("H");
+                PlayerStart.Line("H");
                 Assert.True(tutorial.IsVisible());
                 Assert.Equal(new[] { "Lobby" }, Pages(tutorial));
                 // OK is taken from the lobby while the page shows; it stays open.
-                Key("Return");
+                PlayerStart.Line("Return");
                 Assert.True(tutorial.IsActive());
-                Key("Backspace");
+                PlayerStart.Line("Backspace");
                 Assert.False(tutorial.IsActive());
                 Assert.False(tutorial.IsVisible());
                 Assert.Empty(Pages(tutorial));
 
                 contents._tmpLobbyUI.ChangeMode(EGameMode.gunshipTree);
-                Key("H");
+                PlayerStart.Line("H");
                 Assert.Equal(new[] { "GunshipTree" }, Pages(tutorial));
                 // A mode change while a page shows only closes the page.
                 contents._tmpLobbyUI.ChangeMode(EGameMode.lobby);
@@ -112,6 +112,21 @@ namespace TELRATO.Tests
             Assert.True(user.movement._fCurSpeed > 0f);
         }
 
+        // The head-turn step adds up the head's turning, as the headset reports it (the start's "look" lines), until it
+        // passes its threshold.
+        [Fact]
+        public void TheHeadTurnStepEndsOnceTheHeadHasTurnedPastItsThreshold()
+        {
+            User user = TutorialStage();
+            GuideCameraRotationVR turn = new GuideCameraRotationVR { RotationThreshold = 60f, SuccessElapsedTime = 0.5f };
+            Assert.Equal(Status.Running, turn.ExecuteAction(user, null));
+            Step(turn, 2);
+            PlayerStart.Line("look 40 0", 0);
+            Assert.Equal(Status.Running, Step(turn, 60));
+            PlayerStart.Line("look 0 0", 0);
+            Assert.Equal(Status.Success, Step(turn, 60));
+        }
+
         // A stage in play with the gunship; its model's rotor as the prefab carries it.
         static User TutorialStage()
         {
@@ -147,12 +162,6 @@ namespace TELRATO.Tests
                 if (Screens.Inspector<GameObject>(tutorial, page).activeSelf)
                     shown.Add(page);
             return shown.ToArray();
-        }
-
-        static void Key(string key)
-        {
-            UnityEngine.Input.PressKey(key);
-            Stage.Run(2);
         }
 
         static string Message(ContentsManager contents)

@@ -50,6 +50,7 @@ namespace TELRATO.Tests
                 if (typeof(Delegate).IsAssignableFrom(e.FieldType))
                     e.SetValue(null, null);
             UnityEngine.Input.ResetInputAxes();
+            typeof(UnityEngine.VR.InputTracking).GetField("s_Tracked", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, false);
         }
     }
 }
