@@ -9,11 +9,12 @@ namespace TELRATO.Tests
     // J13: an enemy with an ai_ file runs the state machine StateFactory builds from it.
     public class EnemyAITest : GameTest
     {
-        // The enemy tank as its prefab carries it: the table unit, its ai_ file, a patrol path and the property indexes.
-        static AIAgent Tank(string aiFile)
+        // An enemy as its prefab carries it: the table unit, its ai_ file, a patrol path and the property indexes.
+        static AIAgent Enemy(string aiFile, int unitIndex, Vector3 position, int dodgeIndex = 0)
         {
-            var obj = new GameObject("EnemyTank");
+            var obj = new GameObject("Enemy" + unitIndex);
             obj.SetActive(false);
+            obj.transform.position = position;
             obj.AddComponent<SphereCollider>().radius = 3;
             Transform part = obj.transform;
             foreach (var name in new[] { "meshObject", "dum_WeaponBody_01", "dum_WeaponBarrel_01", "eff_fire_01" })
@@ -22,7 +23,7 @@ namespace TELRATO.Tests
                 child.SetParent(part, false);
                 part = child;
             }
-            obj.AddComponent<NonPlayerUnit>().UnitIndex = 91001001;
+            obj.AddComponent<NonPlayerUnit>().UnitIndex = unitIndex;
             var agent = obj.AddComponent<AIAgent>();
             agent.AiJsonFileName = aiFile;
             var path = new GameObject("PatrolPath").AddComponent<PatrolPointAttribution>();
@@ -37,7 +38,7 @@ namespace TELRATO.Tests
             agent.ActionEvaluatorProperties = new ActionEvaluatorProp { Index = 1 };
             agent.SeekEnemyProperties = new SeekEnemyProp { Index = 1 };
             agent.PerformAttackProperties = new[] { new PerformAttackProp { Index = 1 } };
-            agent.PerformDodgeProperties = new PerformDodgeProp();
+            agent.PerformDodgeProperties = new PerformDodgeProp { Index = dodgeIndex };
             agent.PerformStandStillProperties = new PerformStandStillManeuverProp { Index = 1 };
             agent.PerformCubanEightProperties = new PerformCubanEightManeuverProp();
             agent.PerformStrafeProperties = new PerformStrafeManeuverProp();
@@ -52,7 +53,7 @@ namespace TELRATO.Tests
             gunship.transform.position = new Vector3(0, 50, 3000);
             // The stage's target HP bar is up, as the opened shutter shows it: it holds no unit of its own.
             TSingleton<ContentsManager>.instance._autoTargetUI.Show();
-            AIAgent tank = Tank("ai_VehicleFSM");
+            AIAgent tank = Enemy("ai_VehicleFSM", 91001001, Vector3.zero);
 
             PlayerLoop.RunFrames(240);
             Assert.Equal(new Unit[] { gunship }.Concat(Campaign.Enemies()).Append(tank.Owner), UnitManager.instance.allUnitDicionary.Values);
@@ -85,6 +86,28 @@ namespace TELRATO.Tests
             Assert.True(tank.Owner.death);
             Assert.Equal("Death", tank.StateMachine.CurrentState.Name);
             Assert.NotEqual(y, tank.transform.position.y);
+        }
+
+        // The gunship's rockets fired with the enemy helicopter as their target: its dodge outranks its attack, it
+        // leaves its chase for the dodge and moves metres aside for the dodge time, and the rockets miss.
+        [Fact]
+        public void HelicopterUnderARocketAimedAtItDodgesAsideAndTheRocketMisses()
+        {
+            User gunship = StageTasksTest.LoadStage();
+            // Off the line of the stage's tanks.
+            AIAgent heli = Enemy("ai_HelicopterFSM", 91002001, new Vector3(150f, 30f, 450f), 1);
+            Weapon rockets = gunship._weaponManager._listWeapon[1];
+            rockets.OnFire(heli.transform.position - gunship.transform.position, new System.Collections.Generic.List<Transform> { heli.transform });
+
+            string CombatState() => heli.StateMachine?.CurrentState?.SubMachine?.CurrentState?.Name;
+            for (int i = 0; i < 60 && CombatState() != "Dodge"; i++)
+                Stage.Run(1);
+            Assert.Equal("Dodge", CombatState());
+            Vector3 at = heli.transform.position;
+            int hp = heli.Owner.hp;
+            Stage.Run(90);
+            Assert.InRange(Vector3.Distance(at, heli.transform.position), 4f, 10f);
+            Assert.Equal(hp, heli.Owner.hp);
         }
 
         // The ai_ files name tasks by their full type name; the state factory looks them up without the namespace.

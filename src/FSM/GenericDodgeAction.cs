@@ -47,8 +47,8 @@ namespace TELRATO.FSM
 			}
 
 			agent.canStartAction = false;
-			// Prewarm and dodge times are set in milliseconds and turned into seconds; min 200 and
-			// max 500 give 0.2 to 0.5 s.
+			// Prewarm times are taken as milliseconds and turned into seconds; min 200 and max 500
+			// give 0.2 to 0.5 s.
 			float fTimeOut = UnityEngine.Random.Range(_performAction.PrewarmTimeMin * 0.001f, _performAction.PrewarmTimeMax * 0.001f);
 			_prewarmTimer.Start(fTimeOut);
 			_State = EDodgeState.ePrewarm;
@@ -84,7 +84,8 @@ namespace TELRATO.FSM
 				Vector3 vPos = agent.transform.position + _vDodgeDirection * 100f;
 
 				agent.MoveTo(vPos, null, false);
-				_dodgeTimer.Start(_performAction.DodgeTime * 0.001f);
+				// DodgeTime is in seconds: the table loader has already scaled it.
+				_dodgeTimer.Start(_performAction.DodgeTime);
 			}
 		}
 
