@@ -109,7 +109,7 @@ namespace TELRATO.Player
             return null;
         }
 
-        // The shown screens (panels), the top one last, and the clickable buttons of each.
+        // The objects of the shown screens (panels), those of the screen made last first.
         static IEnumerable<GameObject> ShownObjects()
         {
             return ShownPanels().Reverse().SelectMany(p => p.GetComponentsInChildren<Transform>()).Select(t => t.gameObject);
