@@ -131,8 +131,9 @@ namespace TELRATO.Player
             var text = new System.Text.StringBuilder("[player] scene: " + SceneManager.GetActiveScene().name);
             foreach (TELRATO.UI.Panel panel in ShownPanels())
             {
+                int under = Path(panel.gameObject).Length + 1;
                 List<string> buttons = panel.GetComponentsInChildren<Selectable>()
-                    .Where(s => s is IPointerClickHandler && s.IsActive() && s.IsInteractable()).Select(s => Path(s.gameObject).Substring(Path(panel.gameObject).Length + 1)).ToList();
+                    .Where(s => s is IPointerClickHandler && s.IsActive() && s.IsInteractable()).Select(s => Path(s.gameObject).Substring(under)).ToList();
                 // A name that stands more than once is told apart by its place: NAME#1, NAME#2, ...
                 var counted = new Dictionary<string, int>();
                 buttons = buttons.Select(b => buttons.Count(o => o == b) == 1 ? b : b + "#" + (counted[b] = counted.GetValueOrDefault(b) + 1)).ToList();
