@@ -125,7 +125,8 @@ namespace TELRATO.Player
             return go.transform.parent == null ? go.name : Path(go.transform.parent.gameObject) + "/" + go.name;
         }
 
-        // What the user sees: the active scene, then each shown screen with the names of its clickable buttons.
+        // What the user sees: the active scene, then each shown screen with the names of its clickable buttons and,
+        // on the line under it, the texts it shows.
         public static string Shown()
         {
             var text = new System.Text.StringBuilder("[player] scene: " + SceneManager.GetActiveScene().name);
@@ -138,6 +139,10 @@ namespace TELRATO.Player
                 var counted = new Dictionary<string, int>();
                 buttons = buttons.Select(b => buttons.Count(o => o == b) == 1 ? b : b + "#" + (counted[b] = counted.GetValueOrDefault(b) + 1)).ToList();
                 text.Append("\n[player]   " + panel.name + ": " + string.Join(", ", buttons));
+                // The texts that screen shows, in hierarchy order.
+                List<string> texts = panel.GetComponentsInChildren<Text>().Where(t => t.IsActive() && !string.IsNullOrEmpty(t.text)).Select(t => t.text.Replace("\n", " ")).ToList();
+                if (texts.Count > 0)
+                    text.Append("\n[player]     " + string.Join(" | ", texts));
             }
             return text.ToString();
         }
