@@ -7,6 +7,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using TELRATO.AI;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
@@ -151,17 +152,34 @@ namespace TELRATO.Player
         // and the scene's objects that the code looks up.
         public static void RegisterScenes()
         {
-            SceneManager.Register("vr_sceneinit", () => Carry<TELRATO.Scene.Intro>("vr_sceneinit", TELRATO.Scene.EType.Intro));
+            SceneManager.Register("vr_sceneinit", () =>
+            {
+                MainCamera();
+                Carry<TELRATO.Scene.Intro>("vr_sceneinit", TELRATO.Scene.EType.Intro);
+            });
             SceneManager.Register("Lobby", () =>
             {
+                MainCamera();
                 Carry<TELRATO.Scene.Lobby>("Lobby", TELRATO.Scene.EType.Lobby);
                 // The lobby's 3D gunship models, which the lobby menu sets its background on.
                 new GameObject("GunshipModelManager").AddComponent<GunshipModelManager>();
             });
-            SceneManager.Register("scene_empty", () => { });
-            SceneManager.Register("Stage_E01_S01", () => Stage("Stage_E01_S01", 3));
-            SceneManager.Register("Stage_E01_S02", () => Stage("Stage_E01_S02", 5));
-            SceneManager.Register("Cutscene_E01_S02", () => Carry<TELRATO.Scene.CutScene>("Cutscene_E01_S02", TELRATO.Scene.EType.Cutscene));
+            SceneManager.Register("scene_empty", () => MainCamera());
+            SceneManager.Register("Stage_E01_S01", () => Stage("Stage_E01_S01", 3, false));
+            SceneManager.Register("Stage_E01_S02", () => Stage("Stage_E01_S02", 5, true));
+            SceneManager.Register("Cutscene_E01_S02", () =>
+            {
+                MainCamera();
+                Carry<TELRATO.Scene.CutScene>("Cutscene_E01_S02", TELRATO.Scene.EType.Cutscene);
+            });
+        }
+
+        // The scene's camera, tagged as the main one.
+        static Camera MainCamera()
+        {
+            GameObject camera = new GameObject("Main Camera");
+            camera.tag = "MainCamera";
+            return camera.AddComponent<Camera>();
         }
 
         // The scene object with its script, whose serialized scene type is set before Awake, as a scene file holds it.
@@ -175,8 +193,8 @@ namespace TELRATO.Player
 
         // A stage scene: the camera rig, the player's gunship (its inspector set to player control), the
         // GameManager, the enemies its objectives count (tanks of the non-player unit table, in a row ahead of the
-        // gunship), and the stage graph's end nodes.
-        static void Stage(string name, int enemies)
+        // gunship, and in stage 2 a helicopter off their line), and the stage graph's end nodes.
+        static void Stage(string name, int enemies, bool helicopter)
         {
             CameraManager cameras = new GameObject("CameraManager").AddComponent<CameraManager>();
             cameras._CameraMain = new GameObject("NormalCamera").AddComponent<NormalCamera>();
@@ -184,9 +202,7 @@ namespace TELRATO.Player
             cameras._CameraVR = Inactive("VRCamera").AddComponent<VRCamera>();
             cameras._CameraVR.TrackingSpace = new GameObject("TrackingSpace").transform;
             cameras._CameraVR.TrackingSpace.SetParent(cameras._CameraVR.transform, false);
-            GameObject camera = new GameObject("Main Camera");
-            camera.tag = "MainCamera";
-            cameras._Camera = camera.AddComponent<Camera>();
+            cameras._Camera = MainCamera();
 
             // The gunship is on the "Player" layer with its hull's sphere collider.
             GameObject gunship = new GameObject("Gunship");
@@ -197,18 +213,11 @@ namespace TELRATO.Player
             gunship.AddComponent<User>()._controlType = EUnitControlType.ePlayerControl;
             GameObject.Find(name).AddComponent<StageGraph>();
 
+            // The enemies, facing the gunship.
             for (int i = 0; i < enemies; i++)
-            {
-                GameObject go = Inactive("EnemyTank" + (i + 1));
-                go.layer = LayerMask.NameToLayer("UnitEnemy");
-                go.transform.position = new Vector3((i - (enemies - 1) * 0.5f) * 40f, 0f, 300f);
-                go.AddComponent<SphereCollider>().radius = 6f;
-                go.AddComponent<MeshRenderer>();
-                NonPlayerUnit unit = go.AddComponent<NonPlayerUnit>();
-                unit.UnitIndex = 91001001;
-                unit.UnitTag.Add("Enemy");
-                go.SetActive(true);
-            }
+                Enemy("ai_VehicleFSM", 91001001, new Vector3((i - (enemies - 1) * 0.5f) * 40f, 0f, 300f)).transform.rotation = Quaternion.Euler(0f, 180f, 0f);
+            if (helicopter)
+                Enemy("ai_HelicopterFSM", 91002001, new Vector3(150f, 30f, 450f), 1).transform.rotation = Quaternion.Euler(0f, 180f, 0f);
         }
 
         static GameObject Inactive(string name)
@@ -218,16 +227,64 @@ namespace TELRATO.Player
             return go;
         }
 
-        // Stands in for the stage scene's graph (a NodeCanvas graph asset, not written here): once the missions
-        // are decided it runs the game's stage success or failure node.
+        // An enemy as its prefab carries it: the table unit with the objectives' tag and a collider and mesh, the
+        // weapon socket chain, its AI agent with its ai_ file, a patrol path ahead of it and the property indexes
+        // (the attack's weapon body set; a dodge property index, when given).
+        public static AIAgent Enemy(string aiFile, int unitIndex, Vector3 position, int dodgeIndex = 0)
+        {
+            GameObject obj = Inactive("Enemy" + unitIndex);
+            obj.layer = LayerMask.NameToLayer("UnitEnemy");
+            obj.transform.position = position;
+            obj.AddComponent<SphereCollider>().radius = 6f;
+            obj.AddComponent<MeshRenderer>();
+            Transform part = obj.transform;
+            foreach (string name in new[] { "meshObject", "dum_WeaponBody_01", "dum_WeaponBarrel_01", "eff_fire_01" })
+            {
+                Transform child = new GameObject(name).transform;
+                child.SetParent(part, false);
+                part = child;
+            }
+            NonPlayerUnit unit = obj.AddComponent<NonPlayerUnit>();
+            unit.UnitIndex = unitIndex;
+            unit.UnitTag.Add("Enemy");
+            AIAgent agent = obj.AddComponent<AIAgent>();
+            agent.AiJsonFileName = aiFile;
+            PatrolPointAttribution path = new GameObject("PatrolPath").AddComponent<PatrolPointAttribution>();
+            foreach (Vector3 ahead in new[] { new Vector3(0f, 0f, 20f), new Vector3(0f, 0f, 60f) })
+            {
+                GameObject point = new GameObject("point");
+                point.transform.position = position + ahead;
+                path.Nodes.Add(new Node(point.transform));
+            }
+            agent.PerformPatrolProperties = new PerformPatrolProp { PatrolPath = path, PatrolType = EAIMoveType.eRepeat };
+            agent.AiBehaviourProperty.WeaponProbAbilityIndex = 1;
+            agent.ActionEvaluatorProperties = new ActionEvaluatorProp { Index = 1 };
+            agent.SeekEnemyProperties = new SeekEnemyProp { Index = 1 };
+            agent.PerformAttackProperties = new[] { new PerformAttackProp { Index = 1, WeaponBody = obj.transform.Find("meshObject/dum_WeaponBody_01") } };
+            agent.PerformDodgeProperties = new PerformDodgeProp { Index = dodgeIndex };
+            agent.PerformStandStillProperties = new PerformStandStillManeuverProp { Index = 1 };
+            agent.PerformCubanEightProperties = new PerformCubanEightManeuverProp();
+            agent.PerformStrafeProperties = new PerformStrafeManeuverProp();
+            obj.SetActive(true);
+            return agent;
+        }
+
+        // Stands in for the stage scene's graph (a NodeCanvas graph asset, not written here): 5 s after the missions
+        // are decided (the last wreck's death motion has ended and counts as destroyed) it runs the game's stage
+        // success or failure node.
         public class StageGraph : MonoBehaviour
         {
             bool _ended;
+            float _decidedAt = -1f;
 
             void Update()
             {
                 EMissionComplateType result = MissionManager.instance._eMissionComplateType;
                 if (_ended || result == EMissionComplateType.Check)
+                    return;
+                if (_decidedAt < 0f)
+                    _decidedAt = Time.time;
+                if (Time.time - _decidedAt < 5f)
                     return;
                 _ended = true;
                 NodeCanvas.Framework.ActionTask node = result == EMissionComplateType.Success ? new StageSuccess() : (NodeCanvas.Framework.ActionTask)new StageFailure();

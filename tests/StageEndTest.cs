@@ -42,7 +42,8 @@ namespace TELRATO.Tests
             Assert.Single(Campaign.Enemies());
             Assert.Equal(EMissionComplateType.Check, MissionManager.instance._eMissionComplateType);
             PlayerStart.Line("LeftArrow 0.34", 60);
-            PlayerStart.Line("Space 5", 60);
+            // The stage graph ends the stage 5 s after the last kill.
+            PlayerStart.Line("Space 5", 360);
             Assert.Empty(Campaign.Enemies());
             // The stage graph's success node ends the stage.
             Assert.Equal(EMissionComplateType.Success, MissionManager.instance._eMissionComplateType);
@@ -189,12 +190,14 @@ namespace TELRATO.Tests
             Assert.Equal(afterTheKills, MissionManager.instance._eMissionComplateType);
         }
 
-        // The gunship gone fails the stage: the failure money and exp, no award step, nothing cleared; replay reopens the mission setting.
+        // The stage left idle: the tanks shoot the gunship down, which fails the stage: the failure money and exp, no
+        // award step, nothing cleared; replay reopens the mission setting.
         [Fact]
-        public void LosingTheGunshipFailsTheStageWithTheFailureGrantsAndReplayReopensTheMissionSetting()
+        public void LeftIdleTheTanksShootTheGunshipDownWhichFailsTheStageAndReplayReopensTheMissionSetting()
         {
-            Object.Destroy(GameManager.instance._gunshipObject);
-            Campaign.Run(4);
+            for (int i = 0; i < 60 && !_c._inGameResultUI.IsVisible(); i++)
+                PlayerStart.Line("look 0 0", 600);
+            Assert.True(GameManager.Player.death);
             Assert.Equal(EMissionComplateType.Fail, MissionManager.instance._eMissionComplateType);
 
             // CombatExp 1: 50 x 20% for a failure, no kills.

@@ -1,5 +1,5 @@
-// Test support: the stage scene as the start builds it (camera rig, gunship, GameManager, enemies), on the
-// start's platform (Daydream).
+// Test support: the stage scene as the start builds it (camera rig, gunship, GameManager, enemies, whose AI
+// is off), on the start's platform (Daydream).
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -24,7 +24,11 @@ namespace TELRATO.Tests
             if (beforeStage != null)
                 beforeStage();
             SceneManager.LoadScene("Stage_E01_S01");
-            Run(60);
+            Run(1);
+            // The scene's enemies stay out of the fight (their AI off), so a test sees the gunship alone.
+            foreach (AIAgent agent in Object.FindObjectsOfType<AIAgent>())
+                agent.enabled = false;
+            Run(59);
             // The cockpit shutter opens, as the opening's end opens it (its clip plays 1 s).
             GameManager.Player._cockpitShutter.SetState(CockpitShutter.STATE.OPEN);
             Run(70);
