@@ -8,22 +8,8 @@ using Xunit;
 namespace TELRATO.Tests
 {
     // J6: a gunship is bought from the gunship tree: GunshipTreeUI slot -> GunshipBuyUI buy -> Yes.
-    public class GunshipBuyTest : GameTest
+    public class GunshipBuyTest : LobbyTest
     {
-        readonly ContentsManager _contents;
-
-        public GunshipBuyTest()
-        {
-            Lobby.Start();
-            _contents = TSingleton<ContentsManager>.instance;
-        }
-
-        public override void Dispose()
-        {
-            Lobby.Stop();
-            base.Dispose();
-        }
-
         [Fact]
         public void BuyingTwoGunshipsFromTheTreeTakesTheirPricesAndGivesEachItsDefaultGear()
         {

@@ -8,22 +8,8 @@ using Xunit;
 namespace TELRATO.Tests
 {
     // J7: the hangar: gunship setting (spare weapons fed as material, then the paid level-up) and weapon setting (equip from the detail card).
-    public class HangarTest : GameTest
+    public class HangarTest : LobbyTest
     {
-        readonly ContentsManager _contents;
-
-        public HangarTest()
-        {
-            Lobby.Start();
-            _contents = TSingleton<ContentsManager>.instance;
-        }
-
-        public override void Dispose()
-        {
-            Lobby.Stop();
-            base.Dispose();
-        }
-
         UnitElem Gunship { get { return InventoryManager.instance.FindItemOfIndexAtFirst<UnitElem>(EItemType.Unit, 11002001); } }
 
         [Fact]

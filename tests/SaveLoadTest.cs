@@ -14,7 +14,7 @@ namespace TELRATO.Tests
         string SavePath { get { return Path.Combine(DataPath, "SaveData.json"); } }
 
         // Framework's start-up step: the tables, then the item manager and the user data.
-        static void Start()
+        internal static void Start()
         {
             TableManager.instance.DoNothing();
             TableManager.instance.UnloadIntrodata();

@@ -8,22 +8,8 @@ using Xunit;
 namespace TELRATO.Tests
 {
     // J8: the lobby's shop button opens WholeShopUI; a pack (itemShopTable -> itemPackTable) bought with Yes takes its price and adds its items.
-    public class ShopTest : GameTest
+    public class ShopTest : LobbyTest
     {
-        readonly ContentsManager _contents;
-
-        public ShopTest()
-        {
-            Lobby.Start();
-            _contents = TSingleton<ContentsManager>.instance;
-        }
-
-        public override void Dispose()
-        {
-            Lobby.Stop();
-            base.Dispose();
-        }
-
         [Fact]
         public void BuyingTwoPacksTakesTheirPricesAndAddsTheirItems()
         {

@@ -227,13 +227,7 @@ namespace TELRATO.Tests
     {
         public StageRewardRulesTest()
         {
-            TableManager.instance.DoNothing();
-            TableManager.instance.UnloadIntrodata();
-            TableManager.instance.Load();
-            ItemManager.instance.DoNothing();
-            UserData.instance.DoNothing();
-            UserData.instance.Initialize();
-            PlayerLoop.RunFrame();
+            SaveLoadTest.Start();
         }
 
         // Each level's RequiredUserExpValue is the exp to the next one, 0 the last level: 100 to level 2, 300 to level 3.

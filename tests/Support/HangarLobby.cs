@@ -6,6 +6,24 @@ using Welmeza.Billing;
 
 namespace TELRATO.Tests
 {
+    // A test of the lobby's shop or hangar: the start up to the lobby menu with the full game owned, and the game's screens.
+    public abstract class LobbyTest : GameTest
+    {
+        protected readonly ContentsManager _contents;
+
+        protected LobbyTest()
+        {
+            Lobby.Start();
+            _contents = TSingleton<ContentsManager>.instance;
+        }
+
+        public override void Dispose()
+        {
+            Lobby.Stop();
+            base.Dispose();
+        }
+    }
+
     static class Lobby
     {
         // The start as player runs it, up to the lobby menu, with the full game owned.
