@@ -25,6 +25,18 @@ namespace TELRATO.Tests
             Assert.True(GameEnviroment.instance.isPauseGame);
             PlayerStart.Run(60);
 
+            // Control: the description's pages turn, Back returns to the menu.
+            PlayerStart.Line("click _controlBtn");
+            Assert.True(c._controlDescUI.IsVisible());
+            Text page = Inspector<Text>(c._controlDescUI, "_PageText");
+            Assert.Equal("1/2", page.text);
+            PlayerStart.Line("click _nextBtn");
+            Assert.Equal("2/2", page.text);
+            PlayerStart.Line("Backspace");
+            Assert.False(c._controlDescUI.IsVisible());
+            Assert.True(c._pauseMainUI.IsVisible());
+            PlayerStart.Run(60);
+
             // General: the music volume toggle for 40, then the simulation device; OK closes its notice, Back returns to the menu.
             PlayerStart.Line("click _generalBtn");
             Assert.True(c._pauseGeneralUI.IsVisible());

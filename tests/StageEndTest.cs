@@ -35,6 +35,8 @@ namespace TELRATO.Tests
         {
             Assert.Equal("Stage_E01_S01", SceneManager.GetActiveScene().name);
             Assert.False(GameEnviroment.instance.isPauseGame);
+            // The lobby's screens went with it.
+            Assert.False(_c._navigationMenuUI.IsVisible());
             // The gun, as typed to the start, on the tank ahead, then turned to the one on the right.
             PlayerStart.Line("Space 5", 60);
             PlayerStart.Line("RightArrow 0.17", 60);
@@ -79,6 +81,7 @@ namespace TELRATO.Tests
             PlayerStart.Line("click _buttons_reward/_lobby", 600);
             Assert.Equal("Lobby", SceneManager.GetActiveScene().name);
             Assert.Equal(EGameMode.lobby, _c._tmpLobbyUI._mode);
+            Assert.True(_c._navigationMenuUI.IsVisible());
         }
 
         // The other objective kinds a stage row names, decided each frame by MissionManager: an arrival succeeds once the

@@ -171,5 +171,14 @@ namespace TELRATO.Scene.Switcher
             }
             base.Update();
         }
+
+        /// <summary>
+        /// Clears the lobby's UI, as CampaignPlay and Cutscene clear theirs, so its panels do not stay up in the next scene.
+        /// </summary>
+        public override void Leave()
+        {
+            base.Leave();
+            UIManager.instance.Clear();
+        }
     }
 }

@@ -54,7 +54,7 @@ namespace UnityEngine.EventSystems
         public static EventFunction<ISelectHandler> selectHandler { get; } = (h, e) => h.OnSelect(e);
         public static EventFunction<IDeselectHandler> deselectHandler { get; } = (h, e) => h.OnDeselect(e);
 
-        // Calls the functor on every active, enabled component of the target that implements T.
+        // Calls the functor on every active, enabled component of the target that implements T; a handler's exception is logged, as Unity does.
         public static bool Execute<T>(GameObject target, BaseEventData eventData, EventFunction<T> functor) where T : IEventSystemHandler
         {
             if (target == null)
@@ -75,7 +75,8 @@ namespace UnityEngine.EventSystems
             }
             foreach (T h in handlers)
             {
-                functor(h, eventData);
+                try { functor(h, eventData); }
+                catch (System.Exception e) { Debug.LogException(e); }
             }
             return handlers.Count > 0;
         }
