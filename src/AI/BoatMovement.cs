@@ -140,8 +140,8 @@ namespace TELRATO.AI
         }
         protected override void UpdateRotate()
         {
-            // Exact quaternion equality; the rotation state ends only when the transform matches
-            // _curTargetRot exactly.
+            // Exact quaternion equality; the rotation state also ends once this frame's yaw step
+            // covers the remaining angle.
             if (Equals(agent.transform.rotation, _curTargetRot))
             {
                 ChangeState(EMovementState.eIdle);
@@ -149,8 +149,8 @@ namespace TELRATO.AI
             }
 
             agent.transform.rotation = _originRot;
-            // _lookAtDir is treated as a point here, while RotateTo builds _curTargetRot from it
-            // as a direction.
+            // _lookAtDir is the target point the callers pass to RotateTo, which builds
+            // _curTargetRot from the direction to it.
             Vector3 vBoatDir = agent.transform.InverseTransformPoint(_lookAtDir);
             float fFollowAngle = Mathf.Atan2(vBoatDir.x, vBoatDir.z) * Mathf.Rad2Deg;
             Vector3 vFollowAngle = new Vector3(0, Mathf.DeltaAngle(_followAngle.y, fFollowAngle), 0);
@@ -159,11 +159,17 @@ namespace TELRATO.AI
             
             // Clamp the yaw step to curYawSpeed * deltaTime, keeping the sign of the remaining
             // angle.
+            float fRemainAngle = Mathf.Abs(vFollowAngle.y);
             vFollowAngle.y = Mathf.Min(Mathf.Abs(vFollowAngle.y), agent.curYawSpeed * Time.deltaTime) * Mathf.Sign(vFollowAngle.y);
 
 
             _followAngle += vFollowAngle;
             agent.transform.rotation = _originRot * Quaternion.Euler(0, _followAngle.y, 0);
+            if (fRemainAngle <= agent.curYawSpeed * Time.deltaTime)
+            {
+                ChangeState(EMovementState.eIdle);
+                return;
+            }
             base.UpdateRotate();
         }
 
@@ -185,7 +191,7 @@ namespace TELRATO.AI
 
         public override void RotateTo(Vector3 targetPos)
         {
-            Quaternion rot = Quaternion.LookRotation(targetPos);
+            Quaternion rot = Quaternion.LookRotation(targetPos - agent.transform.position);
             if (Equals(agent.transform.rotation, rot))
             {
                 return;
