@@ -75,8 +75,7 @@ namespace TELRATO.AI
             if (dist < agent.AiBehaviourProperty._StoppingDistance)
             {
                 // Within stopping distance of a corner the boat advances to the next; past the
-                // last corner it arrives, and the notify is not cleared, so it can fire on every
-                // later frame.
+                // last corner it arrives and the notify fires once.
                 ++_pathIndex;
                 if (_pathIndex < _path.corners.Length)
                 {
@@ -84,13 +83,12 @@ namespace TELRATO.AI
                 }
                 else
                 {
+                    ChangeState(EMovementState.eArrived);
                     if (null != _arrivedNotify)
                     {
-                        _arrivedNotify();
-                    }
-                    else
-                    {
-                        ChangeState(EMovementState.eArrived);
+                        var notify = _arrivedNotify;
+                        _arrivedNotify = null;
+                        notify();
                     }
                 }
 
