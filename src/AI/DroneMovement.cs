@@ -181,9 +181,9 @@ namespace TELRATO.AI
         {
             vOut = Vector3.zero;
             float dist = agent.curSpeed * Time.deltaTime;
-            // The ray uses the transform's forward, not the move direction f, so in eDirection
-            // mode it can miss what f heads into.
-            RaycastHit[] hitArr = Physics.RaycastAll(agent.transform.position, agent.transform.forward, dist);
+            // The ray follows the move direction f, so in eDirection mode it checks what f heads
+            // into.
+            RaycastHit[] hitArr = Physics.RaycastAll(agent.transform.position, forward, dist);
             if (null != hitArr && hitArr.Length > 0)
             {
                 Array.Sort<RaycastHit>(hitArr, (x, y) => Vector3.Distance(x.point, agent.transform.position).CompareTo(Vector3.Distance(y.point, agent.transform.position)));
