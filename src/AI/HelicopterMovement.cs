@@ -245,8 +245,8 @@ namespace TELRATO.AI
 
         protected override void UpdateRotate()
         {
-            // Exact quaternion equality, so this state may only end through another state change.
-            if (_cachedTransform.rotation.Equals(_curTargetRot))
+            // Approximate quaternion equality, so this state ends once the turn reaches the target.
+            if (_cachedTransform.rotation == _curTargetRot)
             {
                 ChangeState(EMovementState.eIdle);
                 return;
@@ -360,8 +360,8 @@ namespace TELRATO.AI
 
         public override void RotateTo(Vector3 targetPos)
         {
-            // The argument is used as a look direction, not as a position.
-            Quaternion rot = Quaternion.LookRotation(targetPos);
+            // The argument is the target position; the rotation looks along the direction to it.
+            Quaternion rot = Quaternion.LookRotation(targetPos - _cachedTransform.position);
             if (_cachedTransform.rotation.Equals(rot))
             {
                 return;
@@ -378,7 +378,8 @@ namespace TELRATO.AI
             // _curTargetPos is set to the look target, and targetMovePos is not read.
             _curTargetPos = targetPos;
 
-            Vector3 dir = (_cachedTransform.position - targetPos).normalized;
+            Vector3 dir = (targetPos - _cachedTransform.position).normalized;
+            _lookAtDir = targetPos;
             _curTargetRot = Quaternion.LookRotation(dir);
 
             ChangeState(EMovementState.eLookAtTargetMove);
