@@ -73,9 +73,16 @@ namespace TELRATO.AI
 
         public object Clone()
         {
-            // Only the spawn fields are copied. Index, Priority, CoolTime and the other base
-            // action fields keep their defaults in the clone.
+            // The base action fields are copied too; the cool and period timers are the clone's
+            // own.
             var clone = new PerformSpawnProp();
+            clone.Index = Index;
+            clone.Priority = Priority;
+            clone.ExecutionPeriod = ExecutionPeriod;
+            clone.ExecutionProbability = ExecutionProbability;
+            clone.CoolTime = CoolTime;
+            clone.PrewarmTimeMin = PrewarmTimeMin;
+            clone.PrewarmTimeMax = PrewarmTimeMax;
             // Prefab, SpawnPoint, PatrolPoint and UnitSpawnFX are scene or asset references and
             // are shared, not duplicated.
             clone.Prefab = Prefab;
