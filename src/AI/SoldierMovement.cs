@@ -173,7 +173,9 @@ namespace TELRATO.AI
 
         public override void RotateTo(Vector3 targetPos)
         {
-            Quaternion rot = Quaternion.LookRotation(targetPos);
+            Vector3 lookDir = targetPos - agent.transform.position;
+            lookDir.y = 0;
+            Quaternion rot = Quaternion.LookRotation(lookDir);
             if (agent.transform.rotation.Equals(rot))
             {
                 return;
