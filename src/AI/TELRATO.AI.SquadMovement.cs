@@ -203,7 +203,7 @@ namespace TELRATO.AI
                 // mesh.
                 if (NavMesh.SamplePosition(moveVelocity, out hit, _findAreaOffset, _areaMask))
                 {
-                    moveVelocity.y = hit.position.y;
+                    moveVelocity.y = hit.position.y + _height;
                 }
 
                 agent.transform.position = moveVelocity;
