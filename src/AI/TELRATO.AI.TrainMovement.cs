@@ -96,7 +96,7 @@ namespace TELRATO.AI
             {
                 // Local offsets are scaled only by the x scale, so uniform scale is assumed.
                 float scale = agent.transform.localScale.x;
-                _nodes[i].transform.position = agent.transform.position + (_nodes[i].orgPosition * scale);
+                _nodes[i].transform.position = agent.transform.position + agent.transform.rotation * (_nodes[i].orgPosition * scale);
             }
         }
 
@@ -165,8 +165,7 @@ namespace TELRATO.AI
             }
             else
             {
-                // Uses fixedDeltaTime though called per frame, so distance per frame doesn't
-                // follow the frame rate.
+                // Movement runs in the agent's FixedUpdate, so fixedDeltaTime is the step per call.
                 float offset = agent.curSpeed * Time.fixedDeltaTime;
 
                 cargoTrain.accumulateDistance += offset;
