@@ -599,8 +599,7 @@ namespace TELRATO
                     }
                 );
 
-                if(target == hits[0].transform)
-                    return true;
+                return target == hits[0].transform;
             }
 
             return true;
@@ -1584,11 +1583,8 @@ namespace TELRATO
                 }
             }
 
-            // The result is returned 1-based, unlike WeaponSelect which returns a 0-based slot;
-            // callers that pass the value to SetAttackProperty index PerformAttackProperties
-            // directly, while StartFire(AttackProperty) subtracts one.
-            selectedWeapon++;
-
+            // The result is a 0-based slot, as WeaponSelect returns; callers pass it to
+            // SetAttackProperty, which indexes PerformAttackProperties directly.
             return selectedWeapon;
         }
 
