@@ -164,7 +164,7 @@ namespace TELRATO
 
         public void SuicideAgentList(List<AIAgent> listObject)
         {
-            List<AIAgent> agentList = DicToList();
+            List<AIAgent> agentList = listObject;
 
             for (int a = agentList.Count - 1; a >= 0; --a)
             {
