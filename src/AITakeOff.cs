@@ -29,6 +29,10 @@ namespace TELRATO
                     _fTime = _fMoveTime.value;
                     _fDelayTime = _fDelay.value;
                 }//if(_behaviourTreeOwner != null)
+                else
+                {
+                    EndAction();
+                }
             }//if(_unitObj != null)
         }//OnExecute()
         protected override void OnUpdate()
@@ -80,7 +84,10 @@ namespace TELRATO
             {
                 // If the unit is gone or dead, the tree is still started and the action ends, so
                 // the node never waits forever.
-                _behaviourTreeOwner.StartBehaviour();
+                if (_behaviourTreeOwner != null)
+                {
+                    _behaviourTreeOwner.StartBehaviour();
+                }
                 EndAction();
             }
         }//OnUpdate()
