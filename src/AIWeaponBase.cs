@@ -333,7 +333,7 @@ namespace TELRATO
             // Rotation offset between the current aim and the line to the target. After wrapping
             // to -180..180, each of the pitch and yaw parts must be within AngleOfAttack; for
             // example, a yaw of 350 becomes -10 and passes a limit of 15.
-            Quaternion diffBtwctorAndWp     = _cachedMeshWeaponRot * Quaternion.Inverse(destRotation);
+            Quaternion diffBtwctorAndWp     = Quaternion.Inverse(_cachedMeshWeaponRot) * destRotation;
             Vector3 localA2BByAngle         = Utility.GetPtoN180Angle(diffBtwctorAndWp.eulerAngles);
 
             if (Mathf.Abs(localA2BByAngle.x) > MoveProperty.AngleOfAttack || Mathf.Abs(localA2BByAngle.y) > MoveProperty.AngleOfAttack)
