@@ -31,9 +31,9 @@ namespace TELRATO
         {
             base.OnExecute();
 
-            // The explicit cast throws if performAction holds another type. The fallback to
-            // PerformDodgeProperties covers only null.
-            _performAction = (PerformDodgeProp)agent.performAction;
+            // If performAction is null or holds another type, the fallback to
+            // PerformDodgeProperties is used.
+            _performAction = agent.performAction as PerformDodgeProp;
             if (_performAction == null)
             {
                 _performAction = agent.PerformDodgeProperties;
