@@ -43,6 +43,8 @@ namespace TELRATO
         {
             _uiMessage = TutorialMessageUI._instance;
             _subInstructionTable    = Singleton<TableManager>.instance.subInstructionTable;
+            _eCurStep               = AllowInstruction.eStep.Init;
+            _curSubIndex            = 0;
         }
 
         /// <summary>
@@ -72,12 +74,13 @@ namespace TELRATO
                         OnUpdateUI();
                         break;
                     }
-                    // Clearing _curInstruction makes the next update fetch again. _curSubIndex is
-                    // not reset, so a new instruction continues from the old position.
+                    // Clearing _curInstruction makes the next run fetch again; that run starts
+                    // from the first sub-step.
                     case eStep.Complete:
                     {
                         _uiMessage.ConditionType    = AllowInstruction.eConditionType.None;
                         _curInstruction             = null;
+                        EndAction(true);
                         break;
                     }
                 }
@@ -162,11 +165,12 @@ namespace TELRATO
 
         private void NextSubInstructionIndex()
         {
-            // Once the index passes the last entry, the UI state becomes None and the step never
-            // reaches eStep.Complete.
+            // Once the index passes the last entry, the UI state becomes None and the step
+            // moves to eStep.Complete.
             if ( _curSubIndex > _curInstruction.InstructionSubDataList.Count-1 )
             {
                 _eCurStepUI = AllowInstruction.eSubStep.None;
+                _eCurStep = AllowInstruction.eStep.Complete;
                 return;
             }
 
