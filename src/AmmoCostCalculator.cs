@@ -34,7 +34,7 @@ namespace TELRATO
 		/// <summary>
 		/// Adds a price share for each equipped weapon not in the unit's default list; default
 		/// weapons cost nothing. The cost is price * ammoCostValue / 10000. Example: price 5000,
-		/// value 200 gives 100. Weapon data is read from curSelectGunship, not from unitIndex.
+		/// value 200 gives 100. Weapon data is read from the unit given by unitIndex.
 		/// </summary>
 		private int TotalAmmoCostForUnit(int unitIndex, int ammoCostValue)
 		{
@@ -46,7 +46,7 @@ namespace TELRATO
 			}
 			else
 			{
-				UnitElem unitElem = Singleton<InventoryManager>.instance.FindItemOfIndexAtFirst<UnitElem>(EItemType.Unit, Singleton<UserData>.instance.curSelectGunship);
+				UnitElem unitElem = Singleton<InventoryManager>.instance.FindItemOfIndexAtFirst<UnitElem>(EItemType.Unit, unitIndex);
 				if (unitElem == null)
 				{
 					UnityEngine.Debug.LogError("인벤토리매니저 유닛 오류.");
