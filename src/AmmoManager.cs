@@ -200,6 +200,7 @@ namespace TELRATO
             {
                 return;
             }
+            _dicAmmoData.Clear();
                 try
                 {
                     // Any exception, from parsing, a bad row or a duplicate index, ends the whole
@@ -210,6 +211,7 @@ namespace TELRATO
                         AmmoDataJson data = JsonMapper.ToObject<AmmoDataJson>(jsonDatas[i].ToJson());
                         AmmoData item = new AmmoData();
                         item._iAmmoSetIndex = data.AmmoSetIndex;
+                        item._iAmmoType = data.AmmoType;
                         // Copied as whole numbers; only the fields multiplied by 0.0001 below are
                         // scaled.
                         item._fLaunchMaxVelocity = data.LaunchMaxVelocity;
