@@ -14,13 +14,13 @@ namespace TELRATO {
         public int _value;
         public int _end;
         public int _mod;
+        public bool _active;
         public Text _textUI;
     }
 
     public class AnimationText {
         /// <summary>
-        /// One shared flag; the first entry that updates clears it, so only that entry starts
-        /// animating on it.
+        /// One shared flag, set whenever a target changes; each entry tracks its own run in _active.
         /// </summary>
         bool changeText = false;
         private List<TextAniData> _textList = new List<TextAniData>();
@@ -28,9 +28,8 @@ namespace TELRATO {
         public void UpdateTextAni() {
 
             for(int i = 0; i < _textList.Count; ++i) {
-                // Entries keep animating while _value is nonzero; a row whose offset is still 0
-                // needs the flag to start.
-                if (_textList[i]._value != 0 || changeText == true) {
+                // Entries keep animating while _active is set, until the target is reached.
+                if (_textList[i]._active) {
                     changeText = false;
                     _textList[i]._mod = _textList[i]._end - _textList[i]._ori;
                     _textList[i]._time += Time.deltaTime;
@@ -45,6 +44,7 @@ namespace TELRATO {
                         _textList[i]._time = 0;
                         _textList[i]._value = 0;
                         _textList[i]._ori = _textList[i]._end;
+                        _textList[i]._active = false;
                     }
                 }
             }
@@ -67,6 +67,7 @@ namespace TELRATO {
                 return;
 
             _textList[iIndex]._end = endNum;
+            _textList[iIndex]._active = true;
             changeText = true;
         }
     }
