@@ -55,6 +55,7 @@ public class ArmModelManager : MonoBehaviour
     { // VR개발자 센터가 아닌 곳에서 HUD가 보여지는 화면
         LineModel.joint = GvrArmModelOffsets.Joint.Pointer;
         ControllerModel.joint = GvrArmModelOffsets.Joint.Wrist;
+        LineModel.gameObject.SetActive(true);
 
         LaserPointer.OnInputModuleEnabled();
         MeshPointer.enabled = true;
