@@ -48,6 +48,11 @@ namespace TELRATO
             {
                 _weapon = agent.WeaponList[0];
             }
+            else
+            {
+                EndAction();
+                return;
+            }
 
             _layerMasks = (int)_performArtillery._LayerMask;
             _traceHeight = _performArtillery._traceHeight;
@@ -83,6 +88,10 @@ namespace TELRATO
                 // The turret stops before the main unit is allowed to fire.
                 agent.StopMovement();
                 agent.canMainUnitFire = true;
+            }
+            else
+            {
+                agent.canMainUnitFire = false;
             }
         }
 
