@@ -109,14 +109,13 @@ namespace TELRATO
             if (agent.IsReachedTargetPos())
             {
                 agent.CurrentPatrolIndex++;
-                // From here the next waypoints come from patrolPathList, not attackMovePathList,
-                // using the same shared index.
-                if (agent.CurrentPatrolIndex >= agent.patrolPathList.Count)
+                // The next waypoints keep coming from attackMovePathList, using the same shared index.
+                if (agent.CurrentPatrolIndex >= agent.attackMovePathList.Count)
                 {
                     agent.CurrentPatrolIndex = 0;
                 }
 
-                PatrolPointAttribute info = agent.patrolPathList[agent.CurrentPatrolIndex];
+                PatrolPointAttribute info = agent.attackMovePathList[agent.CurrentPatrolIndex];
                 _targetPos = info.vPos;
                 if (agent.MoveTo(_targetPos, null, true))
                 {
