@@ -537,13 +537,13 @@ namespace TELRATO
 
         private Vector3 PositionToScreenPosition(Unit unit, float distance)
         {
-            // Converts to pixel offsets from the screen centre; the sign of z here is replaced by
-            // distance, so the depth check does not reject targets behind the camera.
+            // Converts to pixel offsets from the screen centre; z here is replaced by distance,
+            // negated for targets behind the camera so the depth check rejects them.
             Vector3 vPos = Camera.main.WorldToScreenPoint(unit.transform.position);
 
             vPos.x -= Screen.width * 0.5f;
             vPos.y -= Screen.height * 0.5f;
-			vPos.z = distance;
+			vPos.z = (vPos.z < 0) ? -distance : distance;
             return vPos;
         }
 
