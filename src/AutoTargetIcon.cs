@@ -26,12 +26,13 @@ namespace TELRATO {
             _autotargetData = autotargetdata;
             Image img = null;
 
-            // Reads exactly three types, each 1-based into _ImageType; type 1 shows _ImageType[0].
+            // Reads exactly three type flags; a nonzero flag at index i shows _ImageType[i].
             int[] iTypes = _autotargetData.AutoTargetTypes;
             for (int i = 0; i < 3; ++i) {
-                // Needs at least three entries, each between 1 and _ImageType.Length, or indexing
+                // Needs at least three entries and at least three images, or indexing
                 // throws.
-                img = _ImageType[iTypes[i  ] -1];
+                if (iTypes[i] == 0) continue;
+                img = _ImageType[i];
                 img.gameObject.SetActive(true);
             }
         }
