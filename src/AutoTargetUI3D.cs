@@ -29,7 +29,7 @@ namespace TELRATO
         public void Init(Unit unit)
         {
             // The camera centre is only set on GearVR or Daydream outside Special stages. Update
-            // reads it without a check.
+            // skips the camera-facing steps while it is unset.
             if(Framework.instance._platform == Framework.Platform.GearVR || Framework.instance._platform == Framework.Platform.Daydream)
             {
                 if (Singleton<CampaignManager>.instance.StageType != EStageType.Special)
@@ -71,7 +71,7 @@ namespace TELRATO
                 transform.position = _unit.BoundWorldCenterPos;
 
                 NonPlayerUnit npUnit = _unit as NonPlayerUnit;
-                if (npUnit != null)
+                if (_tfVRCameraCenter != null)
                 {
                     float dist = Vector3.Distance(transform.position, _tfVRCameraCenter.position);
                     // Scale grows with distance, so the marker keeps about the same on-screen
@@ -80,12 +80,13 @@ namespace TELRATO
                     _vModelScale = new Vector3(_fModelScale, _fModelScale, 1f);
                 }
 
-                // Units that are not NonPlayerUnit keep the last computed scale, which starts as a
+                // Without a camera centre the last computed scale is kept, which starts as a
                 // zero vector.
                 transform.localScale = _vModelScale;
             }
 
-            transform.LookAt(_tfVRCameraCenter);
+            if (_tfVRCameraCenter != null)
+                transform.LookAt(_tfVRCameraCenter);
 
             _fDeltaTime += Time.deltaTime;
             // Ready only resets the scale, Scale shrinks from 1.4 to 1 at 0.5 per second (about
@@ -212,18 +213,20 @@ namespace TELRATO
             }
 
             // Cleared before the early returns, so losing the player or the auto weapon clears
-            // every marker on the next RemoveData. Until then, RemoveData does not run.
+            // every marker through RemoveData.
             _listAutoTargetData.Clear();
 
             if (Singleton<CampaignManager>.instance.StageType != EStageType.PVP)
             {
                 if (GameManager.Player == null)
                 {
+                    RemoveData();
                     return;
                 }
 
                 if (!GameManager.Player._weaponManager.FindAutoWeaponEquip())
                 {
+                    RemoveData();
                     return;
                 }
             }
@@ -231,11 +234,13 @@ namespace TELRATO
             {
                 if (Singleton<PvPStageManager>.instance._curUser == null)
                 {
+                    RemoveData();
                     return;
                 }
 
                 if (!Singleton<PvPStageManager>.instance._curUser._weaponManager.FindAutoWeaponEquip())
                 {
+                    RemoveData();
                     return;
                 }
             }
@@ -381,7 +386,8 @@ namespace TELRATO
                 if (_dicAutoTargetEntity.ContainsKey(listRemove[i]))
                 {
                     AutoTarget3D autoTarget3D = _dicAutoTargetEntity[listRemove[i]]._autoTarget3D;
-                    if (autoTarget3D != null)
+                    // A marker whose target is destroyed sends itself back to the pool.
+                    if (autoTarget3D != null && _dicAutoTargetEntity[listRemove[i]]._enemyEntity != null)
                     {
                         ResourceManager.ReturnObject(autoTarget3D.gameObject);
                     }
