@@ -66,6 +66,7 @@ namespace TELRATO
 
 			// New target: clear icons and state before taking the new data.
 			Clear();
+			gameObject.SetActive(true);
 
 			_bActive = true;
 			_autotargetdata = autotargetdata;
@@ -76,10 +77,10 @@ namespace TELRATO
 
 		void SetIconOffset()
 		{
-			int iLength = _listTransform.Count;
+			int iLength = _ImageType.Length;
 			for (int i = 0; i < iLength; ++i)
 			{
-				_listTransform[i].anchoredPosition3D = _autotargetdata.Target.LockOnDistance;
+				_ImageType[i].rectTransform.anchoredPosition3D = _autotargetdata.Target.LockOnDistance;
 			}
 		}
 
