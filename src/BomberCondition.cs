@@ -25,9 +25,9 @@ namespace TELRATO
       int hitLayer = (1 << UnityEngine.LayerMask.NameToLayer("Terrain"))
                    | (1 << UnityEngine.LayerMask.NameToLayer("Water"));
 
-      // The hit result is not checked; when nothing is hit, hit.point is the default zero vector
-      // and the strike targets the world origin.
-      UnityEngine.Physics.Raycast(ray, out hit, 1000f, hitLayer);
+      // When nothing is hit within range, no strike is issued.
+      if (!UnityEngine.Physics.Raycast(ray, out hit, 1000f, hitLayer))
+        return;
       _unit.AddTask(new TELRATO.SmallTask.Players.BomberShootTask(_unit, hit.point, cam, _skillTableData, _bomberData));
     }
 
