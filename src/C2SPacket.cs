@@ -78,12 +78,12 @@ namespace TELRATO
 					js.AppendString("classId", unit.classId);
 					js.AppendString("index", unit.ItemIndex);
 
-					EngineElem	engine		= Singleton<InventoryManager>.instance.FindItemOfIndexAtFirst<EngineElem>(EItemType.Engine, unitindex);
+					EngineElem	engine		= Singleton<InventoryManager>.instance.FindItemListOfType(EItemType.Engine).Select(item => (EngineElem)item.ItemInfo).FirstOrDefault(e => e.MyUnitSN.ToString() == unit.ItemSN.ToString());
 					// A missing engine or radar is sent as index 0, so the server sees 0 as
 					// "none".
 					js.AppendString("engineIndex", engine == null ? 0 : engine.ItemIndex);
 
-					RadarElem	radar		= Singleton<InventoryManager>.instance.FindItemOfIndexAtFirst<RadarElem>(EItemType.Radar, unitindex);
+					RadarElem	radar		= Singleton<InventoryManager>.instance.FindItemListOfType(EItemType.Radar).Select(item => (RadarElem)item.ItemInfo).FirstOrDefault(r => r.MyUnitSN.ToString() == unit.ItemSN.ToString());
 					js.AppendString("radarIndex", radar == null ? 0 : radar.ItemIndex);
 
 					List<ItemContext>	itemList		= Singleton<InventoryManager>.instance.ItemList;
