@@ -9,6 +9,7 @@ namespace TELRATO
     public class CameraHandHeldEffect : CameraEffact
     {
         private CameraHandHeldElem _Data;
+        private Quaternion _Applied = Quaternion.identity;
 
         public override void Initialize( int index )
         {
@@ -25,25 +26,29 @@ namespace TELRATO
                 return;
             }
 
-            float xOffset = Mathf.PerlinNoise( 0.0f, Time.time * _Data.SwaySpeed  );
+            float xOffset = Mathf.PerlinNoise( 0.0f, Time.time * _Data.SwaySpeed  ) - 0.5f;
             // The 100 second shift samples a different stretch of the noise so the two axes do not
             // move together.
-            float yOffset = Mathf.PerlinNoise( 0.0f, ( Time.time + 100f ) * _Data.SwaySpeed );
+            float yOffset = Mathf.PerlinNoise( 0.0f, ( Time.time + 100f ) * _Data.SwaySpeed ) - 0.5f;
 
             xOffset *= _Data.SwayAmount;
             yOffset *= _Data.SwayAmount;
 
-            // The rotation adds up across frames because it is applied to the transform each
-            // update rather than set.
-            CameraManager._Instance._Camera.transform.Rotate( xOffset, yOffset, 0.0f );
+            // The previous frame's sway is removed before the new one is applied, so the
+            // rotation does not add up across frames.
+            Transform camTransform = CameraManager._Instance._Camera.transform;
+            Quaternion sway = Quaternion.Euler( xOffset, yOffset, 0.0f );
+            camTransform.rotation = camTransform.rotation * Quaternion.Inverse( _Applied ) * sway;
+            _Applied = sway;
         }
 
         public override void Stop()
         {
             base.Stop();
-            // Rotating by zero leaves the transform unchanged; the accumulated sway is not undone
-            // here.
-            CameraManager._Instance._Camera.transform.Rotate( 0.0f, 0.0f, 0.0f );
+            // The sway currently applied is undone here.
+            Transform camTransform = CameraManager._Instance._Camera.transform;
+            camTransform.rotation = camTransform.rotation * Quaternion.Inverse( _Applied );
+            _Applied = Quaternion.identity;
         }
     }
 }
