@@ -59,10 +59,10 @@ namespace TELRATO
                 _SubLabelColor[2].a = 0.6f;
             }
 
-            // The disabled label is given the complete string and the complete label the lock
+            // The disabled label is given the lock string and the complete label the complete
             // string.
-            disableLabel.text = Singleton<TableManager>.instance.language.GetLanguage(EStrIndex.Campaign_Complete);
-            complateLabel.text = Singleton<TableManager>.instance.language.GetLanguage(EStrIndex.EpSelect_Lock);
+            disableLabel.text = Singleton<TableManager>.instance.language.GetLanguage(EStrIndex.EpSelect_Lock);
+            complateLabel.text = Singleton<TableManager>.instance.language.GetLanguage(EStrIndex.Campaign_Complete);
         }
 
         public void SetLabel(int main, int sub)
