@@ -12,7 +12,7 @@ namespace TELRATO.Command
 		
 		public override void Execute(float intensity)
         {
-            UIManager.instance.OnSwipeX(intensity);
+            UIManager.instance.OnSwipeY(intensity);
         }
     }
 }
