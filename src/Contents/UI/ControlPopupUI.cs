@@ -55,6 +55,7 @@ namespace TELRATO.Contents.UI
             // The other mode's handler is removed before this mode's handler is added, so the
             // select button fires only the handler for the popup currently shown.
             base._panel._onSelectBtn -= this.OnSelectSimulationMode;
+            base._panel._onSelectBtn -= this.OnSelectArcadeMode;
             base._panel._onSelectBtn += this.OnSelectArcadeMode;
 
             // These flags decide which input device OnTutorial applies.
@@ -67,6 +68,7 @@ namespace TELRATO.Contents.UI
             this._panel.ShowSimulationPopup();
 
             base._panel._onSelectBtn -= this.OnSelectArcadeMode;
+            base._panel._onSelectBtn -= this.OnSelectSimulationMode;
             base._panel._onSelectBtn += this.OnSelectSimulationMode;
 
             _isShowArcade = false;
