@@ -101,7 +101,12 @@ namespace TELRATO.Contents.UI
 				return;
 			}
 
-			OnClickGunshipBuy(TSingleton<ContentsManager>.instance._gunshipTreeUI.selectPlayerUnitIndex);
+			int unitIndex = TSingleton<ContentsManager>.instance._gunshipTreeUI.selectPlayerUnitIndex;
+			if(unitIndex == 0)
+			{
+				unitIndex = TSingleton<ContentsManager>.instance._gunshipTreeUI._gunshipTreeItems[index]._gunshipIndex;
+			}
+			OnClickGunshipBuy(unitIndex);
 		}
 		
 		/// <summary>
@@ -110,13 +115,13 @@ namespace TELRATO.Contents.UI
 		/// </summary>
 		void GetUnit(int gunshipInde)
 		{			
-			PlayerUnitData data = Singleton<TableManager>.instance.playerUnitTable.GetData(TSingleton<ContentsManager>.instance._gunshipTreeUI.selectPlayerUnitIndex);
+			PlayerUnitData data = Singleton<TableManager>.instance.playerUnitTable.GetData(gunshipInde);
 			if(data != null)
 			{
 				AnalysisController.instance.LogEvent("purchased","helicopter purchased",Singleton<TableManager>.instance.language.GetLanguage(data.UnitName),1);
 			}
 			
-			Singleton<ItemManager>.instance.CreateItem(EItemType.Unit, 1, 0, TSingleton<ContentsManager>.instance._gunshipTreeUI.selectPlayerUnitIndex, 0, 0);	
+			Singleton<ItemManager>.instance.CreateItem(EItemType.Unit, 1, 0, gunshipInde, 0, 0);	
 			
 			// UpdateTree runs only when _isReset is set.
 			TSingleton<ContentsManager>.instance._gunshipTreeUI._isReset = true;
