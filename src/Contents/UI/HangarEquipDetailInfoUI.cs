@@ -70,7 +70,10 @@ namespace TELRATO.Contents.UI
 			if(weaponIndex == null)
 			{
 				_itemData[baseIndex].isShow = isShow;
-				UpdateDataWeapon();
+				if(_panel != null)
+				{
+					UpdateDataWeapon();
+				}
 				return;
 			}
 			
