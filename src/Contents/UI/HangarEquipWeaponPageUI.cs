@@ -209,12 +209,18 @@ namespace TELRATO.Contents.UI
             int maxPageCount = (_equipItemIndexList.Count - 1) / MAX_SLOT_COUNT + 1;
 
             // Stepping back undoes the page increment from OnRightPage when it runs past the last
-            // page, and the slots keep what they showed. With an empty group this leaves
-            // _pageCount at -1.
+            // page, and the slots keep what they showed. An empty group resets to page 0.
             if (_equipItemIndexList.Count == 0 || _pageCount >= maxPageCount)
             {
-                // Nothing on screen changes on this path, and the page label and arrow buttons
-                // keep their previous state.
+                // An empty group clears the slots. The page label and arrow buttons keep their
+                // previous state.
+                if (_equipItemIndexList.Count == 0)
+                {
+                    _pageCount = 0;
+                    for (int i = 0; i < MAX_SLOT_COUNT; ++i)
+                        _panel.SetSlotData(i, null, 0, 0, EWeaponIconType.gun, 0, false, string.Empty);
+                    return;
+                }
                 _pageCount--;
                 return;
             }
@@ -303,13 +309,14 @@ namespace TELRATO.Contents.UI
 
         void OnSelectWeapon(bool isSelect, WeaponElem weaponIndex)
         {
-            // A deselect or an empty slot clears the detail view. Only a null weapon stops here,
-            // so a deselected weapon is still attached and shown again below.
-            if (weaponIndex == null || false == isSelect)
+            // A deselect leaves the current selection as it is, and an empty slot clears the
+            // detail view.
+            if (false == isSelect)
+                return;
+            if (weaponIndex == null)
             {
                 TSingleton<ContentsManager>.instance._hangarEquipDatailInfoUI.UpdateDetailWeapon(false, 1, null);
-                if (weaponIndex == null)
-                    return;
+                return;
             }
 
             // The preview attaches the first inventory weapon with the same item index, which is
