@@ -418,7 +418,7 @@ namespace TELRATO.Contents.UI
                     WeaponElem weaponElem = new WeaponElem();
 
                     Singleton<InventoryManager>.instance.FindItem<WeaponElem>(_weaponButtonList[i]._weaponIndex.ItemIndex, EItemType.Weapon, ref weaponElem);
-                    Singleton<InventoryManager>.instance.RemoveItem(EItemType.Weapon, weaponElem.ItemSN);
+                    Singleton<InventoryManager>.instance.RemoveItem(EItemType.Weapon, _weaponButtonList[i]._weaponIndex.ItemSN);
                 }
             }
 
