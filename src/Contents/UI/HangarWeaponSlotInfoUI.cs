@@ -100,9 +100,12 @@ namespace TELRATO.Contents.UI
                 }
             }
 
-            // Uses the last clicked slot's weapon group, so with no equipped weapon at that index
-            // this throws.
-            TSingleton<ContentsManager>.instance._hangarEquipWeaponPageUI.UpdateScrollList(weaponElem[_lastClickIndex].WeaponBaseGroupIndex);
+            // Uses the last clicked slot's weapon group; skipped when no weapon is equipped at that
+            // index.
+            if (_lastClickIndex < weaponElem.Count)
+            {
+                TSingleton<ContentsManager>.instance._hangarEquipWeaponPageUI.UpdateScrollList(weaponElem[_lastClickIndex].WeaponBaseGroupIndex);
+            }
         }
     }
 }
