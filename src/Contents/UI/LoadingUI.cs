@@ -54,7 +54,10 @@ namespace TELRATO.Contents.UI
         {
             base.Show();
 
-            _panel.SetCameraTransform(Camera.main.transform);
+            if (Camera.main != null)
+            {
+                _panel.SetCameraTransform(Camera.main.transform);
+            }
             _panel.SetEnableCamera( true );
 
             Framework.instance.SetHideController();
@@ -72,6 +75,7 @@ namespace TELRATO.Contents.UI
             
             // Flares are gathered again on each Show because the scene's lights may have changed
             // since the last load.
+            EnabledCacheFlare(true);
             CacheFlare();
             EnabledCacheFlare(false);
         }
