@@ -8,7 +8,7 @@ namespace TELRATO.Contents.UI
     /// </summary>
     public class MissionUI : TELRATO.UI.Base<Panel_Mission>
     {
-        private Mission missionData;    // 표시되지 않은 미션 저장(show되었을 때 표시);
+        private Mission missionData;    // 마지막으로 들어온 미션 저장(show되었을 때 표시);
         public MissionUI()
         {
             panelVRName = "ui_Panel_Mission_WS";
@@ -36,9 +36,9 @@ namespace TELRATO.Contents.UI
         {
             // Only the latest mission is kept; a later call replaces an earlier one that was never
             // shown.
+            missionData = mission;
             if (!IsVisible())
             {
-                missionData = mission;
                 return;
             }
 
