@@ -92,7 +92,7 @@ namespace TELRATO
 			case EInputType.TouchCamera:
 				// Touch mode keeps the controller object active for camera swipes but hides its
 				// stick and effect graphics.
-				Controller_Touch.gameObject.SetActive(b);
+				Controller_Touch.gameObject.SetActive(true);
 				Controller_Touch._touchImage.gameObject.SetActive(!b);
 				Controller_Touch._effectImage.gameObject.SetActive(!b);
 				Controller_Touch.image.gameObject.SetActive(!b);
