@@ -61,9 +61,18 @@ namespace TELRATO
 
 		public void RemoveCoolTimeObject(GameObject targetObj)
 		{
-			// Removes every entry for the target, including duplicates, without returning its
+			// Removes every entry for the target, including duplicates, and returns its
 			// images to the pool.
-			CollectionExtensions.RemoveWhere(_listCoolTime, (CoolTimeData data) => (!(data.targetObj == targetObj)) ? false : true);
+			CollectionExtensions.RemoveWhere(_listCoolTime, (CoolTimeData data) =>
+			{
+				if (!(data.targetObj == targetObj))
+				{
+					return false;
+				}
+				ResourceManager.ReturnObject(data.coolTimeImg.gameObject);
+				ResourceManager.ReturnObject(data.typeImg.gameObject);
+				return true;
+			});
 		}
 
 		public void AddCoolTimeObject(GameObject targetObj, float endTime, bool fillType = false, bool onGuide = false)
@@ -234,7 +243,7 @@ namespace TELRATO
 			}
 			if (result)
 			{
-				// Images go back to the pool only when the entry is removed here.
+				// Images go back to the pool when the entry is removed here.
 				ResourceManager.ReturnObject(data.coolTimeImg.gameObject);
 				ResourceManager.ReturnObject(data.typeImg.gameObject);
 			}
