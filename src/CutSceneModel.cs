@@ -85,10 +85,11 @@ namespace TELRATO
 						SetWeaponModel(pWeapon._iWeaponBaseGroupIndex, pWeapon._iWeaponIndex);
 					}
 					
-					// The sound name is only stored here; OnEnable starts the sound. Because
-					// OnEnable runs before Start, the sound is only picked up on an enable after
-					// LoadGunship.
+					// The sound name is stored here; OnEnable starts the sound. Because OnEnable
+					// runs before Start, the sound is also started here if already enabled.
 					_strRotorSound = pPlayerUnitData.RotorSound;
+					if(isActiveAndEnabled)
+						OnEnable();
 				}
 			}
 		}
