@@ -235,7 +235,10 @@ namespace TELRATO
 
                            // 진동 판단
                
-                SetVibration(pos, element.modelInformation[0].Position, element.iDestroyCameraEffectIndex, element.fDestroyCameraEffectRange);
+                if (element.modelInformation.Count > 0)
+                {
+                    SetVibration(pos, element.modelInformation[0].Position, element.iDestroyCameraEffectIndex, element.fDestroyCameraEffectRange);
+                }
             }
 
             // Every queued entry is handled in a single frame, and then the queue is emptied.
