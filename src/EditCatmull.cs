@@ -79,9 +79,10 @@ namespace TELRATO
             }
             for (int i = 0; i < temp.Count; i ++)
             {
+                AmmoPropelValueData oldData = Singleton<TableManager>.instance.ammoPropelValueTable.Find(iAmmoPropelValueIndex);
                 Singleton<TableManager>.instance.ammoPropelValueTable.RemoveAmmoPropelValueData(iAmmoPropelValueIndex);
 
-                tempData = new AmmoPropelValueData();
+                tempData = (oldData != null) ? oldData : new AmmoPropelValueData();
                 tempData.AmmoPropelValueIndex = iAmmoPropelValueIndex;
                 CatmullPoint tempPoint = new CatmullPoint();
                 tempPoint._vPos.x = temp[i].x;
