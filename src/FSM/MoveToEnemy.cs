@@ -249,8 +249,8 @@ namespace TELRATO.FSM
                 return;
             }
 
-            // The timer is not stopped after a move, so later visits to this state reuse the
-            // expired timer and move on without a new delay.
+            // The timer is stopped once a move starts, so each visit to this state waits for a
+            // new delay.
             if (!_timer.IsStarted())
             {
                 _timer.Start(_performAction.TransitionDelayTime);
@@ -264,6 +264,7 @@ namespace TELRATO.FSM
                     if (agent.MoveTo(_targetPos, ArrivedCallback, true))
                     {
                         _state = EState.eMoveTo;
+                        _timer.Stop();
                         _escapeCounter = agent.attackMovePathList.Count;
                         Utility.DebugDrawPivot(_targetPos, 5, 5);
                     }
