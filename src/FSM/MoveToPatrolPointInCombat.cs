@@ -38,6 +38,7 @@ namespace TELRATO.FSM
         {
             base.OnExecute();
             _moveInverse = false;
+            agent.CurrentPatrolIndex = 0;
 
             _performAction = (PerformAttackProp)agent.performAction;
             if (_performAction == null)
@@ -160,8 +161,8 @@ namespace TELRATO.FSM
         /// </summary>
         public void ArrivedCallback()
         {
-            // The agent's shared patrol index is used, so it carries over from earlier patrol
-            // actions unless reset.
+            // The agent's shared patrol index is used; OnExecute resets it, so it does not carry
+            // over from earlier patrol actions.
             agent.CurrentPatrolIndex++;
             var enemyTransform = agent.GetEnemyTransform();
             if (enemyTransform != null)
