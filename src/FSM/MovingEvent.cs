@@ -261,6 +261,7 @@ namespace TELRATO.FSM
                 _movingAttack = false;
                 agent.StopFire();
                 _attkArrayIndex = -1;
+                _movingAttkType = EAIMoveType.eNone;
                 _state = EState.eReached;
                 PatrolPointerBuilder.Build(agent, agent.ForcedMovePath, EAIMoveType.eOnce, agent.patrolPathList, false);
             }
@@ -309,9 +310,9 @@ namespace TELRATO.FSM
                     }
                 }
                 
-                // idx indexes the candidate list, but it is then used to index the full
+                // idx indexes the candidate list, so it is mapped back to the full
                 // PerformMoveToPointAttk array.
-                _attkArrayIndex = idx;
+                _attkArrayIndex = idx > -1 ? Array.IndexOf(agent.PerformMoveToPointAttk, _tmpActionCandidate[idx]) : -1;
                 
                 if (_attkArrayIndex > -1)
                 {
@@ -344,9 +345,9 @@ namespace TELRATO.FSM
                     
                     if (agent.PerformMoveToPointAttk[_attkArrayIndex].Duration != 0)
                     {
-                        // Unlike the other timers, this Duration is passed without the 0.001
+                        // Like the other timers, this Duration is passed with the 0.001
                         // scaling.
-                        _durationTimer.Start(agent.PerformMoveToPointAttk[_attkArrayIndex].Duration);
+                        _durationTimer.Start(agent.PerformMoveToPointAttk[_attkArrayIndex].Duration * 0.001f);
                     }
                 }
             }
