@@ -17,6 +17,11 @@ namespace TELRATO.FSM
         /// </summary>
         private readonly Dictionary<string, NCSaveElem> _jsonData = new Dictionary<string, NCSaveElem>();
 
+        /// <summary>
+        /// File names whose parse is in progress, so nested FSMs naming them are not parsed again.
+        /// </summary>
+        private readonly HashSet<string> _loading = new HashSet<string>();
+
         public NCLoader()
         {
         }
@@ -38,10 +43,17 @@ namespace TELRATO.FSM
                 {
                     // A file already in the cache is not parsed again. The resource is still
                     // loaded on each call, even when the cache already holds the file.
-                    if (_jsonData.ContainsKey(fileName) == false)
+                    if (_jsonData.ContainsKey(fileName) == false && _loading.Add(fileName))
                     {
-                        var fileData = Parse(JsonMapper.ToObject(jsonData.text));
-                        _jsonData.Add(fileName, fileData);
+                        try
+                        {
+                            var fileData = Parse(JsonMapper.ToObject(jsonData.text));
+                            _jsonData.Add(fileName, fileData);
+                        }
+                        finally
+                        {
+                            _loading.Remove(fileName);
+                        }
                     }
                 }
                 catch (Exception e)
@@ -71,8 +83,16 @@ namespace TELRATO.FSM
                   {
                       if (_jsonData.ContainsKey(fileName) == false)
                       {
-                          var fileData = Parse(JsonMapper.ToObject(jsonData.text));
-                          _jsonData.Add(fileName, fileData);
+                          _loading.Add(fileName);
+                          try
+                          {
+                              var fileData = Parse(JsonMapper.ToObject(jsonData.text));
+                              _jsonData.Add(fileName, fileData);
+                          }
+                          finally
+                          {
+                              _loading.Remove(fileName);
+                          }
                       }
                       // Runs on every call, including cache hits, so each agent gets its own state
                       // machine.
@@ -258,7 +278,7 @@ namespace TELRATO.FSM
                         jsonElem.IsNestedFSM = true;
 
                         // This recursion is what lets LoadSubMachine find the nested file later.
-                        // Two files that nest each other would recurse before either is cached.
+                        // A file whose parse is already in progress is skipped and cached when it ends.
                         Load(jsonElem.Name);
                     }
                 }
