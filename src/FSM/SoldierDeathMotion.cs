@@ -68,6 +68,10 @@ namespace TELRATO.FSM
         {
             base.OnExecute();
 
+            _bCollision = false;
+            _fElapsedTime = 0.0f;
+            _UnitDeathEffectElem = null;
+
             agent.ResetWeapon();
             agent.ResetMovement();
 
@@ -141,6 +145,8 @@ namespace TELRATO.FSM
                 {
                     // The mesh is put back under the agent so a reused agent does not keep the
                     // mesh under the death pivots.
+                    if (_AddXZShaftObj != null) _AddXZShaftObj.localRotation = Quaternion.identity;
+                    if (_AddYShaftObj != null) _AddYShaftObj.localRotation = Quaternion.identity;
                     _meshObject.SetParent(agent.transform);
                 }
                 Singleton<AIAgentMgr>.instance.AddDeathAgent( agent );
@@ -186,6 +192,10 @@ namespace TELRATO.FSM
                         return;
                     }
                 }
+            }
+            else
+            {
+                EndAction();
             }
         }
 
