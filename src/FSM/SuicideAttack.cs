@@ -66,8 +66,7 @@ namespace TELRATO.FSM
             _eState = EState.eNone;
             agent.MoveDirection = EMoveDirection.eDirection;
 
-            // A unit with no parent always starts rushing, so a null enemy transform here reaches
-            // the else branch and its position lookup.
+            // A unit with no parent and no enemy counts down where it is, as in UpdateRushToEnemy.
             IsActiveSkill = ((agent.Owner.ParentUnit == null) ? false : true);
 
             _TargetTransform = agent.GetEnemyTransform();
@@ -75,6 +74,10 @@ namespace TELRATO.FSM
             if (_TargetTransform == null && IsActiveSkill)
             {
                 _eState = EState.eExploration;
+            }
+            else if (_TargetTransform == null)
+            {
+                _eState = EState.eExplosionCountDown;
             }
             else
             {
