@@ -74,6 +74,10 @@ namespace TELRATO.FSM
         protected override void OnExecute()
         {
             base.OnExecute();
+            _bCollision = false;
+            _fElapsedTime = 0.0f;
+            _UpVelocity = 0.0f;
+            _ForwardVelocity = 0.0f;
             agent.ResetWeapon();
             agent.ResetMovement();
 
@@ -125,6 +129,10 @@ namespace TELRATO.FSM
                     _meshObject.SetParent(_AddYShaftObj);
                     _AddYShaftObj.SetParent(_AddXZShaftObj);
                 }
+            }
+            else
+            {
+                EndAction();
             }
 
         }
