@@ -193,12 +193,12 @@ namespace TELRATO
 					_time -= Time.deltaTime;
 
 					transform.position = _parent.transform.TransformPoint(_localPos);
-					if (_time <= 0.0f)
-					{
-						_moveDir = _parent.transform.TransformDirection(_localDir);
-						_time = 0.0f;
-						_state = EState.Active;
-					}
+				}
+				if (_time <= 0.0f)
+				{
+					_moveDir = _parent.transform.TransformDirection(_localDir);
+					_time = 0.0f;
+					_state = EState.Active;
 				}
 				break;
 			case EState.Active:
@@ -299,7 +299,7 @@ namespace TELRATO
 			// curve.
 			_transform.position +=
 				(_moveDir * _velocity * Time.deltaTime) +
-				(-_transform.up * _decreaseVelocity * _time);
+				(-_transform.up * _decreaseVelocity * _time * Time.deltaTime);
 		}
 
 		private bool CheckLife()
