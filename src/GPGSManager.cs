@@ -42,6 +42,10 @@ public class GPGSManager : Singleton<GPGSManager>
         {
             Social.localUser.Authenticate(LoginCallBackGPGS);
         }
+        else
+        {
+            LoginCallBackGPGS(true);
+        }
     }
 
     public void LoginCallBackGPGS(bool result)
@@ -135,26 +139,26 @@ public class GPGSManager : Singleton<GPGSManager>
         ISavedGameClient savedGame = PlayGamesPlatform.Instance.SavedGame;
 
         // Both modes open the file the same way and differ only in the continuation; conflicts
-        // keep the version with the longest played time.
+        // keep the most recently saved version.
         if (bSave)
         {
             // open saved game to write choosing conflict resolution automaticlly .
             savedGame.OpenWithAutomaticConflictResolution(filename, DataSource.ReadCacheOrNetwork,
-                ConflictResolutionStrategy.UseLongestPlaytime, OnSavedGameOpenedToSave);
+                ConflictResolutionStrategy.UseMostRecentlySaved, OnSavedGameOpenedToSave);
         }
         else
         {
             // open saved game to read choosing conflict resolution automaticlly .
             savedGame.OpenWithAutomaticConflictResolution(filename, DataSource.ReadCacheOrNetwork,
-                ConflictResolutionStrategy.UseLongestPlaytime, OnSavedGameOpenedToRead);
+                ConflictResolutionStrategy.UseMostRecentlySaved, OnSavedGameOpenedToRead);
         }
     }
 
     #region SaveFunc
     void OnSavedGameOpenedToSave(SavedGameRequestStatus status, ISavedGameMetadata game)
     {
-        // The played time written is the time of day, so a save at 14:30 records 14h30m, and that
-        // value decides later conflicts.
+        // The played time written is the time of day, so a save at 14:30 records 14h30m; conflicts
+        // are decided by save recency instead.
         if (status == SavedGameRequestStatus.Success)
         {
             // handle reading or writing of saved game. 

@@ -17,7 +17,8 @@ namespace GooglePlayGames.BasicApi.SavedGame
 
     public enum ConflictResolutionStrategy
     {
-        UseLongestPlaytime
+        UseLongestPlaytime,
+        UseMostRecentlySaved
     }
 
     public interface ISavedGameMetadata
