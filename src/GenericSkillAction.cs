@@ -34,15 +34,17 @@ namespace TELRATO
             _prewamTick = Random.Range(_performAction.PrewarmTimeMin * 0.001f, _performAction.PrewarmTimeMax * 0.001f);
             _elapsedTime = 0.0f;
 
-            // The action ends within the same call, so OnStop runs and DoneAction is called right
-            // away.
-            EndAction();
+            // With no prewarm delay the action ends within the same call, so OnStop runs and
+            // DoneAction is called right away.
+            if (_prewamTick <= 0.0f)
+                EndAction();
         }
 
 
         protected override void OnUpdate()
         {
             base.OnUpdate();
+            _elapsedTime += Time.deltaTime;
             if (_elapsedTime >= _prewamTick)
             {
                 EndAction();
