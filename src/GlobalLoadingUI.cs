@@ -51,6 +51,7 @@ namespace TELRATO
         public void Init(float masterVolume)
         {
             _bLoadingComplete = false;
+            _fCurLoadingPercent = 0.0f;
                
             string[] removedObj = new[] { "ImageText_1", "ImageText_2", "ImageText_3", "TipLabel" };
 
