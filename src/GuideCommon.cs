@@ -43,6 +43,8 @@ namespace TELRATO
             uiMessage.SetActive(true);
             // The icon starts visible while bToggle is false, so the first hide only comes after
             // the disappear and appear durations together.
+            if (uiIcon == null)
+                uiIcon = Object.Instantiate(Resources.Load<GameObject>(ResourcePath.value));
             uiIcon.SetActive(true);
         }
 
