@@ -37,6 +37,11 @@ namespace TELRATO
             string tempMessage = Singleton<TableManager>.instance.language.GetLanguage((int)SubtitleIndex.value);
             uiMessage.SetText(tempMessage);
             uiMessage.SetActive(true);
+            if (uiIcon01 == null)
+                uiIcon01 = GameObject.Instantiate(Resources.Load<GameObject>(ResourcePath01.value));
+            if (uiIcon02 == null)
+                uiIcon02 = GameObject.Instantiate(Resources.Load<GameObject>(ResourcePath02.value));
+            uiIcon02.SetActive(false);
             uiIcon01.SetActive(true);
         }
 
