@@ -52,7 +52,7 @@ namespace TELRATO
             // delta time.
             if (ElapsedTime > InstructionTime.value)
             {
-                uiIcon.SetActive(false);
+                if (uiIcon != null) uiIcon.SetActive(false);
                 uiMessage.SetActive(false);
                 EndAction();
             }
