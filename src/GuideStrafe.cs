@@ -142,6 +142,7 @@ namespace TELRATO
                     eCurState = eSTATE.LEFT;
                 
                 bFirstStepComplete = true;
+                fAccumulateDistance = 0f;
             }
 		}
 	}
