@@ -17,6 +17,8 @@ namespace TELRATO
 		/// </summary>
 		public void SetWeapon(int iconIndex, string name)
         {
+            _weaponName.text = name;
+
             //if you don't have iconIndex
             if (iconIndex < 0)
             {
