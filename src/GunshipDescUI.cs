@@ -39,15 +39,15 @@ namespace TELRATO
             {
                 if(_descObject.activeSelf)
                     _descObject.SetActive(false);
+                float heightDiff = _descObject.transform.position.y - _gunshipTier.transform.parent.gameObject.transform.position.y;
                 {
                     Vector3 vec3 = _gunshipTier.transform.parent.gameObject.transform.position;
                     _gunshipTier.transform.parent.gameObject.transform.position = new Vector3(vec3.x, _descObject.transform.position.y, vec3.z);
                 }
                 {
                     Vector3 vec3 = _gunshipLevel.transform.position;
-                    // This subtracts a whole position vector, not just the height difference, so
-                    // the level image's position depends on the values involved.
-                    _gunshipLevel.transform.position -= new Vector3(vec3.x, _descObject.transform.position.y, vec3.z);
+                    // Shifts the level image up by the same height difference as the tier row.
+                    _gunshipLevel.transform.position = new Vector3(vec3.x, vec3.y + heightDiff, vec3.z);
                 }
 
 
