@@ -131,7 +131,10 @@ namespace TELRATO
 					break;
 				case EEffectType._2_SelfDestory:
 					// With _2_SelfDestory the engine or radar is removed once its pulse runs out.
-					this.DetachInnerObject();
+					if (this._innerObject._fAttachTime != 0f)
+					{
+						this.DetachInnerObject();
+					}
 					break;
 				}
 			}
@@ -475,6 +478,10 @@ namespace TELRATO
 			if (innerObject._obj != null && innerObject._material != null)
 			{
 				this._innerObject = innerObject;
+				if (!bEffect)
+				{
+					innerObject._material.SetColor("_Color", this._sourceColor);
+				}
 			}
 			else
 			{
