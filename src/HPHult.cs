@@ -75,9 +75,9 @@ public class HPHult : MonoBehaviour
     public void SetState(float hp,float maxhp)
     {
         EHPState ReSult = HPLateToState(hp, maxhp);
-        // Clear runs only when the state is not None, so it does not repeat every call once
+        // Clear runs only while a step is marked visible, so it does not repeat every call once
         // recovered.
-        if (ReSult == EHPState.None && _eCurState != EHPState.None)
+        if (ReSult == EHPState.None && (VisibleStep1 || VisibleStep2))
         {
             Clear();
         }
