@@ -123,6 +123,11 @@ namespace TELRATO
 			{
 				_fCurRateTime	= limitTime;
 				_eChangeStep	= EChangeEffStep.slideInEff;
+				if( null != slidInLayer )
+				{
+					slidInLayer.SetActive( true );
+					slidInLayer.Initialize();
+				}
 			}
 		}
 
@@ -182,9 +187,8 @@ namespace TELRATO
 			float	fSlidRate				= panelSlidCurve.Evaluate( _fCurRateTime );
 			float	fOpasityRateIn			= panelOpaCurve.Evaluate( _fCurRateTime );
 	
-			// The check is on the outgoing layer, so when a transition started without one, the
-			// incoming layer is not animated here.
-			if( null != _SlidOutLayer )		{ _SlidInLayer.UpdateSlide( fSlidRate , fOpasityRateIn , false ); }
+			// The incoming layer is animated whenever one is set, with or without an outgoing layer.
+			if( null != _SlidInLayer )		{ _SlidInLayer.UpdateSlide( fSlidRate , fOpasityRateIn , false ); }
 
 			if( 0.0f >= _fCurRateTime )
 			{
