@@ -195,14 +195,14 @@ namespace TELRATO.Input.Device
 					AxisMapping mapping = (_InputMapping as Gamepad).axisMappings [i];
 					f2_Value = UnityEngine.Input.GetAxis (mapping.AxisName);
 					result = true;
-					if (Mathf.Abs (f2_Value) >= 0.1 && Mathf.Abs (f1_Value) <= Mathf.Abs (f2_Value)) {
-						f1_Value = f2_Value;
+
+					// Invert flips only this mapping's own reading before it is compared.
+					if (mapping.invert) {
+						f2_Value = -f2_Value;
 					}
 
-					// Invert flips the running best value on every matching mapping, so two
-					// inverted matches cancel each other out.
-					if (mapping.invert) {
-						f1_Value = -f1_Value;
+					if (Mathf.Abs (f2_Value) >= 0.1 && Mathf.Abs (f1_Value) <= Mathf.Abs (f2_Value)) {
+						f1_Value = f2_Value;
 					}
 				}
 			}
