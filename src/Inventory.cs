@@ -9,8 +9,7 @@ namespace TELRATO
     public class Inventory : Singleton<Inventory>
     {
         /// <summary>
-        /// Indexed by (int)EPocketType, so the enum values must stay in 0..2. Only Common and
-        /// Weapon are filled; the Module slot stays null.
+        /// Indexed by (int)EPocketType, so the enum values must stay in 0..2.
         /// </summary>
         private Pocket[] _aPocket = new Pocket[3];
 
@@ -36,6 +35,7 @@ namespace TELRATO
         {
             _aPocket[(int)EPocketType.Common] = new CommonPocket(_iCommonPocketSize);
             _aPocket[(int)EPocketType.Weapon] = new WeaponPocket(_iWeaponPocketSize);
+            _aPocket[(int)EPocketType.Module] = new Pocket(_iCommonPocketSize);
         }
 
         public Pocket GetPocket(EPocketType ePocketType)
@@ -56,8 +56,6 @@ namespace TELRATO
             {
                 case ENoMoreType.Module:
                     {
-                        // _aPocket has no Module pocket filled in InitPocket, so this slot is null
-                        // unless other code fills it.
                         _aPocket[(int)EPocketType.Module].InsertItem(itemBase);
                     }
                     break;
