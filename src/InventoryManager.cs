@@ -129,6 +129,10 @@ namespace TELRATO
         {
             // Matches on serial number alone, whatever the type argument, and removes the whole
             // entry regardless of its count.
+            if( itemElem == null )
+            {
+                return false;
+            }
             for( int i = 0; i < itemList.Count; i++ )
             {
                 if(itemElem.ItemSN == itemList[i].ItemInfo.ItemSN)
