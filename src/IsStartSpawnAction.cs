@@ -7,14 +7,14 @@ namespace TELRATO
     public class IsStartSpawnAction : ConditionTask<AIAgent>
     {
         /// <summary>
-        /// Needs canStartAction and the eSpawn type. performAction is read here without a null
-        /// test.
+        /// Needs canStartAction and the eSpawn type. performAction is null-tested before its
+        /// type is read.
         /// </summary>
         protected override bool OnCheck()
         {
             if (agent.canStartAction)
             {
-                if (agent.performAction.actionType == AI.PerformAction.EActionType.eSpawn)
+                if (agent.performAction != null && agent.performAction.actionType == AI.PerformAction.EActionType.eSpawn)
                 {
                     return true;
                 }
