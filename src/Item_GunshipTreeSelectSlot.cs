@@ -285,7 +285,7 @@ namespace TELRATO
             if(openType == (int)EOpenType.NONE)
                 return EHaveState.Comming;
             else if(limitType == (int)ECalculateType.NONE)
-                return EHaveState.Have;
+                return EHaveState.BuyAble;
 
             UseLimitGroupData limitGroupData = Singleton<TableManager>.instance.useLimitGroup.GetData(_UnitTreeData.UseLimitGroupIndex);                        
             
