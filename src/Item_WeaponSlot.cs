@@ -69,8 +69,8 @@ namespace TELRATO
         public void OnPress(bool press)
         {
             if (_button.interactable) {
-                // Always reports eEquip, whatever the stored state, for any interactable slot.
-                _onPress(press, EState.eEquip, _weaponIndex, transform);
+                // Reports the stored state for any interactable slot.
+                _onPress(press, _state, _weaponIndex, transform);
             }
         }
     }
