@@ -33,11 +33,12 @@ namespace TELRATO
         public void OnSave(bool isBackup = true)
         {
             string DataPath = Utility.PathForDocumentsFile(strResourceName);
-            TextWriter tw = new StreamWriter(DataPath);
             // Serializes first, so the backup gets exactly the string written locally.
             string saveData = UserData.instance.OfflineDataToJson();
-            tw.Write(saveData);
-            tw.Close();
+            using (TextWriter tw = new StreamWriter(DataPath))
+            {
+                tw.Write(saveData);
+            }
 
             // Pass false when rewriting from a backup, to skip writing that backup back to itself.
             if (isBackup)
