@@ -36,6 +36,8 @@ namespace TELRATO
         [SerializeField]
         private int                         _bundleVersionCode = 0;
         private List<LogData>               _listLogData = new List<LogData>(_MAXCOUNT);
+        private int                         _mainThreadId;
+        private volatile bool               _bPendingSend;
 
         public void SetBundleVersionCode(int bundleVersionCode)
         {
@@ -44,8 +46,27 @@ namespace TELRATO
 
         void Start()
         {
+            _mainThreadId = System.Threading.Thread.CurrentThread.ManagedThreadId;
             AppDomain.CurrentDomain.UnhandledException += CurrentDomain_UnhandledException;
             Application.logMessageReceivedThreaded += CaptureLogThread;
+        }
+
+        void Update()
+        {
+            if (false == _bPendingSend)
+            {
+                return;
+            }
+
+            lock (_listLogData)
+            {
+                _bPendingSend = false;
+                if (_listLogData.Count > 0 && _listLogData[0]._logType != LogType.Exception)
+                {
+                    SendProcess();
+                }
+                _listLogData.Clear();
+            }
         }
 
         void CurrentDomain_UnhandledException(object sender, System.UnhandledExceptionEventArgs e)
@@ -80,6 +101,11 @@ namespace TELRATO
                 {
                     case LogType.Exception:
                         {
+                            if (System.Threading.Thread.CurrentThread.ManagedThreadId != _mainThreadId)
+                            {
+                                _bPendingSend = true;
+                                break;
+                            }
                             if(_listLogData[0]._logType != LogType.Exception)
                             {
                                 SendProcess();
