@@ -17,6 +17,11 @@ namespace TELRATO
             _playDone = false;
         }
 
+        void OnEnable()
+        {
+            _playDone = false;
+        }
+
         void Update()
         {
             if (_particle == null || _playDone)
