@@ -131,7 +131,10 @@ public class MissionAreaCube : MonoBehaviour {
 
                 // X and Z are zeroed when out horizontally, and Y when outside the height band.
                 // Otherwise each is 1.
-                SetBoundaryCollisionDirection(ref userTemp.BoundaryCollisionDirection, visible, visibleH);
+                if (userTemp != null)
+                {
+                    SetBoundaryCollisionDirection(ref userTemp.BoundaryCollisionDirection, visible, visibleH);
+                }
 
                 SetVisibleBounDaryTexture(i, visible, targetPos, pointHeight, dir, pointDist);
                 // The message is set once per player, so the last player processed decides what
