@@ -123,7 +123,8 @@ public class MissionAreaCylinder : MonoBehaviour {
                     visibleH = true;
                 }
 
-                SetBoundaryCollisionDirection(ref userTemp.BoundaryCollisionDirection, visible, visibleH);
+                if (userTemp != null)
+                    SetBoundaryCollisionDirection(ref userTemp.BoundaryCollisionDirection, visible, visibleH);
 
                 SetVisibleBounDaryTexture(i, visible, targetPos, pointHeight, dir, pointDist);
                 SetVisibleMessage(visible);
