@@ -243,7 +243,7 @@ namespace TELRATO
             // is pinned to the bottom edge.
             if(0.0f > dot)
             {
-                pos.x *= -1;
+                pos.x = Screen.width - pos.x;
                 if(pos.x - fSprite_Width < 0.0f)
                 {
                     pos.x = fSprite_Width;
