@@ -40,6 +40,11 @@ namespace TELRATO
 
         private bool _bComplate;
 
+        private Vector3 _vOrgScale;
+        private float _fOrgConditionAlpha;
+        private float _fOrgTextAlpha;
+        private float _fOrgProgressAlpha;
+
         void Start()
         {
         }
@@ -97,9 +102,29 @@ namespace TELRATO
         {
             SetActive(true);
 
+            if (_bComplate)
+            {
+                transform.localScale = _vOrgScale;
+                Color c = missionCondition.color;
+                c.a = _fOrgConditionAlpha;
+                missionCondition.color = c;
+                c = missionText.color;
+                c.a = _fOrgTextAlpha;
+                missionText.color = c;
+                c = missionProgress.color;
+                c.a = _fOrgProgressAlpha;
+                missionProgress.color = c;
+                _bComplate = false;
+                _fCurEffTime = 0.0f;
+            }
+
             if (EMissionNumberType.None == eMissionNumberType)
             {
                 missionProgress.gameObject.SetActive(false);
+            }
+            else
+            {
+                missionProgress.gameObject.SetActive(true);
             }
 
             _eType                   = eMissionNumberType;
@@ -117,6 +142,10 @@ namespace TELRATO
                     _SWT = Singleton<StopWatchTimerManager>.instance.CreateTimer( strTimerName );
                     _SWT.Start(180.0f);
                 }
+            }
+            else
+            {
+                _SWT = null;
             }
 
             UpdateInfo();
@@ -190,6 +219,14 @@ namespace TELRATO
         public void MissionComplate()
         {
             missionCondition.sprite = missionComplate;
+
+            if (false == _bComplate)
+            {
+                _vOrgScale = transform.localScale;
+                _fOrgConditionAlpha = missionCondition.color.a;
+                _fOrgTextAlpha = missionText.color.a;
+                _fOrgProgressAlpha = missionProgress.color.a;
+            }
 
             transform.localScale = Vector3.one * 0.8f;
 
