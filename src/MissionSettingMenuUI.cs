@@ -413,7 +413,7 @@ namespace TELRATO
                 {
                     for(int i = 0; i < MAXITEMCOUNT; ++i)
                     {
-                        if (_itemList[i] == null)
+                        if (_itemList[i] == null || _itemList[i].Count == 0)
                             continue;
 
                         // Matches by the item index of the first owned entry; every slot that
