@@ -494,6 +494,10 @@ namespace TELRATO
 			{
 				fMaxspeed = _Property._fBoostMaxSpeed;
 			}
+			else if( Mathf.Abs(_fCurSpeed) > fMaxspeed )
+			{
+				fMaxspeed = Mathf.Abs(_fCurSpeed);
+			}
 			
 			// The cap applies to the combined vector; at 30 forward and 40 sideways with a cap of
 			// 40, the length 50 is scaled down to 40 and the direction kept.
