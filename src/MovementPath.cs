@@ -99,11 +99,11 @@ public class MovementPath : MonoBehaviour
 		Vector3 vCurPos = _Agent.transform.position;
 		float fDiff = CurrentPositionToCorner(vTargetPos, vCurPos);
 
-		// Within 10 units horizontally, a ForwardToNextRot result under 5 counts as arrival.
+		// Within 10 units horizontally, a ForwardToNextRot result under 5 in magnitude counts as arrival.
 		if (fDiff < 10.0f)
 		{
 			// 회전 방향이 5도 미만이면 멈춤
-			if (ForwardToNextRot() < 5.0f)
+			if (Mathf.Abs(ForwardToNextRot()) < 5.0f)
 				fDiff = 0.0f;
 		}
 
@@ -194,7 +194,7 @@ public class MovementPath : MonoBehaviour
 
 	public virtual void MoveTo()
 	{
-		if (null == path)
+		if (null == path || corners.Length == 0)
 			return;
 
 		// 조각 경로로 찾아가기
