@@ -304,7 +304,7 @@ namespace TELRATO
                     }
                 }
 
-                _attkArrayIndex = _highestPriorityIndex;
+                _attkArrayIndex = (_highestPriorityIndex > -1) ? Array.IndexOf(agent.PerformMoveToPointAttk, _tmpActionCandidate[_highestPriorityIndex]) : -1;
 
                 if (_attkArrayIndex > -1)
                 {
