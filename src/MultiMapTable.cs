@@ -42,7 +42,7 @@ namespace TELRATO
                         list.Add(info);
                     }
                 }
-                catch(Exception) { }
+                catch(Exception e) { UnityEngine.Debug.LogError("MultiMapTable failed to load " + fileName + ": " + e); }
             }
         }
 
