@@ -106,7 +106,8 @@ namespace TELRATO
 
                 // The confirmation is asynchronous; money check and the actual upgrade happen in
                 // CallBackUpgradeUnit, which reads _upgradeData again at that time.
-                Singleton<PopupUI>.instance.messagePopup.ShowPopup(EMessagePopupType.YesNO, 11015, CallBackUpgradeUnit, unitData.PlayerUnitLevelGroupIndexs[0]);
+                PlayerUnitLevelData level = Singleton<TableManager>.instance.unitLevelTable.GetLevelData(unitData.PlayerUnitLevelGroupIndexs[curUnit.MyUnitLevel]);
+                Singleton<PopupUI>.instance.messagePopup.ShowPopup(EMessagePopupType.YesNO, 11015, CallBackUpgradeUnit, level.PlayerUnitUpgradeIndex);
             }
         }
 
@@ -161,8 +162,8 @@ namespace TELRATO
                     // 진짜 업글
                     // curGunship 값을 변경한다.
                     UnitElem curUnit = Singleton<UserData>.instance.Unit.Find(Singleton<UserData>.instance.curSelectGunship);
-                    // The popup was opened with level group index 0 of the unit as its value, so
-                    // that index is what gets stored here; a nonzero UpgradeIndex later makes
+                    // The popup was opened with the upgrade index of the unit's current level as its
+                    // value, so that index is what gets stored here; a nonzero UpgradeIndex later makes
                     // UpdateUpgradeUnit return before showing the button again.
                     curUnit.UpgradeIndex = (int)value;
 
