@@ -176,7 +176,7 @@ namespace TELRATO
                 {
                     if (myTouches[0].phase == TouchPhase.Began)
                         _startMouseX = (float)myTouches[0].position.x;
-                    else if (myTouches[0].phase == TouchPhase.Ended)
+                    else if (myTouches[0].phase == TouchPhase.Ended || myTouches[0].phase == TouchPhase.Stationary)
                         _moveOffset = 0.0f;
                     else if (myTouches[0].phase == TouchPhase.Moved)
                     {
