@@ -84,6 +84,7 @@ namespace TELRATO
 				_team = _unitTable.Faction;
 				VehicleMoveIndex = _unitTable.VehicleMoveIndex;
 				ArmorPower = _unitTable.ArmorPower;
+				_armorPower = _unitTable.ArmorPower;
 				ShieldIndex = _unitTable.ShieldIndex;
 
 				IsAimAssistTarget = _unitTable.isAimAssistTarget == 0 ? false : true;
@@ -495,9 +496,8 @@ namespace TELRATO
 					
 					ParentUnit.Damage( damage );			
 					
-					// Uses the parent's HP after Damage has run, so the hit may be subtracted
-					// twice when deciding on invincibility.
-					int iRemainHp = ParentUnit.hp - (int)TotalDamage;
+					// Uses the parent's HP after Damage has run when deciding on invincibility.
+					int iRemainHp = ParentUnit.hp;
 					if (iRemainHp > 0)
 					{
 						if (_timerInvincible == null)
@@ -617,9 +617,9 @@ namespace TELRATO
 					return _armorPower;
 				}
 
-				// Table armor is added on top of _armorPower, which Initialize already set to
-				// include table armor and the difficulty bonus.
-				return unitTable.ArmorPower + _armorPower;
+				// _armorPower was set by Initialize to table armor plus, in a campaign, the
+				// difficulty bonus.
+				return _armorPower;
 			}
 		}
 		
