@@ -24,9 +24,8 @@ namespace TELRATO
             BGMValue = Singleton<OptionMgr>.instance.MusicVolume;
             BGM.value = BGMValue;
 
-            // Vibration on selects toggle 0, while OnVibrate treats index 1 as on. These two
-            // mappings are the reverse of each other.
-            int vibrationValue = (Singleton<OptionMgr>.instance.Vibrate) ? 0 : 1;
+            // Vibration on selects toggle 1, matching OnVibrate, which treats index 1 as on.
+            int vibrationValue = (Singleton<OptionMgr>.instance.Vibrate) ? 1 : 0;
             ToggleGroupOn(Vibration, vibrationValue);
         }
 
