@@ -53,7 +53,8 @@ namespace TELRATO
 			// Uses a square of the longer screen side, so the overlays cover the screen in either
 			// orientation.
 			int rMaxSize = Mathf.Max(Screen.width, Screen.height);
-			ModifyResize(_inspactor._EffectImageBlack, rMaxSize, rMaxSize);
+			if(_inspactor._EffectImageBlack != null)
+				ModifyResize(_inspactor._EffectImageBlack, rMaxSize, rMaxSize);
 			ModifyResize(_inspactor._EffectImage, rMaxSize, rMaxSize);
 			
 			if(_inspactor._EffectImageBlack != null)
