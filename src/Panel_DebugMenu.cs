@@ -76,11 +76,6 @@ namespace TELRATO
             _inspactor._stageButtonOpen.onClick.AddListener(AllStageOpen);
             _inspactor._systemReset.onClick.AddListener(SystemReset);
 
-            // The stage-open and reset buttons get these listeners a second time here, so one
-            // click invokes each callback twice.
-            _inspactor._stageButtonOpen.onClick.AddListener(AllStageOpen);
-            _inspactor._systemReset.onClick.AddListener(SystemReset);
-
             if (_inspactor._createItems != null)
             {
                 _inspactor._createItems.onClick.AddListener(OnCreateItems);
