@@ -28,7 +28,7 @@ namespace TELRATO
         /// </summary>
         void OnEnable()
         {
-            Application.logMessageReceivedThreaded += CaptureLogThread;
+            Application.logMessageReceived += CaptureLogThread;
             CaptureLogThread("ON DebugWindow", string.Empty, LogType.Log);
         }
 
@@ -38,13 +38,13 @@ namespace TELRATO
         /// </summary>
         void OnDisable()
         {
-            Application.logMessageReceivedThreaded -= CaptureLogThread;
+            Application.logMessageReceived -= CaptureLogThread;
             ClearLog();
         }
 
         /// <summary>
-        /// Called through logMessageReceivedThreaded, which can fire off the main thread, yet this
-        /// sets Text components directly.
+        /// Called through logMessageReceived, which fires on the main thread, so this can set Text
+        /// components directly.
         /// </summary>
         void CaptureLogThread(string condition, string stackTrace, LogType type)
         {
