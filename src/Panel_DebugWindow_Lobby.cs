@@ -19,13 +19,13 @@ namespace TELRATO
 
         void OnEnable()
         {
-            Application.logMessageReceivedThreaded += CaptureLogThread;
+            Application.logMessageReceived += CaptureLogThread;
             CaptureLogThread("ON DebugWindow", string.Empty, LogType.Log);
         }
 
         void OnDisable()
         {
-            Application.logMessageReceivedThreaded -= CaptureLogThread;
+            Application.logMessageReceived -= CaptureLogThread;
             ClearLog();
         }
 
