@@ -74,7 +74,7 @@ namespace TELRATO
             _inspactor._name.text = Singleton<TableManager>.instance.language.GetLanguage(unitName);            
             // Tier is zero-padded to two digits, e.g. 3 becomes "03".
             _inspactor._tier.text = string.Format("{0:00}", unitTierRank);
-            _inspactor._desc.text = Singleton<TableManager>.instance.language.GetLanguage(modelNum);
+            _inspactor._desc.text = Singleton<TableManager>.instance.language.GetLanguage(unitInfo);
             // Class values start at 1; class 1 maps to sprite index 0, so 0 would index out of
             // range.
             _inspactor._class.sprite = UIManager.instance._uiResources._spriteClass[unitClass - 1];
