@@ -77,9 +77,9 @@ namespace TELRATO
             // one, the reverse.
             if (sprite != null )
             {
-                // Here the icon image stays disabled even though its sprite and size are set,
-                // unlike the yes/no variant which enables it.
-                _inspactor._imageSprite.enabled = false;
+                // Here the icon image is enabled with its sprite and size set, like the yes/no
+                // variant.
+                _inspactor._imageSprite.enabled = true;
                 _inspactor._imageSprite.sprite = sprite;
                 // SetNativeSize resizes the icon to the sprite's pixel size, which SetOffset later
                 // copies.
