@@ -58,7 +58,7 @@ namespace TELRATO
 		public void OnOpen()
 		{
 			gameObject.SetActive(true);
-			Clear();
+			if (_pPartCardInformation != null)	Clear();
 		}
 
 		public void OnSetData(PartnerCardSlot slot)
