@@ -57,7 +57,10 @@ namespace TELRATO
 					{
 						// Depth 3 means the bone is searched on the root and up to three levels of
 						// children.
-						bResult = AttachModel(_obj.transform, aBoneName[i], 3);
+						string strBoneName = aBoneName[i];
+						if(strBoneName.EndsWith("_L") || strBoneName.EndsWith("_R"))
+							strBoneName = strBoneName.Substring(0, strBoneName.Length - 2);
+						bResult = AttachModel(_obj.transform, strBoneName, 3);
 						break;
 					}
 				}
