@@ -197,6 +197,7 @@ namespace TELRATO
         {
             CameraManager._Instance.SetBlurEnable(false);
             gameObject.SetActive(false);
+            TSingleton<GameEnviroment>.instance.isPauseGame = false;
 
             OptionUI optionSlid = optionLayer.GetComponent<OptionUI>();
             if (optionSlid != null)
