@@ -279,7 +279,7 @@ namespace TELRATO
             // Up speed is applied downward, so a positive table value makes the wreck sink.
             v_YfUp = -Vector3.up * (f_YfMaxSpeed);
 
-            vBasePostion += v_ZfDir + v_XfRight + v_YfUp;
+            vBasePostion += (v_ZfDir + v_XfRight + v_YfUp) * Time.deltaTime;
 
             // CurPos
             CurPos = vMyPos;
