@@ -44,6 +44,7 @@ namespace TELRATO
         {
             _iIndex = 0;
             _fTime = 0;
+            _listTransform = new List<Transform>();
             
             // The spawn points are the children of _positionObject, or the object itself if it has
             // no children.
@@ -51,8 +52,7 @@ namespace TELRATO
 
             if(nCnt == 0)
             {
-                // _listTransform is never cleared, so running the node again adds the points
-                // again.
+                // _listTransform starts empty on each run, so the points are added once per run.
                 _listTransform.Add(_positionObject.value.transform);
             }
             else
