@@ -88,9 +88,10 @@ namespace TELRATO {
 			for (int i = 0; i < count; ++i) {
 				_cache[i].Clear();
 			}
-			// After Clear the _initialized flag stays true, so the team caches are not rebuilt and
-			// later Cache calls reach no team.
+			// After Clear the _initialized flag is reset, so the team caches are rebuilt on the
+			// next Cache call.
 			_cache.Clear();
+			_initialized = false;
 		}
 
 		public TeamProjectileCache GetTeamChach(ETeam team) {
@@ -165,10 +166,13 @@ namespace TELRATO {
 			}
 			else if (this.IsEnermy(projectile._team)) {
 				_enemyList.Add(projectile);
-				// Only air-to-ground and air-to-air missiles are reported to the radar on entry;
-				// this call assumes the radar manager and detector exist.
+				// Only air-to-ground and air-to-air missiles are reported to the radar on entry,
+				// and only when the radar manager and detector exist.
 				if (projectile.GetWeaponType() == EWeaponType.MissileAirToGround || projectile.GetWeaponType() == EWeaponType.MissileAirToAir) {
-					GameManager.instance.GetCurRadarMgr()._Detector._OnEnterProjectile.Invoke(projectile);
+					RadarMgr radarMgr = GameManager.instance.GetCurRadarMgr();
+					if (radarMgr != null && radarMgr._Detector != null) {
+						radarMgr._Detector._OnEnterProjectile?.Invoke(projectile);
+					}
 				}
 			}
 			else if (this.IsNeutral(projectile._team)) {
