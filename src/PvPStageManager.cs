@@ -414,8 +414,8 @@ namespace TELRATO
         }
 
         /// <summary>
-        /// Stops at the first null, inactive or GameManager.Player entry instead of skipping it, so
-        /// users after that entry keep their current controller.
+        /// Skips null, inactive and GameManager.Player entries, so those entries keep their current
+        /// controller.
         /// </summary>
         void ChangedToAIControl(List<User> list)
         {
@@ -426,17 +426,17 @@ namespace TELRATO
 
                 if (null == user)
                 {
-                    return;
+                    continue;
                 }
 
                 if (false == user.gameObject.activeSelf)
                 {
-                    return;
+                    continue;
                 }
 
                 if (user == GameManager.Player)
                 {
-                    return;
+                    continue;
                 }
 
                 user.ChangeToAIController();
