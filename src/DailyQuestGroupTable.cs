@@ -18,6 +18,8 @@ namespace TELRATO
         {
         }
 
+        public int Count { get { return this._listDailyQuest.Count; } }
+
         /// <summary>
         /// There is no try/catch here, so malformed JSON or a mapping error propagates to the
         /// caller.

@@ -95,9 +95,9 @@ namespace TELRATO
         }
 
         /// <summary>
-        /// Returns 0 when the list already holds as many quests as the base table. The first quest
-        /// is taken without comparison. With one stored quest, a draw with the same index is drawn
-        /// again.
+        /// Returns 0 when the list already holds as many quests as the base table or the daily
+        /// group. The first quest is taken without comparison. A draw with the index of a stored
+        /// quest is drawn again.
         /// </summary>
         int MakeQuest()
         {
@@ -106,7 +106,8 @@ namespace TELRATO
 
             while (isCheck)
             {
-                if (_questDailyList.Count >= Singleton<TableManager>.instance.questBaseTable._listQuestBase.Count)
+                if (_questDailyList.Count >= Singleton<TableManager>.instance.questBaseTable._listQuestBase.Count ||
+                    _questDailyList.Count >= Singleton<TableManager>.instance.questDailyGroup.Count)
                     break;
 
                 DailyQuestGroupData dailyQuest =
@@ -119,11 +120,12 @@ namespace TELRATO
                     isCheck = false;
                     break;
                 }
+                isCheck = false;
                 for (int j = 0; j < _questDailyList.Count; j++)
                 {
-                    if (_questDailyList[j].QuestIndex != dailyQuest.QuestIndex)
+                    if (_questDailyList[j].QuestIndex == dailyQuest.QuestIndex)
                     {
-                        isCheck = false;
+                        isCheck = true;
                         break;
                     }
                 }
