@@ -200,6 +200,10 @@ namespace TELRATO
             {
                 a_scanData._imageRadarPoint.enabled = false;
             }
+            else if (a_scanData._nonPlayerUnit != null)
+            {
+                a_scanData._imageRadarPoint.enabled = true;
+            }
         }
 
         private void UpdateProjectile(ScanData a_scanData, Vector3 a_pos)
@@ -357,7 +361,7 @@ namespace TELRATO
         }
         /// <summary>
         /// Marks a unit as an assist target and switches its dot to sprite 3. If CreateData returns
-        /// null, the lines below throw.
+        /// null, nothing is changed.
         /// </summary>
         public void EnterAssistData(Unit unit)
         {
@@ -373,6 +377,10 @@ namespace TELRATO
                 if (scanData != null)
                 {
                     _dataCache.Add(instanceID, scanData);
+                }
+                else
+                {
+                    return;
                 }
             }
 
