@@ -44,11 +44,12 @@ namespace TELRATO
                 SetShowSelect(true);
             }
 
-            // Hides every item image, including the one ShowItemsPVP just turned on, because this
-            // loop runs after it.
+            // Hides every item image on non-PVP stages. On PVP stages the images set by
+            // ShowItemsPVP stay as they are.
             for (int i = 0, count = _imgItem.Length; i < count; i++)
             {
-                if (_imgItem[i].gameObject.activeSelf == true)
+                if (_imgItem[i].gameObject.activeSelf == true &&
+                    Singleton<CampaignManager>.instance.StageType != EStageType.PVP)
                 {
                     _imgItem[i].gameObject.SetActive(false);
                 }
