@@ -23,8 +23,7 @@ namespace TELRATO {
     {
       
         /// <summary>
-        /// Only read in Start, so changing it through SetRotorVisible afterwards does not reach the
-        /// controllers that already exist.
+        /// Read in Start; SetRotorVisible also applies it to the controllers that already exist.
         /// </summary>
         private bool _Visible = true;
 
@@ -189,6 +188,14 @@ namespace TELRATO {
         public void SetRotorVisible(bool bVisible)
         {
             this._Visible = bVisible;
+            foreach (RotorController rotorController in this._ListMainRotor)
+            {
+                rotorController.SetVisible(bVisible);
+            }
+            foreach (RotorController rotorController2 in this._ListTailRotor)
+            {
+                rotorController2.SetVisible(bVisible);
+            }
         }
     }
 }
