@@ -23,9 +23,9 @@ namespace TELRATO
 			for(int i=0; i<data.Count; i++)
 			{
 				JsonData forwardData = data[i];
-				JsonData itemInfoData = forwardData["ItemInfo"];
+				JsonData itemInfoData = forwardData;
 
-				// Each entry's fields come from its nested ItemInfo object, not the entry itself.
+				// Each entry's fields are stored flat on the entry itself.
 				AwardElement element = UnityEngine.JsonUtility.FromJson<AwardElement>(itemInfoData.ToJson());
 
 				list.Add(element);
