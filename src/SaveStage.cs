@@ -55,9 +55,8 @@ namespace TELRATO
 			for (int i = 0; i < data.Count; i++)
 			{
 				JsonData forwardData = data[i];
-				// JsonUtility maps only serializable fields, so these auto-properties are left at
-				// their defaults here.
-				StageElement element = UnityEngine.JsonUtility.FromJson<StageElement>(forwardData.ToJson());
+				// LitJson maps each entry onto the properties by name.
+				StageElement element = JsonMapper.ToObject<StageElement>(forwardData.ToJson());
 				clearList.Add(element);
 			}
 		}
