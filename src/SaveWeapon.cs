@@ -53,6 +53,10 @@ namespace TELRATO
 					{
 						// A group index missing from the table makes weaponBaseGroup null here.
 						WeaponBaseGroupData weaponBaseGroup = Singleton<TableManager>.instance.weaponBaseGroupTable.Find(baseGroup);
+						if (weaponBaseGroup == null)
+						{
+							continue;
+						}
 						foreach (var weapon in weaponBaseGroup.WeaponIndexs)
 						{
 							if (weapon == itemIndex)
