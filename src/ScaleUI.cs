@@ -27,7 +27,7 @@ public class ScaleUI : MonoBehaviour
 			tf.localScale = vec;
 		}
 
-		else if(Input.GetKeyUp(KeyCode.DownArrow))
+		else if(Input.GetKeyUp(KeyCode.DownArrow) && vec.x > 0.15f)
 		{
 			vec -= new Vector3(0.1f,0.1f,0.1f);
 			tf.localScale = vec;
@@ -51,7 +51,9 @@ public class ScaleUI : MonoBehaviour
 			// 0.001, so a 100 px spread grows the scale by 0.1.
 			float fminus = fMag - fMag2;
 
-			vec += new Vector3(-fminus * 0.001f,-fminus * 0.001f, -fminus * 0.001f);
+			Vector3 next = vec + new Vector3(-fminus * 0.001f,-fminus * 0.001f, -fminus * 0.001f);
+			if(next.x > 0f)
+				vec = next;
 			tf.localScale = vec;
 		}
 		else if(!rect.enabled)
