@@ -131,9 +131,9 @@ namespace TELRATO.Scene
             bool isLoad = base.IsLoading();
             bool isStageLoad = _stagePreloader.IsLoading();
 
-            // Reports loading only while both the base pool and the stage pool are still loading,
-            // so it turns false once either finishes.
-            if (isLoad && isStageLoad)
+            // Reports loading while either the base pool or the stage pool is still loading,
+            // so it turns false only once both finish.
+            if (isLoad || isStageLoad)
             {
                 return true;
             }
