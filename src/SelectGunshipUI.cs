@@ -41,6 +41,9 @@ namespace TELRATO
 		
 		int _iCurSelectIndex = -1;
 
+		// Special weapon sprites as first shown, restored before each gunship is applied.
+		Sprite[] _spWeaponDefault;
+
 		public void Reset()
 		{
 		}
@@ -113,7 +116,7 @@ namespace TELRATO
             _iCurSelectIndex = index;
             GunshipModelManager._instance.LoadGunship(_gunships._gunshipsList[index]._playerUnitData.MobileResourcePath);
             UnitElem unit = Singleton<InventoryManager>.instance.FindItemOfIndexAtFirst<UnitElem>(EItemType.Unit, _gunships._gunshipsList[index]._playerUnitData.PlayerUnitIndex);
-            List<WeaponElem> weaponList = Singleton<InventoryManager>.instance.GetEquipWeaponList(unit.ItemSN);
+            List<WeaponElem> weaponList = unit != null ? Singleton<InventoryManager>.instance.GetEquipWeaponList(unit.ItemSN) : new List<WeaponElem>();
             for (int i = 0; i < weaponList.Count; i++)
             {
                 WeaponElem weapon = weaponList[i];
@@ -155,10 +158,22 @@ namespace TELRATO
 			}
 			
 			//스페셜무장
+			if (_spWeaponDefault == null)
+			{
+				_spWeaponDefault = new Sprite[_imageSpWeapon.Length];
+				for (int j = 0; j < _imageSpWeapon.Length; j++)
+				{
+					_spWeaponDefault[j] = _imageSpWeapon[j].sprite;
+				}
+			}
+			for (int j = 0; j < _imageSpWeapon.Length; j++)
+			{
+				_imageSpWeapon[j].sprite = _spWeaponDefault[j];
+			}
 			if (_gunships._gunshipsList[index]._playerUnitData.RadarIndexs.Count > 0)
 			{
-				// Special slots are set but never reset, so icons from an earlier gunship can
-				// remain.
+				// Special slots are restored to their first sprites above, so icons from an
+				// earlier gunship do not remain.
 				_imageSpWeapon[1].sprite = FrontEndUI.instance._imageSpWeapon[1];
 			}
 		
@@ -197,7 +212,7 @@ namespace TELRATO
 			UnitElem unitElemData=Singleton<UserData>.instance.Unit.Find(_gunships._gunshipsList[index]._playerUnitData.PlayerUnitIndex);
 			// Upgraded units show the upgrade mark in the level slot, even when that slot is
 			// hidden.
-			if (unitElemData.UpgradeIndex > 0)
+			if (unitElemData != null && unitElemData.UpgradeIndex > 0)
 			{
 				_imageLevel.sprite = FrontEndUI.instance._imageUpgradeMark;
 			}
