@@ -20,9 +20,8 @@ namespace TELRATO.SmallTask.Players
                 {
                     // E.g. a base damage of 80 with _value 25 gives 20.
                     addValue = (int)(ammoData._iDamageValue * _value * 0.01f);
-                    // This is an assignment, not an addition, so it sets the value rather than
-                    // adding to earlier bonuses.
-                    weapon.AddDamageValue = addValue;
+                    // This adds to earlier bonuses rather than replacing them.
+                    weapon.AddDamageValue += addValue;
                 }
             }
             return addValue;
@@ -33,9 +32,8 @@ namespace TELRATO.SmallTask.Players
             AmmoData ammoData = Singleton<TableManager>.instance.ammomanager.FindIndex(weapon.weaponbasedata._iAmmoSetIndex);
             if( ammoData != null)
             {
-                // Assigns the negative amount and then clamps it at zero, so expiry sets the value
-                // to 0.
-                weapon.AddDamageValue = -addedValue;
+                // Subtracts the added amount and then clamps the result at zero.
+                weapon.AddDamageValue -= addedValue;
                 if( weapon.AddDamageValue < 0 )
                 {
                     weapon.AddDamageValue = 0;
