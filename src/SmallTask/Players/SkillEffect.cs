@@ -195,9 +195,9 @@ namespace TELRATO.SmallTask.Players
 
                 while (true)
                 {
-                    // Starting the flag at true makes the loop exit after one sample, so the
-                    // minimum spacing never forces a resample.
-                    isTouch = true;
+                    // The flag is cleared before each sample; any earlier bomb closer than the
+                    // minimum spacing forces a resample.
+                    isTouch = false;
                 
                     randomPosition[i] = UnityEngine.Random.insideUnitSphere * _tableData.BombardmentRadius;
                     // Flattened onto the horizontal plane around the bomb point.
@@ -209,7 +209,7 @@ namespace TELRATO.SmallTask.Players
                         isTouch |= positionDistance < _tableData.MinimumPositionBetweenEachBomb;
                     }
 
-                    if (isTouch)
+                    if (!isTouch)
                         break;
                 }
 
