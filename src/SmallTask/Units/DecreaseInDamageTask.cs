@@ -48,6 +48,8 @@ namespace TELRATO.SmallTask.Units
 			
 			// Appending keeps processors in the order their tasks started.
 			_unit._ListPrevDamageProcessor.Insert(_unit._ListPrevDamageProcessor.Count, _decreaseFunction);
+
+			_state = EState.Update;
 		}
 		
 		protected override void UnApply ()
