@@ -17,6 +17,7 @@ namespace TELRATO.SmallTask.Units
 			// full head value and 2500 adds a quarter of it.
 			_aUnit = new AttributeUnit.Plus(_unit._CurArmorPowerData.GetHeadValue() * _value * 0.0001f);
 			_unit._CurArmorPowerData.AddUnit(_aUnit);
+			_state = EState.Update;
 		}
 
 		protected override void UnApply ()
