@@ -194,6 +194,10 @@ namespace TELRATO
                     }
                 }
             }
+            else
+            {
+                EndAction();
+            }
         }
 
 
