@@ -308,11 +308,12 @@ namespace TELRATO
 
             if (_bgm == null)
             {
-                // With no current BGM the new source fades in directly and does not become _bgm.
+                // With no current BGM the new source fades in directly and becomes _bgm.
                 // Otherwise it crossfades with fadetime used for both fade-out and fade-in.
                 newSoundSource.volume = 0;
                 newSoundSource.loop = loop;
                 newSoundSource.Play();
+                _bgm = newSoundSource;
 
                 this.StopAllCoroutines();
                 newSoundSource.FadeIn(fadetime);
@@ -414,20 +415,20 @@ namespace TELRATO
         }
 
         /// <summary>
-        /// Dips src to targetVolume while dest plays once, then brings src back to full. src must
-        /// not be null, and the first phase ends when dest's volume reaches 1.
+        /// Dips src to targetVolume while dest plays once, then brings src back to full. src may
+        /// be null, and the first phase ends when dest's volume reaches 1.
         /// </summary>
         private IEnumerator ProcessSubPlayBGM(SoundSource src, float targetVolume, float fadeOutTime, float delay, SoundSource dest, float fadeInTime)
         {
             float timeOut = 0.0f;
             float timeIn = 0.0f;
-            float initialVolume = src.volume;
+            float initialVolume = src != null ? src.volume : 0.0f;
             float elapsedTime = 0.0f;
             while (dest.volume < 1.0f)
             {
                 // Dipping stops once src is at or below 0.1, so a targetVolume below that is never
                 // fully reached.
-                if (src.volume > 0.1f)
+                if (src != null && src.volume > 0.1f)
                 {
                     src.volume = Mathf.Lerp(initialVolume, targetVolume, timeOut / fadeOutTime);
                     timeOut += Time.deltaTime;
@@ -455,7 +456,7 @@ namespace TELRATO
 
             dest.StopAndRelease();
 
-            while (src.volume < 1.0f)
+            while (src != null && src.volume < 1.0f)
             {
                 // src is restored using fadeInTime as the step time.
                 src.volume = Utility.IncrementTowards(src.volume, 1.0f, fadeInTime);
@@ -492,8 +493,8 @@ namespace TELRATO
             {
                 while (sub1.volume < 1.0f)
                 {
-                    // bgm must not be null here.
-                    bgm.volume = Utility.IncrementTowards(bgm.volume, 0.0f, fadeOut);
+                    // bgm is null when no BGM is playing.
+                    if (bgm != null) bgm.volume = Utility.IncrementTowards(bgm.volume, 0.0f, fadeOut);
 
                     if (elapsedTime >= subDelay)
                     {
@@ -513,7 +514,8 @@ namespace TELRATO
             }
 
             // Released as soon as sub1 is fully up, even if bgm's fade-out has not finished.
-            bgm.StopAndRelease();
+            if (bgm != null) bgm.StopAndRelease();
+            this._bgm = sub1;
 
             while (sub1.isPlaying == true)
                 yield return null;
@@ -522,6 +524,7 @@ namespace TELRATO
 
             sub1.StopAndRelease();
 
+            this._bgm = sub2;
             sub2.Play();
 
             while (sub2.volume < 1.0f)
@@ -530,8 +533,7 @@ namespace TELRATO
                 yield return null;
             }
 
-            // _bgm is set only after the fade-in completes. Until then it still points at the
-            // released source.
+            // sub2 already became _bgm before its fade-in began.
             this._bgm = sub2;
         }
 
