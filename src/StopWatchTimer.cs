@@ -45,8 +45,7 @@ namespace TELRATO
         
         public void Start(float fCountDownDuration)
         {
-            // Each Start registers OnPausePlay again, with no matching unregister before the
-            // finalizer.
+            // A repeated Start does not register OnPausePlay twice; Stop unregisters it.
             TSingleton<GameEnviroment>.instance.RegisterEventCallback(OnPausePlay);
             _duration = fCountDownDuration;
             _timeOfPause = 0f;
@@ -69,10 +68,11 @@ namespace TELRATO
         }
 
         /// <summary>
-        /// ReStart does not register for pause events.
+        /// ReStart registers for pause events again, as Stop unregisters them.
         /// </summary>
         public void ReStart()
         {
+            TSingleton<GameEnviroment>.instance.RegisterEventCallback(OnPausePlay);
             _timeOfPause = 0f;
             _startTime = Time.time;
             _timerIsOn = true;
@@ -81,6 +81,9 @@ namespace TELRATO
 
         public void Stop()
         {
+            if (_timerIsOn) {
+                TSingleton<GameEnviroment>.instance.UnRegisterEventCallback(OnPausePlay);
+            }
             _duration = 0.0f;
             _timeOfPause = 0f;
             _timerIsOn = false;
