@@ -87,7 +87,7 @@ namespace TELRATO
             // Within 0.1 units of the target, the move command is not reissued.
             if (distanceRemain > 0.1f)
             {
-                agent.LoockAtTargetMove(agent.GetEnemyTransform().forward, targetPoint);
+                agent.LoockAtTargetMove(targetPoint, targetPoint);
             }
         }
 
