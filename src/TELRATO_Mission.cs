@@ -894,7 +894,7 @@ namespace TELRATO
 			{
 				if (null != _missionUIItem)
 				{
-					_missionUIItem.SetClear(false);	
+					_missionUIItem.SetClear(bClear);	
 				}
 			}
 		}
