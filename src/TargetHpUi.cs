@@ -87,7 +87,7 @@ namespace TELRATO
             if (null == _cachedTransform) return;
 
             //wait 'til host player is ready
-            if (null == GameManager.Player.transform) return;
+            if (null == GameManager.Player || null == GameManager.Player.transform) return;
 
             // Turns the bar to face the player.
             _cachedTransform.LookAt(GameManager.Player.transform);
