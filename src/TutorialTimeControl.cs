@@ -8,7 +8,7 @@ namespace TELRATO
     [Serializable]
     public class TutorialTimeControl
     {
-        public ETutorialState state { get; set; }
-        public float Duration { get; set; }
+        [field: SerializeField] public ETutorialState state { get; set; }
+        [field: SerializeField] public float Duration { get; set; }
     }
 }
