@@ -161,8 +161,9 @@ namespace TELRATO
 
 				if (_endAction != null)
 				{
-					_endAction();
+					System.Action endAction = _endAction;
 					_endAction = null;
+					endAction();
 				}
 				return;
 			}
