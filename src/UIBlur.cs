@@ -91,7 +91,7 @@ public class UIBlur : MonoBehaviour
 	private void Update()
 	{
 		// Pushes the value only when it changes, avoiding a material write every frame.
-		if(_preSize != _size)
+		if(blurMaterial != null && _preSize != _size)
 		{
 			_preSize = _size;
 
