@@ -20,6 +20,7 @@ namespace TELRATO
             if (_Target == null) return;
 
 			Camera cam = GetCurCamera();
+			if (cam == null) return;
 
 			// 스크린 Scale 비율을 여기서 계산함 .
 			float rate = InGameUI.hudCanvasScaler.referenceResolution.x / Screen.width;
