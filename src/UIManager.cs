@@ -421,7 +421,7 @@ namespace TELRATO
                     parent = tmp;
                 }
                 Utility.SetParent(panel.gameObject, parent, true);
-                canvasRtf = _wcCurvedCanvas.GetComponent<RectTransform>();
+                canvasRtf = _wcCurvedCanvas2.GetComponent<RectTransform>();
             }
             else if (canvasType == UI.CanvasType.eLOADINGUI)
             {
