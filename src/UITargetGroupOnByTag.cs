@@ -51,6 +51,7 @@ namespace TELRATO
 			}
 		}
 		List<TargetGroupOnByTagElement> listGameObject = new List<TargetGroupOnByTagElement>();
+		List<TargetGroupOnByTagElement> listMarkedObject = new List<TargetGroupOnByTagElement>();
 
 		private Transform gunshipTF = null;
 
@@ -82,7 +83,7 @@ namespace TELRATO
 		void CombineGameObject()
 		{
 			// The list is rebuilt on every check, so it reflects the tag's current members.
-			listGameObject.Clear();
+			listGameObject = new List<TargetGroupOnByTagElement>();
 
 			List<Unit> listTarget = UnitManager.instance.GetUnitTagUnitList(UnitTag.value);
 			int unitCnt = listTarget.Count;
@@ -102,11 +103,12 @@ namespace TELRATO
 
 		void RemoveAssistUI()
 		{
-			int cnt = listGameObject.Count;
+			int cnt = listMarkedObject.Count;
 			for (int i = 0; i < cnt; i++)
 			{
-				ContentsManager.instance._missionAssistUI.RemoveMissionAssistObj(listGameObject[i].gameObject);
+				ContentsManager.instance._missionAssistUI.RemoveMissionAssistObj(listMarkedObject[i].gameObject);
 			}
+			listMarkedObject = listGameObject;
 		}
 
 
