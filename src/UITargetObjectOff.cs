@@ -21,6 +21,7 @@ namespace TELRATO
 			for ( int i = 0; i < nCount; ++i ) {
 				// Objects without a Unit are skipped, so world objects in the list keep their
 				// markers.
+				if( _listObject.value[i] == null ) continue;
 				Unit unit	=	_listObject.value[i].GetComponent<Unit>();
 				if( unit != null )
 				{
