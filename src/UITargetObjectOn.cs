@@ -18,9 +18,12 @@ namespace TELRATO
 		protected override void OnExecute() 
 		{
 			Contents.UI.MissionAssistUI assistUI = ContentsManager.instance._missionAssistUI;
-			// If the assist UI is missing, the task returns without calling EndAction.
+			// If the assist UI is missing, the task ends without adding markers.
 			if(assistUI == null)
+			{
+				EndAction();
 				return ;
+			}
 
 			AddMissionAssistObj(assistUI);
 
