@@ -38,6 +38,15 @@ namespace TELRATO
 			_guideRadius = 1f;
 		}
 
+		protected override void OnStop()
+		{
+			if (_imageTutorialGuide != null)
+			{
+				Object.Destroy(_imageTutorialGuide.gameObject);
+				_imageTutorialGuide = null;
+			}
+		}
+
 		protected override void OnExecute() 
 		{
 			// The guide image is loaded and placed on the HUD panel for each run of the step.
