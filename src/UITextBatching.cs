@@ -16,6 +16,7 @@ public class UITextBatching : MonoBehaviour
         
         _delegate.transform.parent = gameObject.transform.parent;
         _delegate.transform.localPosition = transform.localPosition;
+        _delegate.AddComponent<DelegateState>().Owner = gameObject;
 
         // Reparenting happens after the placeholder copies the local position, so the placeholder
         // keeps the authored spot.
@@ -28,5 +29,27 @@ public class UITextBatching : MonoBehaviour
         // Follows activeInHierarchy, so hiding any ancestor of the old slot also hides this
         // object.
         gameObject.SetActive(_delegate.activeInHierarchy);
+    }
+
+    private class DelegateState : MonoBehaviour
+    {
+        public GameObject Owner;
+
+        private void OnEnable()
+        {
+            if (Owner != null)
+            {
+                Owner.transform.position = transform.position;
+                Owner.SetActive(true);
+            }
+        }
+
+        private void OnDisable()
+        {
+            if (Owner != null)
+            {
+                Owner.SetActive(false);
+            }
+        }
     }
 }
