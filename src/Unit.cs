@@ -937,7 +937,7 @@ namespace TELRATO
             {
                 // GlobalDamageRate is in units of 1/10000, so 10000 means ×1. For example, 250 ×
                 // 5000 × 0.0001 = 125. The result is floored and held at a minimum of 1.
-                unitDamage._fDamage = Mathf.FloorToInt(unitDamage._fDamage * GameManager.instance.GlobalDamageRate * 0.0001f);
+                unitDamage._fDamage = Mathf.Floor(unitDamage._fDamage * GameManager.instance.GlobalDamageRate * 0.0001f);
                 unitDamage._fDamage = Mathf.Max(1.0f, (Mathf.Max(unitDamage._fDamage, 1.0f)));
             }
             DebugCurrentDamage = unitDamage._fDamage;
@@ -1070,7 +1070,7 @@ namespace TELRATO
 
         /// <summary>
         /// Reactivates this unit and its squad members and clears their disabled state. Children
-        /// are initialized if this unit was not initialized yet; this unit itself is initialized
+        /// are initialized if they were not initialized yet; this unit itself is initialized
         /// last.
         /// </summary>
         public void EnableUnit()
@@ -1098,7 +1098,7 @@ namespace TELRATO
                     UnitManager.instance.ReleaseDisableUnit(child);
                     child.gameObject.SetActive(isActive);
 
-                    if (false == _initialized)
+                    if (false == child._initialized)
                     {
                         child.Initialize();
                     }
