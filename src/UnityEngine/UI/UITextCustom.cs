@@ -96,6 +96,7 @@ namespace UnityEngine.UI
         
         private void UpdateText()
         {
+            if (m_StringIndex == 0) { return; }
             text = TELRATO.Singleton<TableManager>.instance.language.GetLanguage(m_StringIndex);  
         }
         
