@@ -122,6 +122,7 @@ public class UserData : Singleton<UserData>
 			List<WeaponElem> sameItemList = new List<WeaponElem>();
 			foreach(var j in itemList)
 			{
+				if(j == null) continue;
 				WeaponElem refElem = (WeaponElem)(j.ItemInfo);
 				// Weapons count as duplicates when unit index, group index and item index all
 				// match; the entry itself is in that list too.
@@ -170,9 +171,9 @@ public class UserData : Singleton<UserData>
 				for(int k = 0, kCount = sameItemList.Count; k < kCount; ++k)
 				{
 					Singleton<InventoryManager>.instance.RemoveItem<WeaponElem>(EItemType.Weapon, sameItemList[k]);
-					// iCount shrinks as items are removed, which bounds the outer loop against the
-					// shrinking inventory.
-					--iCount;
+					// Removed entries are cleared from the snapshot so later passes skip them.
+					int removedIndex = itemList.FindIndex(x => x != null && object.ReferenceEquals(x.ItemInfo, sameItemList[k]));
+					if(removedIndex >= 0) itemList[removedIndex] = null;
 				}
 			}
 		}
