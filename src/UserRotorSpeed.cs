@@ -18,8 +18,11 @@ namespace TELRATO
 				// Only the first RotorSystem found under the player object is driven; both speeds
 				// are applied to that one component.
 				RotorSystem rotorSystem = GameManager.Player.GetComponentInChildren<RotorSystem>();
-				rotorSystem.SetMainRotorSpeed(MainRotorSpeed.value);
-				rotorSystem.SetTailRotorSpeed(TailRotorSpeed.value);
+				if(rotorSystem != null)
+				{
+					rotorSystem.SetMainRotorSpeed(MainRotorSpeed.value);
+					rotorSystem.SetTailRotorSpeed(TailRotorSpeed.value);
+				}
 			}
 
 			EndAction();
