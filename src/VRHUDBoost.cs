@@ -45,6 +45,8 @@ namespace TELRATO
             {
                 float fAmount = _engineMgr.curboostpower / _engineMgr.boostpowermax;
                 _gabeImage.fillAmount = fAmount;
+                _gabeImage.enabled = true;
+                _gabeImageBG.enabled = true;
             }
             else
             {
