@@ -46,6 +46,7 @@ namespace TELRATO
                         }
                         ExecuteEvents.Execute(button.gameObject, pe, ExecuteEvents.pointerEnterHandler);
                         _oldPickButton = button;
+                        _accumTime = 0.0f;
                     }
                 }
                 else
