@@ -31,6 +31,7 @@ namespace TELRATO
 		public bool _IsFade = true;
 
 		EResultStep _step = EResultStep.None;
+		float _remainTime;
 
 		void Awake()
 		{
@@ -100,6 +101,7 @@ namespace TELRATO
 			// The key prompt stays at zero scale until the delay ends.
 			_txtInput.rectTransform.localScale = Vector3.zero;
 
+			_remainTime = _waitTime;
 			_step = EResultStep.View;
 		}
 
@@ -110,16 +112,16 @@ namespace TELRATO
 
 		private void UpdateDelay()
 		{
-			// _waitTime is consumed and never reset, so a zero or negative value, or a second
-			// result on the same instance, stays in Delay and never reaches WaitInput.
-			if(0f < _waitTime)
+			// _remainTime is reloaded from _waitTime on each result; a zero or negative value
+			// moves straight to WaitInput.
+			if(0f < _remainTime)
 			{
-				_waitTime -= Time.deltaTime;
-				if (0f >= _waitTime)
-				{
-					_step = EResultStep.WaitInput;
-					_txtInput.rectTransform.localScale = Vector3.one;
-				}
+				_remainTime -= Time.deltaTime;
+			}
+			if (0f >= _remainTime)
+			{
+				_step = EResultStep.WaitInput;
+				_txtInput.rectTransform.localScale = Vector3.one;
 			}
 		}
 
