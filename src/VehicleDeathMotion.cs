@@ -188,6 +188,10 @@ namespace TELRATO
                     }
                 }
             }
+            else
+            {
+                EndAction();
+            }
         }
 
         private void UpdateDeathRotate()
