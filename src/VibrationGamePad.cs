@@ -40,19 +40,21 @@ namespace TELRATO
             VibrationGamePadElem eGrp = Singleton<TableManager>.instance.vibrationGamePadTable.FindIndex(elem.VibrationIndex);
             if (eGrp != null)
             {
-                _SmallMotor = Singleton<TableManager>.instance.vibrationSmallMotorTable.FindIndex(eGrp.SmallMotorIndex);
+                VibrationMotorElem smallMotor = Singleton<TableManager>.instance.vibrationSmallMotorTable.FindIndex(eGrp.SmallMotorIndex);
                 // A motor index missing from its table leaves that motor's previous state and
                 // cycle untouched.
-                if (_SmallMotor != null)
+                if (smallMotor != null)
                 {
+                    _SmallMotor = smallMotor;
                     _fSmallRotation = _SmallMotor.InitRotation;
                     _SmallMotorTimer.Start(_SmallMotor.InitRotationTime);
                     _eSmallCycle = ECycleType.Init;
                 }
 
-                _LargeMotor = Singleton<TableManager>.instance.vibrationLargeMotorTable.FindIndex(eGrp.LargeMotorIndex);
-                if (_LargeMotor != null)
+                VibrationMotorElem largeMotor = Singleton<TableManager>.instance.vibrationLargeMotorTable.FindIndex(eGrp.LargeMotorIndex);
+                if (largeMotor != null)
                 {
+                    _LargeMotor = largeMotor;
                     _fLargeRotation = _LargeMotor.InitRotation;
                     _LargeMotorTimer.Start(_LargeMotor.InitRotationTime);
                     _eLargeCycle = ECycleType.Init;
@@ -85,7 +87,7 @@ namespace TELRATO
                         // With TransitionTimeToMid 0.5 at 60 fps, ft reaches 1 after about 30
                         // frames.
                         float ft = fElapsedTime / elem.TransitionTimeToMid;
-                        fRotation = Mathf.Lerp(fRotation, elem.MidRotation, Time.deltaTime * elem.TransitionTimeToMid);
+                        fRotation = Mathf.Lerp(fRotation, elem.MidRotation, ft);
                         if (ft >= 1)
                         {
                             fElapsedTime = 0;
