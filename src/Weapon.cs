@@ -77,6 +77,8 @@ namespace TELRATO {
         public List<GameObject> _listWeaponModel = new List<GameObject>();
         // 무장 소켓
         public List<WeaponSocket> _listSocket = new List<WeaponSocket>();
+        // 무장 소켓 타입 (_listSocket과 같은 순서)
+        private List<int> _listSocketType = new List<int>();
         // 소켓이 좌우 번갈아 발사하는지 여부
         public bool _bSocketRight = true;
         // 자동 타겟팅 대상
@@ -235,6 +237,7 @@ namespace TELRATO {
             // models attached earlier without returning them.
             _listWeaponModel.Clear();
             _listSocket.Clear();
+            _listSocketType.Clear();
             _weaponBaseGroupData = Singleton<TableManager>.instance.weaponBaseGroupTable.Find(_iWeaponBaseGroupIndex);
             if (_weaponBaseGroupData == null) {
                 return;
@@ -334,6 +337,7 @@ namespace TELRATO {
                         weaponsocket.Socket = transform;
                         weaponsocket.Eff_Fire = Utility.SearchHierarchyForTransform(transform, "eff_fire_01");
                         _listSocket.Add(weaponsocket);
+                        _listSocketType.Add(_weaponBaseGroupData.SocketTypes[i]);
                     }
                 }
             }
@@ -483,6 +487,7 @@ namespace TELRATO {
 
         // 플레이어 업그레이드 추가 수치
         private void UpgradeAddValue() {
+            AmmoTotalCount_addValue = 0;
             if (_Unit == null) {
                 return;
             }
@@ -495,9 +500,9 @@ namespace TELRATO {
 
             PlayerUnitUpgradeData playerUnitUpgradeData = Singleton<TableManager>.instance.unitUpgradeTable.Find(userUnitInfo.UpgradeIndex);
             if (playerUnitUpgradeData != null && userUnitInfo.UpgradeIndex > 0) {
-                // Integer division: the table value is divided by 10000 before multiplying, so any
-                // value below 10000 adds nothing, and 20000 doubles the base count.
-                AmmoTotalCount_addValue = ammoTotalCount * (playerUnitUpgradeData.AmmoTotalCount_addValue / 10000);
+                // The table value is divided by 10000 as a fraction before multiplying, and 20000
+                // doubles the base count.
+                AmmoTotalCount_addValue = (int)(ammoTotalCount * (playerUnitUpgradeData.AmmoTotalCount_addValue / 10000.0f));
             }
 
 	        int _cacheCount = Singleton<CampaignManager>.instance._activeItemIndex.Count;
@@ -829,7 +834,7 @@ namespace TELRATO {
 
             // sound play
             // single play
-            if (_weaponBaseData.SoundPlayType == 1 && _weaponBaseData.SoundList != null)
+            if (_weaponBaseData.SoundPlayType == 1 && _weaponBaseData.SoundList != null && _soundCount > 0)
             {
                 // Random.Range with int arguments excludes the upper bound, so any sound in the
                 // list can be picked.
@@ -837,7 +842,7 @@ namespace TELRATO {
                 Singleton<SoundManager>.instance.Play(_soundSource[index], EAudioGroup.PlayerWeaponFire);
             }
             // loop play
-            else if(_IsSoundPlay == false && _weaponBaseData.SoundList != null)
+            else if(_IsSoundPlay == false && _weaponBaseData.SoundList != null && _soundCount > 0)
             {
                 _IsSoundPlay = true;
                 int index = UnityEngine.Random.Range(0, _soundCount);
@@ -879,8 +884,8 @@ namespace TELRATO {
 						iTypeIndex = 1;
 					}
 					if (_weaponBaseGroupData != null) {
-						for (int j = 0, max = _weaponBaseGroupData.SocketTypes.Count; j < max; ++j) {
-							if (_weaponBaseGroupData.SocketTypes[j] == iTypeIndex) {
+						for (int j = 0, max = _listSocketType.Count; j < max; ++j) {
+							if (_listSocketType[j] == iTypeIndex) {
 								vPos = _listSocket[j].Socket.position;
 								vLightPos = _listSocket[j].Socket.position;
 								soketTransForm = _listSocket[j].Socket;
@@ -962,16 +967,16 @@ namespace TELRATO {
 						_fFXElapsedTime = 0.0f;
 					}
 				}
+                int iDamageValue = AddDamageValue;
                 if (_Unit.IsHighPower) {
-                    // High power sets the bonus permanently for this weapon; later shots keep it
-                    // even after the flag clears.
-                    AddDamageValue = 99999999;
+                    // High power raises the bonus for this shot only.
+                    iDamageValue = 99999999;
                 }
 				if (_weaponBaseData._eWeaponType != EWeaponType.Flare) {
-					_projectile.OnFire(_weaponBaseData, _ammoData, _Unit, vPos, _vDir, _bSocketRight, fGuideDistance, AddDamageValue, targetTransform);
+					_projectile.OnFire(_weaponBaseData, _ammoData, _Unit, vPos, _vDir, _bSocketRight, fGuideDistance, iDamageValue, targetTransform);
 				}
 				else {
-					_projectile.OnFire(_weaponBaseData, _ammoData, _Unit, vPos, vLookat, _bSocketRight, fGuideDistance, AddDamageValue, targetTransform);
+					_projectile.OnFire(_weaponBaseData, _ammoData, _Unit, vPos, vLookat, _bSocketRight, fGuideDistance, iDamageValue, targetTransform);
 				}
 
 				// The side flips per projectile, so a burst alternates between sockets.
