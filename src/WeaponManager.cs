@@ -331,11 +331,12 @@ namespace TELRATO
             for (int i = 0; i < _listWeapon.Count; ++i)
                 _listWeapon[i].Update();
             
-            // Gaze platforms fire from the held button state here; on others only the old-state
-            // copy is updated and firing happens elsewhere.
+            // Gaze platforms fire from the held button state here; every platform updates the
+            // old-state copy, and on others firing happens elsewhere.
             if(Framework.instance._platform == Framework.Platform.GearVR || Framework.instance._platform == Framework.Platform.Daydream)
             {
                 UpdateWeaponFire();
+                UpdateButton();
             }
             else
             {
