@@ -158,9 +158,9 @@ public class WorldObjDmgFormularEvent : FormulaEvent
                         fValue1 = ret.attackUnit._AddDamageValue.GetValue() + _iAddDamageValue;
                     }
 
-                    // Here fValue1 is not scaled by 0.01 as the unit version is. Example: base
-                    // 100, bonus 25 gives 100 + 2500 = 2600.
-                    int nAddDmgValue = _ammoData._iDamageValue + (int)(_ammoData._iDamageValue * fValue1);
+                    // Here fValue1 is scaled by 0.01 as the unit version is. Example: base
+                    // 100, bonus 25 gives 100 + 25 = 125.
+                    int nAddDmgValue = _ammoData._iDamageValue + (int)(_ammoData._iDamageValue * fValue1 * 0.01f);
 
                     // NPC인 경우에는 난이도에 맞게 NPC 데미지를 올려 준다.
                     if (_attackUnitControlType == EUnitControlType.eNonPlayerControl &&
