@@ -87,9 +87,9 @@ namespace TELRATO
                 BoxCollider boxCollider = aCollider[i] as BoxCollider;
                 if (boxCollider != null)
                 {
-                    // World-space size is mixed with the local center; half-diagonal, e.g. a 2x2x2
+                    // Local size, matching the local center; half-diagonal, e.g. a 2x2x2
                     // box gives radius sqrt(3) ≈ 1.73.
-                    Vector3 vSize = aCollider[i].bounds.size;
+                    Vector3 vSize = boxCollider.size;
 
                     float fHalfWidth = vSize.x * 0.5f;
                     float fHalfHeight = vSize.y * 0.5f;
@@ -152,11 +152,11 @@ namespace TELRATO
         public bool Damage(WorldObjDamage damage)
         {           
             // Fractional damage is floored, e.g. 9.9 removes 9 HP.
+            int prevHP = _HP;
             _HP -= Mathf.FloorToInt(damage.damage);
-            if (_HP <= 0)
+            if (prevHP > 0 && _HP <= 0)
             {
-                // Setting death plays the effect and destroys each time, so further hits at 0 HP
-                // or below repeat both.
+                // Death is set only on the hit that brings HP to 0 or below.
                 death = true;
             }
 
