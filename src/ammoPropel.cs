@@ -205,17 +205,18 @@ namespace TELRATO
                 if (_dicAmmoPropelValueData.ContainsKey(listAmmoPropelValueIndex[i]))
                 {
                     AmmoPropelValueData data = _dicAmmoPropelValueData[listAmmoPropelValueIndex[i]];
+                    listCatmullPoint.Add(data.Point);
 
                     float fLength = data.Point._fLength;
-                    if (i == 0)
+                    if (listCatmullLength.Count == 0)
                     {
                         listCatmullLength.Add(fLength);
                     }
                     else
                     {
-                        // Reads listCatmullLength[i - 1], which assumes every earlier index was
-                        // found; a skipped index shifts the list and can throw out of range.
-                        float fTotalLength = listCatmullLength[i - 1] + fLength;
+                        // Reads the last running total, so indexes missing from the table are
+                        // skipped without shifting the list.
+                        float fTotalLength = listCatmullLength[listCatmullLength.Count - 1] + fLength;
                         listCatmullLength.Add(fTotalLength);
                     }
                 }
@@ -233,8 +234,8 @@ namespace TELRATO
             Vector3 vPos;
             vPos = new Vector3();
             float fLengthPos = 0;
-            int iIndex = 0;
-            float fRatio = 0;
+            int iIndex = listCatmullPoint.Count - 1;
+            float fRatio = 1;
             for (int i = 0, iCount = listCatmullPoint.Count; i < iCount; i++)
             {
                 float fPreLengthPos = fLengthPos;
@@ -261,8 +262,8 @@ namespace TELRATO
             Vector3 pos2;
             pos2 = new Vector3();
             Vector3 pos3;
-            // If fDistance is past the total length, index and ratio stay 0, so the result is the
-            // curve at the start of the first section.
+            // If fDistance is past the total length, the last section is used at ratio 1, so the
+            // result is the end of the path.
             pos3 = new Vector3();
             //리스트 크기가 2보다 크면
             //리스트 앞뒤에 하나씩의 값이 필요함. 
@@ -493,14 +494,21 @@ namespace TELRATO
                 //리스트 크기가 2이면
                 else if (listCatmullPoint.Count == 2)
                 {
-                    // With two points, only index 1 gets control points; index 0 passes all zeros
-                    // and returns Vector3.zero.
+                    // With two points, index 1 uses zero leading control points; index 0 runs
+                    // from point 0 to point 1.
                     if (iIndex == 1)
                     {
                         pos0 = Vector3.zero;
                         pos1 = Vector3.zero;
                         pos2 = listCatmullPoint[iIndex]._vPos;
                         pos3 = listCatmullPoint[iIndex]._vPos;
+                    }
+                    else
+                    {
+                        pos0 = listCatmullPoint[0]._vPos;
+                        pos1 = listCatmullPoint[0]._vPos;
+                        pos2 = listCatmullPoint[1]._vPos;
+                        pos3 = listCatmullPoint[1]._vPos;
                     }
                 }
                 //리스트 크기가 1이면
