@@ -129,7 +129,7 @@ namespace TELRATO.AI
 
         protected override void UpdateRotate()
         {
-            if (agent.transform.rotation.Equals(_curTargetRot))
+            if (agent.transform.rotation == _curTargetRot)
             {
 	            ChangeState(EMovementState.eIdle);
                 return;
