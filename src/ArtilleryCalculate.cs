@@ -43,6 +43,11 @@ public class ArtilleryCalculate : ActionTask<AIAgent>
 
         if (agent.WeaponList.Count > 0)
             _weapon = agent.WeaponList[0];
+        else
+        {
+            EndAction();
+            return;
+        }
 
         // Copied on each start so changes on the component take effect the next time the task
         // runs.
@@ -80,8 +85,12 @@ public class ArtilleryCalculate : ActionTask<AIAgent>
         {
             agent.StopMovement();
             // Firing is left to other code: this task only stops the unit and raises the flag,
-            // which OnStop clears again.
+            // which a blocked or misaimed update and OnStop clear again.
             agent.canMainUnitFire = true;
+        }
+        else
+        {
+            agent.canMainUnitFire = false;
         }
     }
 
