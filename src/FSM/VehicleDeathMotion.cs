@@ -149,6 +149,8 @@ namespace TELRATO.FSM
             {
                 if (_meshObject != null)
                 {
+                    if (_AddXZShaftObj != null) _AddXZShaftObj.localRotation = Quaternion.identity;
+                    if (_AddYShaftObj != null) _AddYShaftObj.localRotation = Quaternion.identity;
                     _meshObject.SetParent(agent.transform);
                 }
                 AIAgentMgr.instance.AddDeathAgent(agent);
