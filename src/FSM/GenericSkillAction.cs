@@ -9,8 +9,8 @@ using TELRATO.AI;
 namespace TELRATO.FSM
 {
 	/// <summary>
-	/// Picks a random prewarm time but ends on the first execute, so this only releases
-	/// canStartAction and calls DoneAction.
+	/// Waits a random prewarm time, then ends; it only releases canStartAction and calls
+	/// DoneAction.
 	/// </summary>
 	public class GenericSkillAction : ActionTask<AIAgent>
 	{
@@ -41,14 +41,15 @@ namespace TELRATO.FSM
 			agent.canStartAction = false;
 			_prewamTick			 = UnityEngine.Random.Range(_performAction.PrewarmTimeMin * 0.001f, _performAction.PrewarmTimeMax * 0.001f);
 			_elapsedTime		 = 0f;
-			EndAction();
+			if (_prewamTick <= 0f)
+				EndAction();
 		}
 
 		protected override void OnUpdate()
 		{
 			base.OnUpdate();
 
-			// Not reached after the EndAction in OnExecute, and _elapsedTime never increases.
+			_elapsedTime += Time.deltaTime;
 			if (_elapsedTime >= _prewamTick)
 			{
 				EndAction();
