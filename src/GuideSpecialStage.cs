@@ -29,6 +29,8 @@ namespace TELRATO
             string tempMessage = Singleton<TableManager>.instance.language.GetLanguage((int)SubtitleIndex.value);
             uiMessage.SetText(tempMessage);
             uiMessage.SetActive(true);
+            if (uiIcon == null)
+                uiIcon = GameObject.Instantiate(Resources.Load<GameObject>(ResourcePath01.value));
             uiIcon.SetActive(true);
         }
 
