@@ -286,10 +286,10 @@ namespace TELRATO
             {
                 return EHaveState.Comming;
             }
-            // A limit type of 0 yields Have without checking inventory.
+            // A limit type of 0 has no prerequisite, so the unit is buyable.
             if(limitType == 0)
             {
-                return EHaveState.Have;
+                return EHaveState.BuyAble;
             }
             
             UseLimitGroupData limitData = Singleton<TableManager>.instance.useLimitGroup.GetData(_UnitTreeData.UseLimitGroupIndex);
