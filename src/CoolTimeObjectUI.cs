@@ -163,7 +163,7 @@ namespace TELRATO
 					// pinned to the bottom edge.
 					if (0f > dot)
 					{
-						screenPos.x *= -1f;
+						screenPos.x = (float)Screen.width - screenPos.x;
 						if (screenPos.x - fSprite_Width < 0f && _listCoolTime[i].onGuide)
 						{
 							screenPos.x = fSprite_Width;
