@@ -55,7 +55,7 @@ public class MovementFollow : MovementPath
 
 	public override void MoveTo()
 	{
-		if( null == path )
+		if( null == path || corners.Length == 0 )
 			return ;
 
 		// 조각 경로로 찾아가기
