@@ -22,6 +22,7 @@ namespace TELRATO.SmallTask.Players
                 _aUnit = new AttributeUnit.Plus(user._engineMgr._engineData._fBoostPowerMax * _value * 0.0001f);
                 user._engineMgr._BoostPowerMaxData.AddUnit(_aUnit);
             }
+            _state = EState.Update;
         }
 
         protected override void UnApply()
