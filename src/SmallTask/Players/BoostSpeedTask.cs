@@ -35,6 +35,7 @@ namespace TELRATO.SmallTask.Players
                 _listAttributeUnit.Add(attributeUnit);
 
             }
+            _state = EState.Update;
         }
 
         protected override void UnApply()
