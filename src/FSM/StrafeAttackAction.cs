@@ -102,7 +102,7 @@ namespace TELRATO.FSM
             // of the target.
             if ( dis > 0.1f)
             {
-                agent.LoockAtTargetMove(agent.GetEnemyTransform().forward, targetPos);
+                agent.LoockAtTargetMove(targetPos, targetPos);
             }
         }
 
