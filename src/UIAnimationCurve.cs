@@ -66,8 +66,9 @@ namespace TELRATO
 
 				if(_endAction != null)
 				{
-					_endAction();
+					System.Action endAction = _endAction;
 					_endAction = null;
+					endAction();
 				}
 				return;
 			}
