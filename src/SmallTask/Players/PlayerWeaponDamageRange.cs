@@ -1,7 +1,7 @@
 namespace TELRATO.SmallTask.Players
 {
     /// <summary>
-    /// ApplyPerWeapon records 0 for every weapon, so the undo below always sets the range to 0.
+    /// ApplyPerWeapon records 0 for every weapon, so the undo below takes nothing off the range.
     /// </summary>
     public class PlayerWeaponDamageRange : UnitWeaponTask
     {
@@ -21,7 +21,7 @@ namespace TELRATO.SmallTask.Players
             AmmoData ammoData = Singleton<TableManager>.instance.ammomanager.FindIndex(weapon.weaponbasedata._iAmmoSetIndex);
             if (ammoData != null)
             {
-                weapon.AddDamageRange = -addedValue;
+                weapon.AddDamageRange -= addedValue;
                 if (weapon.AddDamageRange < 0)
                 {
                     weapon.AddDamageRange = 0;
