@@ -1,3 +1,4 @@
+using System.IO;
 using System.Reflection;
 using TELRATO.Scene;
 using UnityEngine;
@@ -42,6 +43,25 @@ namespace TELRATO.Tests
             Assert.True(contents._navigationMenuUI.IsVisible());
             Assert.True(contents._subMenuUI.IsVisible());
             Assert.NotNull(TableManager.instance.playerUnitTable.GetData(11002001));
+            Assert.DoesNotContain(Debug.lines.GetRange(logged, Debug.lines.Count - logged), l => l.StartsWith("Exception"));
+        }
+
+        // The item log as the game writes it for a user with no item log yet (user and login time, no item lists):
+        // the next start reads it and still reaches the lobby.
+        [Fact]
+        public void StartReadsAnItemLogWithNoItemListsAndReachesTheLobby()
+        {
+            File.WriteAllText(Path.Combine(DataPath, "Log.json"), "{\"UserID\" : \"\", \"LastLogIn\" : \"12/14/2026 09:00:00\"}");
+            typeof(Framework).GetField("_startup", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+            PlayerStart.RegisterScenes();
+            int logged = Debug.lines.Count;
+
+            SceneManager.LoadScene("vr_sceneinit");
+            Run(600);
+            UnityEngine.Input.PressKey("Return");
+            Run(600);
+
+            Assert.Equal("Lobby", SceneManager.GetActiveScene().name);
             Assert.DoesNotContain(Debug.lines.GetRange(logged, Debug.lines.Count - logged), l => l.StartsWith("Exception"));
         }
 
