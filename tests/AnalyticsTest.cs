@@ -5,7 +5,7 @@ using Xunit;
 
 namespace TELRATO.Tests
 {
-    // J24: the screens and events of the game reach Google Analytics through AnalysisController.
+    // the screens and events of the game reach Google Analytics through AnalysisController.
     public class AnalyticsTest : GameTest
     {
         readonly GoogleAnalyticsV4 _analytics;

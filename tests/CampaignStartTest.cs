@@ -7,7 +7,7 @@ using Xunit;
 
 namespace TELRATO.Tests
 {
-    // J10: lobby -> episode -> stage -> mission setting (difficulty, item, ammo cost) -> start: the cost is charged,
+    // lobby -> episode -> stage -> mission setting (difficulty, item, ammo cost) -> start: the cost is charged,
     // the item used, the stage's cutscene then its scene loaded, and the stage's objectives built.
     public class CampaignStartTest : GameTest
     {

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace TELRATO.Tests
 {
-    // J20: Google sign-in and cloud save: GPGSManager and the Play Games saved game "SaveData.json".
+    // Google sign-in and cloud save: GPGSManager and the Play Games saved game "SaveData.json".
     public class CloudSaveTest : GameTest
     {
         readonly ContentsManager _contents = TSingleton<ContentsManager>.instance;

@@ -6,7 +6,7 @@ using NodeCanvas.Tasks.CinemaDirector;
 
 namespace TELRATO.Tests
 {
-    // J17: a stage's cutscene scene (Scene.CutScene) plays its CinemaDirector cutscene through the graph's tasks and
+    // a stage's cutscene scene (Scene.CutScene) plays its CinemaDirector cutscene through the graph's tasks and
     // continues to the stage; SkipUI skips it on OK held for 2 s.
     public class CutsceneTest : GameTest
     {

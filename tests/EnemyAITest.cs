@@ -6,7 +6,7 @@ using Xunit;
 
 namespace TELRATO.Tests
 {
-    // J13: an enemy with an ai_ file runs the state machine StateFactory builds from it.
+    // an enemy with an ai_ file runs the state machine StateFactory builds from it.
     public class EnemyAITest : GameTest
     {
         [Fact]

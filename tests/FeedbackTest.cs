@@ -5,7 +5,7 @@ using Xunit;
 
 namespace TELRATO.Tests
 {
-    // J25: in-stage feedback: the radar's detector, weapon sounds in their mixer group, camera shake,
+    // in-stage feedback: the radar's detector, weapon sounds in their mixer group, camera shake,
     // volumes, vibration requests.
     public class FeedbackTest : GameTest
     {

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace TELRATO.Tests
 {
-    // J12: keys fly the gunship; its weapons' projectiles hit enemies through the damage formula.
+    // keys fly the gunship; its weapons' projectiles hit enemies through the damage formula.
     public class FlightWeaponsTest : GameTest
     {
         [Fact]

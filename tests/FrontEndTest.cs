@@ -8,7 +8,7 @@ using Xunit;
 
 namespace TELRATO.Tests
 {
-    // J26: the old front end (FrontEndUI) as the lobby scene holds it: its screens switched with ChangeMode, each screen's
+    // the old front end (FrontEndUI) as the lobby scene holds it: its screens switched with ChangeMode, each screen's
     // action on the inventory and the save.
     public class FrontEndTest : GameTest
     {

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace TELRATO.Tests
 {
-    // J19: accounts and PvP defenders on the game-server stand-in, through Login, GameMsgHandler, CNetMgr and the
+    // accounts and PvP defenders on the game-server stand-in, through Login, GameMsgHandler, CNetMgr and the
     // Online receivers.
     public class GameServerTest : GameTest
     {

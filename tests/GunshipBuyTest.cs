@@ -7,7 +7,7 @@ using Xunit;
 
 namespace TELRATO.Tests
 {
-    // J6: a gunship is bought from the gunship tree: GunshipTreeUI slot -> GunshipBuyUI buy -> Yes.
+    // a gunship is bought from the gunship tree: GunshipTreeUI slot -> GunshipBuyUI buy -> Yes.
     public class GunshipBuyTest : LobbyTest
     {
         [Fact]

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace TELRATO.Tests
 {
-    // J7: the hangar: gunship setting (spare weapons fed as material, then the paid level-up) and weapon setting (equip from the detail card).
+    // the hangar: gunship setting (spare weapons fed as material, then the paid level-up) and weapon setting (equip from the detail card).
     public class HangarTest : LobbyTest
     {
         UnitElem Gunship { get { return InventoryManager.instance.FindItemOfIndexAtFirst<UnitElem>(EItemType.Unit, 11002001); } }

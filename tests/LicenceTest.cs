@@ -6,7 +6,7 @@ using Xunit;
 
 namespace TELRATO.Tests
 {
-    // J21: Intro's licence step asks GoogleLVL, whose licence server refuses.
+    // Intro's licence step asks GoogleLVL, whose licence server refuses.
     public class LicenceTest : GameTest
     {
         [Fact]

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace TELRATO.Tests
 {
-    // J5: in the lobby the start reaches, typed keys go through InputManager (StandAlone mapping) to CommandManager's
+    // in the lobby the start reaches, typed keys go through InputManager (StandAlone mapping) to CommandManager's
     // UI commands and UIManager's top panels; the lobby's buttons (as the pointer clicks them) change tmpLobbyUI's mode.
     public class LobbyNavigationTest : GameTest
     {

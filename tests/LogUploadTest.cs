@@ -5,7 +5,7 @@ using Xunit;
 
 namespace TELRATO.Tests
 {
-    // J23: LogManager posts a crash log to the log-server stand-in, or writes it to a file with no network.
+    // LogManager posts a crash log to the log-server stand-in, or writes it to a file with no network.
     public class LogUploadTest : GameTest
     {
         class Crasher : MonoBehaviour

@@ -11,7 +11,7 @@ using static TELRATO.Tests.Screens;
 
 namespace TELRATO.Tests
 {
-    // J4: the lobby's option screens change OptionMgr, which saves GameOptionSaveData.json; the change is
+    // the lobby's option screens change OptionMgr, which saves GameOptionSaveData.json; the change is
     // applied (mixer, language, input device) and a new start reads it back.
     public class OptionsTest : GameTest
     {

@@ -7,7 +7,7 @@ using static TELRATO.Tests.Screens;
 
 namespace TELRATO.Tests
 {
-    // J15: in a stage the pause key (O, the Option command) opens PauseMainUI; general changes the volume and the
+    // in a stage the pause key (O, the Option command) opens PauseMainUI; general changes the volume and the
     // device, Back returns to the menu, the option key resumes through the shutter, exit goes back to the lobby.
     public class PauseTest : GameTest
     {

@@ -8,7 +8,7 @@ using static TELRATO.Tests.Screens;
 
 namespace TELRATO.Tests
 {
-    // J22: the publisher SDK's initialise, EULA, guest login and profile through IXRENIXDradevoManager,
+    // the publisher SDK's initialise, EULA, guest login and profile through IXRENIXDradevoManager,
     // in the order Intro's publisher steps call them.
     public class PublisherTest : GameTest
     {

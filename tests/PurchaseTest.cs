@@ -9,7 +9,7 @@ using static TELRATO.Tests.Screens;
 
 namespace TELRATO.Tests
 {
-    // J9: the full-game purchase goes through IAPManager to billing, which answers unpaid; the trial
+    // the full-game purchase goes through IAPManager to billing, which answers unpaid; the trial
     // gates follow IAPManager.HasProduct.
     public class PurchaseTest : GameTest
     {

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace TELRATO.Tests
 {
-    // J3: UserData.Initialize loads SaveData.json (a first run grants the default gunship and money); OnSave writes every section.
+    // UserData.Initialize loads SaveData.json (a first run grants the default gunship and money); OnSave writes every section.
     public class SaveLoadTest : GameTest
     {
         static readonly string[] Sections = { "user", "stage", "unit", "module", "radar", "engine", "weapon", "defender", "item" };

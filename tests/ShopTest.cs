@@ -7,7 +7,7 @@ using Xunit;
 
 namespace TELRATO.Tests
 {
-    // J8: the lobby's shop button opens WholeShopUI; a pack (itemShopTable -> itemPackTable) bought with Yes takes its price and adds its items.
+    // the lobby's shop button opens WholeShopUI; a pack (itemShopTable -> itemPackTable) bought with Yes takes its price and adds its items.
     public class ShopTest : LobbyTest
     {
         [Fact]

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace TELRATO.Tests
 {
-    // J14: the gunship's active skill, used from its command (the ActiveSkill key), acts on the units in range;
+    // the gunship's active skill, used from its command (the ActiveSkill key), acts on the units in range;
     // a module fitted to it brings its passive skill.
     public class SkillsTest : GameTest
     {

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace TELRATO.Tests
 {
-    // J11: MissionManager tracks the stage's objectives; CampaignManager.StageEnd grants exp, money and awards,
+    // MissionManager tracks the stage's objectives; CampaignManager.StageEnd grants exp, money and awards,
     // shows the result screen, saves, and the result's buttons go back to the lobby or replay.
     public class StageEndTest : GameTest
     {
@@ -225,7 +225,7 @@ namespace TELRATO.Tests
 
 namespace TELRATO.Tests
 {
-    // J11's rules: exp and level-ups, the money of a clear and of a failure, the award draws.
+    // The stage end's rules: exp and level-ups, the money of a clear and of a failure, the award draws.
     public class StageRewardRulesTest : GameTest
     {
         public StageRewardRulesTest()

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace TELRATO.Tests
 {
-    // J18: the stage graph's tasks, run by a behaviour tree owner, change the stage.
+    // the stage graph's tasks, run by a behaviour tree owner, change the stage.
     public class StageTasksTest : GameTest
     {
         static NonPlayerUnit Unit(string tag)

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace TELRATO.Tests
 {
-    // J1: the start as player runs it: vr_sceneinit's Intro starts the Framework (logo, intro screen,
+    // the start as player runs it: vr_sceneinit's Intro starts the Framework (logo, intro screen,
     // "please touch"), OK (Return) goes on to preload, tables and user data, and the Lobby scene shows its menu.
     public class StartupTest : GameTest
     {

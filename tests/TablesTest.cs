@@ -5,7 +5,7 @@ using Xunit;
 
 namespace TELRATO.Tests
 {
-    // J2: the game tables hold the rows of src/Resources.
+    // the game tables hold the rows of src/Resources.
     public class TablesTest : GameTest
     {
         [Fact]

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace TELRATO.Tests
 {
-    // J16: tutorials: the lobby's Help (LobbyTutorialUI) and a tutorial stage's steps (the Guide* tasks its graph runs).
+    // tutorials: the lobby's Help (LobbyTutorialUI) and a tutorial stage's steps (the Guide* tasks its graph runs).
     public class TutorialTest : GameTest
     {
         [Fact]

@@ -1,4 +1,4 @@
-// Test support for the lobby's shop and hangar jobs (J6-J8): the start up to the lobby with the full game bought.
+// Test support for the lobby's shop and hangar jobs: the start up to the lobby with the full game bought.
 using System.Collections.Generic;
 using System.Reflection;
 using LitJson;
