@@ -78,12 +78,12 @@ namespace TELRATO
 					js.AppendString("classId", unit.classId);
 					js.AppendString("index", unit.ItemIndex);
 
-					EngineElem	engine		= Singleton<InventoryManager>.instance.FindItemListOfType(EItemType.Engine).Select(item => (EngineElem)item.ItemInfo).FirstOrDefault(e => e.MyUnitSN.ToString() == unit.ItemSN.ToString());
+					EngineElem	engine		= (EngineElem)Singleton<InventoryManager>.instance.FindItemOfEquipUnitSN(EItemType.Engine, unit.ItemSN);
 					// A missing engine or radar is sent as index 0, so the server sees 0 as
 					// "none".
 					js.AppendString("engineIndex", engine == null ? 0 : engine.ItemIndex);
 
-					RadarElem	radar		= Singleton<InventoryManager>.instance.FindItemListOfType(EItemType.Radar).Select(item => (RadarElem)item.ItemInfo).FirstOrDefault(r => r.MyUnitSN.ToString() == unit.ItemSN.ToString());
+					RadarElem	radar		= (RadarElem)Singleton<InventoryManager>.instance.FindItemOfEquipUnitSN(EItemType.Radar, unit.ItemSN);
 					js.AppendString("radarIndex", radar == null ? 0 : radar.ItemIndex);
 
 					List<ItemContext>	itemList		= Singleton<InventoryManager>.instance.ItemList;

@@ -171,7 +171,7 @@ namespace TELRATO
             }
 
             // 아이템
-            LitJson.JsonData GetItemJson = ((System.Collections.IDictionary)json).Contains("GetItem") ? json["GetItem"] : LitJson.JsonMapper.ToObject("[]");
+            LitJson.JsonData GetItemJson = Utility.JsonDataContainsKey(json, "GetItem") ? json["GetItem"] : LitJson.JsonMapper.ToObject("[]");
             for (int i = 0; i < GetItemJson.Count; ++i)
             {
                 LitJson.JsonData itemJson = GetItemJson[i];
@@ -189,7 +189,7 @@ namespace TELRATO
                 getItemList.Add(item);
             }
             // 소모템
-            LitJson.JsonData DeleteItemJson = ((System.Collections.IDictionary)json).Contains("DeleteItem") ? json["DeleteItem"] : LitJson.JsonMapper.ToObject("[]");
+            LitJson.JsonData DeleteItemJson = Utility.JsonDataContainsKey(json, "DeleteItem") ? json["DeleteItem"] : LitJson.JsonMapper.ToObject("[]");
             for (int i = 0; i < DeleteItemJson.Count; ++i)
             {
                 LitJson.JsonData itemJson = DeleteItemJson[i];
