@@ -15,7 +15,7 @@ namespace TELRATO
                     panelName = "ui_Panel_StageSelectGunshipInfo";
                     panelVRName = "ui_Panel_StageSelectGunshipInfo_CURVED";
                     // Placed on the popup layer instead of the default one.
-                    bov = "Popup";
+                    layerName = "Popup";
                 }
 
                 public override void OnLast()

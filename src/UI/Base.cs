@@ -14,7 +14,7 @@ namespace TELRATO.UI
         /// <summary>
         /// Layer under the canvas: "Default", "Popup", "Top" or "System".
         /// </summary>
-        protected string bov = "Default";
+        protected string layerName = "Default";
         protected T _panel;
         protected CanvasType _canvasType = CanvasType.eSSO;
 
@@ -46,7 +46,7 @@ namespace TELRATO.UI
 
             _canvasType = GetCanvasType(name);
             _effectGraphics = null;
-            UIManager.instance.Attach(_panel, bov, _canvasType);
+            UIManager.instance.Attach(_panel, layerName, _canvasType);
 
             _panel._onLast = OnLast;
             _panel._onStart = Start;

@@ -19,7 +19,7 @@ namespace TELRATO.Contents.UI
         {
             this.panelName = "ui_Panel_AutoTarget";
             this.panelVRName = "ui_Panel_AutoTarget_WS";
-            this.bov = "Popup";
+            this.layerName = "Popup";
         }
 
         public override void Show()

@@ -15,7 +15,7 @@ namespace TELRATO.Contents.UI
         {
             this.panelName = "ui_Panel_CampaignNavigationMenu";
             this.panelVRName = "ui_Panel_CampaignNavigationMenu_CURVED";
-            this.bov = "Top";
+            this.layerName = "Top";
         }
 
         /// <summary>[콜백] : 패널 로드 완료 후 호출됨.</summary>

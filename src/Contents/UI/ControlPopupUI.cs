@@ -15,7 +15,7 @@ namespace TELRATO.Contents.UI
         {
             base.panelName = "Panel_ControlPopup";
             base.panelVRName = "ui_Panel_ControlPopup_CURVED";
-            base.bov = "Top";
+            base.layerName = "Top";
         }
 
         public override void OnLoadPanel()

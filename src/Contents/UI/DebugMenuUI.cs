@@ -33,7 +33,7 @@ namespace TELRATO.Contents.UI
 			else
 				panelVRName = "ui_Panel_DebugMenu_SSC";
 
-			bov = "Popup";
+			layerName = "Popup";
 			// Bitmask of the two UI layers; Show puts it on the main camera so only UI is drawn
 			// behind the menu.
 			iLayerMask = 1 << LayerMask.NameToLayer("WS UI") | 1 << LayerMask.NameToLayer("Ignore Raycast");

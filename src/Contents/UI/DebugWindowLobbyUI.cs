@@ -13,7 +13,7 @@ namespace TELRATO.Contents.UI
 			// The same curved panel is used on all platforms.
 			panelName = "ui_Panel_DebugWindow_Lobby_CURVED";
 			panelVRName = "ui_Panel_DebugWindow_Lobby_CURVED";
-			bov = "Popup";
+			layerName = "Popup";
 		}
 	}
 }

@@ -20,7 +20,7 @@ namespace TELRATO.Contents.UI
 			panelName 		= "ui_Panel_DebugWindow_WS";
 			panelVRName 	= "ui_Panel_DebugWindow_WS";
 
-			bov				= "Popup";
+			layerName				= "Popup";
 		}
 	}
 }

@@ -10,7 +10,7 @@ namespace TELRATO.Contents.UI
         public DialogPopupUI() : base()
         {
             this.panelVRName = "ui_Panel_DialogPopup_WS";
-            this.bov = "Popup";
+            this.layerName = "Popup";
         }
 
         /// <summary>

@@ -15,7 +15,7 @@ namespace TELRATO.Contents.UI
 		{
 			panelName = "ui_Panel_Fade";
 			panelVRName = "ui_Panel_Fade_SSC";
-			bov = "Popup";
+			layerName = "Popup";
 		}
 
 		protected override void LoadPanel(string fullPath)

@@ -13,7 +13,7 @@ namespace TELRATO.Contents.UI
             panelName = "ui_Panel_HangarLevelUpEffect";
             panelVRName = "ui_Panel_HangarLevelUpEffect_CURVED";
 
-            bov = "Popup";
+            layerName = "Popup";
         }
 
         public override void OnLoadPanel()

@@ -38,7 +38,7 @@ namespace TELRATO.Contents.UI
         {
             panelName = "ui_Panel_LoadingU";
             panelVRName = "ui_Panel_LoadingU_LOADINGUI";
-            bov = "Popup";
+            layerName = "Popup";
         }
 
         protected override void LoadPanel(string fullPath)

@@ -30,7 +30,7 @@ namespace TELRATO.Contents.UI
             // The panel name is empty and only the curved VR panel is set.
             panelName = string.Empty;
             panelVRName = "ui_Panel_LobbyTutorial_CURVED";
-			bov = "Popup";
+			layerName = "Popup";
         }
 
         public void    ShowTutorial(eTUTORIAL eTutorial)

@@ -20,7 +20,7 @@ namespace TELRATO.Contents.UI
         {
             panelName = "ui_Panel_MessageBoxOK";
             panelVRName = "ui_Panel_MessageBoxOK_CURVED";
-			bov = "System";
+			layerName = "System";
         }
 
 		public override void Show()

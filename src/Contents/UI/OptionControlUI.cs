@@ -15,7 +15,7 @@ namespace TELRATO.Contents.UI
         {
             base.panelVRName = "ui_Panel_OptionControl_CURVED";
             base.panelName = "ui_Panel_OptionControl";
-            base.bov = "Popup";
+            base.layerName = "Popup";
         }
         public override void OnLoadPanel()
         {

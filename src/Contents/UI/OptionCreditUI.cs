@@ -12,7 +12,7 @@ namespace TELRATO.Contents.UI
         {
             base.panelVRName = "ui_Panel_OptionCredit_CURVED";
             base.panelName = "ui_Panel_OptionCredit";
-            base.bov = "Popup";
+            base.layerName = "Popup";
         }
 		public override void Show ()
 		{

@@ -17,7 +17,7 @@ namespace TELRATO.Contents.UI
 		{
 			panelVRName		= "ui_Panel_OptionLanguage_CURVED";
 			panelName 		= "ui_Panel_OptionLanguage";
-			bov				= "Popup";
+			layerName				= "Popup";
 		}
 
 		/// <summary>

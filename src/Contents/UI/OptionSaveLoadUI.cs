@@ -14,7 +14,7 @@ namespace TELRATO.Contents.UI
 		{
 			panelVRName		= "ui_Panel_OptionSaveLoad_CURVED";
 			panelName		= "ui_Panel_OptionSaveLoad";
-			bov				= "Popup";
+			layerName				= "Popup";
 		}
 		
 		/// <summary>

@@ -22,7 +22,7 @@ namespace TELRATO.Contents.UI
 		{
 			panelVRName		= "ui_Panel_Option_CURVED";
 			panelName 		= "ui_Panel_Option";
-			bov				= "Popup";
+			layerName				= "Popup";
 		}
 		
 		/// <summary>

@@ -12,7 +12,7 @@ namespace TELRATO.Contents.UI
         {
             base.panelName = "ui_Panel_Purchase";
             base.panelVRName = "ui_Panel_Purchase_CURVED";
-            base.bov = "popup";
+            base.layerName = "popup";
         }
 
 		public override void OnLoadPanel ()

@@ -21,7 +21,7 @@ namespace TELRATO.Contents.UI
         public SystemMsgUI()
         {
             panelName = "ui_Panel_SystemMsg";
-			bov = "System";
+			layerName = "System";
         }
 
         public override bool Load()

@@ -21,7 +21,7 @@ namespace TELRATO.Contents.UI
 		{
 			panelName			= "ui_Panel_WholeShop";
 			panelVRName			= "ui_Panel_WholeShop_CURVED";
-			bov					= "Popup";
+			layerName					= "Popup";
 		}
 
 		public void SetPrevMode(EGameMode prevMode)
