@@ -19,10 +19,6 @@ namespace TELRATO {
     }
 
     public class AnimationText {
-        /// <summary>
-        /// One shared flag, set whenever a target changes; each entry tracks its own run in _active.
-        /// </summary>
-        bool changeText = false;
         private List<TextAniData> _textList = new List<TextAniData>();
 
         public void UpdateTextAni() {
@@ -30,7 +26,6 @@ namespace TELRATO {
             for(int i = 0; i < _textList.Count; ++i) {
                 // Entries keep animating while _active is set, until the target is reached.
                 if (_textList[i]._active) {
-                    changeText = false;
                     _textList[i]._mod = _textList[i]._end - _textList[i]._ori;
                     _textList[i]._time += Time.deltaTime;
                     // Example: 100 to 200 after 0.3 s gives _mod 100 and _value 30, showing 130; a
@@ -68,7 +63,6 @@ namespace TELRATO {
 
             _textList[iIndex]._end = endNum;
             _textList[iIndex]._active = true;
-            changeText = true;
         }
     }
 }
