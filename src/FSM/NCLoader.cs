@@ -43,18 +43,7 @@ namespace TELRATO.FSM
                 {
                     // A file already in the cache is not parsed again. The resource is still
                     // loaded on each call, even when the cache already holds the file.
-                    if (_jsonData.ContainsKey(fileName) == false && _loading.Add(fileName))
-                    {
-                        try
-                        {
-                            var fileData = Parse(JsonMapper.ToObject(jsonData.text));
-                            _jsonData.Add(fileName, fileData);
-                        }
-                        finally
-                        {
-                            _loading.Remove(fileName);
-                        }
-                    }
+                    ParseOnce(fileName, jsonData.text);
                 }
                 catch (Exception e)
                 {
@@ -62,6 +51,25 @@ namespace TELRATO.FSM
                     // and later LoadSubMachine calls for it fail.
                     Debug.LogError(e.Message);
                 }
+            }
+        }
+
+        /// <summary>
+        /// Parses and caches the file unless it is cached already or its parse is in progress.
+        /// </summary>
+        private void ParseOnce(string fileName, string text)
+        {
+            if (_jsonData.ContainsKey(fileName) || !_loading.Add(fileName))
+            {
+                return;
+            }
+            try
+            {
+                _jsonData.Add(fileName, Parse(JsonMapper.ToObject(text)));
+            }
+            finally
+            {
+                _loading.Remove(fileName);
             }
         }
 
@@ -81,19 +89,7 @@ namespace TELRATO.FSM
               {
                   try
                   {
-                      if (_jsonData.ContainsKey(fileName) == false)
-                      {
-                          _loading.Add(fileName);
-                          try
-                          {
-                              var fileData = Parse(JsonMapper.ToObject(jsonData.text));
-                              _jsonData.Add(fileName, fileData);
-                          }
-                          finally
-                          {
-                              _loading.Remove(fileName);
-                          }
-                      }
+                      ParseOnce(fileName, jsonData.text);
                       // Runs on every call, including cache hits, so each agent gets its own state
                       // machine.
                       return TSingleton<StateFactory>.instance.CreateFsm(_jsonData[fileName], agent);
