@@ -81,6 +81,7 @@ namespace TELRATO
             else
                 _state = EState.eMoveToTarget;
 
+            BuildAttackMovePathList();
 
             switch (_state)
             {
@@ -116,8 +117,6 @@ namespace TELRATO
             MoveToPostion(ref _targetPos, false);
 
             _elapsedTime = 0.0f;
-
-            BuildAttackMovePathList();
         }
 
         /// <summary>

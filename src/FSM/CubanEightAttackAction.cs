@@ -98,6 +98,7 @@ namespace TELRATO.FSM
 			// Too close to retreat further means opening distance first; otherwise fly straight at
 			// the enemy.
 			_state					= (distanceToEnemy <= _performAttack.MinDistanceToRetreat) ? EState.eMoveSpreadDistance : EState.eMoveToTarget;
+			BuildAttackMovePathList();
 
 			switch (_state)
 			{
@@ -123,11 +124,8 @@ namespace TELRATO.FSM
 			}
 
 			_heightBoundaryLowEnemy = GameManager.instance._heightBoundaryLowEnemy;
-			// The attack path list is built after this move, so FindToPatrolPoint above may read a
-			// list left from an earlier run.
 			MoveToPostion(ref _targetPos, false);
 			_elapsedTime				= 0f;
-			BuildAttackMovePathList();
 		}
 
 		/// <summary>
