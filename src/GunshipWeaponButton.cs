@@ -85,8 +85,6 @@ namespace TELRATO
 		
 		void UpdateWeapon ()
 		{
-			this.OnFire (this.Fire);
-
 			//data update
 			this._lastAmmo = this.WeaponData.curammocount;
 
@@ -119,6 +117,8 @@ namespace TELRATO
 				}	
 			}
 			_ammoImage.fillAmount = _ammoPercent;
+
+			this.OnFire (this.Fire);
 		}
 
 		/// <summary>
