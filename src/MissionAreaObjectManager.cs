@@ -13,7 +13,7 @@ namespace TELRATO
 
         public void Init()
         {
-            _listMissionAeraObject.Clear();
+            _listMissionAeraObject.RemoveAll(x => x == null);
         }
 
         public void AddMissionAreaObject(MissionAreaObject missionAreaObject)
