@@ -30,18 +30,16 @@ public class MovementFollow : MovementPath
 	public override void Update()
 	{
 		_fElapsedTime += Time.deltaTime;
-		// The path is recomputed only every 3 seconds. The refresh uses the target position
-		// sampled at the previous refresh, and gotoPostion is resampled afterwards.
+		// The path is recomputed only every 3 seconds, to the target's position at that refresh.
 		if( _fElapsedTime >= 3.0f )		// 1프레임 마다 갱신 하면 과부하
 		{
 			_fElapsedTime = 0.0f;
 
+			gotoPostion = _Target.transform.position;
 			FindPath(gotoPostion);
 			fCurHeight = CurrentPos.y;
 			fTotalHeight = Mathf.Abs(_Target.CurrentPos.y) - Mathf.Abs(fCurHeight);
 			fTotalLength = CornersToLength(path.corners);
-
-			gotoPostion = _Target.transform.position;
 		}
 		fTotalLength = CornersToLength(path.corners);
 
