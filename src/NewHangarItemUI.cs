@@ -278,8 +278,8 @@ public class NewHangarItemUI : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Credits the table price in Dollar (kind 0) or Gold (kind 1) first, then removes the item;
-	/// other price kinds credit nothing. Weapons always return false.
+	/// Removes the item, then credits the table price in Dollar (kind 0) or Gold (kind 1) if it
+	/// was removed; other price kinds credit nothing. Weapons always return false.
 	/// </summary>
 	public bool Refund()
 	{
@@ -291,19 +291,23 @@ public class NewHangarItemUI : MonoBehaviour
 				result = _EngineData != null;
 				if(result)
 				{
+					result = Singleton<InventoryManager>.instance.RemoveItem<EngineElem>(EItemType.Engine, _EngineElem);
+				}
+				if(result)
+				{
 					switch(_EngineData._iPriceKind)
 					{
 					case 0:	Singleton<ItemManager>.instance.CreateMoney(EItemType.Dollar, _EngineData._iPriceValue);	break;
 					case 1: Singleton<ItemManager>.instance.CreateMoney(EItemType.Gold, _EngineData._iPriceValue);	break;
 					}
 				}
-				if(result)
-				{
-					result = Singleton<InventoryManager>.instance.RemoveItem<EngineElem>(EItemType.Engine, _EngineElem);
-				}
 				break;
 			case EHangarItemType.Radar:
 				result = _RadarData != null;
+				if(result)
+				{
+					result = Singleton<InventoryManager>.instance.RemoveItem<RadarElem>(EItemType.Radar, _RadarElem);
+				}
 				if(result)
 				{
 					switch(_RadarData._iPriceKind)
@@ -311,10 +315,6 @@ public class NewHangarItemUI : MonoBehaviour
 					case 0:	Singleton<ItemManager>.instance.CreateMoney(EItemType.Dollar, _RadarData._iPriceValue);	break;
 					case 1: Singleton<ItemManager>.instance.CreateMoney(EItemType.Gold, _RadarData._iPriceValue);	break;
 					}
-				}
-				if(result)
-				{
-					result = Singleton<InventoryManager>.instance.RemoveItem<RadarElem>(EItemType.Radar, _RadarElem);
 				}
 				break;
 			case EHangarItemType.Weapon:
