@@ -97,16 +97,16 @@ namespace TELRATO
 		}
 
 		/// <summary>
-		/// Caches the first upgrade row found; if no row is found, nothing is cached and the next
-		/// call looks again.
+		/// Caches the upgrade row of the owned unit's UpgradeIndex and looks again when that index
+		/// changes; if no row is found, nothing is cached and the next call looks again.
 		/// </summary>
 		private PlayerUnitUpgradeData _upgrade;
 		public int GetUpgradeArmorPower()
 		{
-			if (_upgrade == null)
+			UnitElem unitElem = Singleton<UserData>.instance.Unit.Find(this.PlayerUnitIndex);
+			if (unitElem == null) return 0;
+			if (_upgrade == null || _upgrade.PlayerUnitUpgradeIndex != unitElem.UpgradeIndex)
 			{
-				UnitElem unitElem = Singleton<UserData>.instance.Unit.Find(this.PlayerUnitIndex);
-				if (unitElem == null) return 0;
 				_upgrade = Singleton<TableManager>.instance.unitUpgradeTable.Find(unitElem.UpgradeIndex);
 				if (_upgrade == null) return 0;
 			}
