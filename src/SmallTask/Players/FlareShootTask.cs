@@ -62,10 +62,9 @@ namespace TELRATO.SmallTask.Players
 
                     
 
-                    // Reads _flareData._FireDelay even though the switch above allows _flareData
-                    // to be null.
+                    // Without flare data the flare fires with no delay.
                     flare.Init(_unit, angle * Vector3.forward, _tableData.DecoyLifeSpan, _tableData.DecoyLaunchSpeed, _tableData.DecoySlowDownVelocity, _tableData.TemporaryHomingAddition,
-                               _tableData.DecoySearchRadius, _tableData.DecoyExplosionRadius, _tableData.FlareExplosionFxPath, startPosition, _flareData._FireDelay);
+                               _tableData.DecoySearchRadius, _tableData.DecoyExplosionRadius, _tableData.FlareExplosionFxPath, startPosition, _flareData != null ? _flareData._FireDelay : 0.0f);
                 }
             }
 
