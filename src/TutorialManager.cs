@@ -53,7 +53,7 @@ namespace TELRATO
         public float _fTakeoffSpeed = 10.0f;
         public float _fMaxTakeoffHeight = 30.0f;
         private float _fCurTakeoffHeight;
-        private float _fMaxMainRotorSpeed;
+        private float _fMaxMainRotorSpeed = -250f;  // a main rotor's default maximum (RotorElem.RotorMaxSpeed)
         private float _fCurMainRotorSpeed;
 
         /// <summary>
