@@ -30,11 +30,11 @@ namespace TELRATO
 			for(int i = 0; i < listTarget.Count; i++)
 			{
 				target = listTarget[i];
+				if(target == null)
+					continue;
+
 				// Inactive units are skipped, so disabled members of the group get no marker.
 				if(target.gameObject.activeSelf == false)
-					continue;
-				
-				if(target == null)
 					continue;
 
 				AddMissionAssistObj(target.gameObject, target.teamEnum);
