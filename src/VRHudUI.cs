@@ -118,24 +118,23 @@ namespace TELRATO
 					Vector3		vCross			= Vector3.Cross(vCameraForward, vFromDamagedUnit);
 
 					int			iLayerIndex		= 0;
-					// A cosine below 0.125 uses layer 0; any cosine above 0.375 takes the next
-					// branch, so layers 2, 3, 5 and 4 are never picked; vCross.y sets which side,
-					// giving layer 1 or 7.
+					// The layer steps from 0 (a cosine below 0.125, behind) through 1 to 3 to 4
+					// (above 0.625, ahead); vCross.y sets which side, giving 7, 6 or 5 instead.
 					if (fAngle < 0.125f)
 					{
 						iLayerIndex				= 0;
 					}
-					else if (fAngle > 0.375f)
+					else if (fAngle < 0.375f)
 					{
 						// 사이각은 기본적으로 0 ~ 1의 값이 들어온다. 현재 레이어는 8개임.
 						// 여러 연출을 하고 싶어서 그랬다고하는데 특수 스테이지에서 사용함.
 						iLayerIndex				= 1 + (vCross.y > 0 ? 6 : 0);
 					}
-					else if (fAngle > 0.5f)
+					else if (fAngle < 0.5f)
 					{
 						iLayerIndex				= 2 + (vCross.y > 0 ? 4 : 0);
 					}
-					else if (fAngle > 0.625)
+					else if (fAngle < 0.625)
 					{
 						iLayerIndex				= 3 + (vCross.y > 0 ? 2 : 0);
 					}
