@@ -145,7 +145,7 @@ namespace TELRATO
                     _animBehavior       = agent.Owner.animator.GetBehaviour<NavalDeathState>();
 
                 if (_animBehavior != null && _registerdCallback)
-                    _animBehavior.RegisterEventCallback(AnimCallback);
+                    _animBehavior.UnRegisterEventCallback(AnimCallback);
             }
 
             _registerdCallback  = false;

@@ -23,6 +23,11 @@ namespace TELRATO
             }
         }
 
+        public void UnRegisterEventCallback(Action<int, EAnimEventType> action)
+        {
+            _callback.Remove(action);
+        }
+
         public override void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
         {
             SendEvent(layerIndex, EAnimEventType.eEnter);

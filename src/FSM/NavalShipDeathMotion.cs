@@ -141,7 +141,7 @@ namespace TELRATO.FSM
                 }
                 if (_animBehavior != null && _registerdCallback )
                 {
-                    _animBehavior.RegisterEventCallback(AnimCallback);
+                    _animBehavior.UnRegisterEventCallback(AnimCallback);
                 }
             }
 
