@@ -117,7 +117,7 @@ namespace TELRATO
                         }
                     }
                 case EAimAssistState.ZoomIn:
-                    break;
+                    goto case EAimAssistState.None;
                 case EAimAssistState.Fixed:
                     Fixed();
                     break;
