@@ -37,12 +37,12 @@ namespace TELRATO
 				break;
 
 			case ECompareMethod.LessThan:
-				if(score > _score.value)
+				if(score < _score.value)
 					check = true;
 				break;
 
 			case ECompareMethod.MoreThan:
-				if(score < _score.value)
+				if(score > _score.value)
 					check = true;
 				break;
 			}
