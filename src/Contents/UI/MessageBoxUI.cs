@@ -25,13 +25,17 @@ namespace TELRATO.Contents.UI
 
 		public override void Show()
         {
+            bool shown = IsVisible();
             base.Show();
 
             // Visibility is read before it is switched off, so Hide can restore each layer to how
-            // it was.
-            _visibleDefault = UIManager.instance.GetVisibleLayer(_canvasType, "Default");
-			_visiblePopup = UIManager.instance.GetVisibleLayer(_canvasType, "Popup");
-			_visibleTop = UIManager.instance.GetVisibleLayer(_canvasType, "Top");
+            // it was; a box shown over a box keeps what the first one read.
+            if (!shown)
+            {
+                _visibleDefault = UIManager.instance.GetVisibleLayer(_canvasType, "Default");
+                _visiblePopup = UIManager.instance.GetVisibleLayer(_canvasType, "Popup");
+                _visibleTop = UIManager.instance.GetVisibleLayer(_canvasType, "Top");
+            }
             UIManager.instance.SetVisibleLayer(false, _canvasType, "Default");
 			UIManager.instance.SetVisibleLayer(false, _canvasType, "Popup");
 			UIManager.instance.SetVisibleLayer(false, _canvasType, "Top");
@@ -65,7 +69,7 @@ namespace TELRATO.Contents.UI
                 _panel._onOk();
             }
 
-            if (_panel._onYesNo != null)
+            else if (_panel._onYesNo != null)
             {
                 _panel._onYesNo(true);
             }
@@ -117,26 +121,27 @@ namespace TELRATO.Contents.UI
 
         void OnOk()
         {
-            // The action is cleared after the call so it runs at most once even if OK is sent
-            // again.
-            if(_onOK != null)
-            {
-                _onOK();
-                _onOK = null;
-            }
+            // The action is cleared and the box hidden before the call, so it runs at most once
+            // even if OK is sent again, and a box that the action opens stays open.
+            System.Action action = _onOK;
+            _onOK = null;
             Hide();
+            if(action != null)
+            {
+                action();
+            }
         }
 
         void OnYesNo(bool result)
         {
-            if (_onYesNo != null)
-            {
-                // Cleared after the call so the same answer is not sent twice.
-                _onYesNo(result);
-                _onYesNo = null;
-            }
-
+            // Cleared and hidden before the call, as in OnOk, so the same answer is not sent twice.
+            System.Action<bool> action = _onYesNo;
+            _onYesNo = null;
 			Hide();
+            if (action != null)
+            {
+                action(result);
+            }
         }
     }
 }
