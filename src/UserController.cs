@@ -155,10 +155,9 @@ namespace TELRATO
                         CameraShakeEffect shakeeff = (CameraShakeEffect)effect.GetCameraEffect(_normalCamera.EffectBoostShake, ECameraEffectType.Shake);
                         if (shakeeff != null)
                         {
-                            // This uses the private _engineMgr, which nothing shown assigns. The
-                            // base engineMgr property is a separate field.
-                            shakeeff.Shakedecay = _engineMgr.PowerAmount;
-                            shakeeff.DecreaseMaxTime = _engineMgr.curboostpower;
+                            // The engine manager sets itself on the base engineMgr property.
+                            shakeeff.Shakedecay = engineMgr.PowerAmount;
+                            shakeeff.DecreaseMaxTime = engineMgr.curboostpower;
                             shakeeff.ShakeType = EShakeEffectType.DecreaseTime;
                         }
 
