@@ -103,8 +103,11 @@ namespace TELRATO.Contents.UI
                         isInstalled = true; //이미 장착됨
                     }
                     
-                    // Unlike the page view, MyUnitIndex isn't filled in here when it is 0, so the
-                    // unit table is read with whatever is stored.
+                    // As in the page view, an unset unit index is taken from the weapon's base group.
+                    if (weapon.MyUnitIndex == 0)
+                    {
+                        weapon.MyUnitIndex = Singleton<TableManager>.instance.playerUnitTable.FindUnitIndexByWeaponBaseGroupIndex(weapon.WeaponBaseGroupIndex);
+                    }
                     int weaponModelNameIndex = Singleton<TableManager>.instance.playerUnitTable.GetData(weapon.MyUnitIndex).UnitName;
                     string weaponModelName = Singleton<TableManager>.instance.language.GetLanguage(weaponModelNameIndex);
 

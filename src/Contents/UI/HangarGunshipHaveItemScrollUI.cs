@@ -231,6 +231,13 @@ namespace TELRATO.Contents.UI
                 newWeaponBtn.transform.localRotation = Quaternion.identity;
                 Item_HangarWeaponButton newWeaponBtnUI = newWeaponBtn.GetComponent<Item_HangarWeaponButton>();
 
+                // The name is the gunship the weapon is made for; as in the page view, an unset
+                // unit index is taken from the weapon's base group.
+                if (weaponInfo.MyUnitIndex == 0)
+                {
+                    weaponInfo.MyUnitIndex = Singleton<TableManager>.instance.playerUnitTable.FindUnitIndexByWeaponBaseGroupIndex(weaponInfo.WeaponBaseGroupIndex);
+                }
+
                 int weaponBaseIndex = Singleton<TableManager>.instance.playerUnitTable.GetData(weaponInfo.MyUnitIndex).UnitName;
                 string weaponName = Singleton<TableManager>.instance.language.GetLanguage(weaponBaseIndex);
 
