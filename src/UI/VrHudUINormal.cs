@@ -104,7 +104,7 @@ namespace TELRATO.Contents.UI
             }
 
             // Both directions are flattened to the horizontal plane; the cosine between them
-            // and the side of the cross product pick the damage layer.
+            // and the side of the cross product pick the damage layer, as the special HUD does.
             Vector3 vFromDamagedUnit = bulletPos - userPos;
             vFromDamagedUnit.y = 0.0f;
             vFromDamagedUnit.Normalize();
@@ -121,9 +121,17 @@ namespace TELRATO.Contents.UI
             {
                 iLayerIndex = 0;
             }
-            else if (fAngle > 0.375f)
+            else if (fAngle < 0.375f)
             {
                 iLayerIndex = 1 + (vCross.y > 0 ? 6 : 0);
+            }
+            else if (fAngle < 0.5f)
+            {
+                iLayerIndex = 2 + (vCross.y > 0 ? 4 : 0);
+            }
+            else if (fAngle < 0.625f)
+            {
+                iLayerIndex = 3 + (vCross.y > 0 ? 2 : 0);
             }
             else
             {
