@@ -171,6 +171,20 @@ namespace TELRATO.Tests
             Assert.Equal(dollar - 300, InventoryManager.instance.GetDollar());
         }
 
+        // A box whose answer opens another box leaves that one open, to be answered in turn.
+        [Fact]
+        public void ABoxOpenedByAnAnswerStaysOpen()
+        {
+            ContentsManager c = StartToLobby();
+            var box = c._messageBoxUI;
+            box.MessageBoxYesNo(null, "first", yes => box.MessageBoxOK(null, "second"));
+            PlayerStart.Line("Return");
+            Assert.True(box.IsVisible());
+            Assert.Equal("second", Screens.Inspector<UnityEngine.UI.Text>(box, "_descText").text);
+            PlayerStart.Line("Return");
+            Assert.False(box.IsVisible());
+        }
+
         static TELRATO.UI.Panel Panel(string name, List<string> calls, bool passOn)
         {
             TELRATO.UI.Panel panel = new GameObject(name).AddComponent<TELRATO.UI.Panel>();

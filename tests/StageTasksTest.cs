@@ -70,5 +70,27 @@ namespace TELRATO.Tests
             Assert.Equal(full / 2, other.hp);
             Assert.Equal(full, a.hp);
         }
+
+        // The graph's score condition compares as it is named; the objectives find every mission area of a tag.
+        [Fact]
+        public void TheScoreConditionComparesAsNamedAndEveryMissionAreaIsFound()
+        {
+            LoadStage();
+            var owner = new GameObject("StageGraph").AddComponent<BehaviourTreeOwner>();
+            var bb = owner.gameObject.AddComponent<Blackboard>();
+            GameManager.instance._iScore = 5;
+            Assert.True(new CheckStageScore { _score = 10, _compareMethod = ECompareMethod.LessThan }.CheckCondition(owner, bb));
+            Assert.False(new CheckStageScore { _score = 10, _compareMethod = ECompareMethod.MoreThan }.CheckCondition(owner, bb));
+
+            foreach (string name in new[] { "LandingA", "LandingB" })
+            {
+                var area = new GameObject(name);
+                area.SetActive(false);
+                area.AddComponent<MissionAreaObject>()._Tag.Add("Landing");
+                area.SetActive(true);
+            }
+            PlayerLoop.RunFrame();
+            Assert.Equal(2, Singleton<MissionAreaObjectManager>.instance.GetMissionAeraObject("Landing").Count);
+        }
     }
 }
