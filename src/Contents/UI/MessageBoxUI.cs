@@ -68,7 +68,6 @@ namespace TELRATO.Contents.UI
             {
                 _panel._onOk();
             }
-
             else if (_panel._onYesNo != null)
             {
                 _panel._onYesNo(true);
