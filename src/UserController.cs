@@ -16,7 +16,6 @@ namespace TELRATO
         private bool _bUseBoost = false;
 
         private NormalCamera _normalCamera;
-		private EngineMgr _engineMgr;
 
 		// 파일럿 씬 하이퍼스페이스 이펙트
 		private GameObject _hyperSpaceFxObj;
