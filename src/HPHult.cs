@@ -84,6 +84,7 @@ public class HPHult : MonoBehaviour
 		else if(ReSult == EHPState.State_Step1 && VisibleStep1 == false)
 		{
 			VisibleStep1 = true;
+			ShowImgStep(EHPState.State_Step1);
 			UpdateNoiseAndScratch(EHPState.State_Step1);
 			_eCurState = EHPState.State_Play;
 			User user = GameManager.instance._gunshipObject.GetComponent<User> ();
@@ -97,6 +98,7 @@ public class HPHult : MonoBehaviour
 		else if(ReSult == EHPState.State_Step2 && VisibleStep2 == false)
 		{
 			VisibleStep2 = true;
+			ShowImgStep(EHPState.State_Step2);
 			UpdateNoiseAndScratch(EHPState.State_Step2);
 			_eCurState = EHPState.State_Play;
 			User user = GameManager.instance._gunshipObject.GetComponent<User> ();
@@ -129,6 +131,17 @@ public class HPHult : MonoBehaviour
                     }
                 }
                 break;
+        }
+    }
+
+    /// <summary>
+    /// Step1 shows the first overlay, Step2 the first two; Clear hides them again.
+    /// </summary>
+    void ShowImgStep(EHPState state)
+    {
+        for (int i = 0; i < (int)state && i < ImgStep.Length; i++)
+        {
+            ImgStep[i].gameObject.SetActive(true);
         }
     }
 

@@ -6,8 +6,8 @@ namespace TELRATO
     public enum EHPState
     {
         None,
-        State_Play,
         State_Step1,
         State_Step2,
+        State_Play,
     }
 }
