@@ -30,6 +30,11 @@ namespace TELRATO
         /// </summary>
         protected override void FixedUpdate()
         {
+            if (GameEnviroment.instance.isPauseGame)
+            {
+                return;
+            }
+
             _fAccumulateDistance += downSpeed * Time.deltaTime;
             // Only Y changes. Direction has no effect on the path, and with a downSpeed of zero
             // the bomb hangs in place.

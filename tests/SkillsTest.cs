@@ -107,12 +107,13 @@ namespace TELRATO.Tests
             Assert.Equal(1, MoveStuns(heli));
         }
 
-        // Bomber: the skill held on the ground in the aim past its input time lays its mark; on the Daydream v2
-        // controller the fire button drops the bombs. The bomber's bombs fall on the enemy there.
+        // Bomber: the skill held on the ground in the aim past its input time lays its mark; released (on the
+        // simulation device) it calls the bomber, whose bombs fall on the enemy there. Paused while they fall,
+        // they hang where they are until play resumes.
         [Fact]
         public void BomberBombsTheEnemyOnTheGroundInTheAim()
         {
-            Load(Bomber);
+            Load(Bomber, () => TELRATO.Input.InputManager.instance.SetInputDevice(TELRATO.Input.Device.EType.Daydream));
             Transform aim = CameraManager._Instance._Camera.transform;
             GameObject ground = new GameObject("Terrain");
             ground.layer = LayerMask.NameToLayer("Terrain");
@@ -123,7 +124,15 @@ namespace TELRATO.Tests
             NonPlayerUnit tank = Stage.Enemy(91001001, 290f, 60f);
             int hp = tank.hp;
             Stage.Hold(KeyCode.F, 80);
-            Stage.Hold(KeyCode.Space, 2);
+            for (int i = 0; i < 1200 && Object.FindObjectOfType<ProjectileBomb>() == null; i++) Stage.Run(1);
+            PlayerStart.Line("O", 1);
+            Transform bomb = Object.FindObjectOfType<ProjectileBomb>().transform;
+            Vector3 at = bomb.position;
+            Stage.Run(60);
+            Assert.Equal(at, bomb.position);
+            Assert.Equal(hp, tank.hp);
+            PlayerStart.Line("O");
+            PlayerStart.Line("Return");
             for (int i = 0; i < 1200 && tank.hp == hp; i++) Stage.Run(1);
             Assert.True(tank.hp < hp);
         }

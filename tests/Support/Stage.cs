@@ -29,8 +29,9 @@ namespace TELRATO.Tests
             foreach (AIAgent agent in Object.FindObjectsOfType<AIAgent>())
                 agent.enabled = false;
             Run(59);
-            // The cockpit shutter opens, as the opening's end opens it (its clip plays 1 s).
+            // The cockpit shutter opens (its clip plays 1 s) and the pause key is let in, as the opening's end does.
             GameManager.Player._cockpitShutter.SetState(CockpitShutter.STATE.OPEN);
+            TSingleton<CommandManager>.instance.UIOption(true);
             Run(70);
             // The stage's Enter shows the in-game UI, in VR with its HUD, once the loading screen fades.
             TSingleton<ContentsManager>.instance._vrHudUI.Show();
