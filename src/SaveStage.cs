@@ -195,11 +195,11 @@ namespace TELRATO
 			if(stageElement == null)
 			{
 				StageElement item = new StageElement();
+				item.act = Singleton<TableManager>.instance.stagebaseTable.FindAct(epiIndex);
 				item.episode = epiIndex;
 				item.stage = stageIndex;
 				item.difficulty = diffIndex;
 				item.clear = false;
-				// The new entry leaves act at 0.
 				clearList.Add(item);
 
 				return true;

@@ -65,7 +65,8 @@ namespace TELRATO.Tests
             Assert.Equal(21, Item(7001).effect);
             Assert.True(UserData.instance.Stage.IsClearStage(1, 1, 0));
             Assert.False(UserData.instance.Stage.IsClearStage(1, 2, 0));
-            Assert.NotNull(UserData.instance.Stage.GetStageInfo(1, 2, 0));
+            // The stage it opened is saved under its episode's act.
+            Assert.Equal(1, UserData.instance.Stage.GetStageInfo(1, 2, 0).act);
             Assert.NotNull(UserData.instance.Unit.Find(11002001));
         }
 
