@@ -283,10 +283,10 @@ namespace TELRATO
 		// 하이퍼스페이스 이펙트 갱신(위치)
 		public virtual void UpdateHyperSpaceFx()
 		{
-			if(_hyperSpaceFxObj != null)
+			if(_hyperSpaceFxObj != null && _normalCamera != null)
 			{
 				// The effect sits 30 units ahead of the camera along its forward axis and turns
-				// with it. This needs _normalCamera to be non-null.
+				// with it.
 				_hyperSpaceFxObj.transform.position = _normalCamera.transform.position + _normalCamera.transform.forward * 30.0f;
 				_hyperSpaceFxObj.transform.rotation = _normalCamera.transform.rotation;
 			}
