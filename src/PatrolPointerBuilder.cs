@@ -118,7 +118,7 @@ namespace TELRATO
 				Vector3 newPos = Nodes[i].transform.position;
 
 				// Each point is pushed up to RandomDistance in a random yaw, plus a random pitch
-				// for the Pitch type, so repeated builds differ.
+				// for the eSphere type, so repeated builds differ.
 				Vector3 euler = new Vector3(0, UnityEngine.Random.Range(0.0f, 360.0f), 0);
 
 				if (attribution.RandomType == PatrolPointAttribution.ERandomType.eSphere)
